@@ -1,0 +1,30 @@
+using System.Collections;
+using UnityEngine;
+
+
+/// <summary>
+/// Fills two tutorial description slots for this boss; slot 0 takes image 01 and slot 1 takes image
+/// 02.
+/// </summary>
+public class LiveTutorialResourcesBossYamelinjasensei : LiveTutorialResources
+{
+	
+	
+	private void Awake()
+	{
+		base.StartCoroutine(this.Init());
+	}
+
+	private IEnumerator Init()
+	{
+		Singleton<ImageDataManager>.Instance.Load(ImageDataManager.Category.Tutorial, "img_tutorial_boss_07_01", delegate (Sprite sprite)
+		{
+			this.DescriptionSprites[0] = sprite;
+		});
+		Singleton<ImageDataManager>.Instance.Load(ImageDataManager.Category.Tutorial, "img_tutorial_boss_07_02", delegate (Sprite sprite)
+		{
+			this.DescriptionSprites[1] = sprite;
+		});
+		yield break;
+	}
+}
