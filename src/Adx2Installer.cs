@@ -671,7 +671,7 @@ public class Adx2Installer : MonoBehaviour
 			for (int i = 0; i < shopList.Count; i++)
 			{
 				//現状取得できるのはガチャチケット交換ショップのみ
-				if (shopList[i].Category() != (int)MasterData.RealMoneyShop.Category.GACHA_TICKET_EXCHANGE)
+				if (shopList[i].Category() != (int)MasterData.RealMoneyShop.CategoryID.GACHA_TICKET_EXCHANGE)
 				{
 					continue;
 				}

@@ -221,7 +221,7 @@ sealed class ApiMissionReceiveMissionRewards : LocalApiBase
                 {"is_rhythm_full_hp", 0},
                 {"is_rhythm_in_artist_youkai", 0},
                 {"created_at", 0},
-                {"possession_state", (int)Possession.POSSESSION},
+                {"possession_state", (int)PossessionState.New},
             };
             ret.Add( musicScoreData );
         }

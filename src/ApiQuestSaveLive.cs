@@ -984,7 +984,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 				musicAchieve.Add("item_id", addAchieveList.ItemIdC31());
 				musicAchieve.Add("item_count", addAchieveList.ItemCountC31());
 				musicAchieve.Add("music_achieve_id", addAchieveListID);
-				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Times);
+				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Clear);
 				musicAchieve.Add("music_achieve_rank", (int)MusicAchieveRank.C);
 				scores.Add(musicAchieve);
 				
@@ -994,7 +994,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 					musicAchieve_b.Add("item_id", addAchieveList.ItemIdC32());
 					musicAchieve_b.Add("item_count", addAchieveList.ItemCountC32());
 					musicAchieve_b.Add("music_achieve_id", addAchieveListID);
-					musicAchieve_b.Add("music_achieve_content", (int)AchieveContent.Times);
+					musicAchieve_b.Add("music_achieve_content", (int)AchieveContent.Clear);
 					musicAchieve_b.Add("music_achieve_rank", (int)MusicAchieveRank.C);
 					scores.Add(musicAchieve_b);
 				}
@@ -1005,7 +1005,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 					musicAchieve_c.Add("item_id", addAchieveList.ItemIdC33());
 					musicAchieve_c.Add("item_count", addAchieveList.ItemCountC33());
 					musicAchieve_c.Add("music_achieve_id", addAchieveListID);
-					musicAchieve_c.Add("music_achieve_content", (int)AchieveContent.Times);
+					musicAchieve_c.Add("music_achieve_content", (int)AchieveContent.Clear);
 					musicAchieve_c.Add("music_achieve_rank", (int)MusicAchieveRank.C);
 					scores.Add(musicAchieve_c);
 				}
@@ -1016,7 +1016,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 					musicAchieve_d.Add("item_id", addAchieveList.ItemIdC34());
 					musicAchieve_d.Add("item_count", addAchieveList.ItemCountC34());
 					musicAchieve_d.Add("music_achieve_id", addAchieveListID);
-					musicAchieve_d.Add("music_achieve_content", (int)AchieveContent.Times);
+					musicAchieve_d.Add("music_achieve_content", (int)AchieveContent.Clear);
 					musicAchieve_d.Add("music_achieve_rank", (int)MusicAchieveRank.C);
 					scores.Add(musicAchieve_d);
 				}				
@@ -1027,7 +1027,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 				musicAchieve.Add("item_id", addAchieveList.ItemIdB3());
 				musicAchieve.Add("item_count", addAchieveList.ItemCountB3());
 				musicAchieve.Add("music_achieve_id", addAchieveListID);
-				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Times);
+				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Clear);
 				musicAchieve.Add("music_achieve_rank", (int)MusicAchieveRank.B);
 				scores.Add(musicAchieve);
 			}
@@ -1037,7 +1037,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 				musicAchieve.Add("item_id", addAchieveList.ItemIdA3());
 				musicAchieve.Add("item_count", addAchieveList.ItemCountA3());
 				musicAchieve.Add("music_achieve_id", addAchieveListID);
-				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Times);
+				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Clear);
 				musicAchieve.Add("music_achieve_rank", (int)MusicAchieveRank.A);
 				scores.Add(musicAchieve);
 			}
@@ -1047,7 +1047,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 				musicAchieve.Add("item_id", addAchieveList.ItemIdS3());
 				musicAchieve.Add("item_count", addAchieveList.ItemCountS3());
 				musicAchieve.Add("music_achieve_id", addAchieveListID);
-				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Times);
+				musicAchieve.Add("music_achieve_content", (int)AchieveContent.Clear);
 				musicAchieve.Add("music_achieve_rank", (int)MusicAchieveRank.S);
 				scores.Add(musicAchieve);
 			}
@@ -1235,7 +1235,7 @@ internal sealed class ApiQuestSaveLive : LocalApiBase
 			List<UserStage> userStageList = Singleton<UserDataManager>.Instance.GetUserStageList();
 			foreach (var dropMusicScore in dropMusicScores) 
 			{
-				MasterData.Item itemData = MasterData.ItemDatabase.GetDataFromID((int)((IDictionary)dropMusicScore)["item_id"]);
+				MasterData.Item itemData = ItemDatabase.GetDataFromID((int)((IDictionary)dropMusicScore)["item_id"]);
 				if(itemData!=null)
 				{
 					MasterData.MusicScore tmpMusicScore  = MusicScoreDatabase.GetDataFromID(itemData.MusicScoreId());

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using MasterData;
 using System.Collections.Generic;
 

@@ -563,6 +563,14 @@ public class UserUnit : DataBasis
 	{
 	}
 
+	/// <summary>
+	/// ユニット内の並び（user_youkai_ids の添字）
+	/// </summary>
+	public enum UnitArrange : int
+	{
+		Center = 0,		// 前衛
+	}
+
 	public UserUnit(int unitNo, string unitName, int[] userYoukaiIds)
 	{
 		unit_no = unitNo;

@@ -78,7 +78,7 @@ public class AssetBundleTest : MonoBehaviour
     {
         // In local-read mode no download runs, so the loads below go straight to bundles already
         // on the device.
-        if ( AssetBundleManager.Instance.UseResourceType == AssetBundleDefine.UseAssetBundleType.AssetBundleOnApplicationPlayer)
+        if ( AssetBundleManager.Instance.UseResourceType == AssetBundleManager.ResourceType.LocalAssetBundle)
         {
             Debug.Log("## ■AssetBundleManagerローカル読みモード");
         }
@@ -91,7 +91,7 @@ public class AssetBundleTest : MonoBehaviour
 
             // Started without waiting; the loop below polls ProcessIsDone instead so the progress
             // text can update every frame.
-            StartCoroutine(AssetBundleManager.Instance.StartDownloadAssetBundleFlow());
+            StartCoroutine(AssetBundleManager.Instance.StartDownloadAssetBundleFlow(false, false));
 
             while (!AssetBundleManager.Instance.ProcessIsDone)
             {

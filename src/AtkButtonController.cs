@@ -1,4 +1,4 @@
-using MusicGameBase;
+using static MusicGameBase;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Message;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

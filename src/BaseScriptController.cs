@@ -512,7 +512,7 @@ public abstract class BaseScriptController : MonoBehaviour
     /// </summary>
     private void DivideCheckResouceName(ScriptCommandAction action)
     {
-		if (action.ActionName == ScriptCommandConst.ControllType.IF.ToString())
+		if (action.ActionName == ScriptCommandConst.BranchType.IF.ToString())
 		{
 			ScriptCommandBranchAction branchAction = action as ScriptCommandBranchAction;
 			if (branchAction.LabelTrue != null && 0 < branchAction.LabelTrue.Count)
@@ -530,7 +530,7 @@ public abstract class BaseScriptController : MonoBehaviour
 				}
 			}
 		}
-		else if (action.ActionName == ScriptCommandConst.ControllType.SWITCH.ToString())
+		else if (action.ActionName == ScriptCommandConst.ShowtimeBranchType.SWITCH.ToString())
 		{
 			ScriptCommandShowtimeBranchAction branchActionShowtime = action as ScriptCommandShowtimeBranchAction;
 			for (var i = 0; i < branchActionShowtime.LabelCase.Length - 1; i++)
@@ -2437,7 +2437,7 @@ public abstract class BaseScriptController : MonoBehaviour
 				SetLiveTutorialCommand(this.LiveTutorial.GetBattleAnimationCommand(action.LiveTutorialMode));
 				break;
 			case ScriptCommandConst.ScenarioType.SN_TUTORIAL_RHYTHM_START:
-                UserUnit[] unitList = Singleton<UserDataManager>.Instance.GetUserUnitList();
+                UserUnit[] unitList = Singleton<UserDataManager>.Instance.GetUserUnitList().ToArray();
                 List<UserYoukai> youkaiListRhythmTutorial = new List<UserYoukai>();
                 // The tutorial stage uses the player's first unit. It needs at least one unit.
                 for (int i = 0; i < unitList[0].user_youkai_ids.Length; i++) {
@@ -2458,7 +2458,7 @@ public abstract class BaseScriptController : MonoBehaviour
 				break;
             
 			case ScriptCommandConst.ScenarioType.SN_TUTORIAL_BATTLE_START:
-                UserUnit[] unitList2 = Singleton<UserDataManager>.Instance.GetUserUnitList();
+                UserUnit[] unitList2 = Singleton<UserDataManager>.Instance.GetUserUnitList().ToArray();
                 List<UserYoukai> youkaiListBattleTutorial = new List<UserYoukai>();
                 for (int i = 0; i < unitList2[0].user_youkai_ids.Length; i++) {
                     UserYoukai youkai = Singleton<UserDataManager>.Instance.GetUserYoukai(unitList2[0].user_youkai_ids[i]);

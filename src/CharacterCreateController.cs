@@ -94,7 +94,7 @@ public class CharacterCreateController : MonoBehaviour
                 if (datalist[i].PlatformId() != 2)
                 { continue; }   // Android限定のみリストを入れる
 
-                if (datalist[i].Category() == (int)ShopCategoryId.Artist)
+                if (datalist[i].Category() == (int)RealMoneyShopCategory.Youkai)
                 {
                     RealMoneyCharaIdList.Add(datalist[i].ItemId1());
                 }

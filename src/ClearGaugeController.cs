@@ -92,7 +92,7 @@ public class ClearGaugeController : ControllerBase
 
 	internal void StartAppearance()
 	{
-		AppearanceTime = ControllerBase.TimerStart;
+		AppearanceTime = TimerStart;
 	}
 
 	/// <summary>
@@ -101,7 +101,7 @@ public class ClearGaugeController : ControllerBase
 	/// </summary>
 	private void UpdateAppearance()
 	{
-		if(ControllerBase.TimerStart <= AppearanceTime && AppearanceTime <= AppearanceTimeMax )
+		if(TimerStart <= AppearanceTime && AppearanceTime <= AppearanceTimeMax )
 		{
 			AppearanceTime += Time.deltaTime;
 			Vector3 pos = this.transform.localPosition;

@@ -46,7 +46,7 @@ public class ComboController : ControllerBase
 
 	void Update()
 	{
-		if( ControllerBase.TimerStart <= MoveTime && MoveTime <= AppearanceMoveTime  )
+		if( TimerStart <= MoveTime && MoveTime <= AppearanceMoveTime  )
 		{
 			MoveTime += Time.deltaTime;
 			Vector3 pos = this.InitWindowPos;
@@ -69,7 +69,7 @@ public class ComboController : ControllerBase
 
 	internal void StartAppearance()
 	{
-		MoveTime = ControllerBase.TimerStart;
+		MoveTime = TimerStart;
 	}
 
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using MasterData;
-using MissionJsonData;
 
 /// <summary>
 /// Builds one pop-up per prefab copy: the StartDialog overloads pick the view, the panel size and

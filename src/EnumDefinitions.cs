@@ -231,6 +231,8 @@ internal enum GameRegion
 
 public enum GameSceneName
 {
+    None = -1,      // 未設定
+
     Title = 0,
     Home,
     StageSelect,

@@ -11,11 +11,17 @@ public static class FatalError
     }
 
     /// <summary>
-    /// Shows the dialog, then yields forever, halting the calling coroutine until the app quits.
+    /// Shows the dialog at once. Yielding the returned enumerator halts the calling coroutine until
+    /// the app quits.
     /// </summary>
     public static IEnumerator ReportBreak(GameErrorCode errorCode, string debugMessage)
     {
         Report(errorCode, debugMessage, null);
+        return WaitForever();
+    }
+
+    private static IEnumerator WaitForever()
+    {
         while (true)
         {
             yield return null;

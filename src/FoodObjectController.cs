@@ -73,7 +73,7 @@ public sealed class FoodObjectController : BossObjectBase
         // Only the first hit counts; later hits and DoEnd are ignored.
         if (!IsHitCollision)
         {
-            if (colType == HitCollsionType.TapGood)
+            if (colType == HitCollsionType.ArtistYoukai)
             {
                 if (ArtistCollisionHitEvent != null)
                 {

@@ -17,6 +17,15 @@ public class GameDataManager : Singleton<GameDataManager>
 		Max
 	}
 
+	/// <summary>
+	/// セーブデータの置き場所（端末／クラウド）
+	/// </summary>
+	public enum SAVE_TYPE
+	{
+		LOCAL,
+		CLOUD,
+	}
+
 	public List<AccountUser> GetAccountUserListFromJson(string json)
 	{
 		// The lookup key is the account-data save key with the enum name "Number1" appended.

@@ -106,6 +106,16 @@ public class GameManager : Singleton<GameManager>
 		Sc2048x1536 = 3,
 	}
 
+	/// <summary>
+	/// メダル図鑑の状態（UserMedalAlbumSection.state）.
+	/// </summary>
+	public enum MedalAlbumSectionState
+	{
+		NotOwned = 0,		// 未所持.
+		Notification,		// 入手済み・未確認（NEW）.
+		Description,		// 確認済み.
+	}
+
 
 	//===============================================================================.
 	// デバッグ用変数.
@@ -815,7 +825,7 @@ public class GameManager : Singleton<GameManager>
 						// 設定されている楽曲が毎回変わらないように制御.
 						UserMusicData userMusicData = new UserMusicData();
 						userMusicData.music_id = musicIds[i];
-						userMusicData.music_status = (int)UserMusicData.MusicStatus.Release;
+						userMusicData.music_status = (int)UserMusicDataStatus.Release;
 						userMusicData.release_index = i;
 						uMusicDataList.Add(userMusicData);
 					}
@@ -1016,7 +1026,7 @@ public class GameManager : Singleton<GameManager>
 			List<MasterData.GpShop> gpShopList = GpShopDatabase.GetAllGpShopData();
 			foreach (var gpShop in gpShopList)
 			{
-				UserPurchase purchase = new UserPurchase(gpShop.Id(), (int)UserPurchaseCategory.GeraPointShop, (int)UserPurchaseState.NotBuy);
+				UserPurchase purchase = new UserPurchase(gpShop.Id(), (int)ShopController.SceneType.GP, (int)ShopState.NotPurchased);
 				UserDataManager.Instance.UpdateUserPurchaseList(purchase);
 			}
 
@@ -1026,7 +1036,7 @@ public class GameManager : Singleton<GameManager>
 			List<MasterData.RealMoneyShop> realMoneyShopDataList = RealMoneyShopDatabase.GetAllRealMoneyShopDataList();
 			foreach (var realMoneyShopData in realMoneyShopDataList)
 			{
-				UserPurchase purchase = new UserPurchase(realMoneyShopData.Id(), (int)UserPurchaseCategory.RealMoney, (int)UserPurchaseState.NotBuy);
+				UserPurchase purchase = new UserPurchase(realMoneyShopData.Id(), (int)ShopController.SceneType.DLC, (int)ShopState.NotPurchased);
 				UserDataManager.Instance.UpdateUserPurchaseList(purchase);
 			}
 		}
@@ -1112,7 +1122,7 @@ public class GameManager : Singleton<GameManager>
             });
 
         // 進捗状況を待つ場合は、callbackの処理終了を待つ.
-        if (result == PurchaserManager.BuyFailureResult.Success) {
+        if (result == PurchaserManager.BuyFailureResult.None) {
             while (isWait) {
                 yield return null;
 
@@ -1205,7 +1215,7 @@ public class GameManager : Singleton<GameManager>
 		bool isSuccess = false;
 
 		// ローカルリソースの場合はすぐに終了.
-		if (Singleton<AssetBundleManager>.Instance.UseResourceType == AssetBundleManager.ResouceType.LocalAssetBundle)
+		if (Singleton<AssetBundleManager>.Instance.UseResourceType == AssetBundleManager.ResourceType.LocalAssetBundle)
 		{
 			// ダウンロード進捗SetActiveの代わりに、ダミー処理.
 			if (!isCheck)
@@ -2688,8 +2698,8 @@ public class GameManager : Singleton<GameManager>
 								var purchase =
 									new UserPurchase(
 										musicSingle.Id(),
-										(int)UserPurchaseCategory.RealMoney,
-										(int)UserPurchaseState.PurchasedDownload
+										(int)ShopController.SceneType.DLC,
+										(int)ShopState.Downloaded
 
 									);
 								UserDataManager.Instance.UpdateUserPurchaseList(purchase);
@@ -2941,15 +2951,15 @@ public class GameManager : Singleton<GameManager>
 			return;
 		}
 
-		int purchaseState = (int)UserPurchaseState.PurchasedNotDownload;
+		int purchaseState = (int)ShopState.Purchased;
 
-		UserPurchase purchase = new UserPurchase(data.Id(), (int)UserPurchaseCategory.RealMoney, purchaseState);
+		UserPurchase purchase = new UserPurchase(data.Id(), (int)ShopController.SceneType.DLC, purchaseState);
 		UserDataManager.Instance.UpdateUserPurchaseList(purchase);
 	}
 
 	private void SetUserPurchaseStateNotBuy(int id)
 	{
-		UserPurchase purchase = new UserPurchase(id, (int)UserPurchaseCategory.RealMoney, (int)UserPurchaseState.NotBuy);
+		UserPurchase purchase = new UserPurchase(id, (int)ShopController.SceneType.DLC, (int)ShopState.NotPurchased);
 		UserDataManager.Instance.SetUserPurchaseState(purchase);
 	}
 
@@ -2961,7 +2971,7 @@ public class GameManager : Singleton<GameManager>
 	{
 		int charaId = data.ItemId1();
 
-		Singleton<UserDataManager>.Instance.UpdateUserYoukaiAndInstrument(charaId, (int)EquipStatusType.Using, (int)Level5IDDefine.PromotionCheck.First);
+		Singleton<UserDataManager>.Instance.UpdateUserYoukaiAndInstrument(charaId, 1, (int)InstrumentType.First);
 
 		// 購入したきゃらを取得.
 		UserYoukai uYoukai = Singleton<UserDataManager>.Instance.GetUserYoukaiForYoukaiID(charaId);
@@ -3041,23 +3051,23 @@ public class GameManager : Singleton<GameManager>
     /// <param name="isDownloaded"></param>
     private void UpdateMusicUserPurchase(MasterData.RealMoneyShop data, bool isDownloaded)
 	{
-		UserPurchase purchase = UserDataManager.Instance.GetUserPurchase(data.Id(), (int)UserPurchaseCategory.RealMoney);
+		UserPurchase purchase = UserDataManager.Instance.GetUserPurchase(data.Id(), (int)ShopController.SceneType.DLC);
 
 		if (purchase == null) {
-			purchase = new UserPurchase(data.Id(), (int)UserPurchaseCategory.RealMoney, (int)UserPurchaseState.PurchasedDownload);
+			purchase = new UserPurchase(data.Id(), (int)ShopController.SceneType.DLC, (int)ShopState.Downloaded);
 		}
 
 		// A saved NotBuy state is promoted to downloaded first; the check below can then demote it
 		// to not downloaded when audio is missing.
-		if (purchase.purchaseState == (int)UserPurchaseState.NotBuy) {
-			purchase.purchaseState = (int)UserPurchaseState.PurchasedDownload;
+		if (purchase.purchaseState == (int)ShopState.NotPurchased) {
+			purchase.purchaseState = (int)ShopState.Downloaded;
 		}
 
 		// Only the two purchased states move between each other here; no path sets NotBuy.
-		if (purchase.purchaseState == (int)UserPurchaseState.PurchasedNotDownload && isDownloaded) {
-			purchase.purchaseState = (int)UserPurchaseState.PurchasedDownload;
-		} else if (purchase.purchaseState == (int)UserPurchaseState.PurchasedDownload && !isDownloaded) {
-			purchase.purchaseState = (int)UserPurchaseState.PurchasedNotDownload;
+		if (purchase.purchaseState == (int)ShopState.Purchased && isDownloaded) {
+			purchase.purchaseState = (int)ShopState.Downloaded;
+		} else if (purchase.purchaseState == (int)ShopState.Downloaded && !isDownloaded) {
+			purchase.purchaseState = (int)ShopState.Purchased;
 		}
 
 		UserDataManager.Instance.UpdateUserPurchaseList(purchase);
@@ -3117,9 +3127,9 @@ public class GameManager : Singleton<GameManager>
 	{
 		bool isPurchased = false;
 
-		UserPurchase purchase = UserDataManager.Instance.GetUserPurchase(data.Id(), (int)UserPurchaseCategory.RealMoney);
+		UserPurchase purchase = UserDataManager.Instance.GetUserPurchase(data.Id(), (int)ShopController.SceneType.DLC);
 
-		if (purchase.purchaseState != (int)UserPurchaseState.NotBuy) {
+		if (purchase.purchaseState != (int)ShopState.NotPurchased) {
 			isPurchased = true;
 		}
 
@@ -3171,8 +3181,8 @@ public class GameManager : Singleton<GameManager>
 
             // Adds a NotBuy entry only for Android items that have no entry yet; existing states
             // are never overwritten.
-            if (UserDataManager.Instance.GetUserPurchase(realMoneyShopData.Id(), (int)UserPurchaseCategory.RealMoney) == null) {
-                UserPurchase purchase = new UserPurchase(realMoneyShopData.Id(), (int)UserPurchaseCategory.RealMoney, (int)UserPurchaseState.NotBuy);
+            if (UserDataManager.Instance.GetUserPurchase(realMoneyShopData.Id(), (int)ShopController.SceneType.DLC) == null) {
+                UserPurchase purchase = new UserPurchase(realMoneyShopData.Id(), (int)ShopController.SceneType.DLC, (int)ShopState.NotPurchased);
                 UserDataManager.Instance.UpdateUserPurchaseList(purchase);
 				Debug.Log("購入履歴がない追加コンテンツ発見：realMoneyId:" + realMoneyShopData.Id());
             }

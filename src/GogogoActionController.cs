@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using MusicGameBase;
+using static MusicGameBase;
 
 /// <summary>
 /// Boss whose projectiles start from a charge effect that follows a bone of the model; attacks are

@@ -155,7 +155,7 @@ public class HeaderStatus : MonoBehaviour
 			var UnitDataDeli = Singleton<GameSceneManager>.Instance.DeliveryData as UnitSelectDelivery;
 			
 			// リズムゲームタイトルの場合
-			if (UnitDataDeli != null && (UnitDataDeli.DeliveryType == UnitSelectDelivery.Type.Rhythm || UnitDataDeli.DeliveryType == UnitSelectDelivery.Type.Unknown))
+			if (UnitDataDeli != null && (UnitDataDeli.DeliveryType == UnitSelectDelivery.Type.Rhythm || UnitDataDeli.DeliveryType == UnitSelectDelivery.Type.UnspecifiedScene))
 			{
 				TitleHeader.SetActive(true);
 				for (int i=0; i<TitleObjects.Length;i++)
@@ -372,7 +372,7 @@ public class HeaderStatus : MonoBehaviour
 		
 		foreach (UserMedalAlbumSection uy in Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList())
 		{
-			if (uy.state == (int)MedalAlbumSectionState.New)
+			if (uy.state == (int)GameManager.MedalAlbumSectionState.Notification)
 			{
 				BadgeIcon.SetActive(true);
 				yield break;

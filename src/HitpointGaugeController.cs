@@ -60,7 +60,7 @@ public class HitPointGaugeController : ControllerBase
 
 	internal void StartAppearance()
 	{
-		AppearanceTime = ControllerBase.TimerStart;
+		AppearanceTime = TimerStart;
 	}
 	
 	/// <summary>
@@ -68,7 +68,7 @@ public class HitPointGaugeController : ControllerBase
 	/// </summary>
 	private void UpdateAppearance()
 	{
-		if(ControllerBase.TimerStart <= AppearanceTime && AppearanceTime <= AppearanceTimeMax )
+		if(TimerStart <= AppearanceTime && AppearanceTime <= AppearanceTimeMax )
 		{
 			AppearanceTime += Time.deltaTime;
 			Vector3 pos = this.transform.localPosition;

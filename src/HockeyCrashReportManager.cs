@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using PublicDefinition;
 
 /// <summary>
 /// HockeyApp CrashReport送信管理クラス

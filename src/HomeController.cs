@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameDataEnum;
 using UnityEngine.UI;
 
 public class HomeController : UseSceneBase {
@@ -283,9 +282,9 @@ public class HomeController : UseSceneBase {
 		List<int> charaIdList = new List<int>();
 		foreach (var item in realMoneyShopList)
 		{
-			if (item.PlatformId() == (int)RealMoneyShopPlatform.Android)
+			if (item.PlatformId() == (int)ClientType.Android)
 			{
-				if (item.Category() == (int)RealMoneyShopCategory.Chara)
+				if (item.Category() == (int)RealMoneyShopCategory.Youkai)
 				{
 					charaIdList.Add(item.ItemId1());
 				}
@@ -339,9 +338,9 @@ public class HomeController : UseSceneBase {
 		List<int> realMoneyCharaIdList = new List<int>();
 		foreach (var item in realMoneyShopList)
 		{
-			if (item.PlatformId() == (int)RealMoneyShopPlatform.Android)
+			if (item.PlatformId() == (int)ClientType.Android)
 			{
-				if (item.Category() == (int)RealMoneyShopCategory.Chara)
+				if (item.Category() == (int)RealMoneyShopCategory.Youkai)
 				{
 					realMoneyCharaIdList.Add(item.ItemId1());
 				}
@@ -602,7 +601,7 @@ public class HomeController : UseSceneBase {
 		if (Singleton<GameManager>.Instance.IsRhythmMode ()) {
 			setData.YoukaiAppealActivations = new []{youkaiIds[0], youkaiIds[1], youkaiIds[2]};
 		}
-		GameSceneName sceneName = setData.IsAttackMode ? GameSceneName.InGameAttack : GameSceneName.InGameSolo;
+		GameSceneName sceneName = setData.IsAttackMode ? GameSceneName.LiveBattle : GameSceneName.LiveRhythm;
 		Singleton<GameSceneManager>.Instance.ChangeScene(sceneName, setData);
 	}
 
@@ -1082,7 +1081,7 @@ public class HomeController : UseSceneBase {
 
 		var userStageList = Singleton<UserDataManager>.Instance.GetUserStageList ();
 		foreach (var userStage in userStageList) {
-			if (userStage.state == (int)StageState.Open) {
+			if (userStage.state == (int)UserStage.StageState.Clear) {
 				continue;
 			}
 
@@ -1379,7 +1378,7 @@ public class HomeController : UseSceneBase {
 			var music = MusicDatabase.GetDataFromID(score.MusicId());
 
 			// チュートリアル楽曲は弾く
-			if (music.Category() == (int)Category.Tutrial) {
+			if (music.Category() == MasterData.Music.CATEGORY.TUTORIAL) {
 				continue;
 			}
 			if (score.MusicId() != musicId) {

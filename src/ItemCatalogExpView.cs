@@ -130,32 +130,32 @@ public class ItemCatalogExpView : MonoBehaviour
         {
             // Each number object shows the same maximum level. The image sizes are reset after
             // every SetNumber so digit sprites keep their native size.
-            GameManager.Instance.SetNumber(imageObj.GetNumbers(), maxLevel);
+            GameManager.Instance.SetNumber(imageObj.GetNumbers(), maxLevel, SpriteTextCategory.Exp);
             SetImageNativeSize(imageObj.GetNumbers());
         }
 
         //レベル
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Level].GetNumbers(), currentYoukai.level);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Level].GetNumbers(), currentYoukai.level, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Level].GetNumbers());
 
         //技
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Technique].GetNumbers(), currentYoukai.technique);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Technique].GetNumbers(), currentYoukai.technique, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Technique].GetNumbers());
 
         //妖
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Performance].GetNumbers(), currentYoukai.performance);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Performance].GetNumbers(), currentYoukai.performance, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Performance].GetNumbers());
 
         //体
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Hp].GetNumbers(), currentYoukai.hp);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Hp].GetNumbers(), currentYoukai.hp, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Hp].GetNumbers());
 
         //速
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Agility].GetNumbers(), currentYoukai.agility);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Agility].GetNumbers(), currentYoukai.agility, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Agility].GetNumbers());
 
         //防
-        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Def].GetNumbers(), currentYoukai.defense);
+        GameManager.Instance.SetNumber(ParamterCountList[(int)ParamterType.Def].GetNumbers(), currentYoukai.defense, SpriteTextCategory.Exp);
         SetImageNativeSize(ParamterCountList[(int)ParamterType.Def].GetNumbers());
 
         // 増加予想
@@ -180,9 +180,9 @@ public class ItemCatalogExpView : MonoBehaviour
     private void SetPredictionStatusNum(int index, int value)
     {
         // Both the base and the overlay number show the same predicted value.
-        GameManager.Instance.SetNumber(PredictionParamterCountBaseList[index].GetNumbers(), value);
+        GameManager.Instance.SetNumber(PredictionParamterCountBaseList[index].GetNumbers(), value, SpriteTextCategory.Exp);
         SetImageNativeSize(PredictionParamterCountBaseList[index].GetNumbers());
-        GameManager.Instance.SetNumber(PredictionParamterCountList[index].GetNumbers(), value);
+        GameManager.Instance.SetNumber(PredictionParamterCountList[index].GetNumbers(), value, SpriteTextCategory.Exp);
         SetImageNativeSize(PredictionParamterCountList[index].GetNumbers());
     }
 
@@ -249,7 +249,7 @@ public class ItemCatalogExpView : MonoBehaviour
     {
         for (int i = 0; i < SelectedExpBallCountTextList.Length; i++)
         {
-            GameManager.Instance.SetNumber(SelectedExpBallCountTextList[i].GetNumbers(), selectedExpBallCountList[i]);
+            GameManager.Instance.SetNumber(SelectedExpBallCountTextList[i].GetNumbers(), selectedExpBallCountList[i], SpriteTextCategory.Exp);
             SetImageNativeSize(SelectedExpBallCountTextList[i].GetNumbers());
         }
     }
@@ -264,7 +264,7 @@ public class ItemCatalogExpView : MonoBehaviour
         // follows the text list's length.
         for (int i = 0; i < StockExpBallCountTextList.Length; i++)
         {
-            GameManager.Instance.SetNumber(StockExpBallCountTextList[i].GetNumbers(), stockExpBallCountList[i]);
+            GameManager.Instance.SetNumber(StockExpBallCountTextList[i].GetNumbers(), stockExpBallCountList[i], SpriteTextCategory.Exp);
             SetImageNativeSize(StockExpBallCountTextList[i].GetNumbers());
         }
     }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MusicGameBase;
+using static MusicGameBase;
 
 /// <summary>
 /// Boss that throws up to five umbrellas, each with its own state machine; each thrown umbrella
@@ -406,7 +406,7 @@ public sealed class KabukiActionController : AudienceBossBase
         obj.GetComponent<Animator>().SetTrigger("Start");
         // Bomb takes the umbrella's current angles, so this must run before bulletObj, its parent,
         // is destroyed.
-        obj.Init(pos, Umbrellas[index].transform.localEulerAngles);
+        obj.Init(pos, Umbrellas[index].transform.localEulerAngles, null, null);
         CheckUmbrellaHit(index);
         Destroy(bulletObj);
     }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MusicGameBase;
+using static MusicGameBase;
 
 /// <summary>
 /// Boss that only uses area attacks; CurrentAttackPatternValue picks the wait trigger, attack

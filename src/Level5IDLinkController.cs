@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SoftBank.SpWidget;
 
 public class Level5IDLinkController : MonoBehaviour {
 	[SerializeField]

@@ -86,12 +86,12 @@ public class Level5IDRewardGetController : MonoBehaviour {
     // fails.
     if (rewardData.Item1Id > 0) {
       var rewardItem = Database<MasterData.Item>.Get(rewardData.Item1Id);
-      if (rewardItem.Category() == (int)WebAPI.DEFINE.ITEM_CATEGORY.YOUKAI) {
+      if (rewardItem.Category() == (int)ItemCategory.Youkai) {
         this.GetYoukai(rewardData);
       }
     } else if (rewardData.Item2Id > 0) {
       var rewardItem = Database<MasterData.Item>.Get(rewardData.Item2Id);
-      if (rewardItem.Category() == (int)WebAPI.DEFINE.ITEM_CATEGORY.CONSUMABLE) {
+      if (rewardItem.Category() == (int)ItemCategory.Consumable) {
         this.GetConsumableItem(rewardData);
       }
     }

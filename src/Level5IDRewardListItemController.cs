@@ -91,7 +91,7 @@ public class Level5IDRewardListItemController : MonoBehaviour {
     if (reward.Item1Id > 0) {
       var youkaiItem = Database<MasterData.Item>.Get(reward.Item1Id);
 
-      if (youkaiItem.Category() == (int)WebAPI.DEFINE.ITEM_CATEGORY.YOUKAI) {
+      if (youkaiItem.Category() == (int)ItemCategory.Youkai) {
         yield return RunSetYoukaiReward(reward, youkaiItem);
       }
     } else if (reward.Item2Id > 0) {

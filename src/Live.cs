@@ -223,7 +223,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 							{
 								UpdatePlay_MoveCamera();
 							}
-							else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealInput)
+							else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealWaza)
 							{
 								if (AppealController.UpdateAppealWaza(SelectWhellNumber))
 								{
@@ -239,7 +239,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 						{
 							UpdatePlay_MoveCameraTarget(MusicGameBase.CameraKind.Main, ref MainCameraTransform);
 						}
-						else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealInput)
+						else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealWaza)
 						{
 							if (AppealController.UpdateAppealWaza(SelectWhellNumber))
 							{
@@ -400,7 +400,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 						{
 							UpdatePlay_MoveCameraTarget(MusicGameBase.CameraKind.Main, ref MainCameraTransform);
 						}
-						else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealInput)
+						else if (CurrentMusicMode == MusicGameBase.MusicMode.AppealWaza)
 						{
 							if (AppealController.UpdateAppealWaza(SelectWhellNumber))
 							{
@@ -1561,7 +1561,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 			SetCharaOffScreenPos(false);
 		}
 
-		//MusicMode.AppealInput中にAudienceManager等を値がnullになっていることがあるためnullチェック
+		//MusicMode.AppealWaza中にAudienceManager等を値がnullになっていることがあるためnullチェック
 		if (AudienceManager != null)
 		{
 			AudienceManager.SetStopAudience(true);

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using MasterData;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using System;
 using System.Linq;
 
@@ -950,7 +951,7 @@ public class LiveResultController : UseSceneBase
                                 else if (Singleton<UserDataManager>.Instance.GetCurrentLastBossState() == 1)
                                 {
                                     Singleton<UserDataManager>.Instance.SetCurrentLastBossState(2);
-                                    Singleton<UserDataManager>.Instance.SetGameClear((int)GameClearStatus.LastBossClear);
+                                    Singleton<UserDataManager>.Instance.SetGameClear((int)LastBossDefine.GameClear.Clear);
                                     Singleton<UserDataManager>.Instance.Save();
                                 }
                             }
@@ -1029,7 +1030,7 @@ public class LiveResultController : UseSceneBase
         for (var i = 0; i < currentUserMusicList.Count; ++i)
         {
             var musicScore = MusicScore.Get(currentUserMusicList[i].music_score_id);
-            if (Music.Get(musicScore.MusicId()).Category() == (int)MusicCategory.Dlc || Music.Get(musicScore.MusicId()).Category() == (int)MusicCategory.DlcBoss)
+            if (Music.Get(musicScore.MusicId()).Category() == (int)MusicCategory.RealMoney || Music.Get(musicScore.MusicId()).Category() == (int)MusicCategory.GpShop)
             {
                 // Several scores of the same track would list it more than once. Keeping ids
                 // unique gives each track the same chance.
@@ -1652,7 +1653,7 @@ public class LiveResultController : UseSceneBase
         }
         // Music score items are dropped here because they were already shown one by one in the
         // dialog chain.
-        RewardItems.RemoveAll((UserDropItem item) => { return Item.Get(item.item_id).Category() == (int)ItemType.MusicScore; });
+        RewardItems.RemoveAll((UserDropItem item) => { return Item.Get(item.item_id).Category() == (int)ItemCategory.MusicScore; });
         PlaySe(SoundDefine.SeNumber.DropItem);
         for (int i = 0; i < ItemControllerList.Count; i++)
         {
@@ -1812,7 +1813,7 @@ public class LiveResultController : UseSceneBase
             musicScoreList = new List<UserDropItem>();
             for (int i = 0; i < dropItemList.Count; i++)
             {
-                if (Item.Get(dropItemList[i].item_id).Category() == (int)ItemType.MusicScore)
+                if (Item.Get(dropItemList[i].item_id).Category() == (int)ItemCategory.MusicScore)
                 {
                     musicScoreList.Add(dropItemList[i]);
                 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using MasterData;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 /// <summary>
 /// リザルト数値ベース

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Effect;
 
 /// <summary>
 /// 経験値を増加させるスクリプト

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Effect;
 
 /// <summary>
 ///  妖怪のレベルを管理するコントローラー

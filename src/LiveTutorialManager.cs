@@ -169,7 +169,7 @@ public class LiveTutorialManager : ControllerBase {
         StartCoroutine( SetNextMessage( isNextPage, CurrentMessageType, true, false ) );
 
         // 二択が選ばれるまでループ
-        while (YesNoDialog.GetButtonResult() == YesNoStatus.Default)
+        while (YesNoDialog.GetButtonResult() == YesNoStatus.None)
         {
             yield return null;
         }
@@ -186,7 +186,7 @@ public class LiveTutorialManager : ControllerBase {
                                     BranchForSelectedNoWhisperVoice);
 
             // Yesを押すまで、待機
-            while (YesNoDialog.GetButtonResult() == YesNoStatus.Default)
+            while (YesNoDialog.GetButtonResult() == YesNoStatus.None)
             {
                 yield return null;
             }
@@ -298,7 +298,7 @@ public class LiveTutorialManager : ControllerBase {
 		}
 
 		// 結果が出るまでループ
-		while (YesNoDialog.GetButtonResult() == YesNoStatus.Default)
+		while (YesNoDialog.GetButtonResult() == YesNoStatus.None)
         {
             yield return null;
         }

@@ -781,7 +781,7 @@ public abstract class LocalApiBase {
 			if(uniqueID != 0){
 				// A mission tied to a unique youkai other than the player's yields null instead of
 				// an updated mission.
-				if(Singleton<UserDataManager>.Instance.MyData.unique_youkai != (ActorUniqueYoukai)uniqueID){
+				if(Singleton<UserDataManager>.Instance.MyData.unique_youkai != (UserData.UniqueYoukai)uniqueID){
 					return null;
 				}
 			}
@@ -854,7 +854,7 @@ public abstract class LocalApiBase {
 				//難易度が簡単なので、譜面データベースから楽曲を取得できる
 				Music musicData = Database<Music>.Get(mapData.MusicId());
 				// 「アドバイ」はリズムゲームで遊べないので除外
-				if (musicData.Category() == (int)MusicSelectController.MusicCategory.ADVICE) {
+				if (musicData.Category() == MasterData.Music.CATEGORY.ADVENTURE) {
 					continue;
 				}
 				// 以下の確認条件は、上記過程を通過した楽曲のみが対応

@@ -1,4 +1,3 @@
-using JsonString;
 using MasterData;
 using System;
 using System.Collections;
@@ -204,6 +203,38 @@ public class LocalServerManager : Singleton<LocalServerManager>
 			case MasterDataDefineLabel.MessageAccountSignUp :
 				{
 					var proc = new ApiAccountSignUp();
+					yield return StartCoroutine(proc.Send(postData, headers));
+					receive = proc.Receive;
+					error = proc.Error;
+					break;
+				}
+			case MasterDataDefineLabel.MessageAccountDeleteSaveData :
+				{
+					var proc = new ApiAccountDeleteSaveData();
+					yield return StartCoroutine(proc.Send(postData, headers));
+					receive = proc.Receive;
+					error = proc.Error;
+					break;
+				}
+			case MasterDataDefineLabel.MessageAccountSelectAccountData :
+				{
+					var proc = new ApiAccountSelectAccountData();
+					yield return StartCoroutine(proc.Send(postData, headers));
+					receive = proc.Receive;
+					error = proc.Error;
+					break;
+				}
+			case MasterDataDefineLabel.MessageShopPurchaseAtGooglePlay :
+				{
+					var proc = new ApiShopPurchaseAtGooglePlay();
+					yield return StartCoroutine(proc.Send(postData, headers));
+					receive = proc.Receive;
+					error = proc.Error;
+					break;
+				}
+			case MasterDataDefineLabel.MessageShopPurchaseAtAppStore :
+				{
+					var proc = new ApiShopPurchaseAtAppStore();
 					yield return StartCoroutine(proc.Send(postData, headers));
 					receive = proc.Receive;
 					error = proc.Error;
@@ -469,7 +500,7 @@ sealed class ApiAccountLogin : LocalApiBase
 		savedata.Add("max_medal", 100);
 		savedata.Add("appeal_clear_count", 0);
 		savedata.Add("login_days", 0);
-		savedata.Add("tutorial_state", (int)Tutorial.STATE.PROLOGUE);
+		savedata.Add("tutorial_state", (int)UserData.TutorialState.Unfinished);
 		savedata.Add("tutorial_sequence", 0);
 		savedata.Add("unique_youkai",0);
 
@@ -788,7 +819,7 @@ sealed class ApiDebugGetAllUserMusicScores : LocalApiBase
 				dupc.Add("is_rhythm_full_hp", 0);
 				dupc.Add("is_rhythm_in_artist_youkai", 0);
 				dupc.Add("created_at", 0);
-				dupc.Add("possession_state", (int)UserMusic.MUSIC_STATE_CLEAR);
+				dupc.Add("possession_state", (int)PossessionState.New);
 				list.Add(dupc);
 			}
 		}

@@ -76,7 +76,7 @@ public class MelmeZoBaseAPI
 			}
 			else
 			{
-				MelmeZoBaseResponseParameter response = JsonUtility.FromJson<MelmeZoBaseResponseParameter>(request.downloadHandler.text);
+				MelmeZoBaseResponseParameter response = UnityEngine.JsonUtility.FromJson<MelmeZoBaseResponseParameter>(request.downloadHandler.text);
 
 				Debug.Log("result : " + response.result);
 

@@ -52,7 +52,7 @@ public class MelmeZoPurchaseLogEntryAPI : MelmeZoBaseAPI
 				// the expected one.
 				if (!string.IsNullOrEmpty(response.message))
 				{
-					MelmeZoPurchaseLogEntryResponseParameter responseParam = JsonUtility.FromJson<MelmeZoPurchaseLogEntryResponseParameter>(response.message);
+					MelmeZoPurchaseLogEntryResponseParameter responseParam = UnityEngine.JsonUtility.FromJson<MelmeZoPurchaseLogEntryResponseParameter>(response.message);
 					callbackResponse(responseParam);
 				}
 				else 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing.MiniJSON;
 
 /// <summary>
 /// Owns the open and close state of the menu panel and starts every scene change reached from it.

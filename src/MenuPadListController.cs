@@ -266,7 +266,7 @@ public class MenuPadListController : MonoBehaviour {
         yield return this.StartCoroutine(this.RunGetUserMissions()); // ミッション取得.
         foreach (var ms in this.UserMissions)
         {
-            if (ms.state == (int)MissionState.NEW) // 未受注.
+            if (ms.state == (int)MissionState.Complete) // 未受注.
             {
                 isNew = true;
                 break;

@@ -7,7 +7,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageAccountCreateUser : Message
 {
-	internal MessageAccountCreateUser(MessageAccountCreateUser.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageAccountCreateUser(MessageAccountCreateUser.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

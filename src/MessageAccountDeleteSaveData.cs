@@ -7,7 +7,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageAccountDeleteSaveData : Message
 {
-	internal MessageAccountDeleteSaveData(MessageAccountDeleteSaveData.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageAccountDeleteSaveData(MessageAccountDeleteSaveData.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageAccountGetAccountData : Message
 {
-	internal MessageAccountGetAccountData(MessageAccountGetAccountData.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageAccountGetAccountData(MessageAccountGetAccountData.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

@@ -7,7 +7,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageAccountLogin : Message
 {
-    internal MessageAccountLogin(MessageAccountLogin.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageAccountLogin(MessageAccountLogin.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

@@ -7,7 +7,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageAccountSignUp : Message
 {
-	internal MessageAccountSignUp(MessageAccountSignUp.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageAccountSignUp(MessageAccountSignUp.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

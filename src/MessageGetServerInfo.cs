@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageGetServerInfo : Message
 {
-	internal MessageGetServerInfo(MessageGetServerInfo.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageGetServerInfo(MessageGetServerInfo.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageMissionGetUserMissions : Message
 {
-	internal MessageMissionGetUserMissions(Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageMissionGetUserMissions(Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 	}
 

@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageQuestBeginLive : Message
 {
-	internal MessageQuestBeginLive(MessageQuestBeginLive.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+	internal MessageQuestBeginLive(MessageQuestBeginLive.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
 	{
 		this.SendData = sendData;
 	}

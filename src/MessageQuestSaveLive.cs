@@ -9,7 +9,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageQuestSaveLive : Message
 {
-    internal MessageQuestSaveLive(MessageQuestSaveLive.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageQuestSaveLive(MessageQuestSaveLive.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

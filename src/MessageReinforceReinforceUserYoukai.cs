@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageReinforceReinforceUserYoukai : Message
 {
-    internal MessageReinforceReinforceUserYoukai(MessageReinforceReinforceUserYoukai.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageReinforceReinforceUserYoukai(MessageReinforceReinforceUserYoukai.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

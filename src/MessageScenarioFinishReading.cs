@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageScenarioFinishReading : Message
 {
-    internal MessageScenarioFinishReading(MessageScenarioFinishReading.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageScenarioFinishReading(MessageScenarioFinishReading.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

@@ -8,7 +8,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageShopPurchaseAtAppStore : Message
 {
-    internal MessageShopPurchaseAtAppStore(MessageShopPurchaseAtAppStore.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageShopPurchaseAtAppStore(MessageShopPurchaseAtAppStore.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

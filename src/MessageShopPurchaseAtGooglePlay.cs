@@ -9,7 +9,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageShopPurchaseAtGooglePlay : Message
 {
-    internal MessageShopPurchaseAtGooglePlay(MessageShopPurchaseAtGooglePlay.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageShopPurchaseAtGooglePlay(MessageShopPurchaseAtGooglePlay.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

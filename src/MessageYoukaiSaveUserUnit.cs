@@ -7,7 +7,7 @@ using System.Reflection;
 [Serializable]
 internal sealed class MessageYoukaiSaveUserUnit : Message
 {
-    internal MessageYoukaiSaveUserUnit(MessageYoukaiSaveUserUnit.MessageSendData sendData, Message.FinishedCallback onFinished) : base(onFinished)
+    internal MessageYoukaiSaveUserUnit(MessageYoukaiSaveUserUnit.MessageSendData sendData, Message.FinishedCallback onFinished = null) : base(onFinished)
     {
         base.SendData = sendData;
     }

@@ -512,7 +512,7 @@ public class MissionController : UseSceneBase
 			// Only the first reward slot of the mission decides the dialog type; other slots are
 			// not shown here.
 			MasterData.Item item = Database<MasterData.Item>.Get(mission.ItemId1());
-			if(item.Category() == (int)ItemCategory.STONE )
+			if(item.Category() == (int)ItemCategory.Consumable )
 			{
 				OpenGetItemDialog( mission.ItemId1() , mission.ItemCount1(),0, 
 				                  () =>
@@ -533,7 +533,7 @@ public class MissionController : UseSceneBase
 								  });
 										
 			}
-			else if(item.Category() == (int)ItemCategory.YOUKAI)
+			else if(item.Category() == (int)ItemCategory.Youkai)
 			{
 				//現在のレベルに必要な経験値を越えた分を経験値とする
 				int youleId = Database<MasterData.Item>.Get(mission.ItemId1()).YoukaiId();
@@ -580,7 +580,7 @@ public class MissionController : UseSceneBase
      
 			}
 			//同好会メダルGET				
-			else if(item.Category() == (int)ItemCategory.SAKURA_MEDAL )
+			else if(item.Category() == (int)ItemCategory.YoukaiMedal )
 			{
 				YoukaiAndMedalGetAnimation( mission.ItemId1(), true, 
 				() => 
@@ -593,7 +593,7 @@ public class MissionController : UseSceneBase
 			}
 			
 			//楽譜GET
-			else if(item.Category() == (int)ItemCategory.MUSIC_SCORE )
+			else if(item.Category() == (int)ItemCategory.MusicScore )
 			{
 				// The second item ID is passed so the dialog can show the paired item; a zero
 				// would make OpenGetItemDialog take the single-item layout.
@@ -687,13 +687,13 @@ public class MissionController : UseSceneBase
 			{
 				UserMission CheckMission = userMissionList[i];
 				//報酬受け取り可能の場合
-				if(CheckMission.state == (int)MissionState.REWARD_ALREADY_RECEIVED)
+				if(CheckMission.state == (int)MissionState.Complete)
 				{
 					MasterData.Mission mission = Database<MasterData.Mission>.Get(CheckMission.mission_id);
 					MasterData.Item item = Database<MasterData.Item>.Get(mission.ItemId1());
 					
 					//報酬が石の場合のみ、受け取る
-					if(item.Category() == (int)ItemCategory.STONE )
+					if(item.Category() == (int)ItemCategory.Consumable )
 					{
 						getItemList.Add(CheckMission.mission_id);
 					}

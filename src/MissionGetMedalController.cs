@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using MasterData;
 
 /// <summary>
@@ -145,7 +146,7 @@ public class MissionGetMedalController : MonoBehaviour
             yield return 0;
         }
 
-        SerifText.CloseWindow();
+        SerifText.CloseWindow(null);
 
         // Leaves a pause between the closed line window and the result message.
         yield return new WaitForSeconds(SerifStandByTime);
@@ -176,7 +177,7 @@ public class MissionGetMedalController : MonoBehaviour
 
     private void ShowGetItemWindow(string message)
     {
-        GetItemWindow.StartDialogScenario(message, null);
+        GetItemWindow.StartDialogScenario(message, null, null);
         CloseButton.SetActive(true);
     }
 

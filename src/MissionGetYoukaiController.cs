@@ -248,7 +248,7 @@ public class MissionGetYoukaiController : MonoBehaviour
             yield return 0;
         }
 
-        SerifText.CloseWindow();
+        SerifText.CloseWindow(null);
 
         yield return new WaitForSeconds(SerifStandByTime);
         // Names of 6 characters or fewer use the one-line system message; 7 or more use the second
@@ -280,7 +280,7 @@ public class MissionGetYoukaiController : MonoBehaviour
 
     private void ShowGetItemWindow(string message)
     {
-        GetItemWindow.StartDialogScenario(message, null);
+        GetItemWindow.StartDialogScenario(message, null, null);
         SoundManager.Instance.PlaySe(SoundDefine.SeNumber.GetYoukai);
         CloseButton.SetActive(true);
     }

@@ -49,11 +49,11 @@ public class MissionItemUIView : MonoBehaviour {
     public void UpdateContent() {
         // For a state outside Progress, Complete and Received, the panels keep their previous
         // visibility.
-        if (UIController.State == (int)MissionDefine.State.Progress) {
+        if (UIController.State == (int)MissionState.Progress) {
             SetActivePanel(true, false, false);
-        } else if (UIController.State == (int)MissionDefine.State.Complete) {
+        } else if (UIController.State == (int)MissionState.Complete) {
             SetActivePanel(false, true, false);
-        } else if (UIController.State == (int)MissionDefine.State.Received) {
+        } else if (UIController.State == (int)MissionState.Received) {
             SetActivePanel(false, false, true);
         }
 
@@ -67,8 +67,8 @@ public class MissionItemUIView : MonoBehaviour {
         var mission = Database<MasterData.Mission>.Get(UIController.ID);
         int missionConditionType = mission.Condition();
         // Only the Youkai level and music play count conditions show the achievement icon.
-        bool isAchievement = missionConditionType == (int)MissionDefine.MissionCondition.YouakiLevel ||
-                            missionConditionType == (int)MissionDefine.MissionCondition.MusicPlayCount;
+        bool isAchievement = missionConditionType == (int)MissionData.MissionCondition.AppointYoukaiLevel ||
+                            missionConditionType == (int)MissionData.MissionCondition.MusicClear;
         AchievementIcon.SetActive(isAchievement);
 
         var category = (ItemCategory)item.Category();

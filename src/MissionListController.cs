@@ -162,7 +162,7 @@ public class MissionListController : MonoBehaviour
 
             // ListDataをソート
             ListData.Sort((a, b) =>
-                  SortManager.CompositeSort((float)(a.ConditionalCount / a.ConditionalNum), (float)(b.ConditionalCount / b.ConditionalNum), a.ID, b.ID, a.State, b.State, 3,
+                  SortManager.CompositeSort((int)(a.ConditionalCount / a.ConditionalNum), (int)(b.ConditionalCount / b.ConditionalNum), a.ID, b.ID, a.State, b.State, 3,
                   SortManager.SortedBy.Descending, SortManager.SortedBy.Ascending));
 
             // The claim-all button is shown only if some mission is achieved but unclaimed (state
@@ -180,36 +180,36 @@ public class MissionListController : MonoBehaviour
 
             // All four tabs get fresh lists, so a tab with no missions is empty rather than
             // missing. Missions in any other category are left out.
-            CategoryListData[(int)MissionCategory.Collection] = new List<MissionListData>();
-            CategoryListData[(int)MissionCategory.Rhythm] = new List<MissionListData>();
-            CategoryListData[(int)MissionCategory.Production] = new List<MissionListData>();
-            CategoryListData[(int)MissionCategory.All] = new List<MissionListData>();
+            CategoryListData[(int)MissionCategory.ArtistYoukai] = new List<MissionListData>();
+            CategoryListData[(int)MissionCategory.LiveRhythm] = new List<MissionListData>();
+            CategoryListData[(int)MissionCategory.LiveBattle] = new List<MissionListData>();
+            CategoryListData[(int)MissionCategory.Other] = new List<MissionListData>();
 
             foreach (var item in ListData)
             {
                 switch (item.Category)
                 {
-                    case (int)MissionCategory.Collection:
-                        CategoryListData[(int)MissionCategory.Collection].Add(item);
+                    case (int)MissionCategory.ArtistYoukai:
+                        CategoryListData[(int)MissionCategory.ArtistYoukai].Add(item);
                         break;
-                    case (int)MissionCategory.Rhythm:
-                        CategoryListData[(int)MissionCategory.Rhythm].Add(item);
+                    case (int)MissionCategory.LiveRhythm:
+                        CategoryListData[(int)MissionCategory.LiveRhythm].Add(item);
                         break;
-                    case (int)MissionCategory.Production:
-                        CategoryListData[(int)MissionCategory.Production].Add(item);
+                    case (int)MissionCategory.LiveBattle:
+                        CategoryListData[(int)MissionCategory.LiveBattle].Add(item);
                         break;
-                    case (int)MissionCategory.All:
-                        CategoryListData[(int)MissionCategory.All].Add(item);
+                    case (int)MissionCategory.Other:
+                        CategoryListData[(int)MissionCategory.Other].Add(item);
                         break;
                 }
             }
 
             // HintMarkList is indexed by the category value, so its order must match
             // MissionCategory.
-            UpdateTabHintMark(CategoryListData[(int)MissionCategory.Collection], HintMarkList[(int)MissionCategory.Collection]);
-            UpdateTabHintMark(CategoryListData[(int)MissionCategory.Rhythm], HintMarkList[(int)MissionCategory.Rhythm]);
-            UpdateTabHintMark(CategoryListData[(int)MissionCategory.Production], HintMarkList[(int)MissionCategory.Production]);
-            UpdateTabHintMark(CategoryListData[(int)MissionCategory.All], HintMarkList[(int)MissionCategory.All]);
+            UpdateTabHintMark(CategoryListData[(int)MissionCategory.ArtistYoukai], HintMarkList[(int)MissionCategory.ArtistYoukai]);
+            UpdateTabHintMark(CategoryListData[(int)MissionCategory.LiveRhythm], HintMarkList[(int)MissionCategory.LiveRhythm]);
+            UpdateTabHintMark(CategoryListData[(int)MissionCategory.LiveBattle], HintMarkList[(int)MissionCategory.LiveBattle]);
+            UpdateTabHintMark(CategoryListData[(int)MissionCategory.Other], HintMarkList[(int)MissionCategory.Other]);
 
         }
 
@@ -287,12 +287,12 @@ public class MissionListController : MonoBehaviour
             var mission = Database<Mission>.Get(missionData.Id);
             // Achieved and discarded missions open a detail dialog. A gold reward uses the normal
             // dialog unless the condition is 17, which uses the large one.
-            if ((missionData != null && userMission.state == (int)MissionState.Achievement) || userMission.state == (int)MissionState.Destroyed)
+            if ((missionData != null && userMission.state == (int)MissionState.Progress) || userMission.state == (int)MissionState.Received)
             {
                 DialogController dialog = null;
 
                 var item = Database<Item>.Get(missionData.RewardItemID1);
-                if (item.Category() == (int)ItemCategory.Gold && missionData.Condition != UseLargeDialogMissionCondition)
+                if (item.Category() == (int)ItemCategory.System && missionData.Condition != UseLargeDialogMissionCondition)
                 {
                     DialogOpen = true;
 
@@ -327,7 +327,7 @@ public class MissionListController : MonoBehaviour
                     });
                 }
             }
-            else if (userMission.state == (int)MissionState.UnReceiveReward)
+            else if (userMission.state == (int)MissionState.Complete)
             {
                 var array = new int[] { id };
                 StartCoroutine(CurrentMissionController.CoReceiveMissionReward(array));
@@ -350,7 +350,7 @@ public class MissionListController : MonoBehaviour
         var hintActive = false;
         for (var i = 0; i < listData.Count; i++)
         {
-            if (listData[i].State == (int)MissionState.UnReceiveReward)
+            if (listData[i].State == (int)MissionState.Complete)
             {
                 hintActive = true;
                 break;

@@ -1,6 +1,5 @@
 using UnityEngine;
-using MusicGameDefine;
-using MusicGameBase;
+using static MusicGameBase;
 
 /// <summary>
 /// Three-headed boss; each head has its own animator, attack flag and pending count, so attacks

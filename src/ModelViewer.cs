@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MusicGameDefine;
+using static MusicGameDefine;
 
 public class ModelViewer : MonoBehaviour {
 	private static List<CameraData> CameraPointList = new List<CameraData>(); //カメラ情報を保持するリスト

@@ -2,8 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using System;
-using MusicGameDefine;
 using MasterData;
 using System.IO;
 using UnityEngine.EventSystems;
@@ -239,7 +239,7 @@ class ModelViewerApk : UseSceneBase
         if (IsUpdateAppeal)
         {
             // 演出起動
-            if (AppealController.UpdateAppealWaza())
+            if (AppealController.UpdateAppealWaza(0))
             {
                 ViewCamera.gameObject.SetActive(true);
                 ViewCanvas.gameObject.SetActive(true);
@@ -491,7 +491,7 @@ class ModelViewerApk : UseSceneBase
                 }
 
                 IsCreateModel = false;
-            }
+            }, true
         );
 
         // アピールボイス音
@@ -512,7 +512,7 @@ class ModelViewerApk : UseSceneBase
             AnimInstrument.SetTrigger("Reset");
         }
 
-        AppealController.EndAppealViewer();
+        AppealController.EndAppealViewer(0);
         AppealController.ReadData(0, CharaDataList[Number].IDList[InstNumber], 0, true);
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MusicGameDefine;
 using System;
 public class MusicCollectionDownloadWindowView : DialogViewBase
 {

@@ -2205,7 +2205,7 @@ public class MusicCollectionListController : MonoBehaviour
                 // three chart items, and all of their songs are collected.
                 for (int j = startID; j <= endID; j++)
                 {
-                    MasterData.RealMoneyShop rm = RealMoneyShopDatabase.GetDataFromSortNum(rms.PlatformId(), j, (int)ShopCategory.Category.OmakeGekifu);
+                    MasterData.RealMoneyShop rm = RealMoneyShopDatabase.GetDataFromSortNum(rms.PlatformId(), j, (int)RealMoneyShopCategory.MusicScore);
                     mList.Add(MusicScoreDatabase.GetDataFromID(rm.ItemId1()));
                     mList.Add(MusicScoreDatabase.GetDataFromID(rm.ItemId2()));
                     mList.Add(MusicScoreDatabase.GetDataFromID(rm.ItemId3()));

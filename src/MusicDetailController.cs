@@ -9,6 +9,14 @@ public class MusicDetailController : MonoBehaviour
     /// <summary>
     /// Ordered from lowest to highest tier; Max is the count, used as array length and loop bound.
     /// </summary>
+    /// <summary>
+    /// ダイアログの呼び出し元（Init の status）
+    /// </summary>
+    public enum DialogType
+    {
+        MusicSelect = 1,    // 難易度画面からのダイアログ
+    }
+
     public enum Rank
     {
         C,
@@ -330,8 +338,8 @@ public class MusicDetailController : MonoBehaviour
         DialogController dialog = null;
 
         // スコア以外なら商品１個だけ表示
-        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Mediapoint
-            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Coin)
+        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.System
+            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Consumable)
         {
             dialog = DialogController.StartMusicDetailRankInfoDialog(DialogController.MusicDetailRankInfo.Item, 0, rankCount,
             rankItemID, rankItemCount, () =>
@@ -415,8 +423,8 @@ public class MusicDetailController : MonoBehaviour
 
         DialogController dialog = null;
 
-        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Mediapoint
-            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Coin)
+        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.System
+            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Consumable)
         {
             dialog = DialogController.StartMusicDetailRankInfoDialog(DialogController.MusicDetailRankInfo.Item, 1, rankCount,
            rankItemID, rankItemCount, () =>
@@ -489,8 +497,8 @@ public class MusicDetailController : MonoBehaviour
         DialogController dialog = null;
 
         // スコア以外なら商品１個だけ表示
-        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Mediapoint
-            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Coin)
+        if (Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.System
+            || Database<MasterData.Item>.Get(rankItemID).Category() == (int)ItemCategory.Consumable)
         {
             dialog = DialogController.StartMusicDetailRankInfoDialog(DialogController.MusicDetailRankInfo.Item, 2, rankCount,
             rankItemID, rankItemCount, () =>

@@ -697,7 +697,7 @@ public abstract partial class MusicGameBase : UseSceneBase
         return countMax;
     }
     //
-    private MusicScore GetMusicScoreNext(int addCount)
+    private MusicScore GetMusicScoreNext(int addCount = 1)
     {
         MusicScore musicScore = null;
         int nextMusicScore = MusicScoreCounter + addCount;
@@ -737,8 +737,8 @@ public abstract partial class MusicGameBase : UseSceneBase
     //
     private bool IsTagButton(int tag)
     {
-        // LENGTH is used as the exclusive upper bound of all note tags.
-        return 0 <= tag && tag < (int)MusicDataTag.LENGTH;
+        // TagButtonMax is used as the exclusive upper bound of all note tags.
+        return 0 <= tag && tag < (int)MusicDataTag.TagButtonMax;
     }
     //
     protected bool IsTagTap(int tag)

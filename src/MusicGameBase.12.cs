@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Live;
+using static Live;
 
 // リズム＆アタック ゲームベース
-public abstract class MusicGameBase : UseSceneBase
+public abstract partial class MusicGameBase : UseSceneBase
 {
 	// iPhoneX対応表示設定（リズムアタック共通）※LiveRhythmBaseから呼び出される
 	private void SetiPhoneXSetting()
@@ -225,7 +225,7 @@ public abstract class MusicGameBase : UseSceneBase
 	}
 
 	// 渡された現在角度",対象角度"を比べて、近い角度になるように１つめを360を足し引きした角度に変更する
-	protected void SetNearAngle(ref float degreeSelf, float degreeTarget)
+	protected static void SetNearAngle(ref float degreeSelf, float degreeTarget)
 	{
 		while (true)
 		{
@@ -567,7 +567,7 @@ public abstract class MusicGameBase : UseSceneBase
 		if (IsLiveAttackMode())
 		{
 			DebugCameraObj.SetActive(!DebugCameraObj.activeSelf);
-			if (DebugCurrentCameraStatus == DebugCameraStatus.MOVE)
+			if (DebugCurrentCameraStatus == DebugCameraStatus.Pos)
 			{
 				DebugCameraValueTexts[0].text = "PosX:" + Math.Floor((MainCamera.transform.localPosition.x * 100)) / 100;
 				DebugCameraValueTexts[1].text = "PosY:" + Math.Floor((MainCamera.transform.localPosition.y * 100)) / 100;
@@ -584,12 +584,12 @@ public abstract class MusicGameBase : UseSceneBase
 
 	public void DebugChangeCameraMoveMode()
 	{
-		// The label is set from the old mode, so it names the mode being switched to: from MOVE it
-		// shows 角度 and the state becomes ROTATION.
-		DebugCurrentStatusText.text = DebugCurrentCameraStatus == DebugCameraStatus.MOVE ? "角度" : "座標";
-		DebugCurrentCameraStatus = DebugCurrentCameraStatus == DebugCameraStatus.MOVE ? DebugCameraStatus.ROTATION : DebugCameraStatus.MOVE;
+		// The label is set from the old mode, so it names the mode being switched to: from Pos it
+		// shows 角度 and the state becomes Rot.
+		DebugCurrentStatusText.text = DebugCurrentCameraStatus == DebugCameraStatus.Pos ? "角度" : "座標";
+		DebugCurrentCameraStatus = DebugCurrentCameraStatus == DebugCameraStatus.Pos ? DebugCameraStatus.Rot : DebugCameraStatus.Pos;
 
-		if (DebugCurrentCameraStatus == DebugCameraStatus.MOVE)
+		if (DebugCurrentCameraStatus == DebugCameraStatus.Pos)
 		{
 			DebugCameraValueTexts[0].text = "PosX:" + Math.Floor((MainCamera.transform.localPosition.x * 100)) / 100;
 			DebugCameraValueTexts[1].text = "PosY:" + Math.Floor((MainCamera.transform.localPosition.y * 100)) / 100;
@@ -628,7 +628,7 @@ public abstract class MusicGameBase : UseSceneBase
 	public void DebugCameraMoveXButton(int direction)
 	{
 		Vector3 temp;
-		if (DebugCurrentCameraStatus == DebugCameraStatus.MOVE)
+		if (DebugCurrentCameraStatus == DebugCameraStatus.Pos)
 		{
 			temp = MainCamera.transform.localPosition;
 			temp.x = temp.x + (DebugCameraMoveValues[DebugCameraCurrentMoveValue] * direction);
@@ -649,7 +649,7 @@ public abstract class MusicGameBase : UseSceneBase
 	public void DebugCameraMoveYButton(int direction)
 	{
 		Vector3 temp;
-		if (DebugCurrentCameraStatus == DebugCameraStatus.MOVE)
+		if (DebugCurrentCameraStatus == DebugCameraStatus.Pos)
 		{
 			temp = MainCamera.transform.localPosition;
 			temp.y = temp.y + (DebugCameraMoveValues[DebugCameraCurrentMoveValue] * direction);
@@ -667,7 +667,7 @@ public abstract class MusicGameBase : UseSceneBase
 	public void DebugCameraMoveZButton(int direction)
 	{
 		Vector3 temp;
-		if (DebugCurrentCameraStatus == DebugCameraStatus.MOVE)
+		if (DebugCurrentCameraStatus == DebugCameraStatus.Pos)
 		{
 			temp = MainCamera.transform.localPosition;
 			temp.z = temp.z + (DebugCameraMoveValues[DebugCameraCurrentMoveValue] * direction);
@@ -805,7 +805,7 @@ public abstract class MusicGameBase : UseSceneBase
 	}
 
 	// チュートリアルの見るポイント指定用ID設定
-	protected static void SetTutorialLiveBattleID(int ID)
+	internal static void SetTutorialLiveBattleID(TutorialLiveBattleID ID)
 	{
 		CurrentTutorialLiveBattleID = (TutorialLiveBattleID)ID;
 	}
@@ -847,7 +847,7 @@ public abstract class MusicGameBase : UseSceneBase
 	{
 		if (IsSetTutorialLiveBattleID())
 		{
-			if (CurrentTutorialLiveBattleID == TutorialLiveBattleID.Attack)
+			if (CurrentTutorialLiveBattleID == TutorialLiveBattleID.Tap)
 			{
 				for (int i = 0; i < isPanelDirections.Length; i++)
 				{
@@ -915,7 +915,7 @@ public abstract class MusicGameBase : UseSceneBase
 		float panelPosY = 1;
 		float[] panelPosYs;
 		bool isCenterAll = false;
-		if (CurrentTutorialLiveBattleID == TutorialLiveBattleID.Attack)
+		if (CurrentTutorialLiveBattleID == TutorialLiveBattleID.Tap)
 		{
 			isCenterAll = true;
 			// 加算スコアをスキップできないように処理

@@ -428,7 +428,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 				else if (UnitAnime [index] != null)
 				{
 					// ダミー妖怪に楽器を付ける
-					GameObject c_c1 = this.FindDeep(YoukaiList [index], "Body_ATP", false);
+					GameObject c_c1 = FindDeep(YoukaiList [index], "Body_ATP", false);
 					instrument.transform.parent = c_c1.transform;
 					instrument.transform.localPosition = Vector3.zero;
 					instrument.transform.localEulerAngles = Vector3.zero;

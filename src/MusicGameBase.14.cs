@@ -588,7 +588,7 @@ public abstract partial class MusicGameBase : UseSceneBase
             // The sweat effect only exists in normal lives; in attack mode a null is passed in.
             if (IsLiveNormal())
             {
-                var number = !isWaza ? EffectsForCloneNum.Sweat : EffectsForCloneNum.SweatWaza;
+                var number = !isWaza ? EffectsForCloneNum.TapScore : EffectsForCloneNum.TapScoreAppeal;
                 sweat = Instantiate(GetInstantiateGoEffect(number));
             }
             controller.Create(obj, score, sweat, SpriteScores, isWaza , IsLiveAttackMode(), arrowRotZ , isAudienceYoukai , IsGuestBoss);
@@ -640,7 +640,7 @@ public abstract partial class MusicGameBase : UseSceneBase
     /*
      * タップ作成処理統合 
      */
-    protected  GameObject CreateTapEffect(int tagNum , bool isSameTime ,bool isWaza,bool isAttackModeAppealWaza,bool isAudienceYoukai)
+    protected  GameObject CreateTapEffect(int tagNum , bool isSameTime ,bool isWaza = false,bool isAttackModeAppealWaza = false,bool isAudienceYoukai = false)
     {
 
         TapEffectController controller;

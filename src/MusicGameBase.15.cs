@@ -2,13 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Constants;
-using GameStateManage.GameStates;
-using Love.Core;
 using MasterData;
-using Message;
-using Network;
-using NextApp;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
@@ -1113,7 +1107,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 		});
 	}
 
-	private void StartAudienceYoukaiItemDisp(int index, int deathOrder)
+	private void StartAudienceYoukaiItemDisp(int index = 0, int deathOrder = 0)
 	{
 		if (DeliveryDropItemIds != null)
 		{

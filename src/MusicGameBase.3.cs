@@ -115,7 +115,7 @@ public abstract partial class MusicGameBase : UseSceneBase
             CurrentBgmNumber = ReceiveDeliveryData.BgmNumber;
             IsGuestBoss = ReceiveDeliveryData.isGuestBoss;
             SetAttackModeState(
-                ReceiveDeliveryData.IsAttackMode ? AttackModeStateType.Attack : AttackModeStateType.Normal);
+                ReceiveDeliveryData.IsAttackMode ? AttackModeStateType.LiveAttackMode : AttackModeStateType.LiveNormal);
             CurrentDifficulty = (Difficulty) ToEnumFromInt(ReceiveDeliveryData.difficulty, typeof (Difficulty));
             UserYoukaiIds = ReceiveDeliveryData.UserYoukaiIds;
             if (UserYoukaiIds == null) {

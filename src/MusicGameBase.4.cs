@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MusicGameDefine;
 using MasterData;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,9 +11,9 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	// Bad時のスコア
 	private void SetScoreBad(TapType tapType,
-							 int arrayYoukaiIndex,
-							 int arrayAudienceIndex,
-                             bool isObject){
+							 int arrayYoukaiIndex = -1,
+							 int arrayAudienceIndex = -1,
+                             bool isObject = false){
 		SetComboCount(0);
 
 		// スコアは0点
@@ -507,8 +506,8 @@ public abstract partial class MusicGameBase : UseSceneBase {
 		}
 	}
 	private void SetScoreCount(ScoreResult score) {
-		// Only grades from Bad to BigGreat are counted. Other values only log a warning.
-		if ((ScoreResult.Bad <= score) && (score <= ScoreResult.BigGreat)) {
+		// Only grades from Bad to Perfect are counted. Other values only log a warning.
+		if ((ScoreResult.Bad <= score) && (score <= ScoreResult.Perfect)) {
 			ScoreCounts[(int)score]++;
 		}
 		else {
@@ -521,7 +520,7 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	}
 	protected int[] GetScoreCounts() {
 		List<int> counts = new List<int>();
-		// Lists the counts in reverse, from BigGreat down to Bad. Index 3 of the result is
+		// Lists the counts in reverse, from Perfect down to Bad. Index 3 of the result is
 		// therefore the Bad count, which is_no_miss reads.
 		for (int i = 3; i >= 0; --i) {
 			counts.Add(ScoreCounts[i]);
@@ -543,12 +542,12 @@ public abstract partial class MusicGameBase : UseSceneBase {
 		int total = GetScoreCountTotal();
 		total = total / 2;
 		// Weights each grade before comparing with half the hit total: Bad counts -2, Good -1,
-		// Great +1 and BigGreat +2. For example, 10 Bad, 20 Good, 30 Great and 40 BigGreat give a
+		// Great +1 and Perfect +2. For example, 10 Bad, 20 Good, 30 Great and 40 Perfect give a
 		// total of 100 and a threshold of 50. The weighted sum is -20 - 20 + 30 + 80 = 70, which
 		// is above 50, so the result is Ok.
 		ScoreCounts[(int)ScoreResult.Bad] = ScoreCounts[(int)ScoreResult.Bad] * -2;
 		ScoreCounts[(int)ScoreResult.Good] = ScoreCounts[(int)ScoreResult.Good] * -1;
-		ScoreCounts[(int)ScoreResult.BigGreat] = ScoreCounts[(int)ScoreResult.BigGreat] * 2;
+		ScoreCounts[(int)ScoreResult.Perfect] = ScoreCounts[(int)ScoreResult.Perfect] * 2;
 		var afterTotal = GetScoreCountTotal();
 		if (afterTotal < -total) {
 			result = ScoreCountResult.Ng;
@@ -582,7 +581,7 @@ public abstract partial class MusicGameBase : UseSceneBase {
 		sendData.transaction_id = TransactionID;
 		sendData.music_mode = (int)AttackModeState;
 
-		MusicScore musicScoreData = MusicScoreDatabase.GetMusicIDAndDifficulty(CurrentBgmNumber, CurrentDifficulty);
+		MasterData.MusicScore musicScoreData = MusicScoreDatabase.GetMusicIDAndDifficulty(CurrentBgmNumber, CurrentDifficulty);
 		sendData.music_score_id = musicScoreData.Id();
 		sendData.result = IsGameClear() ? 1 : 0; // 成功判定フラグ ※ボスライフ0 or 時間切れ = true      0:失敗 or 1:成功 ★ボスがいないステージの場合は時間切れの成否で判定
 		//ワザ情報

@@ -165,11 +165,11 @@ public abstract partial class MusicGameBase : UseSceneBase
 	private void SetAlertAreaChangeBossId(bool isFirst, MusicGameBase.AttackPatternKusoyumemigachino patternType)
 	{
 		int bossModelId = this.GetBossModelId();
-		if (bossModelId == this.ModelIdMitsumatanozuchi)
+		if (bossModelId == ModelIdMitsumatanozuchi)
 		{
 			this.SetAlertAreaChangeMitsumatanozuchi();
 		}
-		else if (bossModelId == this.ModelIdDaikokaisencho)
+		else if (bossModelId == ModelIdDaikokaisencho)
 		{
 			bool flag = false;
 			if (this.WarningPlayCount == 1 && this.WarningPatternCount >= 3)
@@ -182,23 +182,23 @@ public abstract partial class MusicGameBase : UseSceneBase
 			}
 			this.SetAlertAreaChangeDaikokaisencho(MusicGameBase.BossObjectType.Barrel, flag);
 		}
-		else if (bossModelId == this.ModelIdYamelinjasensei)
+		else if (bossModelId == ModelIdYamelinjasensei)
 		{
 			this.SetAlertAreaChangeYamelinjasensei();
 		}
-		else if (bossModelId == this.ModelIdMosomonmon)
+		else if (bossModelId == ModelIdMosomonmon)
 		{
 			this.SetAlertAreaChangeMosomonmon(isFirst);
 		}
-		else if (bossModelId == this.ModelIdKabukiroid)
+		else if (bossModelId == ModelIdKabukiroid)
 		{
 			this.SetAlertAreaChangeKabukiroid();
 		}
-		else if (bossModelId == this.ModelIdGalactalian)
+		else if (bossModelId == ModelIdGalactalian)
 		{
 			this.SetAlertAreaChangeGalactalian();
 		}
-		else if (bossModelId == this.ModelIdPrisonbreaker)
+		else if (bossModelId == ModelIdPrisonbreaker)
 		{
 			int num = 1;
 			if (this.WarningPlayCount == 1 && this.WarningPatternCount >= 3)
@@ -215,11 +215,11 @@ public abstract partial class MusicGameBase : UseSceneBase
 			}
 			this.SetAlertAreaChangePrisonbreaker(num);
 		}
-		else if (bossModelId == this.ModelIdGogogogodfather)
+		else if (bossModelId == ModelIdGogogogodfather)
 		{
 			this.SetAlertAreaChangeGogogogodfather();
 		}
-		else if (bossModelId == this.ModelIdKusoyumemigachino)
+		else if (bossModelId == ModelIdKusoyumemigachino)
 		{
 			this.SetAlertAreaChangeKusoyumemigachino(patternType);
 		}
@@ -551,7 +551,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 
 	private void SetWarningPlayBossHpUp()
 	{
-		if (this.GetBossModelId() != this.ModelIdGogogogodfather)
+		if (this.GetBossModelId() != ModelIdGogogogodfather)
 		{
 			return;
 		}
@@ -590,7 +590,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 	private void SetAlertAreaChangeKusoyumemigachino(MusicGameBase.AttackPatternKusoyumemigachino patternType)
 	{
 		this.BossController.SetAttackPattern((int)patternType);
-		if (patternType == MusicGameBase.AttackPatternKusoyumemigachino.Normal)
+		if (patternType == MusicGameBase.AttackPatternKusoyumemigachino.Sword)
 		{
 			for (int i = 0; i < this.AtkButtonCountTotal; i++)
 			{
@@ -830,7 +830,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 	{
 		bool result = false;
 		int bossModelId = this.GetBossModelId();
-		if (bossModelId == this.ModelIdGalactalian || bossModelId == this.ModelIdGogogogodfather)
+		if (bossModelId == ModelIdGalactalian || bossModelId == ModelIdGogogogodfather)
 		{
 			result = true;
 		}
@@ -842,47 +842,47 @@ public abstract partial class MusicGameBase : UseSceneBase
 		int num = 0;
 		int num2 = 0;
 		int bossModelId = this.GetBossModelId();
-		if (bossModelId == this.ModelIdMitsumatanozuchi)
+		if (bossModelId == ModelIdMitsumatanozuchi)
 		{
 			num = 0;
 			num2 = 1;
 		}
-		else if (bossModelId == this.ModelIdDaikokaisencho)
+		else if (bossModelId == ModelIdDaikokaisencho)
 		{
 			num = 0;
 			num2 = 2;
 		}
-		else if (bossModelId == this.ModelIdYamelinjasensei)
+		else if (bossModelId == ModelIdYamelinjasensei)
 		{
 			num = 1;
 			num2 = 2;
 		}
-		else if (bossModelId == this.ModelIdMosomonmon)
+		else if (bossModelId == ModelIdMosomonmon)
 		{
 			num = 1;
 			num2 = 3;
 		}
-		else if (bossModelId == this.ModelIdKabukiroid)
+		else if (bossModelId == ModelIdKabukiroid)
 		{
 			num = 2;
 			num2 = 3;
 		}
-		else if (bossModelId == this.ModelIdGalactalian)
+		else if (bossModelId == ModelIdGalactalian)
 		{
 			num = 2;
 			num2 = 4;
 		}
-		else if (bossModelId == this.ModelIdPrisonbreaker)
+		else if (bossModelId == ModelIdPrisonbreaker)
 		{
 			num = 3;
 			num2 = 4;
 		}
-		else if (bossModelId == this.ModelIdGogogogodfather)
+		else if (bossModelId == ModelIdGogogogodfather)
 		{
 			num = 3;
 			num2 = 5;
 		}
-		else if (bossModelId == this.ModelIdKusoyumemigachino)
+		else if (bossModelId == ModelIdKusoyumemigachino)
 		{
 			num = 4;
 			num2 = 5;
@@ -944,7 +944,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 		// and send them all together.
 		this.IsBossWarningPlayAttackSingle = true;
 		int bossModelId = this.GetBossModelId();
-		if (bossModelId == this.ModelIdDaikokaisencho || bossModelId == this.ModelIdMosomonmon || bossModelId == this.ModelIdGalactalian || bossModelId == this.ModelIdKusoyumemigachino)
+		if (bossModelId == ModelIdDaikokaisencho || bossModelId == ModelIdMosomonmon || bossModelId == ModelIdGalactalian || bossModelId == ModelIdKusoyumemigachino)
 		{
 			this.IsBossWarningPlayAttackSingle = false;
 		}
@@ -1013,39 +1013,39 @@ public abstract partial class MusicGameBase : UseSceneBase
 		}
 		string str = string.Empty;
 		int bossModelId = this.GetBossModelId();
-		if (bossModelId == this.ModelIdMitsumatanozuchi)
+		if (bossModelId == ModelIdMitsumatanozuchi)
 		{
 			str = "hit_mitsumatanozuchi";
 		}
-		else if (bossModelId == this.ModelIdDaikokaisencho)
+		else if (bossModelId == ModelIdDaikokaisencho)
 		{
 			str = "hit_daikokaisencho";
 		}
-		else if (bossModelId == this.ModelIdYamelinjasensei)
+		else if (bossModelId == ModelIdYamelinjasensei)
 		{
 			str = "hit_yamelinjasensei";
 		}
-		else if (bossModelId == this.ModelIdMosomonmon)
+		else if (bossModelId == ModelIdMosomonmon)
 		{
 			str = "hit_mosomonmon";
 		}
-		else if (bossModelId == this.ModelIdKabukiroid)
+		else if (bossModelId == ModelIdKabukiroid)
 		{
 			str = "hit_kabukiroid";
 		}
-		else if (bossModelId == this.ModelIdGalactalian)
+		else if (bossModelId == ModelIdGalactalian)
 		{
 			str = "hit_galactalian";
 		}
-		else if (bossModelId == this.ModelIdPrisonbreaker)
+		else if (bossModelId == ModelIdPrisonbreaker)
 		{
 			str = "hit_prisonbreaker";
 		}
-		else if (bossModelId == this.ModelIdGogogogodfather)
+		else if (bossModelId == ModelIdGogogogodfather)
 		{
 			str = "hit_gogogogodfather";
 		}
-		else if (bossModelId == this.ModelIdKusoyumemigachino)
+		else if (bossModelId == ModelIdKusoyumemigachino)
 		{
 			str = "hit_kusoyumemigachino";
 		}
@@ -1054,7 +1054,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 			// An unknown boss uses the first boss's hit effect.
 			str = "hit_mitsumatanozuchi";
 		}
-		this.BossDeadEffect = (UnityEngine.Object.Instantiate(Resources.Load<GameObject>(this.BossDeadEffectPath + str)) as GameObject);
+		this.BossDeadEffect = (UnityEngine.Object.Instantiate(Resources.Load<GameObject>(BossDeadEffectPath + str)) as GameObject);
 		// The effect is created hidden and only shown by StartBossDeadEffect.
 		this.BossDeadEffect.SetActive(false);
 	}

@@ -1015,12 +1015,12 @@ public abstract partial class MusicGameBase : UseSceneBase
                 if (data.EventTime <= time + JudgeTimingButtonAll && ManyTapInputMax > ManyTapInputs[index])
                 {
                     ManyTapInputs[index]++;
-                    // Intermediate taps update the counter sprite and give Great (Great3 under
+                    // Intermediate taps update the counter sprite and give Great (Perfect under
                     // TapPerfect); the final tap gives Perfect and removes the note.
                     if (ManyTapInputs[index] < ManyTapInputMax)
                     {
                         ImageManyTapCounts[index].sprite = SpriteManyNums[ManyTapInputs[index]];
-                        ScoreResult score = (IsSkill(SkillType.TapPerfect)) ? ScoreResult.Great3 : ScoreResult.Great;
+                        ScoreResult score = (IsSkill(SkillType.TapPerfect)) ? ScoreResult.Perfect : ScoreResult.Great;
                         SetRewardsSuccess(score, CheckTapTypeSame(TapType.Many, data.IsSameTime), data.ScoreRate, false, true);
 
                         PlayTapSe(GetTapSeSpecified(LiveDefine.TapSeCategory.Normal, ScoreResult.Perfect));

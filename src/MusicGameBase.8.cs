@@ -4,14 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using AppealWazaDefine;
-using CommonDefine;
-using LiveDefine;
-using LiveCommonDefine;
-using MusicGameDefine;
-using ResultDefine;
-using SoundDefine;
-using TutorialLiveDefine;
+using static LiveDefine;
 using MasterData;
 
 public abstract partial class MusicGameBase : UseSceneBase
@@ -49,8 +42,8 @@ public abstract partial class MusicGameBase : UseSceneBase
 		{
 			scoreResult = MusicGameBase.ScoreResult.Perfect;
 		}
-		// Only normal mode plays the button tap sound; attack mode passes NONE.
-		TapSeCategory se_category = (!this.IsLiveAttackMode()) ? TapSeCategory.BUTTON : TapSeCategory.NONE;
+		// Only normal mode plays the button tap sound; attack mode passes None.
+		TapSeCategory se_category = (!this.IsLiveAttackMode()) ? TapSeCategory.Normal : TapSeCategory.None;
 		this.CreateTapScoreEffect(this.ImageTapBases[num], scoreResult, se_category, false, 0f, false);
 		// The ring is cleared after the effect is spawned, whatever the grade, so every release
 		// consumes its note.
@@ -246,7 +239,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 			this.IsGetMedalSkip = true;
 			if (this.SkipButton != null)
 			{
-				this.SkipButton.GetComponent<Animator>().SetTrigger(MusicGameBase.SkipPointerDownAnim);
+				this.SkipButton.GetComponent<Animator>().SetTrigger(this.SkipPointerDownAnim);
 			}
 		}
 	}

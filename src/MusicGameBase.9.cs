@@ -223,7 +223,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_Waza": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.Waza + WazaCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagWaza + WazaCount);
 						if( (++WazaCount) >= WazaMax )
 						{
 							WazaCount = 0;
@@ -232,7 +232,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_Atk": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.Atk + AtkCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagAtk + AtkCount);
 						if( (++AtkCount) >= AtkMax )
 						{
 							AtkCount = 0;
@@ -241,7 +241,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_AtkObj": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.AtkObj + AtkObjCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagAtkObj + AtkObjCount);
 						if( (++AtkObjCount) >= AtkObjMax )
 						{
 							AtkObjCount = 0;
@@ -250,7 +250,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_Long": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.TagLong00 + LongCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagLong + LongCount);
 						if( (++LongCount) >= LongMax )
 						{
 							LongCount = 0;
@@ -260,7 +260,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_Many": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.TagMany00 + ManyCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagMany + ManyCount);
 						if( (++ManyCount) >= ManyMax )
 						{
 							ManyCount = 0;
@@ -270,7 +270,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				case "tag_Flick": 
 					{
-						tagName = (MusicDataTag)(MusicDataTag.TagFlick00 + FlickCount);
+						tagName = (MusicDataTag)(MusicDataTag.TagFlick + FlickCount);
 						if( (++FlickCount) >= FlickMax )
 						{
 							FlickCount = 0;
@@ -396,10 +396,9 @@ public abstract partial class MusicGameBase : UseSceneBase
 					}
 				}
 
-				// Waza-range tags are never added to the list, so only tag values outside Waza-5
-				// through Waza-1 are kept. With Waza at, say, 40, tags 35 through 39 are dropped
-				// and everything else is stored.
-				if((int)MusicDataTag.Waza - 5 > (int)tagName || (int)tagName > (int)MusicDataTag.Waza - 1)
+				// Tags TagWaza-5 through TagWaza-1 (the dummy tags 50 to 54) are never added to the
+				// list; everything else is stored.
+				if((int)MusicDataTag.TagWaza - 5 > (int)tagName || (int)tagName > (int)MusicDataTag.TagWaza - 1)
 				{
 					musicScoreList.Add(score);
 				}

@@ -19,18 +19,18 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	/// Each path root ends with '/', so a file name can be appended directly. Keep the trailing
 	/// slash if any root changes.
 	/// </summary>
-	protected readonly String EffectPathRoot = "Effect/MusicGame/Prefabs/";
-	protected readonly String CameraPathRoot = "Data/";
-	protected readonly String CameraCoefficientPathRoot = "Data/CameraCoefficient/";
-	protected readonly String HitEffectPathRoot = "Effect/Battle/Prefabs/Hit_Ef_General/";
-	protected readonly String StatusEffectPathRoot = "Effect/Battle/Prefabs/Status_Up/";
-	readonly String SeCueNameFavoriteArtistYoukai = "se_51_3_big03";
+	protected readonly String EffectPathRoot = "3D/Effect/Prefabs/";
+	protected readonly String CameraPathRoot = "Csv/Camera/";
+	protected readonly String CameraCoefficientPathRoot = "Prefabs/Camera/";
+	protected readonly String HitEffectPathRoot = "3D/Effect/AttackMode/HitEffect/";
+	protected readonly String StatusEffectPathRoot = "3D/Effect/AttackMode/StatusEffect/";
+	readonly String SeCueNameFavoriteArtistYoukai = "external_InGame_SE_MEM_123";
 	protected int CurrentBgmNumber; // 楽曲番号
-	protected Difficulty CurrentDifficulty;
+	protected Difficulty CurrentDifficulty = Difficulty.Hard;
 	protected bool IsGuestBoss; // ゲストボス
 	int CurrentStageID; // ステージID
 
-	string TransactionID; // トランザクションID
+	string TransactionID = string.Empty; // トランザクションID
 	bool IsSaveLive; // ライブ情報更新処理を行うか
 	protected bool IsSaveLiveEnd; // ライブ情報更新終了
 	internal UserYoukai[] DeliveryUserYoukais; // ユーザ妖怪補正
@@ -89,23 +89,23 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
 	private GameObject NoteUIRootObj; // ノートUI
 	/// <summary>
-	/// Unity serializes this field, so the array saved on the component replaces the new Image[5]
-	/// written here. The size 5 is only the default for a freshly added component, so read Length
-	/// rather than assuming 5. The same holds for the other serialized arrays below that are
-	/// created with a size.
+	/// Unity serializes this field, so the array saved on the component replaces the new Image[95]
+	/// written here. The size 95 (one per note tag, MusicDataTag.TagButtonMax) is only the default
+	/// for a freshly added component, so read Length rather than assuming 95. The same holds for the
+	/// other serialized arrays below that are created with a size.
 	/// </summary>
 	[SerializeField]
-	protected Image[] ImageTapBases = new Image[5]; // タップ（リズムゲーム）画像
+	protected Image[] ImageTapBases = new Image[95]; // タップ（リズムゲーム）画像
 	[SerializeField]
-	protected Image[] ImageTapButtonWazas = new Image[2]; // タップ応援ワザボタン画像
+	protected Image[] ImageTapButtonWazas = new Image[WazaMax]; // タップ応援ワザボタン画像
 	[SerializeField]
 	protected Image[] ImageManyTapEtcs = new Image[4]; // 連打ケアレスミス防止モード背景画像
 	[SerializeField]
 	protected Image[] ImageManyTapCounts = new Image[4]; // 連打画像
 	[SerializeField]
-	protected Image[] ImageFlickCircles = new Image[3]; // フリック画像
+	protected Image[] ImageFlickCircles = new Image[FlickTapBaseCount]; // フリック画像
 	[SerializeField]
-	protected Image[] ImageButtonMsgs = new Image[2]; // ボタンアニメーション通知メッセージ
+	protected Image[] ImageButtonMsgs = new Image[3]; // ボタンアニメーション通知メッセージ
 	[SerializeField]
 	private DrawButtonOmenController[] DrawButtonOmenControllers; // 予兆制御クラス
 	[SerializeField]
@@ -185,9 +185,9 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	private ModeChangeStateType ModeChangeState;
 	protected bool IsModeChangeSoon;
 
-	protected AttackModeController[] AttackModeControllerList;
+	protected AttackModeController[] AttackModeControllerList = new AttackModeController[5];
 	
-	internal Vector2[] CharaPanelPosList; // 攻撃モード用キャラパネル配置位置リストの受け渡し用
+	internal Vector2[] CharaPanelPosList = new Vector2[5]; // 攻撃モード用キャラパネル配置位置リストの受け渡し用
 
 	protected GameObject AttackModeStageBg; // 攻撃モード用ステージ背景
 	protected GameObject AttackModeStageEtc; // 攻撃モード用ステージタッチ時オブジェクト
@@ -213,7 +213,7 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	private AlertAreaManager AlertArea;
 	[SerializeField]
 	private BossAttackHitUIController BossAttackHitUI;
-	private bool[] IsWeakAttacks;
+	private bool[] IsWeakAttacks = new bool[5];
 
 	#region ギミック
 	[SerializeField]
@@ -227,8 +227,8 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	private GameObject DebugChangeCharaButton; // デバッグキャラ変更ボタン
 	[SerializeField]
 	private Text DebugMoveCharaNameText; // キャラ名表示用テキスト
-	private int DebugMoveCharaNumber; // キャラ整理番号
-	private string[] DebugSelectCharaNames; // キャラ変更用プレイヤー名
+	private int DebugMoveCharaNumber = 2; // キャラ整理番号
+	private string[] DebugSelectCharaNames = new string[5]; // キャラ変更用プレイヤー名
 	[SerializeField]
 	private Text DebugChangeAnimButtonText; // モーション再生ボタンテキスト
 
@@ -245,18 +245,18 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	[SerializeField]
 	private Text DebugMoveValueText; // 移動値テキスト
-	private float[] DebugCameraMoveValues; // カメラ移動値
+	private float[] DebugCameraMoveValues = {0.01f,0.1f,1}; // カメラ移動値
 	private int DebugCameraCurrentMoveValue; // カメラ移動値現在の位置
 	#endregion デバッグ用
 
 	/// <summary>
-	/// Not serialized, so the length is always 5 as written. Entries are null until assigned.
+	/// Not serialized, so the length is always 10 as written. Entries are null until assigned.
 	/// </summary>
-	protected Animator[] UnitAnime = new Animator[5];
+	protected Animator[] UnitAnime = new Animator[10];
 	protected Animator player;
 	protected Animator player_gakki;
-	protected int SelectChara;
-	protected int SelectWhellNumber;
+	protected int SelectChara = -1;
+	protected int SelectWhellNumber = -1;
 
 	#region ゲージ・スコア・コンボ
 	[SerializeField]
@@ -274,8 +274,8 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	/// </summary>
 	protected const float ScoreRateInit = 1.0f; // 標準スコア倍率
 	LiveCalcController CalcController; // 計算用クラス
-	int[] ScoreCounts;
-	float HitPoint = 0;
+	int[] ScoreCounts = new int[4];
+	float HitPoint = 100f;
 	protected bool IsGameClearAttackMode;
 	bool IsAudienceYoukaiDamage; // お客様HP変化フラグ
 	int SuperDamageCount; // ハイスコアカウント数
@@ -283,30 +283,30 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	bool IsHorizontalFlicked;
 	bool IsUsedAppealSkill;
 	/// <summary>
-	/// A const is substituted at compile time, and the arrays below take their length from it when
-	/// the component is created. Changing it resizes AudiencePoint and IsFirstClearPoints together.
+	/// A const is substituted at compile time. AudiencePoint and IsFirstClearPoints below hold three
+	/// entries each, one per audience slot, so keep them in step if this changes.
 	/// </summary>
 	internal const int AudienceMax = 3; // 学習用/最大お客様数
 
 	/// <summary>
-	/// Every point starts at 0 and every flag starts false, one per audience slot up to
+	/// Every point starts full at 100 and every flag starts false, one per audience slot up to
 	/// AudienceMax.
 	/// </summary>
-	protected float[] AudiencePoint = new float[AudienceMax];
-	protected bool[] IsFirstClearPoints = new bool[AudienceMax];
+	protected float[] AudiencePoint = {100f,100f,100f};
+	protected bool[] IsFirstClearPoints = new bool[3];
 	float YoukiPoint = 0;
 
-	float AppealGaugePointAdjustA;
-	float AppealGaugePointAdjustB;
-	float AppealGaugeCapacityOne;
-	readonly int YoukiGaugeCountMax = 10;
-	readonly int ArtistYoukaiModelIdOrochi = 22;
-	readonly float AppealGaugeOrochiAdjust = 1.5f;
+	float AppealGaugePointAdjustA = 10f;
+	float AppealGaugePointAdjustB = 3f;
+	float AppealGaugeCapacityOne = 25f;
+	readonly int YoukiGaugeCountMax = 4;
+	readonly int ArtistYoukaiModelIdOrochi = 17;
+	readonly float AppealGaugeOrochiAdjust = 1.4f;
 
 	protected int ComboCount = 0; // 現在のコンボ数
 	protected int ComboCountMax = 0; // 最大コンボ数
-	protected int ComboCountPrev = 0; // 現在のコンボ数(保存)
-	protected bool ComboFull; //フルコンボ達成フラグ
+	protected int ComboCountPrev = -1; // 現在のコンボ数(保存)
+	protected bool ComboFull = true; //フルコンボ達成フラグ
 	#endregion ゲージ・スコア・コンボ
 
 	#region テキスト情報
@@ -318,33 +318,26 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	protected AppealWazaController AppealController; // 応援ワザ情報表示用クラス
 	protected int CameraType = 0; // 現在のカメラタイプ
 	int CameraPrevType = 0; // 一つ前のカメラタイプ
-	protected float CameraCounter = 0.0f;
-	protected float CameraAction = 0.0f;
+	protected float CameraCounter = 3000f;
+	protected float CameraAction = 4500f;
 
 	/// <summary>
-	/// Six entries, all with x = 0, so these corrections only move the camera in y and z.
+	/// Five entries, one per YoukaiList slot, filled from the youkai positions at run time.
 	/// </summary>
-	protected Vector3[] CameraPosFix = { // カメラ位置補正値
-		new Vector3(0.0f, 16.7f, -21.1f),
-		new Vector3(0.0f, 14.5f, -18.8f),
-		new Vector3(0.0f, 12.5f, -16.9f),
-		new Vector3(0.0f, 15.9f, -20.1f),
-		new Vector3(0.0f, 22.1f, -26.8f),
-		new Vector3(0.0f, 22.1f, -29.9f)
-	};
+	protected Vector3[] CameraPosFix = new Vector3[5]; // カメラ位置補正値
 
-	protected List<CameraPosCoefficient> CoefficientList;
-	protected List<CameraPosCoefficient> AudienceCoefficientList;
+	protected List<CameraPosCoefficient> CoefficientList = new List<CameraPosCoefficient>();
+	protected List<CameraPosCoefficient> AudienceCoefficientList = new List<CameraPosCoefficient>();
 
     [SerializeField]
     private CameraLoader CameraDataLoader;
-	protected List<MusicGameDefine.CameraData> AudienceCameraTransform;
-	protected List<MusicGameDefine.CameraData> ncamTransform;
+	protected List<MusicGameDefine.CameraData> AudienceCameraTransform = new List<MusicGameDefine.CameraData>();
+	protected List<MusicGameDefine.CameraData> ncamTransform = new List<MusicGameDefine.CameraData>();
 	#endregion カメラ関連
 
 	#region ステージ変更関連
 	/// <summary>
-	/// Five slots each, matching UnitAnime. Entries are null until the stage objects are assigned.
+	/// Five slots each, one per artist. Entries are null until the stage objects are assigned.
 	/// </summary>
 	protected GameObject[] YoukaiList = new GameObject[5];
 	protected GameObject[] InstrumentList = new GameObject[5];
@@ -357,68 +350,20 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	LoadLightmap StageBgLightMap;
 	protected GameObject AudienceStageBg;
 	protected GameObject[] AppealStage = new GameObject[5];
-	protected Vector3[] AppealPosFix = { // 応援ワザ時の妖怪位置補正値(左右前足、助障害物)
-		new Vector3(0.7f, 0.04f, 0.3f),
-		new Vector3(0.7f, 0.03f, -0.3f),
-		new Vector3(-3.6f, 0.01f, 0.0f),
-		new Vector3(0.7f, 0.01f, -0.3f),
-		new Vector3(0.7f, 0.01f, -0.3f)
-	};
+	protected Vector3[] AppealPosFix = new Vector3[5]; // 応援ワザ時の妖怪位置補正値(左右前足、助障害物)
 	/// <summary>
-	/// Forty entries, indexes 0 to 39. Any other index throws IndexOutOfRangeException, so a new
-	/// entry must be appended at the end to keep existing indexes meaning the same slot.
+	/// Five entries, one per artist slot, filled from chara_data at run time.
 	/// </summary>
-	protected int[] CharaSizeFix = { // キャラサイズ補正値
-		20,	// (0)BASE=201:ミツマタノズチ
-		20,	// (1)BASE=201:ミツマタノズチ
-		20,	// (2)BASE=501:ダイコカイセンチョー
-		20,	// (3)BASE=201:ミツマタノズチ
-		20,	// (4)BASE=201:ミツマタノズチ
-		10,	// (5)
-		10,	// (6)
-		5,	// (7)
-		25,	// (8)
-		15,	// (9)
-		20,	// (10)BASE=1001:ヤメ・リンジャ先生
-		15,	// (11)
-		15,	// (12)
-		15,	// (13)BASE=1006:ﾓｿﾓﾝﾓﾝ
-		5,	// (14)
-		10,	// (15)
-		15,	// (16)BASE=1011:カブキロイド
-		10,	// (17)
-		15,	// (18)
-		10,	// (19)
-		25,	// (20)BASE=1016:銀河殺戮喇叭
-		12,	// (21)
-		12,	// (22)
-		20,	// (23)
-		17,	// (24)
-		15,	// (25)BASE=1021:脱獄囚
-		10,	// (26)
-		15,	// (27)
-		20,	// (28)
-		20,	// (29)
-		20,	// (30)BASE=1026:ごっごっご名付け親
-		12,	// (31)
-		10,	// (32)
-		15,	// (33)
-		16,	// (34)
-		17,	// (35)BASE=1031:くそゆめ見が価値ノ
-		20,	// (36)
-		25,	// (37)
-		25,	// (38)
-		25	// (39)
-	};
+	protected int[] CharaSizeFix = new int[5]; // キャラサイズ補正値
     [SerializeField]
 	protected GameObject FadePanelAfterAppealWaza; // 応援ワザ後演出用フェード
 	protected GameObject[] AppealChara = new GameObject[5]; // 応援ワザ演出用(弱点妖怪キャラクター)
 	protected GameObject[] AppealGakki = new GameObject[5]; // 応援ワザ演出用(弱点妖怪楽器)
 
 	#region 攻撃モード
-	protected AppealWazaInfo CurrentAppealWazaInfo; // 現応援ワザ情報
-	readonly int IntensivelineIndex = 5; // IntensivelineのIndex
-	protected readonly int IntensivelineAttackModeIndex = 6; // IntensivelineのIndex
+	protected AppealWazaInfo CurrentAppealWazaInfo = new AppealWazaInfo(); // 現応援ワザ情報
+	readonly int IntensivelineIndex = 1; // IntensivelineのIndex
+	protected readonly int IntensivelineAttackModeIndex = 1; // IntensivelineのIndex
 	#endregion 攻撃モード
 
 	[SerializeField]
@@ -428,28 +373,25 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
 	protected Image ImagePos; // ？？？出現位置
 
-	protected readonly float AudienceResultTime = 12.0f; // お客様退場時間
-	protected readonly float AudienceClearTime = 7.0f; // お客様ハートエフェクトの再生時間 トーク開始と同期を取る
-	protected readonly float AudienceClimaxTime = 4.0f; // お客様歓声の再生時間
-	protected readonly int AudienceHeart = 9; // 攻撃力ﾒﾀﾊﾟﾆｱにハートが出現する攻撃力
+	protected readonly float AudienceResultTime = 1.5f; // お客様退場時間
+	protected readonly float AudienceClearTime = 3f; // お客様ハートエフェクトの再生時間 トーク開始と同期を取る
+	protected readonly float AudienceClimaxTime = 3f; // お客様歓声の再生時間
+	protected readonly int AudienceHeart = 3; // 攻撃力ﾒﾀﾊﾟﾆｱにハートが出現する攻撃力
 	protected bool IsAudienceReaction; // お客様アニメものちほど記述
 
-	protected readonly Vector3 PlayStartCharaPosFix = new Vector3(-0.3f, 0.0f, 0.5f); // リザルト時全体妖怪位置補正値
-	protected readonly Vector3 PlayStartCharaAngleFix = new Vector3(0.0f, -15.0f, 0.0f); // リザルト時全体妖怪角度補正値
-	protected readonly Vector3 ResultCharaPosFix = new Vector3(0.0f, 0.0f, 15.0f); // リザルト時全体妖怪位置補正値
+	protected readonly Vector3 PlayStartCharaPosFix = new Vector3(0,0,-4); // リザルト時全体妖怪位置補正値
+	protected readonly Vector3 PlayStartCharaAngleFix = new Vector3(0,-180,0); // リザルト時全体妖怪角度補正値
+	protected readonly Vector3 ResultCharaPosFix = new Vector3(0,100,0); // リザルト時全体妖怪位置補正値
 
-	protected readonly float SmokeDeleteTime = 2.0f; // スモークフェードアウト時間
-	protected readonly float AudienceCharaDisableTime = 0.5f; // お客様非表示時間(リザルト用)
-	protected readonly float AudienceCharaEnableTime = 0.8f; // リザルト用カメラ移動後お客様表示までの遅延時間
+	protected readonly float SmokeDeleteTime = 0.4f; // スモークフェードアウト時間
+	protected readonly float AudienceCharaDisableTime = 3f; // お客様非表示時間(リザルト用)
+	protected readonly float AudienceCharaEnableTime = 2.3f; // リザルト用カメラ移動後お客様表示までの遅延時間
 	protected bool IsBadScore; // アートゲージ空ゲームオーバー
 	protected bool IsOutdoorStage;
-	internal List<MedalItem> MedalItems; // 取得メダルリスト
-	internal List<UserDropItem> DropItems; // 獲得アイテムリスト
-	internal List<UserDropItem> AchieveItems; // 栄光の証アイテムリスト
-	/// <summary>
-	/// Readonly with no initializer, so it stays 0 unless a constructor assigns it.
-	/// </summary>
-	protected readonly float DispSmokeEffectTime;
+	internal List<MedalItem> MedalItems = new List<MedalItem>(); // 取得メダルリスト
+	internal List<UserDropItem> DropItems = new List<UserDropItem>(); // 獲得アイテムリスト
+	internal List<UserDropItem> AchieveItems = new List<UserDropItem>(); // 栄光の証アイテムリスト
+	protected readonly float DispSmokeEffectTime = 0.48f;
 	#endregion 応援ワザ
 
 	// メダルエフェクト情報コントローラー
@@ -459,26 +401,26 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
 	internal SkillInfoController[] SkillInfoController;
 
-	protected List<MusicGameDefine.GameCharaData> chara_data;
+	protected List<MusicGameDefine.GameCharaData> chara_data = new List<MusicGameDefine.GameCharaData>();
 	private string[] apkInst_path_text;
 	private string[] apkCon_path_text;
 	protected float Bunshi;
 	private bool[] borneanim;
 	private int lengthanim;
-	protected readonly string EFFECT_FOLDER_PATH = "Effect/";
+	protected readonly string EFFECT_FOLDER_PATH = "3D/Effect/Prefabs/";
 	private bool[] borneffect;
 	private int lengtheffect;
-	protected List<MusicGameDefine.EffectWatch> effectwatch;
-	protected readonly String Kemuri2PrefabName = "Stage10/Model/Prefabs/Sakura_JIKU185_3D";
+	protected List<MusicGameDefine.EffectWatch> effectwatch = new List<MusicGameDefine.EffectWatch>();
+	protected readonly String Kemuri2PrefabName = "kemuri2_hi";
 
 	protected GameObject MedalEffect;
 
-	protected float StartWaitTime;
+	protected float StartWaitTime = StartWaitTimeInit;
 	protected float PlayWaitTime;
 	protected bool IsPlayStart;
 	protected SceneState LiveState;
-	readonly float MessageStartTime = 0.0f;
-	readonly float PlayEndWaitTime = 4.0f; // クリア・ゲームオーバー演出終了後リザルトへの遷移までのディレイ時間
+	readonly float MessageStartTime = 0.8f;
+	readonly float PlayEndWaitTime = 3.1f; // クリア・ゲームオーバー演出終了後リザルトへの遷移までのディレイ時間
 
 	protected bool IsResultEnd; // リザルト演出終了
 	protected bool IsPlayEnd; // プレイ演出終了
@@ -507,34 +449,30 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	#region 見た目等調整
 	/// <summary>
-	/// The screen base is about 4:3 (1708 / 1280 ≈ 1.334). The UI base below is 16:9 (1280 / 720 ≈
-	/// 1.778). The two sets describe different reference sizes and cannot be swapped.
+	/// The screen base (794 × 529) and the UI base below (1020 × 685) describe different reference
+	/// sizes and cannot be swapped.
 	/// </summary>
-	readonly float ScreenWidthBase = 1708.0f;
+	readonly float ScreenWidthBase = 794f;
 	/// <summary>
-	/// Must stay exactly half of ScreenWidthBase (1708 / 2 = 854). ScreenHeightBaseHalf is likewise
-	/// 1280 / 2 = 640.
+	/// Must stay exactly half of ScreenWidthBase (794 / 2 = 397). ScreenHeightBaseHalf is likewise
+	/// 529 / 2 = 264.5.
 	/// </summary>
-	readonly float ScreenWidthBaseHalf = 854.0f;
-	readonly float ScreenHeightBase = 1280.0f;
-	readonly float ScreenHeightBaseHalf = 640.0f;
-	readonly float UiWidthBase = 1280.0f;
-	readonly float UiHeightBase = 720.0f;
+	readonly float ScreenWidthBaseHalf = 397f;
+	readonly float ScreenHeightBase = 529f;
+	readonly float ScreenHeightBaseHalf = 264.5f;
+	readonly float UiWidthBase = 1020f;
+	readonly float UiHeightBase = 685f;
 
-	float MuleWidth = 0.0f;
-	float MuleHeight = 0.0f;
-	protected float ScreenPosYAdjust = 0.0f;
-	float TapButtonAdjustPosY = 0.0f; // 予兆・ボタン位置調整
-	float TutorialPanelAdjustScale = 0.0f;
-	readonly float TapButtonAdjustPosYAdjust = 1.72f; // 予兆・ボタン位置調整値
-	float CameraAdjustFov = 0.0f;
-	readonly float CameraAdjustFovAdjust = 0.2f; // カメラ位置調整値
-	/// <summary>
-	/// 27 for an assumed 50 px and 81 for an assumed 150 px both work out to 0.54 units per pixel.
-	/// The tap-up distance stays exactly three times this one, so change the two together.
-	/// </summary>
-	protected readonly float JudgeFlickDistance = 27.0f; // フリック距離（50px想定）
-	protected readonly float JudgeFlickDistanceTapUp = 81.0f; // フリック距離（150px想定
+	float MuleWidth = 1f;
+	float MuleHeight = 1f;
+	protected float ScreenPosYAdjust = 1f;
+	float TapButtonAdjustPosY = 1f; // 予兆・ボタン位置調整
+	float TutorialPanelAdjustScale = 1f;
+	readonly float TapButtonAdjustPosYAdjust = 0.1f; // 予兆・ボタン位置調整値
+	float CameraAdjustFov = 1f;
+	readonly float CameraAdjustFovAdjust = 0.15f; // カメラ位置調整値
+	protected readonly float JudgeFlickDistance = 50f; // フリック距離（50px想定）
+	protected readonly float JudgeFlickDistanceTapUp = 40f; // フリック距離（150px想定
 	#endregion 見た目調整
 
 	#region 検閲用機能
@@ -543,9 +481,9 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	protected GameObject ExitButton; // 一度ライブを終了するか確認するためのボタン
 
 	[SerializeField]
-	protected Button[] VerifyButtons; // 制御用
+	protected Button[] VerifyButtons = new Button[3]; // 制御用
 	[SerializeField]
-	protected Text[] VerifyTexts;
+	protected Text[] VerifyTexts = new Text[3];
 	[SerializeField]
 	protected GameObject VerifyDispBase;
 
@@ -566,12 +504,12 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
 	protected GameObject DebugWindowBase;
 	[SerializeField]
-	protected Text[] DebugWindowTexts;
+	protected Text[] DebugWindowTexts = new Text[3];
 	#endregion 検閲用機能
 	protected bool IsInitEnd; // イニシャライズ終わったかどうか
 
 	bool IsPause; // ポーズ中かどうか
-	float TimeScale;
+	float TimeScale = 1f;
 	iTween Tween;
 	[SerializeField]
 	private PauseWindow PauseWindow;
@@ -579,26 +517,17 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	protected bool IsBanTutorialAppealWaza; // チュートリアルで応援ワザ（特定の一回）を禁止する権利
 
-	float[] BossWarningPlayPanelStatusValues;
-	/// <summary>
-	/// The three values are 1, 3 and 5 times 1.36 (1.36, 4.08, 6.8). Keep that ratio if the step
-	/// changes.
-	/// </summary>
-	readonly float[] PanelAdjustBossFavoriteValues = { 1.36f, 4.08f, 6.8f }; // ボス期待度バフ出現Panel数毎の加算Y値
+	float[] BossWarningPlayPanelStatusValues = new float[3];
+	readonly float[] PanelAdjustBossFavoriteValues = {1.2f,1.5f,3f}; // ボス期待度バフ出現Panel数毎の加算Y値
 	/// <summary>
 	/// -1 can never be a valid array index, which is why it marks "no entry".
 	/// </summary>
 	readonly int ArrayYoukaiIndexNone = -1;
-	float AppealParameterHpDamageAdjust;
-	internal float AppealParameterHpUpAdjust;
-	internal float AppealParameterStatusUpAdjust;
-	/// <summary>
-	/// Two block offsets from the base. For example, with BaseBlockPosY = 0 and BlockOffsetY = 1.5,
-	/// this is -3.0 and PanelCheckSecond is -1.5. Both read static members of AlertAreaManager,
-	/// which field initializers are allowed to use.
-	/// </summary>
-	readonly float PanelCheckThird = AlertAreaManager.BaseBlockPosY + AlertAreaManager.BlockOffsetY * -2;
-	readonly float PanelCheckSecond = AlertAreaManager.BaseBlockPosY + AlertAreaManager.BlockOffsetY * -1;
+	float AppealParameterHpDamageAdjust = 0.1f;
+	internal float AppealParameterHpUpAdjust = 2f;
+	internal float AppealParameterStatusUpAdjust = 1f;
+	readonly float PanelCheckThird = 1.5f;
+	readonly float PanelCheckSecond = 0.5f;
 
 	[SerializeField]
 	private GameObject AppealChanceMessage;
@@ -631,69 +560,72 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	}; // ボスModelIdリスト
 
 	/// <summary>
-	/// Steps of 0.5 from -1 to 1. -0f compares equal to 0f, so the middle entry behaves as zero.
+	/// Steps of 1.4 from -2.8 to 2.8, the middle entry at 0.
 	/// </summary>
-	readonly float[] ObjPosXs = new float[] { -1f, -0.5f, -0f, 0.5f, 1f }; // オブジェクト配置X座標
+	readonly float[] ObjPosXs = {-2.8f,-1.4f,0f,1.4f,2.8f}; // オブジェクト配置X座標
 	/// <summary>
-	/// All five slots share the same height of 3.
+	/// Three rows, from 1.6 at the top down to -0.6.
 	/// </summary>
-	readonly float[] ObjPosYs = new float[] { 3f, 3f, 3f, 3f, 3f }; // オブジェクト配置Y座標
-	readonly string[] BossObjectPath = new string[] {
-		"Prefabs/Battle_Boss/Boss_Mosomonmon",
-		"Prefabs/Battle_Boss/Boss_Kabukiroid",
-		"Prefabs/Battle_Boss/Boss_Galactalian",
-		"Prefabs/Battle_Boss/Boss_Prisonbreaker"
+	readonly float[] ObjPosYs = {1.6f,0.5f,-0.6f}; // オブジェクト配置Y座標
+	readonly string[] BossObjectPath = {
+		"Prefabs/AttackMode/Object/Barrel/Barrel",
+		"Prefabs/AttackMode/Object/Food/Food",
+		"Prefabs/AttackMode/Object/Food/Food",
+		"Prefabs/AttackMode/Object/Food/RecoveryYG",
+		"Prefabs/AttackMode/Object/Junk/Junk",
+		"Prefabs/AttackMode/Object/Dynamite/Dynamite",
+		"Prefabs/AttackMode/Object/DynamiteCross/DynamiteCross",
+		"Prefabs/AttackMode/Object/Pyramid/Pyramid",
 	};
-	GameObject[] BossObjects;
+	GameObject[] BossObjects = new GameObject[8];
 
 	protected BossPlayPart currentBossPlayPart;
 
 	#region ボス専用補正値
-	readonly float MosomonmonHpUpArtist = 80f; // ボス妖怪が専用能力時のHP回復値
+	readonly float MosomonmonHpUpArtist = 5f; // ボス妖怪が専用能力時のHP回復値
 
-	readonly float PrisonbreakerHpUpArtist = 50f; // ボス妖怪が専用能力時のHP回復値
+	readonly float PrisonbreakerHpUpArtist = 5f; // ボス妖怪が専用能力時のHP回復値
 
-	readonly float PrisonbreakerYoukiGaugeUpArtist = 0.5f; // ボス妖怪が専用能力時の酒天童子ゲージ回復値
+	readonly float PrisonbreakerYoukiGaugeUpArtist = 12.5f; // ボス妖怪が専用能力時の酒天童子ゲージ回復値
 
-	readonly float MosomonmonHpUpBoss = 100f; // ボス出現時に加算されるHpUpPoint
+	readonly float MosomonmonHpUpBoss = 10f; // ボス出現時に加算されるHpUpPoint
 
-	readonly float YamelinjasenseiObjAttack = 20f; // 攻撃オブジェクトの攻撃力
+	readonly float YamelinjasenseiObjAttack = 1.2f; // 攻撃オブジェクトの攻撃力
 
-	readonly float KabukiroidObjAttack = 10f; // 攻撃オブジェクトの攻撃力
+	readonly float KabukiroidObjAttack = 1.2f; // 攻撃オブジェクトの攻撃力
 
-	readonly float PrisonbreakerObjAttack = 10f; // 攻撃オブジェクトの攻撃力
+	readonly float PrisonbreakerObjAttack = 1.5f; // 攻撃オブジェクトの攻撃力
 
-	readonly float KusoyumemigachinoObjAttack = 10f; // 攻撃オブジェクトの攻撃力
+	readonly float KusoyumemigachinoObjAttack = 2f; // 攻撃オブジェクトの攻撃力
 
-	protected int BossModelId;
+	protected int BossModelId = -1;
 
 	/// <summary>
-	/// Eight plays at 0.11 second intervals put the last play 7 × 0.11 = 0.77 seconds after the
-	/// first.
+	/// Four plays at 0.7 second intervals put the last play 3 × 0.7 = 2.1 seconds after the first.
 	/// </summary>
-	readonly int AlertStartSePlayCnt = 8; // 警報SE再生回数
-	readonly float AlertStartSeIntervalTime = 0.11f; // 警報SE再生間隔
+	readonly int AlertStartSePlayCnt = 4; // 警報SE再生回数
+	readonly float AlertStartSeIntervalTime = 0.7f; // 警報SE再生間隔
 	#endregion ボス専用補正値
 
 	WarningPlayType CurrentWarningPlayType;
 
 	WarningPlayType CurrentWarningPlayTypeObj; // ステージオブジェクト用ボス期待度バフのパターン
 
-	List<int> AppealChanceList = new List<int> { 3, 5, 7 }; // 応援チャンスの発動タイミング
+	List<int> AppealChanceList = new List<int>(); // 応援チャンスの発動タイミング
 
-	protected int AppealChanceCharaNum; // 応援チャンス妖怪キャラ番号
+	protected int AppealChanceCharaNum = -1; // 応援チャンス妖怪キャラ番号
 
 	protected bool IsAppealChanceButton; // 応援チャンス妖怪ボタンフラグ
 
-    readonly float AppealChanceDamageEffect = 0.5f; // 応援チャンスボタンによるダメージ半減
+    readonly float AppealChanceDamageEffect = 1.5f; // 応援チャンスボタンによるダメージ半減
 
 	int WarningPlayCount; // ボス予告演出カウンタ(早期終了防止)
 
 	int WarningPatternCount; // ボス予告演出カウンタ(パターン検索用)
 
-	int AreaChangeTime;
+	int AreaChangeTime = 10000000;
 
-	readonly int AreaChangeSubTime = -1;
+	readonly int AreaChangeSubTime = 3000;
 
 	/// <summary>
 	/// Acts as a "never" marker and must stay above any real frame count. At 60 frames per second,
@@ -706,22 +638,30 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	const int ArtistMax = 5;
 
 	/// <summary>
-	/// Sized by ArtistMax (5). ArtistCharaMax is a separate field with the same value.
+	/// One entry per artist (ArtistMax, 5), reordered at run time. ArtistCharaMax is a separate field
+	/// with the same value.
 	/// </summary>
-	int[] WarningPlayCharaTable = new int[ArtistMax]; // キャラボス期待度バフ発動順番テーブル
+	int[] WarningPlayCharaTable = {0,1,2,3,4}; // キャラボス期待度バフ発動順番テーブル
 
 	int WarningPlayCharaIndex;
 
 	/// <summary>
-	/// The length comes from MusicGameDefine.MusicScoreWarningPlayObjAttackCount, and every entry
-	/// starts at 0.
+	/// Starts as 0 to 4 in order; ResetWarningPlayCharaTable replaces it at run time.
 	/// </summary>
-	int[] WarningPlayObjTable = new int[MusicGameDefine.MusicScoreWarningPlayObjAttackCount]; // ボス専用攻撃発動順番テーブル
+	int[] WarningPlayObjTable = {0,1,2,3,4}; // ボス専用攻撃発動順番テーブル
 
-	/// <summary>
-	/// Four steps of 25, so the fourth entry sits 75 above the first.
-	/// </summary>
-	List<float> BossDamageScoreAdjustPosYList = new List<float>{ 0, 25f, 50f, 75f }; // ボスダメージ表記位置Y
+	List<float> BossDamageScoreAdjustPosYList = new List<float>
+	{
+		-0.7f,
+		-0.85f,
+		-0.85f,
+		-0.6f,
+		-0.75f,
+		-0.6f,
+		-0.75f,
+		-0.7f,
+		-0.8f,
+	}; // ボスダメージ表記位置Y
 
 	readonly float BossDamageScoreAdjustPosX = -200f; // ボスダメージ表記位置X
 
@@ -730,50 +670,46 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	List<BossObjectBase.FlickDirection> AtkObjDirections = new List<BossObjectBase.FlickDirection>();
 
 	/// <summary>
-	/// Goes from 90 down to 270 in steps of 45 degrees, passing through 0. 315 and 270 are -45 and
-	/// -90 written in the 0–360 range, so any comparison must use that range.
+	/// Four directions, 0 to 270 in steps of 90 degrees, written in the 0–360 range, so any
+	/// comparison must use that range.
 	/// </summary>
-	readonly int[] AtkObjFrickAngles = new int[]{ 90, 45, 0, 315, 270 }; // フリック角度
+	readonly int[] AtkObjFrickAngles = {0,90,180,270}; // フリック角度
 
 	/// <summary>
-	/// Five -1 entries, using the same "none" marker as the -1 constants. This is a single List
+	/// Starts empty. This is a single List
 	/// instance, so anything that modifies it changes it for every later reader.
 	/// </summary>
-	List<int> EmptyArrayList = new List<int>{ -1, -1, -1, -1, -1 }; // ネガティブ移動用配列バックアップ
+	List<int> EmptyArrayList = new List<int>(); // ネガティブ移動用配列バックアップ
 
-	float LineIndexFixValue = 5f; // 線路オブジェクトの始点補正値（メーターレーン数）
+	float LineIndexFixValue = 2f; // 線路オブジェクトの始点補正値（メーターレーン数）
 
 	bool IsPatternFood; // 餓狼伝パーンの1つ前か？
 
 	int PatternFoodCount; // 餓狼伝パーン用カウンタ
-	readonly int PatternFoodCountMax = 8; // 上記の最大
+	readonly int PatternFoodCountMax = 4; // 上記の最大
 
-	/// <summary>
-	/// Per the existing comment, the upper value is exclusive. If it is passed to
-	/// System.Random.Next(min, max), which excludes max, the draw is 8 or 9.
-	/// </summary>
-	readonly int[] PatternFoodMinMax = new int[]{ 8, 10 }; // 餓狼伝パーンの間隔最小値と最大値+1
+	readonly int[] PatternFoodMinMax = {1,2,2,3,3,4,4,5}; // 餓狼伝パーンの間隔最小値と最大値+1
 
-	readonly int PrisonbreakerItemCountMax = 8; // 脱獄囚料理カウント
+	readonly int PrisonbreakerItemCountMax = 5; // 脱獄囚料理カウント
 
 	int WarningPlayButtonTotal; // ボス予告演出ボタン数
 
 	int WarningPlayButtonFailed; // 失敗数
-	readonly float BossHpUpMin = 0.5f; // ボスHp回復最小係数
+	readonly float BossHpUpMin = 5f; // ボスHp回復最小係数
 
-	readonly float BossHpUpAddMax = 0.4f; // 失敗数毎の各項目ボスHp回復係数加算値
+	readonly float BossHpUpAddMax = 15f; // 失敗数毎の各項目ボスHp回復係数加算値
 
 	GameObject BossHpUpEffect; // ボスHp回復のエフェクト
 
-	System.Random SystemRandom;
+	System.Random SystemRandom = new System.Random();
 
-	bool IsBossWarningPlayAttackSingle; // 他のボス専用攻撃が発動したか
+	bool IsBossWarningPlayAttackSingle = true; // 他のボス専用攻撃が発動したか
 
-	List<ScoreResult> BossScoreResults;
+	List<ScoreResult> BossScoreResults = new List<ScoreResult>();
 
-	List<int> BosscharaNums;
+	List<int> BosscharaNums = new List<int>();
 
-	List<int> BossAlertAreaValues;
+	List<int> BossAlertAreaValues = new List<int>();
 
 	#region ボタン情報
 	int AtkButtonCount; // 今何個表示されているのか
@@ -782,13 +718,13 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	int AtkObjButtonCountTotal; // 攻撃オブジェクト表示時のボタン生成数
 
-	readonly float BossZeroWaitTime = 0.5f; // ボスが攻めてくるときに残HPが0の時に一定時間待ってリザルトアニメ再生
+	readonly float BossZeroWaitTime = 5.5f; // ボスが攻めてくるときに残HPが0の時に一定時間待ってリザルトアニメ再生
 
 	protected bool IsGetMedalSkip; // メダルゲットスキップワザ
 
-	AtkButtonState[] AtkButtonStates;
-	int[] AtkButtonCharaNums;
-	TapEffectController[] AtkButtonTapEffectController; // 押されたとき演出
+	AtkButtonState[] AtkButtonStates = new AtkButtonState[AtkMax];
+	int[] AtkButtonCharaNums = new int[AtkMax];
+	TapEffectController[] AtkButtonTapEffectController = new TapEffectController[AtkMax]; // 押されたとき演出
 	protected bool IsTutorialAnimationPlaying; // チュートリアル再生中
 	readonly string SkipPointerDownAnim = "PointerDown";
 	
@@ -798,49 +734,45 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	#region ロングボタン
 	bool IsUpdateAfterPauseLongTap;
-	readonly float LongTapRadius = 2.0f; // タップボタンの半径と同じサイズ
-	protected readonly int JudgeTimingButtonAll = 160; // ボタン入力時間
-	protected readonly int JudgeTimingAttakButton = 160; // 攻撃ボタン判定時間
+	readonly float LongTapRadius = 180f; // タップボタンの半径と同じサイズ
+	protected readonly int JudgeTimingButtonAll = 300; // ボタン入力時間
+	protected readonly int JudgeTimingAttakButton = 300; // 攻撃ボタン判定時間
 	/// <summary>
-	/// Float copy of JudgeTimingButtonAll (160). Update both together or int and float comparisons
+	/// JudgeTimingButtonAll (300 ms) in seconds. Update both together or int and float comparisons
 	/// will disagree.
 	/// </summary>
-	readonly float JudgeTimingButtonAllFloat = (float) (160); // ボタン入力時間
+	readonly float JudgeTimingButtonAllFloat = 0.3f; // ボタン入力時間
 	bool IsAttackSame;
-	protected readonly int JudgeTimingAttakObjButton = 160; // 攻撃オブジェクト判定時間
-	readonly int JudgeLongEnd = 160; // ロング終了判定時間
-	/// <summary>
-	/// Five times the 160 window shared by the tap, attack, long, flick and boss-object flick
-	/// timings above and below.
-	/// </summary>
-	readonly int JudgeManyEnd = 800; // 連打終了判定時間
+	protected readonly int JudgeTimingAttakObjButton = 400; // 攻撃オブジェクト判定時間
+	readonly int JudgeLongEnd = 300; // ロング終了判定時間
+	readonly int JudgeManyEnd = 300; // 連打終了判定時間
 
-	readonly int InvalidScore = 3001; // 無効ノートのスコア値
+	readonly int InvalidScore = -1; // 無効ノートのスコア値
 	readonly int SuccessScore = 3002; // 成功ノートのスコア値
 
-	LongFlickTapEvent[] LongTapEventWork;
-	LongFlickTapEvent[] FlickEventWork;
-	float LongTapPerfectPercent;
-	float LongTapPerfectGreat;
-	float LongTapPerfectGood;
-	int[] ManyTapInputs;
+	LongFlickTapEvent[] LongTapEventWork = new LongFlickTapEvent[LongTapBaseCount];
+	LongFlickTapEvent[] FlickEventWork = new LongFlickTapEvent[FlickTapBaseCount];
+	float LongTapPerfectPercent = 0.4f;
+	float LongTapPerfectGreat = 0.2f;
+	float LongTapPerfectGood = 0.1f;
+	int[] ManyTapInputs = new int[ManyTapMax];
 	readonly int ManyTapInputMax = 10;
 	#endregion ロングボタン
-	readonly int JudgeFlickEnd = 160; // フリック終了判定時間
+	readonly int JudgeFlickEnd = 300; // フリック終了判定時間
 
 	#region フリック
-	readonly int BossObjFlickEndBaseTime = 160; // フリック終了判定時間(ボスオブジェクト用基準値 
+	readonly int BossObjFlickEndBaseTime = 450; // フリック終了判定時間(ボスオブジェクト用基準値 
 
 	#endregion フリック
-	int JudgeTimeFlickStartGood;
-	int JudgeTimeFlickStartGreat;
-	int JudgeTimeFlickStartPerfect;
-	int JudgeTimeFlickStartGreat2;
-	int JudgeTimeFlickEndGood;
-	int JudgeTimeFlickEndGreat;
-	int JudgeTimeFlickEndPerfect;
-	int JudgeTimeFlickEndGreat2;
-	int JudgeFlickAngle;
+	int JudgeTimeFlickStartGood = 290;
+	int JudgeTimeFlickStartGreat = 90;
+	int JudgeTimeFlickStartPerfect = -110;
+	int JudgeTimeFlickStartGreat2 = -290;
+	int JudgeTimeFlickEndGood = 290;
+	int JudgeTimeFlickEndGreat = 110;
+	int JudgeTimeFlickEndPerfect = -90;
+	int JudgeTimeFlickEndGreat2 = -290;
+	int JudgeFlickAngle = 60;
 	#endregion ボタン情報
 
 	[SerializeField]
@@ -866,86 +798,79 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	protected String AudienceCameraPath;
 	protected String CameraCoefficientPath;
 	protected String AudienceCoefficientPath;
-    /// <summary>
-    /// Readonly with no initializer, so only a constructor can give it a value. Without one it
-    /// stays null, as does AudienceCoeffienceName.
-    /// </summary>
-    readonly String CameraCoeffienceName;
-    readonly String AudienceCoeffienceName;
+    readonly String CameraCoeffienceName = "CameraPosCoefficient";
+    readonly String AudienceCoeffienceName = "AudienceCameraPosCoefficient";
 	#endregion パス指定
 
 	#region カメラモード
 	protected MusicGameDefine.CameraData camTrans; // 現在のカメラ位置
 	
-	protected AttackModeCameraNum CurrentAttackModeCameraNum = AttackModeCameraNum.TITLE; // 現在何体カメラの状態にあるか
+	protected AttackModeCameraNum CurrentAttackModeCameraNum = AttackModeCameraNum.None; // 現在何体カメラの状態にあるか
 
 	[SerializeField]
 	private AnimationCurve TargetMoveSpeedCurve; // アーチストカメラデータ(UnityEditor)
 
 	protected eCameraMode CameraMode = eCameraMode.Normal; // 表示カメラモード(通常or敵に近づくカメラ)
-	/// <summary>
-	/// Readonly with no initializer, so it stays 0 unless a constructor assigns it.
-	/// </summary>
-	readonly int CameraTypeMin;
+	readonly int CameraTypeMin = 1;
 
-	protected readonly MoveCameraData MoveCameraDataAttackModeBefore = new MoveCameraData(0.0f, 3.0f, new Vector3(0.0f, 2.1f, 20.0f)); // カメラワークデータ（0：開始前）
-	readonly MoveCameraData MoveCameraDataAttackModeFar = new MoveCameraData(0.0f, 2f, new Vector3(-0.7f, 2.12f, -25.91f)); // カメラワークデータ（0：開始前遠距離）
-	readonly MoveCameraData MoveCameraDataAttackModeFariPhoneX = new MoveCameraData(0.0f, 2f, new Vector3(-0.7f, 1.42f, 20.0f)); // カメラワークデータ（0：開始前遠距離）
-	readonly MoveCameraData MoveCameraDataAttackModeNear = new MoveCameraData(0.0f, 2f, new Vector3(-0.2f, 2.75f, -16.95f)); // カメラワークデータ（0：開始前近距離）
-	readonly MoveCameraData MoveCameraDataAttackModeNeariPhoneX = new MoveCameraData(0.0f, 2f, new Vector3(-0.2f, 2.25f, -17.20f)); // カメラワークデータ（0：開始前近距離）
-	readonly float AttackModeCameraChangeTime = 0.4f;
+	protected readonly MoveCameraData MoveCameraDataAttackModeBefore = new MoveCameraData(new Vector3(0,5,10)  , new Vector3(16.8f,180,0)  , AttackModeCameraFov, new Vector3(0,5,4) , new Vector3(21,180,0) , 2.5f ); // カメラワークデータ（0：開始前）
+	readonly MoveCameraData MoveCameraDataAttackModeFar = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,5.2f,8.9f) , new Vector3(23.6f,180,0) , 0.1f ); // カメラワークデータ（0：開始前遠距離）
+	readonly MoveCameraData MoveCameraDataAttackModeFariPhoneX = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4.5f,10.4f) , new Vector3(18,180,0) , 0.1f ); // カメラワークデータ（0：開始前遠距離）
+	readonly MoveCameraData MoveCameraDataAttackModeNear = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,3.7f,6.3f) , new Vector3(16.8f,180,0) , 0.1f ); // カメラワークデータ（0：開始前近距離）
+	readonly MoveCameraData MoveCameraDataAttackModeNeariPhoneX = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,3.3f,8.3f) , new Vector3(13,180,0) , 0.1f ); // カメラワークデータ（0：開始前近距離）
+	readonly float AttackModeCameraChangeTime = 1.5f;
 
-	protected readonly MoveCameraData MoveCameraDataAttackModeAfterAppealWazaAudience = new MoveCameraData(0.0f, 2,  new Vector3(0.0f, 1.4f, -1.61f)); // カメラワークデータ（1：お客様応援撃破後）
-	protected readonly MoveCameraData MoveCameraDataAttackModeAfterAppealWazaArtist = new MoveCameraData(0.0f, 2,  new Vector3(-0.39f, 3.19f, -27.87f)); // カメラワークデータ（1：アーチスト応援撃破後）
+	protected readonly MoveCameraData MoveCameraDataAttackModeAfterAppealWazaAudience = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4.7f,3.95f) , new Vector3(23.62f,180,0) , 0.01f ); // カメラワークデータ（1：お客様応援撃破後）
+	protected readonly MoveCameraData MoveCameraDataAttackModeAfterAppealWazaArtist = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,3,8) , new Vector3(15,180,0) , 0.01f ); // カメラワークデータ（1：アーチスト応援撃破後）
 
-	readonly MoveCameraData MoveCameraDataAttackModeAllZero = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.15f, 2.53f, -17.44f)); // カメラワークデータ（1：音ゲー後）
+	readonly MoveCameraData MoveCameraDataAttackModeAllZero = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4.1f,5.6f) , new Vector3(25,180,0) , 3f ); // カメラワークデータ（1：音ゲー後）
 
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss0 = new MoveCameraData(0.0f, 0.7f,  new Vector3(0.25f, 2.15f, -19.49f)); // カメラワークデータ（1：音ゲー後）
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss01 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.81f, 2.15f, -20.24f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss02 = new MoveCameraData(0.0f, 0.7f,  new Vector3(2.25f, 2.15f, -20.24f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss1 = new MoveCameraData(0.0f, 0.7f,  new Vector3(1.28f, 2.70f, -19.50f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss11 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.25f, 2.70f, -19.48f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss12 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-1.81f, 2.70f, -19.74f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss2 = new MoveCameraData(0.0f, 0.7f,  new Vector3(0.70f, 2.53f, -20.24f)); // カメラワークデータ（1：音ゲー後）
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss03 = new MoveCameraData(0.0f, 0.7f,  new Vector3(0.8f, 1.6f, -19.24f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss13 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.8f, 1.6f , -19.24f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss23 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-2.8f, 1.6f, -19.24f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss04 = new MoveCameraData(0.0f, 0.7f,  new Vector3(0.1f, 2.15f, -13.36f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss14 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.7f, 2.15f , -13.0f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss24 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-1.4f, 2.15f, -12.7f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss05 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.9f, 2.57f, -18.89f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss15 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-2.15f, 2.57f , -18.60f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss25 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-3.40f, 2.57f, -18.33f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss06 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-1.86f, 2.05f, -17.34f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss16 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-2.89f, 2.05f , -17.02f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss26 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-3.93f, 2.05f, -16.63f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss07 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-1.36f, 2.33f, -18.49f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss17 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-2.79f, 2.33f , -18.16f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss27 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-4.94f, 2.33f, -17.87f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss08 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.98f, 1.75f, -18.04f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss18 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-2.11f, 1.75f , -17.81f));
-	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss28 = new MoveCameraData(0.0f, 0.7f,  new Vector3(-3.54f, 1.75f, -17.38f));
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss0 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4,1) , new Vector3(0,180,0) , 1.2f ); // カメラワークデータ（1：音ゲー後）
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss01 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,5.5f,0.3f) , new Vector3(30,180,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss02 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4.5f,0.1f) , new Vector3(25,180,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss1 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2,3.5f) , new Vector3(17,180,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss11 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.5f,1.5f) , new Vector3(10,180,0) , 0.8f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss12 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.8f,1.3f) , new Vector3(17,180,0) , 1f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss2 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,4.5f,11) , new Vector3(15,180,0) , 3f ); // カメラワークデータ（1：音ゲー後）
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss03 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-1,4.75f,2) , new Vector3(22,170,10) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss13 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.2f,4.6f,1.5f) , new Vector3(20,177,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss23 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.5f,1.7f) , new Vector3(17,180,0) , 1f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss04 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-1,4.1f,0.9f) , new Vector3(18,170,10) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss14 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.2f,4.8f,1.1f) , new Vector3(18.5f,178,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss24 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.5f,2.3f) , new Vector3(17,180,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss05 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-1,5,0.9f) , new Vector3(17.5f,170,10) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss15 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.2f,4.5f,1.1f) , new Vector3(19,178,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss25 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.5f,2) , new Vector3(17,180,0) , 1.2f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss06 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.5f,3.3f,-2) , new Vector3(18,170,10) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss16 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.1f,3.5f,-1.2f) , new Vector3(18.5f,178,0) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss26 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0,2.5f,2.3f) , new Vector3(17,180,0) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss07 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.5f,3.3f,-2) , new Vector3(18,170,10) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss17 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.1f,3.5f,-1.2f) , new Vector3(18.5f,178,0) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss27 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.2f,1.7f,1) , new Vector3(20,180,0) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss08 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-1.3f,5.1f,-0.25f) , new Vector3(17.5f,170,10) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss18 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(-0.2f,4.5f,1.1f) , new Vector3(19,178,0) , 1.5f );
+	protected readonly MoveCameraData MoveCameraDataAttackModeAllZeroBoss28 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , AttackModeCameraFov , new Vector3(0.33f,3.2f,3.3f) , new Vector3(20,180,0) , 1.5f );
 
-	readonly MoveCameraData MoveCameraDataBeforeAppeal_1 = new MoveCameraData(0.0f, 1, new Vector3(0, 8, 0)); // カメラワークデータ（0：開始前）
-	readonly MoveCameraData MoveCameraDataBeforeAppeal_2 = new MoveCameraData(0.0f, 1, new Vector3(0, 12, 7)); // カメラワークデータ（0：開始前）
-	readonly Vector3 BeforeAppeal_2CameraAdjustMax = new Vector3(0f, -1.0f, -3.8f); // カメラの[CameraAdjustFov]が0の時にCameraに加算する値
+	readonly MoveCameraData MoveCameraDataBeforeAppeal_1 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , PlayingCameraFov , new Vector3(0,2.5f,-5) , new Vector3(23,0,0) , 0.5f ); // カメラワークデータ（0：開始前）
+	readonly MoveCameraData MoveCameraDataBeforeAppeal_2 = new MoveCameraData(new Vector3(0,0,0)    , new Vector3(0,0,0) , PlayingCameraFov , new Vector3(0,0.4f,-1.7f) , new Vector3(0,0,0) , 1.5f ); // カメラワークデータ（0：開始前）
+	readonly Vector3 BeforeAppeal_2CameraAdjustMax = new Vector3 (0f, 0.2f, -0.5f); // カメラの[CameraAdjustFov]が0の時にCameraに加算する値
 
-	readonly MoveCameraData MoveCameraDataGetMedalOutDoor = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.85f, 2.15f, -18.84f)); // アウト_アートマスク
+	readonly MoveCameraData MoveCameraDataGetMedalOutDoor = new MoveCameraData(new Vector3(0,3,7)    , new Vector3(16,180,0) , NormalCameraFovAudience , new Vector3(0,1.14f,4.5f) , new Vector3(3,180,0) , GetMedalMoveCameraTime ); // アウト_アートマスク
 
-	readonly MoveCameraData MoveCameraDataGetMedalInDoor = new MoveCameraData(0.0f, 0.7f,  new Vector3(-0.05f, 1.86f, -19.58f)); // イン_アートマスク
-	readonly MoveCameraData MoveCameraDataGetMedalBoss = new MoveCameraData(0.0f, 0.7f,  new Vector3(0.30f, 1.86f, -19.58f)); // ボス_アートマスク
-	readonly Vector3 GetMedalCameraAdjustMax = new Vector3(0f, 0.0f, 0.1f); // カメラの[CameraAdjustFov]が0の時にCameraに加算する値
+	readonly MoveCameraData MoveCameraDataGetMedalInDoor = new MoveCameraData(new Vector3(0,3.5f,-5)    , new Vector3(17,0,0) , NormalCameraFovAudience , new Vector3(0,0.9f,-0.5f) , new Vector3(3,0,0) , GetMedalMoveCameraTime ); // イン_アートマスク
+	readonly MoveCameraData MoveCameraDataGetMedalBoss = new MoveCameraData(new Vector3(0,0.9f,-4)    , new Vector3(0,0,0) , NormalCameraFovAudience , new Vector3(0,0.9f,-2) , new Vector3(0,0,0) , GetMedalMoveCameraTime ); // ボス_アートマスク
+	readonly Vector3 GetMedalCameraAdjustMax = new Vector3 (0f, 0.5f, -2.5f); // カメラの[CameraAdjustFov]が0の時にCameraに加算する値
 
-	readonly float GetMedalSkipCameraTime = 0.3f;
+	readonly float GetMedalSkipCameraTime = 0.2f;
 
-	private CameraMoveWork[] CameraMove; // カメラ操作用ワーク
+	private CameraMoveWork[] CameraMove = new CameraMoveWork[1]; // カメラ操作用ワーク
 	#endregion カメラモード
 
 	#region 譜面情報
-	protected MusicMode CurrentMusicMode;
-	List<MusicGameBase.MusicScore> MusicScoreList;
-	List<MusicGameBase.MusicScore> MusicScoreListAtk; // 攻撃モード用譜面情報
-	protected List<MusicGameBase.MusicScore> CurrentButtonList;
+	protected MusicMode CurrentMusicMode = MusicMode.Normal;
+	List<MusicGameBase.MusicScore> MusicScoreList = new List<MusicScore>();
+	List<MusicGameBase.MusicScore> MusicScoreListAtk = new List<MusicScore>(); // 攻撃モード用譜面情報
+	protected List<MusicGameBase.MusicScore> CurrentButtonList = new List<MusicScore>();
 	int MusicScoreCounter;
 	int MusicScoreCounterOmen;
 	int MusicScoreCounterWaza;
@@ -958,15 +883,15 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	float TagExeSkipTimer = 0.0f;
 	int MusicScoreCounterWarningPlayEnd;
 	int MusicScoreCounterWarningPlayStartBefore;
-	readonly int WarningPlayStartBeforeJudgeTime = 190;
-	readonly int WarningPlayEndBeforeJudgeTime = 300;
+	readonly int WarningPlayStartBeforeJudgeTime = 2000;
+	readonly int WarningPlayEndBeforeJudgeTime = 2500;
 	/// <summary>
 	/// The three skip times are in seconds. The judge times above are ints on a different scale, so
 	/// do not mix them.
 	/// </summary>
-	readonly float WarningPlayStartBeforeSkipTime = 0.7f;
-	readonly float WarningPlayStartSkipTime = 1.1f;
-	readonly float WarningPlayEndBeforeSkipTime = 0.8f;
+	readonly float WarningPlayStartBeforeSkipTime = 4f;
+	readonly float WarningPlayStartSkipTime = 1f;
+	readonly float WarningPlayEndBeforeSkipTime = 2f;
 
 	#region 訪問前
 	bool IsBeforeAppeal;
@@ -1002,23 +927,26 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	bool IsWazaInputOk;
 	int WazaButtonCount;
 	/// <summary>
-	/// Indexed [row, column], each from 0 to 3. Any other index throws IndexOutOfRangeException.
+	/// Indexed [row, column], row 0 to 5 and column 0 to 4. Any other index throws
+	/// IndexOutOfRangeException.
 	/// </summary>
-	readonly bool[,] AppealWazaOnTable = new bool[4, 4] { // 攻撃モード用応援ワザパラメータ
-		{ true, false, false, true },
-		{ false, false, true, true },
-		{ true, true, true, false },
-		{ true, false, true, true }
-	};
+	readonly bool[,] AppealWazaOnTable = {
+		{ false, false, false,false,false },
+		{ false,false,true,false,false },
+		{ false,true,false,true,false},
+		{ true,false,true,false,true },
+		{ true,false,true,true,true },
+		{ true,true,true,true,true },
+	}; // 攻撃モード用応援ワザパラメータ
 	int AppealWazaCallCount;
 	#endregion 攻撃モード用応援ワザ
 
 	#region ボタンバー情報（予告用）
-	readonly int ButtonSameTimeLag = 20;
-	readonly long ButtonBarLifeTime = 100;
-	readonly float TapButtonBarRadius = 1.8f;
-	readonly float LongButtonBarRadius = 3.0f;
-	readonly float FlickButtonBarRadius = 2.25f; //Oldは2.9
+	readonly int ButtonSameTimeLag = 10;
+	readonly long ButtonBarLifeTime = 100L;
+	readonly float TapButtonBarRadius = 70f;
+	readonly float LongButtonBarRadius = 110f;
+	readonly float FlickButtonBarRadius = 30f; //Oldは2.9
 	#endregion ボタンバー情報（予告用）
 
 	#region ボタン情報
@@ -1029,36 +957,36 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	int WazaCount; // 下記チュートリアル・ビジュアライズ用
 	int AtkCount; // 下記チュートリアル・ビジュアライズ用
 	int AtkObjCount;
-	internal List<GameObject> GoButtonBars; // ボタンバー格納
-	List<MusicGameBase.MusicScore> AtkButtonOmenList;
-	readonly int FlickInputTimeLimitMin = 20;
+	internal List<GameObject> GoButtonBars = new List<GameObject>(); // ボタンバー格納
+	List<MusicGameBase.MusicScore> AtkButtonOmenList = new List<MusicScore>();
+	readonly int FlickInputTimeLimitMin = 200;
 	#endregion ボタン情報
 
 	#region 攻撃ボタン情報
 	IEnumerator coroutineBeforeAppeal; // 開始前演出
 
-	readonly float AtkButtonUnitPosX = -1.79f; // 攻撃ボタン妖怪配置座標
-	readonly float AtkButtonBasePosY = 1.16f;
-	readonly float AtkButtonAdjustPosY = 2.1f;
-	readonly float AtkButtonBasePosYNear = 0.26f;
-	readonly float AudienceYoukaiFarButtonAdjustPosX = 1.5f;
-	readonly float AudienceYoukaiNearButtonAdjustPosX = 1.3f;
-	readonly float AudienceYoukaiButtonUnderPosY = 3.87f;
-	readonly float AudienceYoukaiButtonSizePosY = -1.47f;
-	readonly float AudienceYoukaiUnderPosZ = -3.0f;
-	readonly float AudienceYoukaiSizePosZ = -4.5f;
-	readonly float AdjsustAddPosXNear = 1.15f;
-	readonly float AdjsustMulePosXNear = 0.3f;
-	readonly float AdjsustMulePosXiPhoneX = -0.25f;
-	readonly float AdjsustMulePosYiPhoneX = -0.9f;
-	readonly float AdjsustMulePosYLongiPhoneX = -1.85f;
-	readonly float PanelSizeZNear = 1.24f;
-	readonly int AtkObjFlickPosAdjust = 280;
-	readonly float AdjsustMulePosYFlickDowniPhoneX = 0.2f;
+	readonly float AtkButtonUnitPosX = 310; // 攻撃ボタン妖怪配置座標
+	readonly float AtkButtonBasePosY = -360;
+	readonly float AtkButtonAdjustPosY = 130;
+	readonly float AtkButtonBasePosYNear = -400;
+	readonly float AudienceYoukaiFarButtonAdjustPosX = 140;
+	readonly float AudienceYoukaiNearButtonAdjustPosX = 200;
+	readonly float AudienceYoukaiButtonUnderPosY = 100;
+	readonly float AudienceYoukaiButtonSizePosY = 300;
+	readonly float AudienceYoukaiUnderPosZ = 2.7f;
+	readonly float AudienceYoukaiSizePosZ = 4;
+	readonly float AdjsustAddPosXNear = 70;
+	readonly float AdjsustMulePosXNear = 0.9f;
+	readonly float AdjsustMulePosXiPhoneX = 0.9f;
+	readonly float AdjsustMulePosYiPhoneX = 0.9f;
+	readonly float AdjsustMulePosYLongiPhoneX = 0.9f;
+	readonly float PanelSizeZNear = 200;
+	readonly int AtkObjFlickPosAdjust = 90;
+	readonly float AdjsustMulePosYFlickDowniPhoneX = 0.8f;
 	readonly int ArtistCharaMax = 5; // 攻撃力メタパニアキャラクター基準値(他と統一した方が順当かも)
 	const int AttakcButtonCharaMax = 8;
 
-	List<AttakcButtonCharaInfo> NextCharaInfoList;
+	List<AttakcButtonCharaInfo> NextCharaInfoList = new List<AttakcButtonCharaInfo>();
 	/// <summary>
 	/// -1 lies outside any valid agility value an array index could hold, so it marks "not set".
 	/// </summary>
@@ -1066,79 +994,66 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	const int InvalidNumber = -1;
 	const float CmpValueLarge = 10000.0f;
 	/// <summary>
-	/// Priority follows the size of each addend, not its position in the array. 0.1 ranks first and
-	/// 0.001 second. 0.0001 at position 4 ranks above 0.000001 and 0.0000001 at positions 2 and 3.
+	/// Eight addends, read from GameConstantDatabase at run time. Priority follows the size of each
+	/// addend, not its position in the array.
 	/// </summary>
-	float[] CmpValueAddTable = new float[]{
-		0.1f,
-		0.001f,
-		0.000001f,
-		0.0000001f,
-		0.0001f
-	}; // ソート優先項目順
+	float[] CmpValueAddTable = new float[8]; // ソート優先項目順
 
-	readonly string OrderParamNameBase = "Rarity, CharaSortPriority, Attack";
+	readonly string OrderParamNameBase = "ATTACK_TAP_APPEAR_ORDER_";
 	#endregion 攻撃ボタン情報
 
 	bool IsAudienceAttackOff; // 実行中お客様攻撃力調整無の時true
-	readonly int FirstAreaID = 37; //エリア番号最初
-	readonly int SecondAreaID = 38; //エリア番号次
-	readonly int SecondAreaStageID = 4; //上記の移行必要ステージID
+	readonly int FirstAreaID = 1; //エリア番号最初
+	readonly int SecondAreaID = 2; //エリア番号次
+	readonly int SecondAreaStageID = 3; //上記の移行必要ステージID
 	int TagLongCharaNum; // ロングノーツの終了妖怪番号
 
+	readonly float TapOnTimeParcent = 0.93f; // タップ応援ワザ用ボタンオン時間
+	readonly float TapOffTime = 0.14f; // タップ応援ワザ用フェードアウト時間
+	protected readonly int JudgeTimingLongAdd = 200; // ロング最終判定時間
+	int[] AppealWazaCharaNumTable = new int[]{-1,-1,-1};
 	/// <summary>
-	/// Both this and TapOffTime are about one third (0.333 and 0.3333333), written with different
-	/// precision.
+	/// Five entries, one per TapSeCategory, all null until assigned.
 	/// </summary>
-	readonly float TapOnTimeParcent = 0.333f; // タップ応援ワザ用ボタンオン時間
-	readonly float TapOffTime = 0.3333333f; // タップ応援ワザ用フェードアウト時間
-	protected readonly int JudgeTimingLongAdd = 300; // ロング最終判定時間
-	int[] AppealWazaCharaNumTable;
+	string[] TapSeNames = new string[5];
 	/// <summary>
-	/// Three entries, all null until assigned.
+	/// Four suffixes held as strings, so they match only as exact text.
 	/// </summary>
-	string[] TapSeNames = new string[3];
+	readonly string[] ReplacedMusicNumbers = {
+		"_01",
+		"_02",
+		"_03",
+		"_04",
+	}; // 妖怪に置き換えて良い楽曲ID（神楽、悪路王更夜叉も用意がある先第7楽曲）
 	/// <summary>
-	/// Eight IDs held as strings, so "201" and "1006" match only as exact text.
+	/// Four rows of three suffixes, the same count as ReplacedMusicNumbers. The suffixes are strings,
+	/// so any comparison is textual, not numeric.
 	/// </summary>
-	readonly string[] ReplacedMusicNumbers = new string[]{ "201", "501", "1006", "1011", "1016", "1021", "1026", "1031" }; // 妖怪に置き換えて良い楽曲ID（神楽、悪路王更夜叉も用意がある先第7楽曲）
-	/// <summary>
-	/// Eight rows of five consecutive IDs, the same count as ReplacedMusicNumbers. The last two
-	/// rows hold identical IDs. The IDs are strings, so any comparison is textual, not numeric.
-	/// </summary>
-	readonly string[][] ReplaceMusicNumbers = new string[][]{
-			new string[]{ "1001", "1002", "1003", "1004", "1005" },
-			new string[]{ "1006", "1007", "1008", "1009", "1010" },
-			new string[]{ "1011", "1012", "1013", "1014", "1015" },
-			new string[]{ "1016", "1017", "1018", "1019", "1020" },
-			new string[]{ "1021", "1022", "1023", "1024", "1025" },
-			new string[]{ "1026", "1027", "1028", "1029", "1030" },
-			new string[]{ "1031", "1032", "1033", "1034", "1035" },
-			new string[]{ "1031", "1032", "1033", "1034", "1035" }
-		}; // 置き換え後の楽曲ID
-	readonly int ScoreResutFixNumber = 500000; // スコアリザルト表記補正値
+	readonly string[][] ReplaceMusicNumbers = {
+		new string[]{"_01","_11","_21"},
+		new string[]{"_02","_12","_22"},
+		new string[]{"_03","_13","_23"},
+		new string[]{"_04","_14","_24"},
+	}; // 置き換え後の楽曲ID
+	readonly int ScoreResutFixNumber = 3; // スコアリザルト表記補正値
 
 	#region ゲーム検証用機能
 	bool IsMonitoringLoopSeStop = false;
 	/// <summary>
-	/// Five flags, the same count as the default ImageTapBases size.
+	/// One flag per long-tap slot (LongMax).
 	/// </summary>
-	bool[] LongTapFlags = new bool[] {
-		false, false, false, false, false
-	};
+	bool[] LongTapFlags = new bool[LongMax];
 	/// <summary>
-	/// Four counters, the same count as the default ImageManyTapCounts size.
+	/// One counter per many-tap slot (ManyMax).
 	/// </summary>
-	float[] ManyTapCounts = new float[] {
-		0, 0, 0, 0
-	};
-	List<int> AtkButtonTagPreList; // 攻撃モード用終了テキスト通知用タグ相方向けの一時保管用(最大4)
+	float[] ManyTapCounts = new float[ManyMax];
+	List<int> AtkButtonTagPreList = new List<int>(); // 攻撃モード用終了テキスト通知用タグ相方向けの一時保管用(最大4)
 	#endregion ゲーム検証用機能
 
 	#region チュートリアル用補正値
-	protected float TutorialArrowAdjustPosY = 0.0f;
-	readonly float TutorialArrowAdjustStanderd = 12.0f;
-	readonly float TutorialArrowAdjustMule = -5.0f;
+	protected float TutorialArrowAdjustPosY = 1f;
+	readonly float TutorialArrowAdjustStanderd = 1.78f;
+	readonly float TutorialArrowAdjustMule = 1.8f;
 	#endregion チュートリアル用補正値
 
 	#region ライブ画面デザイン機能追加(iPhoneX機種の場合にButton類が画面外に行かないように調整したり)
@@ -1157,20 +1072,20 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	private GameObject SkipButtonBaseRoot;
 
 	/// <summary>
-	/// A factor of 0.85, so an element 100 units wide becomes 85.
+	/// A factor of 0.912, so an element 100 units wide becomes 91.2.
 	/// </summary>
-	readonly float LiveiPhoneScale = 0.85f;
+	readonly float LiveiPhoneScale = 0.912f;
 	#endregion ライブ画面デザイン機能追加(iPhoneX機種の場合にButton類が画面外に行かないように調整したり)
 
-	readonly float SureFirstDistanceNear = 2.0f; // 攻撃妖怪表示位置が近い場合の初撃距離差
+	readonly float SureFirstDistanceNear = CmpValueLarge; // 攻撃妖怪表示位置が近い場合の初撃距離差
 
 	int FrameCount;
 
 	float PrevTime;
 	GameObject VerifyModelBases; // 追加表示モデル格納用
 	List<GameObject> VerifyModelList = new List<GameObject>();
-	readonly Vector3 VerifyModelAddPosTable = new Vector3(-5.0f, 0.0f, 0.0f); // 追加モデル追加座標
-	readonly Vector3 VerifyModelAdjustPosMule = new Vector3(0.0f, 1.3f, 3.0f); // 追加モデル補正座標
+	readonly Vector3 VerifyModelAddPosTable = new Vector3(-1,0.2f,2); // 追加モデル追加座標
+	readonly Vector3 VerifyModelAdjustPosMule = new Vector3(0.25f,0.1f,0.4f); // 追加モデル補正座標
 
 	#region ライブチュートリアル
 	LiveTutorialManager LiveTutorialManager;
@@ -1179,19 +1094,19 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	/// <summary>
 	/// Ends with '/', so the canvas and tutorial names below can be appended directly.
 	/// </summary>
-	readonly string LiveTutorialPrefabsPath = "Prefabs/Tutorial/";
+	readonly string LiveTutorialPrefabsPath = "Prefabs/Live/Tutorial/";
 	readonly string LiveTutorialCanvas = "LiveTutorialCanvas";
-	readonly string LiveTutorialRhythm = "LiveTutorialRhythm";
+	readonly string LiveTutorialRhythm = "LiveTutorialRhthum";
 	readonly string LiveTutorialBattle = "LiveTutorialBattle";
-	readonly string LiveTutorialBoss = "LiveTutorialBoss";
-	bool IsTutorialLiveBattleFirst;
+	readonly string LiveTutorialBoss = "LiveTutorialBattleBoss";
+	bool IsTutorialLiveBattleFirst = true;
 	#endregion ライブチュートリアル
 
 	/// <summary>
-	/// Separate from YoukiGaugeCountMax (10). One is a float fill amount and the other an int
+	/// Separate from YoukiGaugeCountMax (4). One is a float fill amount and the other an int
 	/// count.
 	/// </summary>
-	readonly float YoukiGaugeMax = 5f; // ゲージ満タンになるまでに必要な値
+	readonly float YoukiGaugeMax = 100f; // ゲージ満タンになるまでに必要な値
 	int TutorialCharaNum; // チュートリアル妖怪キャラ番号
 
 	[SerializeField]
@@ -1200,93 +1115,73 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
 	private CheckTapSeReq CheckTapSeReq;
 
-	bool DebugPauseStatus;
+	bool DebugPauseStatus = true;
 
 	/// <summary>
-	/// x alternates between -6.31 and -5.89 while z rises from 2.06 to 9.85. This gives five
-	/// staggered positions, one for each of the five artist slots.
+	/// x runs from -1.5 to 1.5, z is 2 except 1.5 for the middle one. This gives five positions, one
+	/// for each of the five artist slots.
 	/// </summary>
-	readonly Vector3[] ArtistYoukaiPosition = new Vector3[]{
-		new Vector3(-6.31f, 0f, 2.06f),
-		new Vector3(-5.89f, 0f, 3.67f),
-		new Vector3(-6.31f, 0f, 5.85f), // 線の位置に合わせるならこっち
-		new Vector3(-5.89f, 0f, 7.67f), // 線の位置に合わせるならこっち
-		new Vector3(-6.31f, 0f, 9.85f)
+	readonly Vector3[] ArtistYoukaiPosition = {
+		new Vector3(-1.5f,0f,2f) ,
+		new Vector3(-0.55f,0f,2f) ,
+		new Vector3(0f,0f,1.5f) ,
+		new Vector3(0.55f,0f,2f) ,
+		new Vector3(1.5f,0f,2f) ,
 	}; // アーチスト妖怪位置対応表
 
-	protected int[] selectCharaNumber;
+	protected int[] selectCharaNumber = {0,1,2,3,4};
 	protected int[] UserYoukaiIds;
 	protected String LiveStageModelPath;
 	protected String AudienceStageModelPath;
 	protected String AttackModeStageModelPath;
 	protected int AudienceDispCount; // 表示中のお客様数
 	protected readonly int AudienceCountCenter = 7; // 中央配置時は常にお客様数7とする
-	protected List<GameObject> AudienceCharacters; // お客様妖怪モデル
+	protected List<GameObject> AudienceCharacters = new List<GameObject>(); // お客様妖怪モデル
 	protected bool IsCreateAudienceCharacters;
-	protected List<Animator> AudienceCharacterAnimators; // お客様妖怪Animator
+	protected List<Animator> AudienceCharacterAnimators = new List<Animator>(); // お客様妖怪Animator
 	protected Animator BossAnimator;
-	protected List<Vector3[]> AudiencePositionList;
-	/// <summary>
-	/// 270 degrees about x is the same orientation as -90 degrees.
-	/// </summary>
-	readonly Vector3 InitBossEulerAngles = new Vector3(270, 0, 0); // ボスrotation初期値
+	protected List<Vector3[]> AudiencePositionList = new List<Vector3[]>
+	{
+		null,
+		AudiencePositionOne,
+		AudiencePositionTwo,
+		AudiencePositionThree,
+	};
+	readonly Vector3 InitBossEulerAngles = new Vector3(0,180,0); // ボスrotation初期値
 	protected AudienceYoukaiManager AudienceManager;
-	protected AudienceYoukaiOne[] StageAudienceYoukais;
+	protected AudienceYoukaiOne[] StageAudienceYoukais = new AudienceYoukaiOne[AudienceDispCountMax];
 	protected int LastZeroIndex; // 残りHP0妖怪のているインデックス
 	protected AudienceBossBase BossController;
-	protected Vector3 AttackStageReverseEulerAngle;
-	int TutorialLiveStageID; // ライブ開始時のステージIDの記憶用(チュートリアル終了後、ステージID戻す)
+	protected Vector3 AttackStageReverseEulerAngle = new Vector3(0,180,0);
+	int TutorialLiveStageID = 2; // ライブ開始時のステージIDの記憶用(チュートリアル終了後、ステージID戻す)
 	/// <summary>
-	/// Thirty entries with values from 0 to 5. Indexes 0 to 29 are valid.
+	/// Three entries, one per audience slot. Indexes 0 to 2 are valid.
 	/// </summary>
-	protected readonly int[] AudienceAttribute = { // お客様妖怪属性
-		5, 5, 0, 1, 1,
-		2, 2, 3, 3, 4,
-		0, 1, 2, 0, 1,
-		3, 4, 0, 1, 2,
-		3, 4, 4, 2, 0,
-		1, 3, 3, 4, 0
-	};
-	readonly float DefaultAuddienceModelScale = 10.0f; // お客様妖怪未使用アニメ
-	readonly float AudienceColliderHeight = 18.0f;
+	protected readonly int[] AudienceAttribute = {2,3,1}; // お客様妖怪属性
+	readonly float DefaultAuddienceModelScale = 10; // お客様妖怪未使用アニメ
+	readonly float AudienceColliderHeight = 4;
 	/// <summary>
-	/// Three entries, the same count as AudienceRadiusTables, AppealWazaFireableBoardAjustYs and
-	/// the AudienceMax-sized arrays. An index of 3 or more into any of them throws
-	/// IndexOutOfRangeException.
+	/// Four entries indexed by audience size, the same count as AudienceRadiusTables. An index of 4
+	/// or more into either throws IndexOutOfRangeException.
 	/// </summary>
-	readonly float[] AudienceColliderCenterYTables = new float[]{
-		7.3f,
-		6.2f,
-		6.8f
-	};
-	readonly float[] AudienceRadiusTables = new float[]{
-		3.5f,
-		1.4f,
-		1.8f
-	};
-	readonly float DefaultAdjustEffectPosY = 15.0f; // お客様妖怪出現演出y座標
+	readonly float[] AudienceColliderCenterYTables = {0.3f,-0.2f,0 ,0.5f};
+	readonly float[] AudienceRadiusTables = {0.7f,0.3f,0.7f,1.25f};
+	readonly float DefaultAdjustEffectPosY = 1; // お客様妖怪出現演出y座標
 	bool IsCharaOffScreenPos; // キャラ場外配置用(お相手妖怪演出、ボス専用攻撃演出、ボス撃破演出で利用想定)
 	int AudienceDeadCount;
-	float[] AppealWazaFireableBoardAjustYs = new float[]{
-		2.0f,
-		1.5f,
-		1.0f
-	};
-	readonly float AppealWazaFireableBoardPosZ = 5.2f; // 応援ワザ発動可能看板の座標(進行方向と逆向きに回転のため、設置対象物より装置側に置く、ボード定義:剣)
-	readonly float AppealWazaFireableBoardPosXDiv = 3.0f; // 進行方向対して水平になるようにするための除算値
-	readonly String AttackStageEtcPath = "MusicGame/Prefabs/Prefab_JIKU503_3D0Inugami_Boss";
+	float[] AppealWazaFireableBoardAjustYs = {0.14f,0.17f,0.2f,0.22f,0.22f};
+	readonly float AppealWazaFireableBoardPosZ = -0.1f; // 応援ワザ発動可能看板の座標(進行方向と逆向きに回転のため、設置対象物より装置側に置く、ボード定義:剣)
+	readonly float AppealWazaFireableBoardPosXDiv = 50; // 進行方向対して水平になるようにするための除算値
+	readonly String AttackStageEtcPath = "3D/bg/Audience/Attack_phase1/AttackStagePhase1Etc";
 	bool IsCreateStage; // ステージ生成済み
-	/// <summary>
-	/// Uses the same 50 offset as AttackModeStageBgAddPosY.
-	/// </summary>
-	readonly float StageBgAddPosY = 50.0f;
-	bool IsStageBgOnScreen;
-	readonly float AttackModeStageBgAddPosY = 50.0f;
-	bool AttackModeIsStageBgOnScreen;
+	readonly float StageBgAddPosY = -1000f;
+	bool IsStageBgOnScreen = true;
+	readonly float AttackModeStageBgAddPosY = -20f;
+	bool AttackModeIsStageBgOnScreen = true;
 
 	#region スキルリング
-	List<SkillContent> SkillContentList;
-	List<SkillData> SkillDataList;
+	List<SkillContent> SkillContentList = new List<SkillContent>();
+	List<SkillData> SkillDataList = new List<SkillData>();
 	bool IsSkillExecuted;
 	float EffectValue; // スキルリングのパーティクル機能用 
 	#endregion スキルリング
@@ -1340,10 +1235,10 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	[SerializeField]
     private AlertStartPanelController AlertStartPanelController;
 
-	readonly float ScaleInOutTime = 0.15f;
+	readonly float ScaleInOutTime = 0.1f;
 	/// <summary>
 	/// Holds the image currently being scaled, so a later scale-in or scale-out can target it. Each
-	/// scale step takes ScaleInOutTime (0.15 s).
+	/// scale step takes ScaleInOutTime (0.1 s).
 	/// </summary>
 	UnityEngine.UI.Image ImageScaleiTween;
 	#endregion 期待度パネル表示機能情報
@@ -1381,9 +1276,9 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	#endregion システムウィンドウとメダル情報
 
 	[SerializeField]
-	private List<GameObject> InstantiatedPrefabs;
+	private List<GameObject> InstantiatedPrefabs = new List<GameObject>();
 	[SerializeField]
-	private List<GameObject> InstantiatedEffects;
+	private List<GameObject> InstantiatedEffects = new List<GameObject>();
 
 	#region ノート検証用
 	#region ノート画像
@@ -1416,128 +1311,63 @@ public abstract partial class MusicGameBase : UseSceneBase {
     private Sprite[] SpriteScores;
     #endregion ノート画像
 
+	int[] NeededSoulCounts = {1,1,1,1,1}; // 上記の数を格納
+	readonly string[] NormalRedRingNames = {"normal_ring_red_03_1","normal_ring_red_03_2","normal_ring_red_03_3"};
+	readonly string[] NormalBlueRingNames = {"normal_ring_blue_03_1","normal_ring_blue_03_2","normal_ring_blue_03_3"};
+	readonly string[] AppealRingNames = {"appeal_ring_1","appeal_ring_2","appeal_ring_3"};
+	readonly string[] LongRingNames = {"normal_ring_yellow_1","normal_ring_yellow_2","normal_ring_yellow_3","normal_ring_yellow_4"};
+	readonly string[] ManyRingNames = {"shots_ring2_1","shots_ring2_2","shots_ring2_3","shots_ring2_3"};
+	readonly string[] AttackModeBossRingNames = {"attack_mode_boss_1","attack_mode_boss_2","attack_mode_boss_3"};
+	readonly string[] AttackModeBossSameTimeRingNames = {"attack_mode_sametime_boss_1","attack_mode_sametime_boss_2","attack_mode_sametime_boss_3"};
+	readonly string[] AttackModeAppealRingNames = {"attack_mode_appeal_1","attack_mode_appeal_2","attack_mode_appeal_3"};
+	readonly string[] AttackModeAudienceRingNames = {"attack_mode_audience_1","attack_mode_audience_2","attack_mode_audience_3"};
+	readonly string[] AttackModeObjRingNames = {"attack_mode_atk_obj_1","attack_mode_atk_obj_2","attack_mode_atk_obj_3"};
+	readonly string[] AttackModeLongBossRingNames = {"attack_mode_long_ring_1","attack_mode_long_ring_2","attack_mode_long_ring_3"};
 	/// <summary>
-	/// Null until assigned.
+	/// Three entries, like most ring tables, so valid indexes stop at 2.
 	/// </summary>
-	int[] NeededSoulCounts; // 上記の数を格納
-	readonly string[] NormalRedRingNames = new string[] {
-		"A_btn_red_cmn",
-		"I_btn_red_cmn",
-		"U_btn_red_cmn",
-		"E_btn_red_cmn",
-		"O_btn_red_cmn"
-	};
-	readonly string[] NormalBlueRingNames = new string[] {
-		"A_btn_blue_cmn",
-		"I_btn_blue_cmn",
-		"U_btn_blue_cmn",
-		"E_btn_blue_cmn",
-		"O_btn_blue_cmn"
-	};
-	readonly string[] AppealRingNames = new string[] {
-		"A_btn_ap_cmn",
-		"I_btn_ap_cmn",
-		"U_btn_ap_cmn",
-		"E_btn_ap_cmn",
-		"O_btn_ap_cmn"
-	};
-	readonly string[] LongRingNames = new string[] {
-		"A_btn_get_cmn",
-		"I_btn_get_cmn",
-		"U_btn_get_cmn",
-		"E_btn_get_cmn",
-		"O_btn_get_cmn"
-	};
-	readonly string[] ManyRingNames = new string[] {
-		"A_btn_many_cmn",
-		"I_btn_many_cmn",
-		"U_btn_many_cmn",
-		"E_btn_many_cmn",
-		"O_btn_many_cmn"
-	};
-	readonly string[] AttackModeBossRingNames = new string[] {
-		"A_btn_duel_red",
-		"I_btn_duel_blue",
-		"U_btn_duel_8a1",
-		"E_btn_duel_gold",
-		"O_btn_duel_green"
-	};
-	/// <summary>
-	/// The same five names as AttackModeBossRingNames, but kept as a separate array. Editing one
-	/// does not change the other.
-	/// </summary>
-	readonly string[] AttackModeBossSameTimeRingNames = new string[] {
-		"A_btn_duel_red",
-		"I_btn_duel_blue",
-		"U_btn_duel_8a1",
-		"E_btn_duel_gold",
-		"O_btn_duel_green"
-	};
-	readonly string[] AttackModeAppealRingNames = new string[] {
-		"A_btn_ap_cmn",
-		"I_btn_ap_cmn",
-		"U_btn_ap_cmn",
-		"E_btn_ap_cmn",
-		"O_btn_ap_cmn"
-	};
-	readonly string[] AttackModeAudienceRingNames = new string[] {
-		"A_btn_get_cmn",
-		"I_btn_get_cmn",
-		"U_btn_get_cmn",
-		"E_btn_get_cmn",
-		"O_btn_get_cmn"
-	};
-	readonly string[] AttackModeObjRingNames = new string[] {
-		"A_btn_duel_red",	// mob0.png
-		"I_btn_duel_blue",	// mob1.png
-		"U_btn_duel_8a1",	// mob2.png
-		"E_btn_duel_gold",	// mob3.png 光線攻撃
-		"O_btn_duel_green",	// mob4.png 草攻撃
-	};
-	readonly string[] AttackModeLongBossRingNames = new string[] {
-		"A_btn_get_cmn",
-		"I_btn_get_cmn",
-		"U_btn_get_cmn",
-		"E_btn_get_cmn",
-		"O_btn_get_cmn"
-	};
-	/// <summary>
-	/// Only four entries (up, right, down, left), one fewer than the five-entry ring tables, so
-	/// valid indexes stop at 3.
-	/// </summary>
-	readonly string[] AttackModeFlickRingNames = new string[] {
-		"A_btn_up_cmn",
-		"I_btn_right_cmn",
-		"U_btn_down_cmn",
-		"E_btn_left_cmn"
-	}; // フリックボタン
-	readonly string[] AttackModeButtonsNames = new string[] {
-		"red",
-		"blue",
-		"aqua",
-		"gold",
-		"green"
+	readonly string[] AttackModeFlickRingNames = {"attack_mode_flick_1","attack_mode_flick_2","attack_mode_flick_3"}; // フリックボタン
+	readonly string[] AttackModeButtonsNames = {
+		"tap_on_atk_blue",
+		"tap_off_atk_blue",
+		"tap_on_atk_boss",
+		"tap_off_atk_boss",
+		"tap_on_atk_sametime_boss",
+		"tap_off_atk_sametime_boss",
+		"tap_on_atk_appeal",
+		"tap_off_atk_appeal",
+		"tap_on_atk_audience",
+		"tap_off_atk_audience",
+		"tap_on_atk_flick",
+		"tap_off_atk_flick",
 	}; // ボタン色
 	const int AlertStartPanelFileNameCount = 7;
 	/// <summary>
-	/// The length comes from AlertStartPanelFileNameCount, and every entry starts as null until
-	/// something assigns it.
+	/// Seven sprite names, AlertStartPanelFileNameCount of them.
 	/// </summary>
-	readonly string[] AlertStartPanelFileNames = new string[AlertStartPanelFileNameCount];
+	readonly string[] AlertStartPanelFileNames = {
+		"img_alert_dropping2",
+		"img_alert_dropping1",
+		"img_alert_base",
+		"img_alert_base",
+		"img_alert_tipstex",
+		"img_alert_text",
+		"img_alert_text_white",
+	};
 	#endregion ノート検証用
 
-	readonly int ScorePointLimit = 99999; // 任意のスコアポイント数値
+	readonly int ScorePointLimit = 9999999; // 任意のスコアポイント数値
 
 	[SerializeField]
 	private TapScoreEffectsManager TapScoreEffectsManager;
 
-	readonly float CircleInTimePercentage = 0.553f; // 円出現時間補正値
+	readonly float CircleInTimePercentage = 0.85f; // 円出現時間補正値
 	/// <summary>
 	/// Declared as long, so combining it with the float percentage above needs a conversion.
 	/// </summary>
-	readonly long CircleInTimePercentageAdjust = 50;
+	readonly long CircleInTimePercentageAdjust = 1000L;
 	long LongTapEventTimeAdjust; // ロング出現時間補正値
-	readonly float LongTapEventTimeAdjustArea = 0.5f;
+	readonly float LongTapEventTimeAdjustArea = 0.2f;
 
 	#region フリック予告機能実装
 	[SerializeField]
@@ -1545,19 +1375,16 @@ public abstract partial class MusicGameBase : UseSceneBase {
 
 	#region フリック時間
 	// Start, 円小さくなって終わりの2パターンあり
-	readonly float ButtonBarInvalidDistance = 100.0f; // バーの見た目が表示されない距離
-	readonly float FlickRingDistance = 45.0f; // スタート地点からの距離
+	readonly float ButtonBarInvalidDistance = 20f; // バーの見た目が表示されない距離
+	readonly float FlickRingDistance = -200f; // スタート地点からの距離
 	#endregion フリック時間
 	#endregion フリック予告機能実装
 
-	int[] ClearRankValues;
+	int[] ClearRankValues = new int[5];
 
-	/// <summary>
-	/// All three gauges use the same 0.34 seconds.
-	/// </summary>
-	readonly float ClearGaugeMovePosXBarTime = 0.34f; // ゲージ押し出し時間
-	readonly float HitPointGaugeMovePosXBarTime = 0.34f;
-	readonly float AudienceGaugeMovePosXBarTime = 0.34f;
+	readonly float ClearGaugeMovePosXBarTime = 0.5f; // ゲージ押し出し時間
+	readonly float HitPointGaugeMovePosXBarTime = 0.5f;
+	readonly float AudienceGaugeMovePosXBarTime = 0.2f;
 
 	#region スキルリング
 	[SerializeField]
@@ -1571,8 +1398,8 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	private Sprite[] CharaAttributeWakuSprites;
 	[SerializeField]
 	private Sprite[] CharaAttributeEyeSprites;
-	private Sprite[] CharaFaceSprites; // キャラフェイス(スモール)
-	readonly string SmallCardPathCommonName = "Picture/CardLarge/a_100_";
+	private Sprite[] CharaFaceSprites = new Sprite[5]; // キャラフェイス(スモール)
+	readonly string SmallCardPathCommonName = "YAListIcon_";
 	#endregion 属性水晶
 
 	#region お客様アイテムドロップ表示
@@ -1584,7 +1411,7 @@ public abstract partial class MusicGameBase : UseSceneBase {
 	/// arrays.
 	/// </summary>
 	readonly int InvalidItemIndex = -1;
-	readonly float SetRewardItemWaitTime = 1.0f;
+	readonly float SetRewardItemWaitTime = 2.5f;
 	#endregion お客様アイテムドロップ表示
 
 	[SerializeField]

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using MasterData;
-using PRILAFEN;
 
 public abstract partial class MusicGameBase : UseSceneBase
 {
@@ -111,7 +110,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 
 
     #region AttackModeController
-    protected void DispShadow(ref GameObject go, bool isDisableShadow)
+    protected void DispShadow(ref GameObject go, bool isDisableShadow = false)
     {
         if (go == null) { return; }
         if (go.GetComponent<ShadowController>() == null) { return; }
@@ -233,7 +232,7 @@ public abstract partial class MusicGameBase : UseSceneBase
         return AttackModeControllerList[charaNum].GetInstrumentModelCategory();
     }
 
-    private bool[] GetIsPanelMove(int charaNum, bool isFlick, bool isCheckTutorial = true)
+    private bool[] GetIsPanelMove(int charaNum, bool isFlick = false, bool isCheckTutorial = true)
     {
         bool[] isEnableList = new bool[(int)AttackModeDefine.PanelPositionType.Max];
         bool[] isEnableChara = AttackModeControllerList[charaNum].GetIsEnableMoveDirections();
@@ -840,7 +839,7 @@ public abstract partial class MusicGameBase : UseSceneBase
         AttackModeIsStageBgOnScreen = isOn;
     }
 
-    private void AddGameObjectPosY(ref GameObject go, float posY)
+    private static void AddGameObjectPosY(ref GameObject go, float posY)
     {
         var pos = go.transform.localPosition;
         pos.y += posY;

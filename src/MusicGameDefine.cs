@@ -193,5 +193,6 @@ public class MusicGameDefine
 		Youkai,
 		Instrument,
 		Camera,
+		Field,
 	}	
 }

@@ -10,6 +10,14 @@ public class MusicScoreDatabase : Database<MasterData.MusicScore>
 	/// <summary> データベースの名前 </summary>
 	public static readonly string Name = "music_scores";
 
+    /// <summary>
+    /// 楽譜を売る課金ショップ商品のカテゴリ（RealMoneyShop.Category）
+    /// </summary>
+    public enum MusicScoreCategory
+    {
+        Dlc = (int)RealMoneyShopCategory.DlcPackage,    // DLC楽曲パック
+    }
+
     //-------------------------------------------------------------------
     /// <summary>
     /// 初期化

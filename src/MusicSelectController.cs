@@ -346,7 +346,7 @@ public class MusicSelectController : UseSceneBase
         sendDeliveryData.YoukaiAppealActivations = Singleton<GameManager>.Instance.GetYoukaiAppealActivations(IsLiveBattle(), ListController.GetCurrentMusicData().ID, UserYoukais);
         sendDeliveryData.DropItemIDs = DropItemIDs.ToArray();
 
-        GameSceneName nextSceneName = sendDeliveryData.IsAttackMode ? GameSceneName.Battle : GameSceneName.Rhythm;
+        GameSceneName nextSceneName = sendDeliveryData.IsAttackMode ? GameSceneName.LiveBattle : GameSceneName.LiveRhythm;
         Singleton<GameSceneManager>.Instance.ChangeScene(nextSceneName, sendDeliveryData, false, true, true, true, false);
         Singleton<HeaderManager>.Instance.SetMask(false);
     }

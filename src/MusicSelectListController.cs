@@ -321,7 +321,7 @@ internal class MusicSelectListController : MonoBehaviour
 						{
 							// The random DLC song is added only on non-Random stages and only when
 							// it differs from the assigned song, which avoids a duplicate entry.
-							if (Database<MasterData.Stage>.Get (SelectController.GetStageID ()).Category () != StageCategoryType.Type.Random && masterMusic.Id () != Singleton<GameManager>.Instance.RandomDlcMusicId) 
+							if (Database<MasterData.Stage>.Get (SelectController.GetStageID ()).Category () != (int)StageCategory.Random && masterMusic.Id () != Singleton<GameManager>.Instance.RandomDlcMusicId) 
 							{
                                 NormalMusicDataList.Add(CreateTempListData(Singleton<GameManager>.Instance.RandomDlcMusicId, false, false));
                             }
@@ -348,7 +348,7 @@ internal class MusicSelectListController : MonoBehaviour
                 MasterData.Music masterMusic = Database<MasterData.Music>.Get(masterMusicScore.MusicId());
                 MasterData.MusicDetail masterMusicDetail = Database<MasterData.MusicDetail>.Get(masterMusic.DetailId());
 
-                if (masterMusic.Category() == MusicCategory.Type.Dlc)
+                if (masterMusic.Category() == (int)MusicCategory.RealMoney)
                 {
                     continue;
                 }
@@ -394,7 +394,7 @@ internal class MusicSelectListController : MonoBehaviour
                 foreach (UserMusicScore user in Singleton<UserDataManager>.Instance.GetUserMusicScoreList())
                 {
                     if ((user.music_score_id == masterMusicScore.Id()) &&
-                        (user.possession_state == PossessionState.ValueType.IntroductionRead))
+                        (user.possession_state == (int)PossessionState.NotNew))
                     {
                         isNew = false;
                         break;
@@ -1547,72 +1547,72 @@ internal class MusicSelectListController : MonoBehaviour
                 // only S returns true.
                 if (value >= musicAchieve.ConditionS1())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.S;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankS;
                     isAchieveS = true;
                 }
                 else if (value >= musicAchieve.ConditionA1())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.A;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankA;
                 }
                 else if (value >= musicAchieve.ConditionB1())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.B;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankB;
                 }
                 else if (value >= musicAchieve.ConditionC1())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.C;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankC;
                 }
                 else
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.D;
+                    rankTable[(int)achieveType] = (int)ClearRank.None;
                 }
                 break;
 
             case AchieveContent.Combo:
                 if (value >= musicAchieve.ConditionS2())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.S;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankS;
                     isAchieveS = true;
                 }
                 else if (value >= musicAchieve.ConditionA2())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.A;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankA;
                 }
                 else if (value >= musicAchieve.ConditionB2())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.B;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankB;
                 }
                 else if (value >= musicAchieve.ConditionC2())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.C;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankC;
                 }
                 else
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.D;
+                    rankTable[(int)achieveType] = (int)ClearRank.None;
                 }
                 break;
 
             case AchieveContent.Clear:
                 if (value >= musicAchieve.ConditionS3())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.S;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankS;
                     isAchieveS = true;
                 }
                 else if (value >= musicAchieve.ConditionA3())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.A;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankA;
                 }
                 else if (value >= musicAchieve.ConditionB3())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.B;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankB;
                 }
                 else if (value >= musicAchieve.ConditionC3())
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.C;
+                    rankTable[(int)achieveType] = (int)ClearRank.RankC;
                 }
                 else
                 {
-                    rankTable[(int)achieveType] = UserMusicResult.ResultRank.D;
+                    rankTable[(int)achieveType] = (int)ClearRank.None;
                 }
                 break;
         }

@@ -157,14 +157,14 @@ internal class MusicSelectListUIController : MonoBehaviour
     /// </summary>
     void InitJacket(int[] musicNumbers, bool[] isDisableList, List<MusicSelectListData> listData, int difficulty, bool isDifficulty)
 {
-    for (int j = 0; j < (int)PlacementNumbers.MAX; j++)
+    for (int j = 0; j < (int)MusicSelectListController.JacketPlacement.Max; j++)
     {
         if (isDisableList[j])
         {
             break;
         }
         // Only the centre slot fills the credits, the team panel and the recommended level.
-        if (j == (int)PlacementNumbers.CENTER_NUMBER)
+        if (j == (int)MusicSelectListController.JacketPlacement.Center)
         {
             UpdateCenterJacket(listData, musicNumbers, j, difficulty);
             StartCoroutine(UnitController.Init(SelectController.IsLiveBattle(),
@@ -230,7 +230,7 @@ internal class MusicSelectListUIController : MonoBehaviour
     /// </summary>
     internal void ChangeUI(int[] placementNumbers, int[] musicNumbers, List<MusicSelectListData> listData, int difficulty)
     {
-        for (int i = 0; i < (int)PlacementNumbers.MAX; i++)
+        for (int i = 0; i < (int)MusicSelectListController.JacketPlacement.Max; i++)
         {
             GetItemUIViewList(difficulty)[i].SetItemImage(Singleton<AtlasDataManager>.Instance.GetSprite(AtlasDataManager.Category.CDJaket, listData[musicNumbers[i]].JacketSpriteName),
                 listData[musicNumbers[i]].LevelList[difficulty],
@@ -240,8 +240,8 @@ internal class MusicSelectListUIController : MonoBehaviour
                 !SelectController.IsLiveBattle(),
                 listData[musicNumbers[i]].IsNew);
 
-            GetItemUIViewList(difficulty)[i].SetFlashNewIcon(listData[musicNumbers[i]].IsNew, placementNumbers[i] == (int)PlacementNumbers.CENTER_NUMBER && listData[musicNumbers[i]].IsNew);
-            if (placementNumbers[i] == (int)PlacementNumbers.CENTER_NUMBER)
+            GetItemUIViewList(difficulty)[i].SetFlashNewIcon(listData[musicNumbers[i]].IsNew, placementNumbers[i] == (int)MusicSelectListController.JacketPlacement.Center && listData[musicNumbers[i]].IsNew);
+            if (placementNumbers[i] == (int)MusicSelectListController.JacketPlacement.Center)
             {
                 GetItemUIViewList(difficulty)[i].SetMask(!listData[musicNumbers[i]].IsDownloaded);
                 UpdateCenterJacket(listData, musicNumbers, i, difficulty);
@@ -250,7 +250,7 @@ internal class MusicSelectListUIController : MonoBehaviour
             }
 
             // Slots sliding in or out are masked so they look inactive during the move.
-            if (placementNumbers[i] == (int)PlacementNumbers.APPEAR_NUMBER || placementNumbers[i] == (int)PlacementNumbers.DISAPPEAR_NUMBER)
+            if (placementNumbers[i] == (int)MusicSelectListController.JacketPlacement.RightOffScreen || placementNumbers[i] == (int)MusicSelectListController.JacketPlacement.LeftOffScreen)
             {
                 GetItemUIViewList(difficulty)[i].SetMask(true);
             }
@@ -292,9 +292,9 @@ internal class MusicSelectListUIController : MonoBehaviour
     /// </summary>
     internal void BeginLive(int[] placementNumbers, int difficulty)
     {
-        for (int i = 0; i < (int)PlacementNumbers.MAX; i++)
+        for (int i = 0; i < (int)MusicSelectListController.JacketPlacement.Max; i++)
         {
-            if (placementNumbers[i] == (int)PlacementNumbers.CENTER_NUMBER)
+            if (placementNumbers[i] == (int)MusicSelectListController.JacketPlacement.Center)
             {
                 GetItemUIViewList(difficulty)[i].ChangeJacketScale();
                 continue;

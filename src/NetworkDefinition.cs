@@ -3,9 +3,7 @@ using System;
 using HttpWR			= System.Net.HttpWebResponse;
 using HttpStatus		= System.Net.HttpStatusCode;
 
-using Common;
-using Dialog;
-using Server;
+using static Server;
 
 
 

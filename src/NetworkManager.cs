@@ -6,9 +6,7 @@ using System.Text;
 
 using UnityEngine;
 
-using Dialog;
-using Status;
-using Server;
+using static Server;
 using LitJson;
 
 internal sealed class NetworkManager : Singleton<NetworkManager> {

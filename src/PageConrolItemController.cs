@@ -1,5 +1,4 @@
 using UnityEngine;
-using FarEast.Common;
 
 /// <summary>
 /// ページコントロールの個々のアイテムへのスクリプト.

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using MasterData;
-using PublicDefinition;
 
 /// <summary>
 /// 購入者データ

@@ -254,7 +254,7 @@ public class PurchaserUtility
                     for ( int i = 0; i < products.Length; i++ )
                     {
                         if ( state.id == products[ i ].definition.id ) {
-                            if ( ( state.state == (int)PurchaseState.State.Buy ) || ( state.state == (int)PurchaseState.State.Through100AfterFirstYen ) ) {
+                            if ( ( state.state == (int)PurchaseState.State.Success ) || ( state.state == (int)PurchaseState.State.Processed ) ) {
                                 Singleton<PurchaserManager>.Instance.ConfirmPendingPurchase( products[ i ] );
                             }
                             Debug.Log( "レシート消費しました：" + products[ i ].definition.id );
@@ -322,7 +322,7 @@ public class PurchaserUtility
                     for ( int i = 0; i < products.Length; i++ )
                     {
                         if ( state.id == products[ i ].definition.id ) {
-                            if ( ( state.state == (int)PurchaseState.State.Buy ) || ( state.state == (int)PurchaseState.State.Through100AfterFirstYen ) ) {
+                            if ( ( state.state == (int)PurchaseState.State.Success ) || ( state.state == (int)PurchaseState.State.Processed ) ) {
                                 Singleton<PurchaserManager>.Instance.ConfirmPendingPurchase( products[ i ] );
                             }
                             Debug.Log( "レシート消費しました：" + products[ i ].definition.id );
@@ -358,14 +358,14 @@ public class PurchaserUtility
             }
 
             // 商品は見つからなくても登録する
-            UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)UserPurchase.PurchaseState.NotPurchaseQuery );
+            UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)ShopState.NotPurchased );
             foreach ( var p in products )
             {
                 if ( p.definition.storeSpecificId == realmoney_shop.ProductId() )
                 {
                     // リストア対象ならばレシート消費
                     if ( Singleton<PurchaserManager>.Instance.ConfirmPendingPurchase( p ) ) {
-                        user_purchase.purchaseState = (int)UserPurchase.PurchaseState.Purchased;
+                        user_purchase.purchaseState = (int)ShopState.Purchased;
                         Debug.Log( "レシート消費しました：" + p.definition.id );
                         break;
                     }
@@ -401,14 +401,14 @@ public class PurchaserUtility
             }
             
             // 商品は見つからなくても登録する
-            UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)UserPurchase.PurchaseState.NotPurchaseQuery );
+            UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)ShopState.NotPurchased );
 
             foreach ( var p in products )
             {
                 if ( p.definition.storeSpecificId == realmoney_shop.ProductId() )
                 {
-                    if ( user_purchase.purchaseState == (int)UserPurchase.PurchaseState.NotPurchaseQuery ) {
-                        user_purchase.purchaseState = (int)UserPurchase.PurchaseState.Purchased;
+                    if ( user_purchase.purchaseState == (int)ShopState.NotPurchased ) {
+                        user_purchase.purchaseState = (int)ShopState.Purchased;
                     }
                     break;
                 }
@@ -448,8 +448,8 @@ public class PurchaserUtility
                         MasterData.RealMoneyShop chk_data = Database<MasterData.RealMoneyShop>.Get( index );
                         UserPurchase user_purchase = Singleton<UserDataManager>.Instance.GetUserPurchase( chk_data.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay );
                         if ( null != user_purchase ) {
-                            if ( user_purchase.purchaseState == (int)UserPurchase.PurchaseState.NotPurchaseQuery ) {
-                                user_purchase.purchaseState = (int)UserPurchase.PurchaseState.Purchased;
+                            if ( user_purchase.purchaseState == (int)ShopState.NotPurchased ) {
+                                user_purchase.purchaseState = (int)ShopState.Purchased;
                             }
                         }
                         Singleton<UserDataManager>.Instance.UpdateUserPurchaseList( user_purchase );
@@ -462,7 +462,7 @@ public class PurchaserUtility
                 }
                 else
                 {
-                    UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)UserPurchase.PurchaseState.Purchased );
+                    UserPurchase user_purchase = new UserPurchase( realmoney_shop.Id(), (int)RealMoneyShopDatabase.Platform.GooglePlay, (int)ShopState.Purchased );
                     Singleton<UserDataManager>.Instance.UpdateUserPurchaseList( user_purchase );
 
                     break;

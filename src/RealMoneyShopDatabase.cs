@@ -8,6 +8,23 @@ public class RealMoneyShopDatabase : Database<MasterData.RealMoneyShop>
 	/// <summary> データベースの名前 </summary>
 	public static readonly string Name = "real_money_shops";
 
+    /// <summary>
+    /// PlatformId の値
+    /// </summary>
+    public static class Platform
+    {
+        public const int GooglePlay = 2;    // RealMoneyShopPlatform.Android と同じ（ShopController は 2 の行だけ並べる）
+    }
+
+    /// <summary>
+    /// プレミアム商品の表示カテゴリ（Category）
+    /// </summary>
+    public enum PremiumItemShowCategoryID
+    {
+        MonthlyBuyItem = 13,    // 月額購入
+        OmikujiBuyItem = 14,    // おみくじ購入
+    }
+
 	//-------------------------------------------------------------------
     /// <summary>
     /// 初期化

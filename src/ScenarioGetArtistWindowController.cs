@@ -33,7 +33,7 @@ public class ScenarioGetArtistWindowController : MonoBehaviour
 		ScenarioSystemWindowView.gameObject.SetActive(true);
 		// The empty message leaves the view to show whatever it already holds; the click goes
 		// straight to the caller.
-		ScenarioSystemWindowView.Init(string.Empty, true, callbackClick);
+		ScenarioSystemWindowView.Init(string.Empty, true, callbackClick, null);
 	}
 
 	// システムウィンドウの表示の可否をセットする

@@ -9,6 +9,14 @@ using UnityEngine.UI;
 /// </summary>
 public class ScenarioSelectYoukaiWindowController : MonoBehaviour
 {
+	/// <summary>
+	/// ミッションの条件（Mission.Condition。MissionData.MissionCondition の続きの値）
+	/// </summary>
+	private enum eMissionCondition
+	{
+		UNIQUE_YOUKAI = 21,	// 選んだ妖怪のミッション
+	}
+
 	// Window Scenario
 	[SerializeField]
 	private DialogScenarioSystemWindowView ScenarioSystemWindowView;
@@ -52,7 +60,7 @@ public class ScenarioSelectYoukaiWindowController : MonoBehaviour
 		ScenarioSystemWindowView.gameObject.SetActive(true);
 		// The view gets no click callback; the choice only moves on through the confirmation
 		// dialog.
-		ScenarioSystemWindowView.Init(string.Empty, true, null);
+		ScenarioSystemWindowView.Init(string.Empty, true, null, null);
 		DecisionYoukaiCallBack = callbackClick;
 	}
 
@@ -168,7 +176,7 @@ public class ScenarioSelectYoukaiWindowController : MonoBehaviour
 			{
 				var newData = new UserMission();
 				newData.mission_id = missions[i].Id();
-				newData.state = (int)eMissionState.ING;
+				newData.state = (int)MissionState.Progress;
 				newData.achieved_times = 0;
 				newData.conditional_max = 0;
 				newData.conditional_count = 0;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine.UI;
 using UnityEngine.Assertions;
-using DG.Tweening;
-using NorveTor;
 
 
 /// <summary>
@@ -90,7 +88,7 @@ public class SceneMusicImpactViewer : UseSceneBase
 		}
 
 		CreateSoundSource();
-		Singleton<SoundManager>.Instance.DebugCreateAtomSource ();
+		Singleton<SoundManager>.Instance.DebugCreateAtomSource (null, null, true);
 
 
 		StartCoroutine (Init());
@@ -322,7 +320,7 @@ public class SceneMusicImpactViewer : UseSceneBase
 			// null otherwise.
 			AttackController.ActionController.SetAuraAnimator(aura.transform.Find("aura_import").GetComponent<Animator>());
 			IsCreateModel = false;
-		});
+		}, true);
 		while (IsCreateModel) {
 			yield return 0;
 		}

@@ -135,7 +135,7 @@ public class ShopController : UseSceneBase
         ShopDelivery ReceiveDeliveryData = Singleton<GameSceneManager>.Instance.DeliveryData as ShopDelivery;
         if (ReceiveDeliveryData != null)
         {
-            if (ReceiveDeliveryData.DeliveryType == ShopDelivery.DeliveryTypeEnum.FromMusicSelect)
+            if (ReceiveDeliveryData.DeliveryType == ShopDelivery.Type.GP)
             {
                 CurrentSceneType = SceneType.GP;
             }
@@ -287,7 +287,7 @@ public class ShopController : UseSceneBase
         {
             ShopListData data = PackageDataList[i];
             int purchaseStatus = Singleton<UserDataManager>.Instance.GetUserPurchase(data.ID, (int)data.SceneType).purchaseState;
-            if (purchaseStatus != (int)PurchaseStatus0.None)
+            if (purchaseStatus != (int)ShopState.NotPurchased)
             {
                 data.GameObject.transform.SetAsLastSibling();
             }
@@ -603,7 +603,7 @@ public class ShopController : UseSceneBase
                 data.GameObject.GetComponent<ShopListItemUIController>().Init(data, OnTapDetailItem);
             }
             int purchaseStatus = Singleton<UserDataManager>.Instance.GetUserPurchase(data.ID, (int)data.SceneType).purchaseState;
-            if (purchaseStatus != (int)PurchaseStatus0.None)
+            if (purchaseStatus != (int)ShopState.NotPurchased)
             {
                 data.GameObject.transform.SetAsLastSibling();
             }
@@ -1182,9 +1182,9 @@ public class ShopController : UseSceneBase
                 if (musicScoreList.Contains(musicScoreList2[0]))
                 {
                     var packShopUserPurchaseData = Singleton<UserDataManager>.Instance.GetUserPurchase(packShopData.Id(), 2);
-                    if (packShopUserPurchaseData != null && packShopUserPurchaseData.purchaseState == ((int)PurchaseStatus0.None))
+                    if (packShopUserPurchaseData != null && packShopUserPurchaseData.purchaseState == ((int)ShopState.NotPurchased))
                     {
-                        packShopUserPurchaseData.purchaseState = ((int)PurchaseStatus0.PaidAndDownloaded);
+                        packShopUserPurchaseData.purchaseState = ((int)ShopState.Downloaded);
                     }
                     Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(packShopUserPurchaseData);
                 }
@@ -1241,13 +1241,13 @@ public class ShopController : UseSceneBase
         var packShopUserPurchaseData = Singleton<UserDataManager>.Instance.GetUserPurchase(musicPackShopData.Id(), 2);
         if (packShopUserPurchaseData != null)
         {
-            if (packShopUserPurchaseData.purchaseState == ((int)PurchaseStatus0.Paid) && downloaded)
+            if (packShopUserPurchaseData.purchaseState == ((int)ShopState.Purchased) && downloaded)
             {
-                packShopUserPurchaseData.purchaseState = ((int)PurchaseStatus0.PaidAndDownloaded);
+                packShopUserPurchaseData.purchaseState = ((int)ShopState.Downloaded);
             }
-            else if (packShopUserPurchaseData.purchaseState == ((int)PurchaseStatus0.PaidAndDownloaded) && !downloaded)
+            else if (packShopUserPurchaseData.purchaseState == ((int)ShopState.Downloaded) && !downloaded)
             {
-                packShopUserPurchaseData.purchaseState = ((int)PurchaseStatus0.Paid);
+                packShopUserPurchaseData.purchaseState = ((int)ShopState.Purchased);
             }
             Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(packShopUserPurchaseData);
         }
@@ -1282,7 +1282,7 @@ public class ShopController : UseSceneBase
     bool IsPurchased(MasterData.RealMoneyShop shopData)
     {
         UserPurchase userPurchaseData = Singleton<UserDataManager>.Instance.GetUserPurchase(shopData.Id(), 2);
-        if (userPurchaseData != null && userPurchaseData.purchaseState != ((int)PurchaseStatus0.None))
+        if (userPurchaseData != null && userPurchaseData.purchaseState != ((int)ShopState.NotPurchased))
         {
             return true;
         }

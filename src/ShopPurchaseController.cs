@@ -63,9 +63,9 @@ public class ShopPurchaseController : MonoBehaviour
 		// 通常商品.
 		if (sceneType == ShopController.SceneType.GP)
 		{
-			ExchangeButton.SetActive(state == (int)UserPurchase.PURCHASE_STATE.NONE);     // 購入可能.
+			ExchangeButton.SetActive(state == (int)ShopState.NotPurchased);     // 購入可能.
 
-			ExchangedImage.SetActive(state == (int)UserPurchase.PURCHASE_STATE.BOTH);  // 購入済み.
+			ExchangedImage.SetActive(state == (int)ShopState.Downloaded);  // 購入済み.
 
 			bool isPurchase = (ListData.Price <= Singleton<UserDataManager>.Instance.GetGeraPoint());
 			GrayoutImage.SetActive(!isPurchase);
@@ -73,12 +73,12 @@ public class ShopPurchaseController : MonoBehaviour
 		// DLC商品.
 		else
 		{
-			PurchaseButton.SetActive(state == (int)UserPurchase.PURCHASE_STATE.NONE);           // 購入可能.
+			PurchaseButton.SetActive(state == (int)ShopState.NotPurchased);           // 購入可能.
 
-			PurchasedImage.SetActive(state == (int)UserPurchase.PURCHASE_STATE.BOTH);  // 購入済み.
+			PurchasedImage.SetActive(state == (int)ShopState.Downloaded);  // 購入済み.
 		}
 
-		DownloadButton.SetActive(state == (int)UserPurchase.PURCHASE_STATE.BUY);           // ダウンロード可能.
+		DownloadButton.SetActive(state == (int)ShopState.Purchased);           // ダウンロード可能.
 	}
 	public bool IsPurchaseProcessing()
 	{
@@ -202,7 +202,7 @@ public class ShopPurchaseController : MonoBehaviour
 		if (Singleton<SoundManager>.Instance.IsInstallSucceeded()) //成功
 		{
 			//読み込み成功時に、楽曲データのセーブを行う.
-			UserPurchase buyPurchase = new UserPurchase(data.ID, (int)CurrentSceneType, (int)UserPurchase.PURCHASE_STATE.BOTH);
+			UserPurchase buyPurchase = new UserPurchase(data.ID, (int)CurrentSceneType, (int)ShopState.Downloaded);
 			Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(buyPurchase);
 			Singleton<UserDataManager>.Instance.Save();
 			if (isShowCompleteDialog)
@@ -498,7 +498,7 @@ public class ShopPurchaseController : MonoBehaviour
 		PurchaserUtility.AnalysisReceiptResult analysisResult = PurchaserUtility.GetAnalysisReceiptResult();
 		switch (analysisResult)
 		{
-			case PurchaserUtility.AnalysisReceiptResult.None:
+			case PurchaserUtility.AnalysisReceiptResult.Success:
 				// Nothing
 				break;
 			default:
@@ -701,9 +701,9 @@ public class ShopPurchaseController : MonoBehaviour
 		ListData.Price = 0;
 
 		// 以前に購入済みか
-		if (Singleton<UserDataManager>.Instance.GetUserPurchase(ListData.ID, (int)ListData.SceneType).purchaseState == (int)UserPurchase.PURCHASE_STATE.NONE)
+		if (Singleton<UserDataManager>.Instance.GetUserPurchase(ListData.ID, (int)ListData.SceneType).purchaseState == (int)ShopState.NotPurchased)
 		{
-			UserPurchase buyPurchase = new UserPurchase(ListData.ID, (int)CurrentSceneType, (int)UserPurchase.PURCHASE_STATE.BUY);
+			UserPurchase buyPurchase = new UserPurchase(ListData.ID, (int)CurrentSceneType, (int)ShopState.Purchased);
 			Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(buyPurchase);
 			CheackPackagePurchaseData(buyPurchase);
 			//妖怪の場合は購入時に妖怪を獲得.
@@ -761,7 +761,7 @@ public class ShopPurchaseController : MonoBehaviour
 
 			for (int i = startSortNumber; i <= endSortNumber; i++)
 			{
-				RealMoneyShop packageYoukaiData = RealMoneyShopDatabase.GetDataFromSortNum(packageData.PlatformId(), i, (int)ShopController.RealMoneyShopCategory.YOUKAI);
+				RealMoneyShop packageYoukaiData = RealMoneyShopDatabase.GetDataFromSortNum(packageData.PlatformId(), i, (int)RealMoneyShopCategory.Youkai);
 				charaIdList.Add(packageYoukaiData.ItemId1());
 			}
 		}
@@ -797,7 +797,7 @@ public class ShopPurchaseController : MonoBehaviour
 
 			for (int i = startSortNumber; i <= endSortNumber; i++)
 			{
-				RealMoneyShop packageYoukaiData = RealMoneyShopDatabase.GetDataFromSortNum(packageData.PlatformId(), i, (int)ShopController.RealMoneyShopCategory.YOUKAI);
+				RealMoneyShop packageYoukaiData = RealMoneyShopDatabase.GetDataFromSortNum(packageData.PlatformId(), i, (int)RealMoneyShopCategory.Youkai);
 				charaIdList.Add(packageYoukaiData.ItemId1());
 			}
 		}
@@ -968,9 +968,9 @@ public class ShopPurchaseController : MonoBehaviour
 		RealMoneyShop purchaseShopData = Database<RealMoneyShop>.Get(purchase.id - PurchaseIdToDlcIdDiff);  // 取得したDLC購入データ.
 
 		int category = purchaseShopData.Category();
-		if (category != (int)ShopController.RealMoneyShopCategory.P_DLC
-			&& category != (int)ShopController.RealMoneyShopCategory.P_YOUKAI
-			&& category != (int)ShopController.RealMoneyShopCategory.P_MUSIC)
+		if (category != (int)RealMoneyShopCategory.DlcPackage
+			&& category != (int)RealMoneyShopCategory.YoukaiPackage
+			&& category != (int)RealMoneyShopCategory.MusicPackage)
 		{
 			return;
 		}
@@ -979,24 +979,24 @@ public class ShopPurchaseController : MonoBehaviour
 		int endSortNumber = purchaseShopData.EndId();
 
 		// DLCパッケージ購入時の楽曲獲得判定
-		if (category == (int)ShopController.RealMoneyShopCategory.P_DLC ||
-			category == (int)ShopController.RealMoneyShopCategory.P_MUSIC)
+		if (category == (int)RealMoneyShopCategory.DlcPackage ||
+			category == (int)RealMoneyShopCategory.MusicPackage)
 		{
 			List<MusicScore> musicScoreList = new List<MusicScore>();
 			musicScoreList = LoadMusicScoreDataList(purchaseShopData, null);
 
 			for (int i = startSortNumber; i <= endSortNumber; i++)
 			{
-				RealMoneyShop packageMusicShopData = RealMoneyShopDatabase.GetDataFromSortNum(purchaseShopData.PlatformId(), i, (int)ShopController.RealMoneyShopCategory.MUSIC);
+				RealMoneyShop packageMusicShopData = RealMoneyShopDatabase.GetDataFromSortNum(purchaseShopData.PlatformId(), i, (int)RealMoneyShopCategory.Music);
 				//楽曲購入データの取得.
 				UserPurchase packageMusicPurchase = Singleton<UserDataManager>.Instance.GetUserPurchase(packageMusicShopData.Id(), (int)ShopController.SceneType.DLC);
 				// 楽曲購入処理.
-				packageMusicPurchase.purchaseState = (int)UserPurchase.PURCHASE_STATE.BUY;
+				packageMusicPurchase.purchaseState = (int)ShopState.Purchased;
 				Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(packageMusicPurchase);
 			}
 
 			// DLCパッケージの場合は楽曲パッケージの購入判定を行う
-			if (category == (int)ShopController.RealMoneyShopCategory.P_DLC)
+			if (category == (int)RealMoneyShopCategory.DlcPackage)
 			{
 				foreach (RealMoneyShop data in RealMoneyShopDatabase.GetAllRealMoneyShopDataList())
 				{
@@ -1004,7 +1004,7 @@ public class ShopPurchaseController : MonoBehaviour
 					{
 						continue;
 					}
-					if (data.Category() != (int)ShopController.RealMoneyShopCategory.P_MUSIC)
+					if (data.Category() != (int)RealMoneyShopCategory.MusicPackage)
 					{
 						continue;
 					}
@@ -1018,24 +1018,24 @@ public class ShopPurchaseController : MonoBehaviour
 					if (musicScoreList.Contains(dataMusicScoreList[0]))
 					{
 						//楽曲購入データの取得.
-						UserPurchase packageMusicPurchase = new UserPurchase(data.Id(), (int)ShopController.SceneType.DLC, (int)UserPurchase.PURCHASE_STATE.BOTH);
+						UserPurchase packageMusicPurchase = new UserPurchase(data.Id(), (int)ShopController.SceneType.DLC, (int)ShopState.Downloaded);
 						Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(packageMusicPurchase);
 					}
 				}
 			}
 		}
 		// パッケージ妖怪の場合
-		if (category == (int)ShopController.RealMoneyShopCategory.P_YOUKAI)
+		if (category == (int)RealMoneyShopCategory.YoukaiPackage)
 		{
 			for (int i = startSortNumber; i <= endSortNumber; i++)
 			{
-				RealMoneyShop packageYoukaiShopData = RealMoneyShopDatabase.GetDataFromSortNum(purchaseShopData.PlatformId(), i, (int)ShopController.RealMoneyShopCategory.YOUKAI);
+				RealMoneyShop packageYoukaiShopData = RealMoneyShopDatabase.GetDataFromSortNum(purchaseShopData.PlatformId(), i, (int)RealMoneyShopCategory.Youkai);
 				//妖怪購入データの取得.
 				UserPurchase packageMusicPurchase = Singleton<UserDataManager>.Instance.GetUserPurchase(packageYoukaiShopData.Id(), (int)ShopController.SceneType.DLC);
-				if (packageMusicPurchase != null && packageMusicPurchase.purchaseState == (int)UserPurchase.PURCHASE_STATE.NONE)
+				if (packageMusicPurchase != null && packageMusicPurchase.purchaseState == (int)ShopState.NotPurchased)
 				{
 					// 妖怪購入処理.
-					packageMusicPurchase.purchaseState = (int)UserPurchase.PURCHASE_STATE.BOTH;
+					packageMusicPurchase.purchaseState = (int)ShopState.Downloaded;
 					Singleton<UserDataManager>.Instance.UpdateUserPurchaseList(packageMusicPurchase);
 				}
 			}
@@ -1080,7 +1080,7 @@ public class ShopPurchaseController : MonoBehaviour
 		Debug.Log("shopDataId:" + shopData.Id() + ",Start:" + startSortNumber + ",End:" + endSortNumber);
 		for (int sortNumber = startSortNumber; sortNumber <= endSortNumber; sortNumber++)
 		{
-			RealMoneyShop packageMusicShopData = RealMoneyShopDatabase.GetDataFromSortNum(shopData.PlatformId(), sortNumber, (int)ShopController.RealMoneyShopCategory.MUSIC);
+			RealMoneyShop packageMusicShopData = RealMoneyShopDatabase.GetDataFromSortNum(shopData.PlatformId(), sortNumber, (int)RealMoneyShopCategory.Music);
 			Debug.Log("PackageSortNum:"+packageMusicShopData.PackageSortNum());
 			scoreList.Add(MusicScoreDatabase.GetDataFromID(packageMusicShopData.ItemId1()));
 			scoreList.Add(MusicScoreDatabase.GetDataFromID(packageMusicShopData.ItemId2()));

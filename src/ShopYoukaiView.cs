@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 using MasterData;
 
 /// <summary>
@@ -243,7 +244,7 @@ public class ShopYoukaiView : MonoBehaviour
 				InstrumentModel.SetActive(true);
 
 				IsCreateModel = false;
-			});
+			}, true);
 
 		while(IsCreateModel)
 		{

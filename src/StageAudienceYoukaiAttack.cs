@@ -114,7 +114,7 @@ public class StageAudienceYoukaiAttack : MonoBehaviour {
         GetAdjustmentMoveValue(startPos);
 
 		// Missed shots lose the escape collider.
-		if (score == MusicGameBase.ScoreResult.Miss 
+		if (score == MusicGameBase.ScoreResult.Bad 
 			&& attackType == AttackModeDefine.AudienceAttackType.Normal
 			&& EnableEscapeCollider != null) {
 			EnableEscapeCollider.enabled = false;

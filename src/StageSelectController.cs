@@ -336,7 +336,7 @@ public class StageSelectController : UseSceneBase
         {
             // A normal entry stores the chosen area, resets the stage number to 0 and saves right
             // away.
-            if (ReceiveDeliveryData.DeliveryType == StageSelectDelivery.Type.Normal)
+            if (ReceiveDeliveryData.DeliveryType == StageSelectDelivery.Type.AreaSelect)
             {
                 //ここで現在のエリアの情報を登録する。
                 CurrentAreaId = ReceiveDeliveryData.SelectedAreaID;

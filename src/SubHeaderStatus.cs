@@ -58,7 +58,7 @@ public class SubHeaderStatus : MonoBehaviour
     /// </summary>
     private void SetActiveSubTitle(HeaderStatus.SubTitle subTitle)
     {
-        if(subTitle == HeaderStatus.SubTitle.SongSelect)
+        if(subTitle == HeaderStatus.SubTitle.MusicSelect)
         {
             MusicSelectNameImage.gameObject.SetActive(true);
             StageSelectNameImage.gameObject.SetActive(false);

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using SmartNetwork.Response;
-using ScenarioScript;
 
 internal class TestMenu : UseSceneBase
 {

@@ -322,7 +322,7 @@ public class TimingController : UseSceneBase {
 			// Null if the prefab slot is empty, which would throw on the next lines.
 			TapEffectController tapEffect = this.GetInstantiatedGoPrefabClass<TapEffectController>( PrefabsForCloneNum.Tap );
 			TapRingController tapRing = this.GetInstantiatedGoPrefabClass<TapRingController>( PrefabsForCloneNum.TapRing );
-			this.TapButton.StartUntilButtonOn( 1.0f, this.TapButton.GetComponent<Image>() );
+			this.TapButton.StartUntilButtonOn( 1.0f, this.TapButton.GetComponent<Image>(), null, null );
 			tapEffect.transform.SetParent( this.MainDrawCanvas.transform );
 			tapEffect.Create( this.TapEffect.GetComponent<Image>(), this.SpriteRedRings, this.SpriteRedRings, this.SpriteRedRings,
 				tapRing, false, 700L, 1.0f, Singleton<GameManager>.Instance.IsButtonStartScaling, false

@@ -42,7 +42,7 @@ public class TitleSaveDataListController : MonoBehaviour
         TitleSaveDataListData data = new TitleSaveDataListData();
         // Redraws slot num as empty; num must be a valid index into ListItems.
         data.Init(num,num, string.Empty, 0, 0, string.Empty, string.Empty, false);
-        ListItems[num].Init(this, data, OnClick);
+        ListItems[num].Init(this, data, OnClick, false);
         // With the selected slot now empty there is nothing left to delete.
         SaveDataController.SetActiveDeleteButton(false);
     }

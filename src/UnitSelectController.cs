@@ -341,7 +341,7 @@ public class UnitSelectController : UseSceneBase
 		sendDeliveryData.DropItemIDs = DropItemIDs.ToArray();
 
 		// Battle mode goes to LiveAttack; Rhythm goes to Live.
-		GameSceneName nextSceneName = sendDeliveryData.IsAttackMode ? GameSceneName.LiveAttack : GameSceneName.Live;
+		GameSceneName nextSceneName = sendDeliveryData.IsAttackMode ? GameSceneName.LiveBattle : GameSceneName.LiveRhythm;
 		
 		Singleton<GameSceneManager>.Instance.ChangeScene( nextSceneName, sendDeliveryData, false, true, true,true,false );
 	}

@@ -560,11 +560,11 @@ public class UnitSelectControllerNew: UseSceneBase
         GameSceneName nextSceneName;
         if(!sendDeliveryData.IsAttackMode)
         {
-            nextSceneName = GameSceneName.LiveHome;
+            nextSceneName = GameSceneName.LiveRhythm;
         }
         else
         {
-            nextSceneName = GameSceneName.LiveBattleHome;
+            nextSceneName = GameSceneName.LiveBattle;
         }
         
         Singleton<GameSceneManager>.Instance.ChangeScene(nextSceneName, sendDeliveryData, false, true, true, true);

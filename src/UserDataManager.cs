@@ -548,7 +548,7 @@ public class UserDataManager : Singleton<UserDataManager> {
 		SetCurrentLastBossState (UserSaveData.GetInt (UserSaveData.SaveNumber.CurrentLastBossState, 0, saveType));
         SetCurrentHardLastBossState(UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentHardLastBossState, 0, saveType));
         SetGameClear (UserSaveData.GetInt(UserSaveData.SaveNumber.GameClear, 0, saveType));
-        SetPlatformInfo ((ClientType)UserSaveData.GetInt(UserSaveData.SaveNumber.Platform, (int)ClientType.Smartphone, saveType));
+        SetPlatformInfo ((ClientType)UserSaveData.GetInt(UserSaveData.SaveNumber.Platform, (int)ClientType.Now, saveType));
         SetCurrentL5RewardStatus (UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentL5RewardStatus, 0, saveType));
         
         // Stored volumes are one higher than the in-memory values, and Save adds the 1 back, so a
@@ -922,13 +922,13 @@ public class UserDataManager : Singleton<UserDataManager> {
             if (MyMusicScoreTable.ContainsKey (musicScore.music_score_id)) {
                 // A NotSet state coming in for a known score becomes NoEquipped. Any other
                 // incoming state is kept as sent.
-                if (musicScore.possession_state == (int)GameManager.PossessionState.NotSet) {
-                    musicScore.possession_state = (int)GameManager.PossessionState.NoEquipped;
+                if (musicScore.possession_state == (int)PossessionState.Close) {
+                    musicScore.possession_state = (int)PossessionState.New;
                 }
                 MyMusicScoreTable [musicScore.music_score_id] = musicScore;
             } else {
                 // Newly added scores always start as NoEquipped, whatever state they came with.
-                musicScore.possession_state = (int)GameManager.PossessionState.NoEquipped;
+                musicScore.possession_state = (int)PossessionState.New;
                 MyMusicScoreTable.Add (musicScore.music_score_id, musicScore);
             }
         }
@@ -939,12 +939,12 @@ public class UserDataManager : Singleton<UserDataManager> {
     internal void UpdateUserMusicScore (UserMusicScore userMusicScore) {
         UserMusicScore musicScore = userMusicScore;
         if (MyMusicScoreTable.ContainsKey (musicScore.music_score_id)) {
-            if (musicScore.possession_state == (int)GameManager.PossessionState.NotSet) {
-                musicScore.possession_state = (int)GameManager.PossessionState.NoEquipped;
+            if (musicScore.possession_state == (int)PossessionState.Close) {
+                musicScore.possession_state = (int)PossessionState.New;
             }
             MyMusicScoreTable [musicScore.music_score_id] = musicScore;
         } else {
-            musicScore.possession_state = (int)GameManager.PossessionState.NoEquipped;
+            musicScore.possession_state = (int)PossessionState.New;
             MyMusicScoreTable.Add (musicScore.music_score_id, musicScore);
         }
     }
@@ -995,15 +995,15 @@ public class UserDataManager : Singleton<UserDataManager> {
                     MyYoukaiTable.Remove (youkai.id);
                 }
                 else {
-                    if (youkai.possession_state == (int)GameManager.PossessionState.NotSet) {
-                        youkai.possession_state = (int)GameManager.PossessionState.NoEquipped;
+                    if (youkai.possession_state == (int)PossessionState.Close) {
+                        youkai.possession_state = (int)PossessionState.New;
                     }
                     MyYoukaiTable[youkai.id] = youkai;
                 }
             } else {
                 // New characters always start as NoEquipped, even if the incoming data says
                 // otherwise.
-                youkai.possession_state = (int)GameManager.PossessionState.NoEquipped;
+                youkai.possession_state = (int)PossessionState.New;
                 MyYoukaiTable.Add (youkai.id, youkai);
             }
         }
@@ -1026,11 +1026,11 @@ public class UserDataManager : Singleton<UserDataManager> {
             // isSelect marks only an existing entry as Equipped. A new entry is always NoEquipped
             // regardless of the flag.
             if (isSelect) {
-                youkai.possession_state = (int)GameManager.PossessionState.Equipped;
+                youkai.possession_state = (int)PossessionState.NotNew;
             }
             MyYoukaiTable[youkai.id] = youkai;
         } else {
-            youkai.possession_state = (int)GameManager.PossessionState.NoEquipped;
+            youkai.possession_state = (int)PossessionState.New;
             MyYoukaiTable.Add (youkai.id, youkai);
         }
     }
@@ -1093,7 +1093,7 @@ public class UserDataManager : Singleton<UserDataManager> {
             int[] instruments = new int[] { 1, 0, 0, 0, 0 };
             MasterData.YoukaiParameter youkaiParam = YoukaiParameterDatabase.GetYoukaiIdAndLevel(youkaiID, level);
 
-            youkai = new UserYoukai(lastUserYoukaiID + 1, youkaiID, 0, level, (int)GameManager.YoukaiExist.Owned, (int)GameManager.PossessionState.NoEquipped
+            youkai = new UserYoukai(lastUserYoukaiID + 1, youkaiID, 0, level, 1, 1
                 , youkaiParam.Performance(), youkaiParam.Technique(), youkaiParam.Hp(), youkaiParam.Agility(), youkaiParam.Defense(), 0, unitSlotIds, 0, instruments);
             youkai.SetInstrument(instrumentNum);
             UpdateUserYoukai(youkai, false);
@@ -2326,7 +2326,7 @@ public class UserDataManager : Singleton<UserDataManager> {
     internal bool IsChangePlatform() {
         // Any platform other than Smartphone counts as changed. Load defaults to Smartphone when
         // nothing is stored.
-        return MyPlatform != (int)ClientType.Smartphone;
+        return MyPlatform != (int)ClientType.Now;
     }
     /// <summary>
     /// L5達成報酬菅を表示したか情報を取得

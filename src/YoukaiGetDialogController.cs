@@ -49,7 +49,7 @@ public class YoukaiGetDialogController : MonoBehaviour
 
 			itemObj.GetComponent<ShopYoukaiListItemUIController>()
 				.Init(shopListData.YoukaiDataList[index],
-					shopListData.YoukaiLevelList[index]);
+					shopListData.YoukaiLevelList[index], shopListData, null, true);
 		}
 	}
 

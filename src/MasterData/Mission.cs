@@ -140,6 +140,15 @@ namespace MasterData
         }
 
         /// <summary>
+        /// ユーザーミッションの state（MissionState と同じ値）
+        /// </summary>
+        public enum Possession
+        {
+            ENABLE = 1,     // 進行中
+            RECEIVED = 3,   // 報酬受け取り済み
+        }
+
+        /// <summary>
         /// Title and description are string offsets that must be created before this call, while no
         /// other table is open.
         /// </summary>

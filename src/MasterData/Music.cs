@@ -138,6 +138,23 @@ namespace MasterData
         }
 
         /// <summary>
+        /// Database&lt;Music&gt;.Get と同じ（無いIDはログを出して null）
+        /// </summary>
+        public static Music Get(int id)
+        {
+            return Database<Music>.Get(id);
+        }
+
+        /// <summary>
+        /// Category の値のうち MusicCategory に無いもの
+        /// </summary>
+        public static class CATEGORY
+        {
+            public const int TUTORIAL = 8;     // チュートリアル楽曲
+            public const int ADVENTURE = 9;    // アドベンチャー楽曲
+        }
+
+        /// <summary>
         /// All string arguments are builder offsets created beforehand; passing 0 leaves that field
         /// absent so it reads back as null.
         /// </summary>

@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine's player (the program around the scripts): what the start program and the tests
+// call to set the folders, create a scene's root controller, run frames and reset the engine between tests.
+using System;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		/// <summary>Sets Application.dataPath (the Assets folder) and persistentDataPath (the save folder); null keeps one.</summary>
+		public static void Configure(string assetsPath, string persistentPath)
+		{
+			if (assetsPath != null)
+			{
+				Application.dataPath = assetsPath;
+				Resources.ClearCache();
+			}
+			if (persistentPath != null)
+			{
+				Application.persistentDataPath = persistentPath;
+				PlayerPrefs.Unload();
+			}
+		}
+
+		/// <summary>Seconds per frame (Time.deltaTime at timeScale 1); 1/60 by default.</summary>
+		public static float TimeStep
+		{
+			get { return Time.s_Step; }
+			set { Time.s_Step = value; }
+		}
+
+		/// <summary>What Debug.isDebugBuild answers (false: a release build).</summary>
+		public static bool IsDebugBuild
+		{
+			get { return Debug.s_IsDebugBuild; }
+			set { Debug.s_IsDebugBuild = value; }
+		}
+
+		/// <summary>Each log line: text, stack (or null), type.</summary>
+		public static event Action<string, string, LogType> LogReceived
+		{
+			add { Debug.s_Logged += value; }
+			remove { Debug.s_Logged -= value; }
+		}
+
+		/// <summary>Set by Application.Quit: the frame loop should end.</summary>
+		public static bool IsQuitRequested
+		{
+			get { return Application.s_QuitRequested; }
+		}
+
+		/// <summary>One frame: pending scene loads, Start, Update, coroutines, LateUpdate, end of frame, Destroy.</summary>
+		public static void RunFrame()
+		{
+			EngineCore.RunFrame();
+		}
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count && !IsQuitRequested; i++)
+			{
+				EngineCore.RunFrame();
+			}
+		}
+
+		/// <summary>Runs frames until the condition holds (true) or the frames run out (false).</summary>
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition())
+				{
+					return true;
+				}
+				if (IsQuitRequested)
+				{
+					return false;
+				}
+				EngineCore.RunFrame();
+			}
+			return condition();
+		}
+
+		/// <summary>Asked first for each serialized field left null when a scene object or prefab is filled (the
+		/// component, the field); a non-null value of the field's type is used instead of the default filling.</summary>
+		public static Func<Component, System.Reflection.FieldInfo, object> SerializedFieldResolver { get; set; }
+
+		/// <summary>A root object in the current scene carrying the component, its serialized references filled as
+		/// a scene file would have them; Awake/OnEnable run now, Start before its first Update.</summary>
+		public static Component CreateSceneObject(Type rootComponentType)
+		{
+			return EngineCore.CreateSceneObject(rootComponentType);
+		}
+
+		public static T CreateSceneObject<T>() where T : Component
+		{
+			return (T)EngineCore.CreateSceneObject(typeof(T));
+		}
+
+		/// <summary>Destroys every object and clears the engine's state (time, scene, caches, quit flag, loaded
+		/// PlayerPrefs) for the next test.</summary>
+		public static void Reset()
+		{
+			EngineCore.Reset();
+			UnityEngine.EventSystems.EventSystem.current = null;
+			UnityEngine.SceneManagement.SceneManager.Reset();
+			Resources.ClearCache();
+			PlayerPrefs.Unload();
+			Time.Reset();
+			Application.s_QuitRequested = false;
+		}
+	}
+}

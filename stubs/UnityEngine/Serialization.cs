@@ -1,0 +1,296 @@
+// Stand-in for the Unity engine's serialization of scene and prefab objects: which fields are serialized,
+// the copy that Instantiate makes (references inside the copied tree point at the copies), and the filling
+// of serialized references that a scene or prefab file would have set (no such files exist here).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class SerializedFields
+	{
+		private static readonly Assembly s_EngineAssembly = typeof(Object).Assembly;
+		private static readonly Dictionary<Type, FieldInfo[]> s_Cache = new Dictionary<Type, FieldInfo[]>();
+
+		internal static bool IsEngineType(Type t)
+		{
+			return t.Assembly == s_EngineAssembly;
+		}
+
+		/// <summary>The fields Unity would serialize: public or [SerializeField], not static/readonly/[NonSerialized].</summary>
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+			{
+				return false;
+			}
+			if (f.Name.Contains("<"))
+			{
+				return false;
+			}
+			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+		}
+
+		/// <summary>Instance fields of the type and its bases, below Object/Component/MonoBehaviour.</summary>
+		internal static FieldInfo[] AllFields(Type type)
+		{
+			lock (s_Cache)
+			{
+				if (s_Cache.TryGetValue(type, out FieldInfo[] found))
+				{
+					return found;
+				}
+				var list = new List<FieldInfo>();
+				for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(MonoBehaviour) && t != typeof(Transform); t = t.BaseType)
+				{
+					list.AddRange(t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+				}
+				found = list.ToArray();
+				s_Cache[type] = found;
+				return found;
+			}
+		}
+
+		internal static bool IsListType(Type t)
+		{
+			return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+		}
+	}
+
+	/// <summary>Instantiate's field copy.</summary>
+	internal static class SerializedCopy
+	{
+		private static readonly object Skip = new object();
+
+		internal static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
+		{
+			if (src is Behaviour sb)
+			{
+				((Behaviour)dst).m_Enabled = sb.m_Enabled;
+			}
+			foreach (FieldInfo f in SerializedFields.AllFields(src.GetType()))
+			{
+				bool engine = SerializedFields.IsEngineType(f.DeclaringType);
+				if (!engine && !SerializedFields.IsSerialized(f))
+				{
+					continue;
+				}
+				if (engine && (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)))
+				{
+					continue;
+				}
+				object v = CloneValue(f.GetValue(src), map, !engine, 0);
+				if (!ReferenceEquals(v, Skip))
+				{
+					f.SetValue(dst, v);
+				}
+			}
+		}
+
+		private static object CloneValue(object v, Dictionary<object, object> map, bool strict, int depth)
+		{
+			if (v == null)
+			{
+				return null;
+			}
+			if (v is Object o)
+			{
+				return map.TryGetValue(o, out object mapped) ? mapped : o;
+			}
+			Type t = v.GetType();
+			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType)
+			{
+				return v;
+			}
+			if (depth > 10)
+			{
+				return strict ? Skip : v;
+			}
+			if (v is UnityEngine.Events.UnityEventBase)
+			{
+				return Activator.CreateInstance(t, true);
+			}
+			if (t.IsArray)
+			{
+				Array a = (Array)v;
+				Array n = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++)
+				{
+					object e = CloneValue(a.GetValue(i), map, strict, depth + 1);
+					n.SetValue(ReferenceEquals(e, Skip) ? null : e, i);
+				}
+				return n;
+			}
+			if (SerializedFields.IsListType(t))
+			{
+				IList l = (IList)v;
+				IList n = (IList)Activator.CreateInstance(t);
+				foreach (object item in l)
+				{
+					object e = CloneValue(item, map, strict, depth + 1);
+					n.Add(ReferenceEquals(e, Skip) ? null : e);
+				}
+				return n;
+			}
+			if (t.IsSerializable && !t.Namespace.StartsWithOrdinal("System") && !typeof(Delegate).IsAssignableFrom(t))
+			{
+				object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true)
+					: RuntimeHelpers.GetUninitializedObject(t);
+				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+				{
+					foreach (FieldInfo f in bt.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						bool engine = SerializedFields.IsEngineType(bt);
+						if (!engine && !SerializedFields.IsSerialized(f))
+						{
+							continue;
+						}
+						object e = CloneValue(f.GetValue(v), map, strict && !engine, depth + 1);
+						if (!ReferenceEquals(e, Skip))
+						{
+							f.SetValue(n, e);
+						}
+					}
+				}
+				return n;
+			}
+			return strict ? Skip : v;
+		}
+
+		private static bool StartsWithOrdinal(this string s, string prefix)
+		{
+			return s != null && s.StartsWith(prefix, StringComparison.Ordinal);
+		}
+	}
+
+	/// <summary>
+	/// Fills the serialized references left null on a component made for a scene or a prefab: a GameObject
+	/// gets a new child named after the field, a component a new child carrying it (filled likewise, unless
+	/// its type is already on the path), an asset a blank placeholder, an array or list an empty one.
+	/// </summary>
+	internal static class SerializedFill
+	{
+		private const int MaxDepth = 16;
+
+		internal static void Fill(Component c)
+		{
+			Fill(c, new List<Type> { c.GetType() });
+		}
+
+		private static void Fill(Component c, List<Type> path)
+		{
+			if (c is Animator animator && animator.runtimeAnimatorController == null)
+			{
+				// a scene's animator has its controller
+				animator.runtimeAnimatorController = (RuntimeAnimatorController)Assets.Placeholder(typeof(RuntimeAnimatorController), c.name);
+			}
+			if (path.Count > MaxDepth)
+			{
+				return;
+			}
+			foreach (FieldInfo f in SerializedFields.AllFields(c.GetType()))
+			{
+				if (SerializedFields.IsEngineType(f.DeclaringType) || !SerializedFields.IsSerialized(f))
+				{
+					continue;
+				}
+				object current = f.GetValue(c);
+				if (current is Object o ? !Object.IsNull(o) : current != null)
+				{
+					continue;
+				}
+				Type ft = f.FieldType;
+				object value = null;
+				if (EngineHost.SerializedFieldResolver != null)
+				{
+					value = EngineHost.SerializedFieldResolver(c, f);
+					if (value != null && ft.IsInstanceOfType(value))
+					{
+						f.SetValue(c, value);
+						continue;
+					}
+					value = null;
+				}
+				if (ft.IsArray)
+				{
+					value = Array.CreateInstance(ft.GetElementType(), 0);
+				}
+				else if (SerializedFields.IsListType(ft))
+				{
+					value = Activator.CreateInstance(ft);
+				}
+				else if (ft == typeof(GameObject))
+				{
+					value = NewChild(c.transform, f.Name);
+				}
+				else if (typeof(Component).IsAssignableFrom(ft))
+				{
+					Type concrete = Concrete(ft);
+					if (concrete == null || path.Contains(concrete))
+					{
+						continue;
+					}
+					GameObject child = NewChild(c.transform, f.Name);
+					if (typeof(Transform).IsAssignableFrom(concrete))
+					{
+						value = child.transform;
+					}
+					else
+					{
+						Component nc;
+						try
+						{
+							nc = child.AddComponent(concrete);
+						}
+						catch (Exception e)
+						{
+							Debug.LogException(e);
+							continue;
+						}
+						if (nc == null)
+						{
+							continue;
+						}
+						path.Add(concrete);
+						Fill(nc, path);
+						path.RemoveAt(path.Count - 1);
+						value = nc;
+					}
+				}
+				else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract)
+				{
+					value = Assets.Placeholder(ft, f.Name);
+				}
+				if (value != null)
+				{
+					f.SetValue(c, value);
+				}
+			}
+		}
+
+		private static GameObject NewChild(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		/// <summary>The type to create for a component field (a plain stand-in for the engine's abstract ones).</summary>
+		private static Type Concrete(Type t)
+		{
+			if (!t.IsAbstract && !t.IsInterface && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour))
+			{
+				return t;
+			}
+			if (t == typeof(UnityEngine.UI.Graphic) || t == typeof(UnityEngine.UI.MaskableGraphic))
+			{
+				return typeof(UnityEngine.UI.Image);
+			}
+			return null;
+		}
+	}
+}
