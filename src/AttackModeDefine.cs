@@ -325,9 +325,9 @@ public class AttackModeDefine
 	};
 
 	/// <summary>
-	/// ハードボスのID。A hard boss is its normal boss's id plus this offset.
+	/// ハードボスのID。A hard boss is its normal boss's id plus this offset (LastBossDefine: 104 → 113).
 	/// </summary>
-	public static readonly int HardBossIdOffset = 1000;
+	public static readonly int HardBossIdOffset = LastBossDefine.HardLastBossYoukaiId - LastBossDefine.LastBossYoukaiId;
 
 	/// <summary>
 	/// 評価Bad時の通知先（ライブ側が登録する：キャラ番号、おきゃく番号、ボス攻撃物か）

@@ -4,20 +4,20 @@
 public static class ItemUpdateData
 {
 	/// <summary>
-	/// アイテムのカテゴリ（Item.Category、ItemCategory と同じ値）
+	/// アイテムのカテゴリ（Item.Category。値は ItemCategory のもの）
 	/// </summary>
 	public enum ItemCategory
 	{
-		CONSUMPTION = 2,	// 消耗
-		MUSIC = 5,			// 楽曲
-		MUSIC_SCORE = 6,	// 楽曲チャート
+		CONSUMPTION = (int)global::ItemCategory.Consumable,	// 消耗
+		MUSIC = (int)global::ItemCategory.Music,			// 楽曲
+		MUSIC_SCORE = (int)global::ItemCategory.MusicScore,	// 楽曲チャート
 	}
 
 	/// <summary>
-	/// アイテムの機能（Item.Function、ItemFunction と同じ値）
+	/// アイテムの機能（Item.Function。値は ItemFunction のもの）
 	/// </summary>
 	public enum Function
 	{
-		OPERATION_EXP = 3,	// 経験値
+		OPERATION_EXP = (int)ItemFunction.Exp,	// 経験値
 	}
 }

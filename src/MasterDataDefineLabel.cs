@@ -45,9 +45,9 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum DifficultyType
 	{
-		Easy = 0,
-		Normal = 1,
-		Hard = 2,
+		Easy = (int)Difficulty.Easy,
+		Normal = (int)Difficulty.Normal,
+		Hard = (int)Difficulty.Hard,
 	}
 
 	/// <summary>
@@ -55,8 +55,8 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum ItemCategoryType
 	{
-		Gerapo = 1,		// ゲラポ（所持数でなくポイントに加算）
-		Master = 2,		// 所持アイテム
+		Gerapo = (int)ItemCategory.System,		// ゲラポ（所持数でなくポイントに加算）
+		Master = (int)ItemCategory.Consumable,		// 所持アイテム
 	}
 
 	/// <summary>
@@ -64,7 +64,7 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum RealMoneyShopShippingStyle
 	{
-		Youkai = 3,		// 妖怪1体
+		Youkai = (int)RealMoneyShopCategory.Youkai,		// 妖怪1体
 	}
 
 	/// <summary>
@@ -72,8 +72,8 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum StageCategory
 	{
-		BOSS = 2,		// ボス
-		SECRET = 3,		// 秘密
+		BOSS = (int)global::StageCategory.Boss,		// ボス
+		SECRET = (int)global::StageCategory.Secret,		// 秘密
 	}
 
 	/// <summary>
@@ -81,7 +81,7 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum MusicDetailRankType
 	{
-		TYPE_LIVE_CURERACY = 2,	// ライブ回数勤続
+		TYPE_LIVE_CURERACY = (int)AchieveContent.Clear,	// ライブ回数勤続
 	}
 
 	/// <summary>
@@ -89,7 +89,7 @@ public static class MasterDataDefineLabel
 	/// </summary>
 	public enum MedalFrameType
 	{
-		BOSS = 4,
-		DREAM = 7,
+		BOSS = (int)global::MedalFrameType.Boss,
+		DREAM = (int)global::MedalFrameType.Dream,
 	}
 }

@@ -95,10 +95,12 @@ internal abstract class Message
 				NetworkManager.StartSend(this, OnReceiveServer, url, null, postData, ContentType, IsBinaryReceive);
 			}
 
-			while (IsWaiting)
+			// 応答は早くても次のフレーム（ローカルサーバーでも通信と同じく待つ）
+			do
 			{
 				yield return null;
 			}
+			while (IsWaiting);
 
 			if (!IsConnectionError || !IsRetryWithConnectionError)
 			{

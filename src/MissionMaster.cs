@@ -4,29 +4,29 @@
 public static class MissionMaster
 {
 	/// <summary>
-	/// 達成条件の種類（Mission.Condition）
+	/// 達成条件の種類（Mission.Condition）。値は MissionData.MissionCondition のもの
 	/// </summary>
 	public enum ConditionType
 	{
-		StageCleanRhythm = 1,
-		StageCleanRhythmFullHp = 2,
-		StageUnlockByMusic = 3,
-		StageCleanEasyNormalHard = 4,
-		StageComplete = 5,
-		StageNotDamage = 6,
-		Appeal = 7,
-		StageStautsChange = 8,
-		StageAppearYoukai = 9,
-		StageCompleteCountWiththreeStart = 10,
-		StageThreeStar = 11,
-		UserYoukaiReachStageClearLevel = 12,
-		LevelUp30 = 13,
-		AppealLevel20 = 14,
-		YoukaiSkillLevel20 = 15,
-		YoukaiChange = 16,
-		LevelUp15 = 17,
-		SkillAcquisitionLimited = 18,
-		StageAllCleanLight = 19,
-		TwitterLink = 20,
+		StageCleanRhythm = (int)MissionData.MissionCondition.RhythmLiveFullCombe,
+		StageCleanRhythmFullHp = (int)MissionData.MissionCondition.RhythmLiveFullHp,
+		StageUnlockByMusic = (int)MissionData.MissionCondition.RhythmLiveAppointYoukai,
+		StageCleanEasyNormalHard = (int)MissionData.MissionCondition.MusicClear,
+		StageComplete = (int)MissionData.MissionCondition.LiveBattleFullCombe,
+		StageNotDamage = (int)MissionData.MissionCondition.LiveBattleFullHp,
+		Appeal = (int)MissionData.MissionCondition.LiveBattleAppealSkill,
+		StageStautsChange = (int)MissionData.MissionCondition.LiveBattleStage,
+		StageAppearYoukai = (int)MissionData.MissionCondition.LiveBattleStageAndAppointYoukai,
+		StageCompleteCountWiththreeStart = (int)MissionData.MissionCondition.StageAchievementCount,
+		StageThreeStar = (int)MissionData.MissionCondition.StageAchievementClear,
+		UserYoukaiReachStageClearLevel = (int)MissionData.MissionCondition.AppointYoukaiLevel,
+		LevelUp30 = (int)MissionData.MissionCondition.AppointYoukaiLevelCount,
+		AppealLevel20 = (int)MissionData.MissionCondition.AppointYoukaieAppealSkillLevel,
+		YoukaiSkillLevel20 = (int)MissionData.MissionCondition.AppointYoukaieRhythmSkillLevel,
+		YoukaiChange = (int)MissionData.MissionCondition.AppointYoukai,
+		LevelUp15 = (int)MissionData.MissionCondition.AppointYoukaiCount,
+		SkillAcquisitionLimited = (int)MissionData.MissionCondition.AppointYoukaiMedalCollection,
+		StageAllCleanLight = (int)MissionData.MissionCondition.MusicCollection,
+		TwitterLink = (int)MissionData.MissionCondition.MELMEZORink,
 	}
 }

@@ -13,7 +13,7 @@ public class RealMoneyShopDatabase : Database<MasterData.RealMoneyShop>
     /// </summary>
     public static class Platform
     {
-        public const int GooglePlay = 2;    // RealMoneyShopPlatform.Android と同じ（ShopController は 2 の行だけ並べる）
+        public const int GooglePlay = (int)ClientType.Android;    // ShopController は 2 の行だけ並べる
     }
 
     /// <summary>

@@ -10,11 +10,11 @@ using UnityEngine.UI;
 public class ScenarioSelectYoukaiWindowController : MonoBehaviour
 {
 	/// <summary>
-	/// ミッションの条件（Mission.Condition。MissionData.MissionCondition の続きの値）
+	/// ミッションの条件（Mission.Condition。値は MissionData.MissionCondition のもの）
 	/// </summary>
 	private enum eMissionCondition
 	{
-		UNIQUE_YOUKAI = 21,	// 選んだ妖怪のミッション
+		UNIQUE_YOUKAI = (int)MissionData.MissionCondition.AppointYoukaiMedalCollection,	// 選んだ妖怪のミッション（勲章コレクション）
 	}
 
 	// Window Scenario

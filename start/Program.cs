@@ -1,9 +1,12 @@
 // The start program: it plays the part of the Unity player around the game's scripts and no more. It points the
 // engine stand-in's folders at the repo's Assets/ and at the save folder, answers each scene load by creating the
-// scene's root controller (scene files are not written), loads Title and runs frames until the game quits.
+// scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
+// scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
+// until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that public method on the active
 // component of that class, as the button wired to it would.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
@@ -43,8 +46,31 @@ public static class Program
 		{ "MusicImpactViewer", typeof(SceneMusicImpactViewer) },
 	};
 
-	/// <summary>Frames a player takes between two taps (the stand-in's clock runs 60 frames a second).</summary>
-	public const int TapIntervalFrames = 180;
+	/// <summary>Scene name → the managers with serialized references that its scene file would hold and no code
+	/// loads (Singleton keeps them across scenes); made before the root controller, each only once.</summary>
+	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
+	{
+		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+	};
+
+	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
+	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
+	/// field and its index) or class names (the components on a GameObject).</summary>
+	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
+	{
+		{ "TitleController.Level5IDStatusList", "3" },
+		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
+		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "Level5IDLinkController.DialogBases", "6" },
+		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
+		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
+		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+	};
+
+	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
+	/// a second); the title's intro takes up to 30 seconds.</summary>
+	public const int TapIntervalFrames = 2400;
 
 	/// <summary>Frames the game runs on after the input has ended and the last tap was taken.</summary>
 	public const int SettleFrames = 1200;
@@ -53,22 +79,119 @@ public static class Program
 	public static void Boot(string assetsPath, string savePath)
 	{
 		EngineHost.Configure(assetsPath, savePath);
+		EngineHost.SerializedFieldResolver = FillSceneField;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.LoadScene(GameSceneName.Title.ToString());
 	}
 
+	/// <summary>The current scene's root controller, until it reports itself ready.</summary>
+	private static SceneBase sceneRoot;
+
+	/// <summary>Logs once when the current scene's root controller reports itself ready.</summary>
+	private static void LogSceneReady()
+	{
+		if (sceneRoot != null && sceneRoot.IsReadyScene)
+		{
+			Debug.Log("Start: scene " + SceneManager.GetActiveScene().name + " ready");
+			sceneRoot = null;
+		}
+	}
+
 	private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
+		Type[] managers;
+		if (SceneManagers.TryGetValue(scene.name, out managers))
+		{
+			foreach (Type manager in managers)
+			{
+				if (UnityEngine.Object.FindObjectOfType(manager) == null)
+				{
+					EngineHost.CreateSceneObject(manager);
+				}
+			}
+		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
-			EngineHost.CreateSceneObject(controller);
+			Component root = EngineHost.CreateSceneObject(controller);
+			HideSceneObjects(root);
+			sceneRoot = root as SceneBase;
 		}
 		else
 		{
 			Debug.LogWarning("Start: no controller for scene " + scene.name);
 		}
+	}
+
+	private static void HideSceneObjects(Component root)
+	{
+		foreach (Component component in root.GetComponentsInChildren<Component>(true))
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				{
+					string given;
+					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					{
+						object value = field.GetValue(component);
+						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+				}
+			}
+		}
+	}
+
+	private static object FillSceneField(Component component, FieldInfo field)
+	{
+		string given;
+		int count;
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		{
+			return null;
+		}
+		if (!int.TryParse(given, out count))
+		{
+			GameObject made = NewChild(component, field.Name);
+			foreach (string name in given.Split(' '))
+			{
+				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
+			}
+			return made;
+		}
+		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
+		for (int i = 0; i < count; i++)
+		{
+			GameObject child = NewChild(component, field.Name + i);
+			object entry = child;
+			if (element == typeof(Transform))
+			{
+				entry = child.transform;
+			}
+			else if (element != typeof(GameObject))
+			{
+				entry = child.AddComponent(element);
+				EngineHost.FillSerializedFields((Component)entry);
+			}
+			if (field.FieldType.IsArray)
+			{
+				list[i] = entry;
+			}
+			else
+			{
+				list.Add(entry);
+			}
+		}
+		return list;
+	}
+
+	private static GameObject NewChild(Component parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
@@ -117,13 +240,28 @@ public static class Program
 			}
 		}
 		Debug.Log("Start: tap " + line);
-		method.Invoke(target, arguments);
+		try
+		{
+			method.Invoke(target, arguments);
+		}
+		catch (TargetInvocationException e)
+		{
+			// as a button's handler, an exception is logged and the game goes on
+			Debug.LogException(e.InnerException);
+		}
 		return true;
 	}
 
 	private static Type FindType(string name)
 	{
-		Type type = typeof(TitleController).Assembly.GetType(name) ?? Type.GetType(name);
+		Type type = typeof(TitleController).Assembly.GetType(name);
+		foreach (Type engineType in typeof(GameObject).Assembly.GetTypes())
+		{
+			if (type == null && engineType.Name == name)
+			{
+				type = engineType;
+			}
+		}
 		if (type == null)
 		{
 			throw new ArgumentException("no class " + name);
@@ -154,20 +292,23 @@ public static class Program
 
 		string pending = null;
 		int quietFrames = 0;
+		// typed taps are taken as soon as they can be; scripted ones at a player's pace
+		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
 		while (!EngineHost.IsQuitRequested)
 		{
 			if (pending == null)
 			{
 				taps.TryDequeue(out pending);
 			}
-			if (pending != null && quietFrames >= TapIntervalFrames && Tap(pending))
+			if (pending != null && quietFrames >= interval && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
 			}
 			EngineHost.RunFrame();
+			LogSceneReady();
 			quietFrames++;
-			if (inputEnded && taps.IsEmpty && quietFrames >= SettleFrames)
+			if (inputEnded && taps.IsEmpty && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
 			{
 				if (pending != null)
 				{

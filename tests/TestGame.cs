@@ -1,7 +1,9 @@
 // Shared set-up of the tests: a clean engine with its own save folder, and the master data loaded once per run
-// (the project's database tables are static, so a second load would add every row twice).
+// (the project's database tables are static, one app session a process: a second load would add rows twice).
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,25 +11,30 @@ using Xunit;
 
 public static class TestGame
 {
-	private static bool masterDataLoaded;
-
-	/// <summary>Destroys every object, clears the engine's state and gives it an empty save folder.</summary>
-	public static string Fresh()
+	/// <summary>Destroys every object, clears the engine's state and gives it an empty save folder (or the given
+	/// one, for a second start).</summary>
+	public static string Fresh(string save = null)
 	{
 		EngineHost.Reset();
-		string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		save = save ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(save);
 		EngineHost.Configure(null, save);
+		// the atlas sprite table is static too, while a new AtlasDataManager starts with nothing loaded
+		((IDictionary)typeof(AtlasDataManager).GetField("AtlasSpriteTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		return save;
 	}
 
-	/// <summary>Loads the master data through the project's own load path, once per run.</summary>
+	/// <summary>Loads the master data through the project's own load path, once per run; once the tables are loaded
+	/// (here or by a boot), the DatabaseManager is only told so, and the game's own load then returns at once.</summary>
 	public static void LoadMasterData()
 	{
-		if (!masterDataLoaded)
+		if (Database<MasterData.GameConstant>.GetAllList().Count > 0)
+		{
+			Singleton<DatabaseManager>.Instance.DataLoad = true;
+		}
+		else
 		{
 			Singleton<DatabaseManager>.Instance.LoadMasterDataFromLocal();
-			masterDataLoaded = true;
 		}
 	}
 }

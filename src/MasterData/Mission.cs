@@ -144,8 +144,8 @@ namespace MasterData
         /// </summary>
         public enum Possession
         {
-            ENABLE = 1,     // 進行中
-            RECEIVED = 3,   // 報酬受け取り済み
+            ENABLE = (int)global::MissionState.Progress,     // 進行中
+            RECEIVED = (int)global::MissionState.Received,   // 報酬受け取り済み
         }
 
         /// <summary>

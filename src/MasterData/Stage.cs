@@ -184,12 +184,12 @@ namespace MasterData
 		}
 
 		/// <summary>
-		/// ユーザーステージの state のうち楽譜の有無を表す値（UserStage.StageState と同じ値）
+		/// ユーザーステージの state のうち楽譜の有無を表す値（値は UserStage.StageState のもの）
 		/// </summary>
 		public enum PossessionState
 		{
-			Locked = 5,		// 楽譜未所持
-			Unlocked = 6,	// 楽譜を入手した
+			Locked = (int)global::UserStage.StageState.NonMusicAnimEnd,		// 楽譜未所持
+			Unlocked = (int)global::UserStage.StageState.GetMusicAnim,	// 楽譜を入手した
 		}
 	}
 }

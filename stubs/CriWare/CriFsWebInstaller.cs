@@ -1,6 +1,7 @@
 // Stand-in for the CRI file system's web installer (CriFsWebInstaller): Copy(url, path) copies a
 // file from a "file://" URL or over HTTP from this machine only (a loopback host such as
-// 127.0.0.1); any other host fails with Error.Connection without being contacted. The copy runs in
+// 127.0.0.1; the hosts the game names are pointed here first, see UnityEngine.ServerHost); any other host
+// fails with Error.Connection without being contacted. The copy runs in
 // ExecuteMain (called once a frame by the user), and status/error/sizes report how it went.
 using System;
 using System.Collections.Generic;
@@ -157,6 +158,7 @@ public class CriFsWebInstaller : IDisposable
 			Fail(Error.Internal, 0);
 			return;
 		}
+		uri = UnityEngine.ServerHost.Redirect(uri);
 		byte[] data;
 		if (uri.IsFile)
 		{

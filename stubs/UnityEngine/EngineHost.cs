@@ -80,9 +80,17 @@ namespace UnityEngine
 			return condition();
 		}
 
-		/// <summary>Asked first for each serialized field left null when a scene object or prefab is filled (the
-		/// component, the field); a non-null value of the field's type is used instead of the default filling.</summary>
+		/// <summary>Asked first for each serialized field left null (or an empty array or list) when a scene object or
+		/// prefab is filled (the component, the field); a non-null value of the field's type is used instead of the
+		/// default filling.</summary>
 		public static Func<Component, System.Reflection.FieldInfo, object> SerializedFieldResolver { get; set; }
+
+		/// <summary>Fills the component's serialized references left null as a scene or prefab file would (as
+		/// CreateSceneObject does for its root), e.g. for a component the resolver adds.</summary>
+		public static void FillSerializedFields(Component component)
+		{
+			SerializedFill.Fill(component);
+		}
 
 		/// <summary>A root object in the current scene carrying the component, its serialized references filled as
 		/// a scene file would have them; Awake/OnEnable run now, Start before its first Update.</summary>

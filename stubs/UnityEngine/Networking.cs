@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's web access: WWW and UnityEngine.Networking.UnityWebRequest with its download
 // and upload handlers. file:// URLs and plain paths read files (at once); http(s) goes only to this machine
 // (127.0.0.1 / localhost, a real request finishing in the background); any other host fails with an error,
-// as on a closed network.
+// as on a closed network. The hosts the game's code names are first pointed at this machine (ServerHost).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,35 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// The setting that points every host the game's code names (its server, asset and sound storage, sign-in
+	/// service…) at this machine: the environment variable GAME_SERVER_HOST, "host" or "host:port", default
+	/// 127.0.0.1. An http(s) URL naming any other host goes there instead, so a named host is never contacted;
+	/// a setting that is not this machine fails like any other host.
+	/// </summary>
+	internal static class ServerHost
+	{
+		internal static Uri Redirect(Uri uri)
+		{
+			if ((uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) || uri.IsLoopback || WebTransfer.IsLocalHost(uri.Host))
+			{
+				return uri;
+			}
+			string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+			host = string.IsNullOrWhiteSpace(host) ? "127.0.0.1" : host.Trim();
+			var builder = new UriBuilder(uri);
+			int colon = host.LastIndexOf(':');
+			int port;
+			if (colon > 0 && colon == host.IndexOf(':') && int.TryParse(host.Substring(colon + 1), out port))
+			{
+				builder.Port = port;
+				host = host.Substring(0, colon);
+			}
+			builder.Host = host;
+			return builder.Uri;
+		}
+	}
+
 	/// <summary>One transfer: a file read, or an HTTP request to this machine.</summary>
 	internal sealed class WebTransfer
 	{
@@ -71,6 +100,7 @@ namespace UnityEngine
 				Finish(null, "Unsupported protocol", 0);
 				return;
 			}
+			uri = ServerHost.Redirect(uri);
 			if (!IsLocalHost(uri.Host))
 			{
 				Finish(null, "Cannot resolve destination host", 0);

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Resources and AssetBundle loading. Resources.Load reads
 // Assets/Resources/<path>.<ext>: text/bytes files as TextAsset, <path>.prefab as a prefab (its plainest view:
-// the class names of the root object's components, one a line, "# " lines are comments), images and sounds as
-// blank assets; missing art gives a blank placeholder with that name, anything else missing gives null.
+// the class names of the root object's components, one a line, "/Name" an empty child, "# " lines are comments),
+// images, sounds and animator controllers (.controller) as blank assets; missing art gives a blank placeholder
+// with that name, anything else missing gives null.
 // An AssetBundle is a plain folder (or a zip file) read the same way.
 using System;
 using System.Collections.Generic;
@@ -248,6 +249,10 @@ namespace UnityEngine
 			{
 				asset = Assets.Placeholder(typeof(AudioClip), name);
 			}
+			else if (ext == ".controller")
+			{
+				asset = Assets.Placeholder(typeof(RuntimeAnimatorController), name);
+			}
 			else if (IsArtType(type) && !type.IsAbstract)
 			{
 				asset = Assets.Placeholder(type, name);
@@ -255,7 +260,8 @@ namespace UnityEngine
 			return asset != null && type.IsInstanceOfType(asset) ? asset : null;
 		}
 
-		/// <summary>The prefab's template object: inactive, in no scene; components made from the listed class names.</summary>
+		/// <summary>The prefab's template object: inactive, in no scene; components made from the listed class names,
+		/// and an empty child for each "/Name" line.</summary>
 		internal static GameObject LoadPrefab(string file, string name)
 		{
 			if (s_Templates.TryGetValue(file, out GameObject template) && template)
@@ -272,6 +278,12 @@ namespace UnityEngine
 					string line = raw.Trim();
 					if (line.Length == 0 || line.StartsWith("#"))
 					{
+						continue;
+					}
+					if (line.StartsWith("/"))
+					{
+						// "/Name": an empty child object (a bone or anchor the code finds by name)
+						new GameObject(line.Substring(1)).transform.SetParent(template.transform, false);
 						continue;
 					}
 					Type t = FindComponentType(line);

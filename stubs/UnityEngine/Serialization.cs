@@ -169,8 +169,9 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Fills the serialized references left null on a component made for a scene or a prefab: a GameObject
-	/// gets a new child named after the field, a component a new child carrying it (filled likewise, unless
-	/// its type is already on the path), an asset a blank placeholder, an array or list an empty one.
+	/// gets a new child named after the field, a component a new child carrying it (filled likewise; where an
+	/// owner higher on the path has that type, that owner; none of its own type), an asset a blank placeholder,
+	/// an array or list an empty one. The resolver is asked first, for these and for arrays and lists left empty.
 	/// </summary>
 	internal static class SerializedFill
 	{
@@ -178,10 +179,10 @@ namespace UnityEngine
 
 		internal static void Fill(Component c)
 		{
-			Fill(c, new List<Type> { c.GetType() });
+			Fill(c, new List<Component> { c });
 		}
 
-		private static void Fill(Component c, List<Type> path)
+		private static void Fill(Component c, List<Component> path)
 		{
 			if (c is Animator animator && animator.runtimeAnimatorController == null)
 			{
@@ -199,7 +200,9 @@ namespace UnityEngine
 					continue;
 				}
 				object current = f.GetValue(c);
-				if (current is Object o ? !Object.IsNull(o) : current != null)
+				// an empty array or list (a field initializer's) is still asked about: a scene file sets its entries
+				bool emptyList = current is ICollection collection && collection.Count == 0;
+				if (!emptyList && (current is Object o ? !Object.IsNull(o) : current != null))
 				{
 					continue;
 				}
@@ -214,6 +217,10 @@ namespace UnityEngine
 						continue;
 					}
 					value = null;
+				}
+				if (emptyList)
+				{
+					continue;
 				}
 				if (ft.IsArray)
 				{
@@ -230,7 +237,18 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					Type concrete = Concrete(ft);
-					if (concrete == null || path.Contains(concrete))
+					if (concrete == null)
+					{
+						continue;
+					}
+					// a view's reference to its owner (a component of that type higher on the path) is that owner
+					Component owner = path.FindLast(p => p != c && p.GetType() == concrete);
+					if (owner != null)
+					{
+						f.SetValue(c, owner);
+						continue;
+					}
+					if (concrete == c.GetType())
 					{
 						continue;
 					}
@@ -255,7 +273,7 @@ namespace UnityEngine
 						{
 							continue;
 						}
-						path.Add(concrete);
+						path.Add(nc);
 						Fill(nc, path);
 						path.RemoveAt(path.Count - 1);
 						value = nc;
