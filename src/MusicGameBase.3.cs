@@ -957,9 +957,8 @@ public abstract partial class MusicGameBase : UseSceneBase
     }
 
     /// <summary>
-    /// Passing 0 is the break case. The ComboNotReset skill increments the combo before it is
-    /// overwritten by 0, so the increment has no lasting effect. Without the skill, a break clears
-    /// ComboFull. The maximum is updated after every change.
+    /// Passing 0 is the break case. With the ComboNotReset skill the combo goes on by one instead;
+    /// without it, a break clears ComboFull. The maximum is updated after every change.
     /// </summary>
     private void SetComboCount(int count)
     {
@@ -967,7 +966,7 @@ public abstract partial class MusicGameBase : UseSceneBase
         {
             if (IsSkill(SkillType.ComboNotReset))
             {
-                ComboCount++;
+                count = ComboCount + 1;
             }
             else
             {
