@@ -119,6 +119,33 @@ public class LibraryTests
 		Assert.Equal(PurchaseFailureReason.PurchasingUnavailable, reason);
 	}
 
+	/// <summary>Even a purchase the store reports paid is refused by the game's receipt check: its receipt
+	/// carries no signature that verifies.</summary>
+	[Fact]
+	public void PaidPurchaseFailsTheReceiptCheck()
+	{
+		TestGame.LoadMasterData();
+		Singleton<PurchaserManager>.Instance.SetRestart();
+		PurchaserUtility.PurchaserManagerInitialize();
+		UnityPurchasing.MarkPaidForTest("test.item.expball");
+		try
+		{
+			Product paid = null;
+			Singleton<PurchaserManager>.Instance.BuyProductID("1", p =>
+			{
+				string receipt, signature;
+				PurchaserUtility.AnalysisReceipt(p, out receipt, out signature);
+				paid = p;
+			}, (p, r) => { });
+			Assert.True(EngineHost.RunUntil(() => paid != null, 60));
+			Assert.Equal(PurchaserUtility.AnalysisReceiptResult.InvalidReceipt, PurchaserUtility.GetAnalysisReceiptResult());
+		}
+		finally
+		{
+			UnityPurchasing.ClearPaidForTest();
+		}
+	}
+
 	/// <summary>A purchase is refused before the store is set up and for a product it does not sell.</summary>
 	[Fact]
 	public void PurchaseRefusedBeforeInitAndForUnknownProduct()
