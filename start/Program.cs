@@ -254,14 +254,7 @@ public static class Program
 
 	private static Type FindType(string name)
 	{
-		Type type = typeof(TitleController).Assembly.GetType(name);
-		foreach (Type engineType in typeof(GameObject).Assembly.GetTypes())
-		{
-			if (type == null && engineType.Name == name)
-			{
-				type = engineType;
-			}
-		}
+		Type type = EngineHost.FindComponentType(name);
 		if (type == null)
 		{
 			throw new ArgumentException("no class " + name);

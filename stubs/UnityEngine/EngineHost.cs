@@ -99,6 +99,12 @@ namespace UnityEngine
 			return EngineCore.CreateSceneObject(rootComponentType);
 		}
 
+		/// <summary>The component class of that name (or full name), as a prefab file names it; null if none.</summary>
+		public static Type FindComponentType(string name)
+		{
+			return AssetFiles.FindComponentType(name);
+		}
+
 		public static T CreateSceneObject<T>() where T : Component
 		{
 			return (T)EngineCore.CreateSceneObject(typeof(T));
