@@ -3,8 +3,8 @@
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
-// A player's tap is a line on standard input, "Class.Method [argument]": it calls that public method on the active
-// component of that class, as the button wired to it would.
+// A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
+// of that class, as the button wired to it would.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -220,10 +220,22 @@ public static class Program
 		{
 			return false;
 		}
-		MethodInfo method = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance);
+		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
+		MethodInfo method = null;
+		for (Type declaring = type; declaring != null && method == null; declaring = declaring.BaseType)
+		{
+			foreach (MethodInfo candidate in declaring.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				if (candidate.Name == methodName && (words.Length > 1) == (candidate.GetParameters().Length > 0))
+				{
+					method = candidate;
+					break;
+				}
+			}
+		}
 		if (method == null)
 		{
-			throw new ArgumentException("no public method " + line);
+			throw new ArgumentException("no method " + line);
 		}
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] arguments = new object[parameters.Length];
@@ -301,11 +313,12 @@ public static class Program
 			EngineHost.RunFrame();
 			LogSceneReady();
 			quietFrames++;
-			if (inputEnded && taps.IsEmpty && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
 			{
 				if (pending != null)
 				{
-					Debug.LogWarning("Start: nothing took the tap " + pending);
+					Debug.LogWarning("Start: nothing took the tap " + pending + (taps.IsEmpty ? string.Empty : "; not taken after it: " + string.Join(", ", taps)));
 				}
 				break;
 			}

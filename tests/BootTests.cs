@@ -7,21 +7,11 @@ using Xunit;
 /// </summary>
 public class BootTests
 {
-	/// <summary>A new player's taps: the title, the terms, the sign-in explanation, "start now", the title again.</summary>
-	private static readonly string[] NewPlayerTaps =
-	{
-		"TitleController.OnScreen",
-		"Level5IDLinkController.OnAgreementYesClick",
-		"Level5IDLinkController.OnExplanationYesClick",
-		"Level5IDLinkController.OnFirstStartClick",
-		"TitleController.OnScreen",
-	};
-
 	[Fact]
 	public void NewPlayerReachesHomeAndIsSaved()
 	{
 		string save = TestGame.Fresh();
-		BootToHome(save, NewPlayerTaps);
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 
 		// read back from the PlayerPrefs file
 		EngineHost.Configure(null, save);
@@ -36,7 +26,7 @@ public class BootTests
 	public void SecondStartContinuesTheSave()
 	{
 		string save = TestGame.Fresh();
-		BootToHome(save, NewPlayerTaps);
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		string uuid = UserSaveData.GetString(UserSaveData.SaveNumber.UUID, string.Empty, GameDataManager.SaveType.Number1);
 
 		// the home tutorial was read, so the title keeps the slot and offers it to load: no new user is made
@@ -46,7 +36,7 @@ public class BootTests
 		EngineHost.LogReceived += count;
 		try
 		{
-			BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+			TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
 		}
 		finally
 		{
@@ -54,17 +44,5 @@ public class BootTests
 		}
 		Assert.Equal(0, created);
 		Assert.Equal(uuid, UserSaveData.GetString(UserSaveData.SaveNumber.UUID, string.Empty, GameDataManager.SaveType.Number1));
-	}
-
-	private static void BootToHome(string save, params string[] taps)
-	{
-		TestGame.LoadMasterData();
-		Program.Boot(null, save);
-		foreach (string tap in taps)
-		{
-			EngineHost.RunFrames(Program.TapIntervalFrames);
-			Assert.True(Program.Tap(tap), tap);
-		}
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 }

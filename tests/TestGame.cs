@@ -37,4 +37,34 @@ public static class TestGame
 			Singleton<DatabaseManager>.Instance.LoadMasterDataFromLocal();
 		}
 	}
+
+	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation, "start now",
+	/// the title again.</summary>
+	public static readonly string[] NewPlayerTaps =
+	{
+		"TitleController.OnScreen",
+		"Level5IDLinkController.OnAgreementYesClick",
+		"Level5IDLinkController.OnExplanationYesClick",
+		"Level5IDLinkController.OnFirstStartClick",
+		"TitleController.OnScreen",
+	};
+
+	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
+	public static void BootToHome(string save, params string[] taps)
+	{
+		LoadMasterData();
+		Program.Boot(null, save);
+		Taps(taps);
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>Each tap at a player's pace, as the start program takes piped taps; each must be taken.</summary>
+	public static void Taps(params string[] taps)
+	{
+		foreach (string tap in taps)
+		{
+			EngineHost.RunFrames(Program.TapIntervalFrames);
+			Assert.True(Program.Tap(tap), tap);
+		}
+	}
 }
