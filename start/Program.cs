@@ -3,13 +3,14 @@
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
-// A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// A player's tap is a line on standard input, "[Object/]Class.Method [argument]": it calls that method on the active
+// component of that class (on the object of that name; in the dialog opened last), as the button wired to it would.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -53,16 +54,38 @@ public static class Program
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
 	};
 
-	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// <summary>Class.field → what the scene or prefab file gives that serialized field beyond the plainest filling:
+	/// "hidden" (the object starts inactive), a number (that many entries in a list or array, each a child named after
+	/// the field and its index, carrying the classes named after the number too) or class names (the components on a
+	/// GameObject, or beside a component).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "TitleSaveDataController.DeleteButton", "Image UIButtonClickMotion UIButtonClickSound" },
+		{ "TitleSaveDataListController.ListItems", "3 TitleSaveDataListItemUIView" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "DialogController.SupportView", "hidden" },
+		{ "DialogController.DownloadAgainView", "hidden" },
+		{ "DialogController.DeleteCacheView", "hidden" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIView" },
+		{ "Level5IDLinkListItemUIView.SaveDataOnList", "3" },
+		{ "Level5IDLinkListItemUIView.SaveDataOffList", "3" },
+		{ "Level5IDLinkListItemUIView.NameList", "3" },
+		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
+		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
@@ -114,9 +137,7 @@ public static class Program
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
-			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
-			sceneRoot = root as SceneBase;
+			sceneRoot = EngineHost.CreateSceneObject(controller) as SceneBase;
 		}
 		else
 		{
@@ -124,57 +145,30 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
-	{
-		foreach (Component component in root.GetComponentsInChildren<Component>(true))
-		{
-			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-				{
-					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
-					{
-						object value = field.GetValue(component);
-						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
-					}
-				}
-			}
-		}
-	}
-
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		string[] words = given.Split(' ');
+		if (given == "hidden")
 		{
-			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
-			return made;
+			object hidden = NewEntry(component, field.Name, field.FieldType, words.Skip(1));
+			(hidden as GameObject ?? ((Component)hidden).gameObject).SetActive(false);
+			return hidden;
+		}
+		if (!int.TryParse(words[0], out count))
+		{
+			return NewEntry(component, field.Name, field.FieldType, words);
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
-			object entry = child;
-			if (element == typeof(Transform))
-			{
-				entry = child.transform;
-			}
-			else if (element != typeof(GameObject))
-			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
-			}
+			object entry = NewEntry(component, field.Name + i, element, words.Skip(1));
 			if (field.FieldType.IsArray)
 			{
 				list[i] = entry;
@@ -187,11 +181,27 @@ public static class Program
 		return list;
 	}
 
-	private static GameObject NewChild(Component parent, string name)
+	/// <summary>A new child of the component's object, named so, carrying the named classes: the child itself, its
+	/// Transform or a new component of that type on it, each component filled as its scene would.</summary>
+	private static object NewEntry(Component parent, string name, Type type, IEnumerable<string> classNames)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform, false);
-		return child;
+		foreach (string className in classNames)
+		{
+			EngineHost.FillSerializedFields(child.AddComponent(FindType(className)));
+		}
+		if (type == typeof(GameObject))
+		{
+			return child;
+		}
+		if (type == typeof(Transform))
+		{
+			return child.transform;
+		}
+		Component made = child.AddComponent(type);
+		EngineHost.FillSerializedFields(made);
+		return made;
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
@@ -204,16 +214,19 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		// "Object/Class.Method": the component on the object of that name (an entry of a list, e.g. ListItems1)
+		string[] names = words[0].Substring(0, dot).Split('/');
+		Type type = FindType(names[names.Length - 1]);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled)
+			// the dialog opened last is on top: the newest root object holding one, and the first one on it
+			if (behaviour != null && behaviour.isActiveAndEnabled && (names.Length == 1 || behaviour.name == names[0])
+				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
-				break;
 			}
 		}
 		if (target == null)
@@ -230,6 +243,11 @@ public static class Program
 				{
 					method = candidate;
 					break;
+				}
+				// an argument to a handler that takes none is what the player types on the keyboard it opens
+				if (candidate.Name == methodName && candidate.GetParameters().Length == 0)
+				{
+					method = candidate;
 				}
 			}
 		}
@@ -252,6 +270,7 @@ public static class Program
 			}
 		}
 		Debug.Log("Start: tap " + line);
+		EngineHost.KeyboardInput = parameters.Length == 0 && words.Length > 1 ? words[1] : null;
 		try
 		{
 			method.Invoke(target, arguments);
@@ -261,6 +280,7 @@ public static class Program
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
 		}
+		EngineHost.KeyboardInput = null;
 		return true;
 	}
 

@@ -95,10 +95,11 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		/// <summary>Only logs: no browser here.</summary>
+		/// <summary>No browser here: logs the address, an http(s) one pointed at this machine as ServerHost does.</summary>
 		public static void OpenURL(string url)
 		{
-			Debug.Log("Application.OpenURL: " + url);
+			Uri uri;
+			Debug.Log("Application.OpenURL: " + (Uri.TryCreate(url, UriKind.Absolute, out uri) ? ServerHost.Redirect(uri).AbsoluteUri : url));
 		}
 
 		/// <summary>Ends the host's frame loop; PlayerPrefs are saved.</summary>

@@ -85,6 +85,10 @@ namespace UnityEngine
 		/// default filling.</summary>
 		public static Func<Component, System.Reflection.FieldInfo, object> SerializedFieldResolver { get; set; }
 
+		/// <summary>What the player types on the on-screen keyboard (TouchScreenKeyboard) that opens next; null when
+		/// nothing is typed.</summary>
+		public static string KeyboardInput { get; set; }
+
 		/// <summary>Fills the component's serialized references left null as a scene or prefab file would (as
 		/// CreateSceneObject does for its root), e.g. for a component the resolver adds.</summary>
 		public static void FillSerializedFields(Component component)

@@ -45,7 +45,8 @@ namespace UnityEngine
 		EmailAddress
 	}
 
-	/// <summary>The device's on-screen keyboard: this machine has none (isSupported is false).</summary>
+	/// <summary>The device's on-screen keyboard: it is done as it opens, holding what the player typed
+	/// (EngineHost.KeyboardInput), or else the text it opened with.</summary>
 	public sealed class TouchScreenKeyboard
 	{
 		public string text { get; set; }
@@ -54,7 +55,7 @@ namespace UnityEngine
 
 		public static bool isSupported
 		{
-			get { return false; }
+			get { return true; }
 		}
 
 		public static bool visible
@@ -64,7 +65,7 @@ namespace UnityEngine
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
 		{
-			return new TouchScreenKeyboard { text = text, done = true };
+			return new TouchScreenKeyboard { text = EngineHost.KeyboardInput ?? text, done = true };
 		}
 	}
 
