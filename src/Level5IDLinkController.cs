@@ -518,6 +518,7 @@ public class Level5IDLinkController : MonoBehaviour {
 
 	private IEnumerator CoSelectExecution(string gdkey)
 	{
+		yield return base.StartCoroutine(this.RunAccountSelectAccountData(gdkey));
 		this.CloseDialog(Level5IDLinkController.Root.Confirm, null);
 		this.CloseDialog(Level5IDLinkController.Root.Select, null);
 		if (this.PressControllerCloseCallback != null)

@@ -368,11 +368,15 @@ public class TitleSaveDataController : MonoBehaviour
         SaveDataListController.SetCanTap(CanTap);
         var deleteDialog = SaveDeleteDialogController.StartDialog(SaveDeleteDialogController.DialogType.Check);
 
-        // After a delete, the selection moves to the returned slot, which is redrawn as empty.
+        // After a delete, the selection moves to the returned slot, which the server deletes and the
+        // list redraws as empty.
         deleteDialog.Init(CurrentSaveNo, (num) =>
         {
             CurrentSaveNo = num;
-            SaveDataListController.DeleteUpdate(num);
+            StartCoroutine(CoDeleteSaveData(Singleton<AccountDataManager>.Instance.GetAccountUser(num), () =>
+            {
+                SaveDataListController.DeleteUpdate(num);
+            }));
         }, () =>
         {
             CanTap = true;

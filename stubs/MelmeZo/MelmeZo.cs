@@ -1,9 +1,10 @@
 // Stand-in for the sign-in and cloud-save service SDK (MelmeZo): a plain local sign-in that makes
 // no network call. The account - its user keys (udkey), each with its payment keys (gdkey), the
-// device link and one cloud save per udkey - is kept in a file, MelmeZo/account.json under
-// Application.persistentDataPath. Every request ends at once (IsEndRequest is true) with status
-// code 0; a request that needs a signed-in user before Login gives status 3002, and one naming
-// an unknown udkey fails (status -1). The service's
+// device link and one cloud save per udkey - is kept in a file, MelmeZo.json in
+// Application.persistentDataPath (beside the save, not in the folders that the game deletes as
+// downloaded data). Every request ends at once (IsEndRequest is true) with status code 0; a
+// request that needs a signed-in user before Login gives status 3002, and one naming an unknown
+// udkey fails (status -1). The service's
 // reward status (GetMelmeZoStatusCode) and the client versions it reports are kept in the same
 // file (0 and empty until set there).
 using System;
@@ -53,7 +54,7 @@ public static class MelmeZo
 	public static bool needSignature { get; private set; }
 	public static bool needMultiResponse { get; private set; }
 
-	static string AccountPath { get { return Path.Combine(Application.persistentDataPath, "MelmeZo", "account.json"); } }
+	static string AccountPath { get { return Path.Combine(Application.persistentDataPath, "MelmeZo.json"); } }
 
 	/// <summary>The account of the current save folder (read again when the folder changes).</summary>
 	static Account Data
