@@ -1,0 +1,156 @@
+// The title's jobs through the start program's scene table and taps: the save slots, the support menu with the cloud
+// save, and the sign-in service's link, account select and rewards.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests : IDisposable
+{
+	/// <summary>The log of the test's starts.</summary>
+	private readonly List<string> Log = new List<string>();
+
+	private readonly Action<string, string, LogType> Record;
+
+	private static readonly string[] Upload =
+	{
+		"TitleController.OnSupport",
+		"DialogSupportView.OnMELMEZOSaveCloudUpload",
+		"DialogNoTitleAndYesNoButtonView.OnYesPressed",
+		"DialogNoTitleAndYesButtonView.OnYesPressed",
+	};
+
+	public TitleTests()
+	{
+		Record = (text, stack, type) => Log.Add((type == LogType.Error || type == LogType.Exception ? "[Error] " : string.Empty) + text);
+		EngineHost.LogReceived += Record;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.LogReceived -= Record;
+		Assert.DoesNotContain(Log, line => line.StartsWith("[Error]"));
+	}
+
+	/// <summary>A new player's save, booted to Home.</summary>
+	private static string NewPlayer()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		return save;
+	}
+
+	/// <summary>Starts the save again and takes the taps on Title.</summary>
+	private static void Restart(string save, params string[] taps)
+	{
+		TestGame.Fresh(save);
+		TestGame.LoadMasterData();
+		Program.Boot(null, save);
+		TestGame.Taps(taps);
+	}
+
+	/// <summary>The slot's save number as the save file holds it (-1: the slot is empty).</summary>
+	private static int SavedSlot(string save, GameDataManager.SaveType slot)
+	{
+		EngineHost.Configure(null, save);
+		return UserSaveData.GetInt(UserSaveData.SaveNumber.SaveNo, -1, slot);
+	}
+
+	[Fact]
+	public void SlotsAreMadeContinuedAndDeletedByTheTypedWordOnly()
+	{
+		string save = NewPlayer();
+		foreach (string slot in new[] { "ListItems1", "ListItems2" })
+		{
+			TestGame.Fresh(save);
+			TestGame.BootToHome(save, "TitleController.OnScreen", slot + "/TitleSaveDataListItemUIController.OnClick");
+		}
+		Assert.Equal(2, SavedSlot(save, GameDataManager.SaveType.Number3));
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDecision");
+		Assert.Equal(1, Singleton<UserDataManager>.Instance.GetSaveNo());
+
+		Restart(save, "TitleController.OnScreen", "ListItems2/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDelete",
+			"SaveDeleteDialogController.OnTapYes", "SaveDeleteDialogController.OnEdit さくら", "SaveDeleteDialogController.OnTapInputButton");
+		Assert.Equal(2, SavedSlot(save, GameDataManager.SaveType.Number3));
+		TestGame.Taps("SaveDeleteDialogController.OnCloseDialog", "TitleSaveDataController.OnDelete", "SaveDeleteDialogController.OnTapYes",
+			"SaveDeleteDialogController.OnEdit さくじょ", "SaveDeleteDialogController.OnTapInputButton");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Contains("MessageAccountDeleteSaveData:ローカル実行", Log);
+		Assert.False(UnityEngine.Object.FindObjectOfType<TitleSaveDataListController>().ListItems[2].IsUse);
+		Assert.Equal(-1, SavedSlot(save, GameDataManager.SaveType.Number3));
+		Assert.Equal(1, SavedSlot(save, GameDataManager.SaveType.Number2));
+	}
+
+	[Fact]
+	public void SupportMenuShowsPagesAndDeletesCacheAndDownloads()
+	{
+		string save = NewPlayer();
+		string cached = Path.Combine(save, "Cache", "webview");
+		Directory.CreateDirectory(cached);
+		foreach (string page in new[] { "HowTo", "Help" })
+		{
+			Restart(save, "TitleController.OnSupport", "DialogSupportView.On" + page + "Pressed");
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebViewObject>() != null, Program.SettleFrames));
+			string shown = new Uri(UnityEngine.Object.FindObjectOfType<WebViewObject>().url).LocalPath;
+			Assert.EndsWith(page.ToLowerInvariant() + ".html", shown);
+			Assert.True(File.Exists(shown));
+		}
+		TestGame.Taps("WebViewController.OnCloseWebView", "TitleController.OnSupport", "DialogSupportView.OnOfficialPagePressed");
+		Assert.Contains("Application.OpenURL: http://127.0.0.1/title/", Log);
+
+		TestGame.Taps("TitleController.OnSupport", "DialogSupportView.OnDeleteCachePressed", "DialogDownloadAgain.OnYesPressed");
+		Assert.False(Directory.Exists(cached));
+		Assert.True(Directory.Exists(Path.Combine(save, "Android")));
+		TestGame.Taps("TitleSaveDataController.OnClose", "TitleController.OnSupport", "DialogSupportView.OnDownloadAgainPressed", "DialogDownloadAgain.OnYesPressed");
+		Assert.Empty(Directory.GetDirectories(save));
+		Assert.Equal(0, SavedSlot(save, GameDataManager.SaveType.Number1));
+	}
+
+	[Fact]
+	public void CloudDownloadGivesBackTheUploadedSave()
+	{
+		string save = NewPlayer();
+		Restart(save, Upload);
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick");
+		Assert.Equal(1, SavedSlot(save, GameDataManager.SaveType.Number2));
+
+		Restart(save, "TitleController.OnSupport", "DialogSupportView.OnMELMEZOSaveCloudDownload",
+			"DialogNoTitleAndYesNoButtonView.OnYesPressed", "DialogNoTitleAndYesButtonView.OnYesPressed");
+		Assert.Equal(-1, SavedSlot(save, GameDataManager.SaveType.Number2));
+		Assert.Equal(0, SavedSlot(save, GameDataManager.SaveType.Number1));
+	}
+
+	[Fact]
+	public void LinkWithACloudSaveSelectsTheAccountData()
+	{
+		string save = NewPlayer();
+		Restart(save, Upload);
+		Restart(save, "TitleController.OnLevel5ID", "Level5IDLinkController.OnExplanationYesClick", "Level5IDLinkController.OnMenuLinkClick",
+			"Level5IDLinkListController.OnClick 1", "Level5IDLinkController.OnConfirmYesClick");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Contains("MessageAccountSelectAccountData:ローカル実行", Log);
+		Assert.True(Singleton<AccountDataManager>.Instance.IsLevel5IDAccountSelect());
+		Assert.True(MelmeZo.IsLinkedAccount());
+		Assert.Equal(1, UserSaveData.GetInt(UserSaveData.SaveNumber.IsMELMEZOLink, 0, GameDataManager.SaveType.Number1));
+	}
+
+	[Fact]
+	public void HomeGivesTheRewardOfTheServiceRank()
+	{
+		string save = NewPlayer();
+		// the save as the live battle's tutorial leaves it, and the service reporting rank 1 for the account
+		Singleton<UserDataManager>.Instance.GetUserTutorial().SetIsExecuted(TutorialID.SelectLiveBattle, true);
+		Singleton<UserDataManager>.Instance.Save();
+		string account = Path.Combine(save, "MelmeZo.json");
+		File.WriteAllText(account, File.ReadAllText(account).Replace("\"status\":0", "\"status\":1"));
+
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>() != null, Program.SettleFrames));
+		Assert.Equal("ランクエコノミーの報酬", UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>().StatusText.text);
+		Assert.Equal(1, Singleton<UserDataManager>.Instance.GetCurrentL5RewardStatus());
+	}
+}
