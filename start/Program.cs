@@ -55,17 +55,88 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index, with the class names that follow the number as the components on each), class names
+	/// (the components on a GameObject) or "=Class.field" (the object that field of the enclosing component names
+	/// too, see SharedSceneObject).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "DialogController.UnitSelectInputFieldView", "hidden" },
+		{ "DialogController.InputNickNameView", "hidden" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "MusicSelectListController.JacketPanelList", "3" },
+		{ "MusicSelectListController.EasyJacketObjList", "7" },
+		{ "MusicSelectListController.NormalJacketObjList", "7" },
+		{ "MusicSelectListController.HardJacketObjList", "7" },
+		{ "MusicSelectListController.DownloadMessageObjs", "1" },
+		{ "MusicSelectListUIController.EasyItemUIViewList", "7" },
+		{ "MusicSelectListUIController.NormalItemUIViewList", "7" },
+		{ "MusicSelectListUIController.HardItemUIViewList", "7" },
+		{ "MusicSelectListUIController.TitleImageList", "2" },
+		{ "MusicSelectListUIController.SingerTextList", "2" },
+		{ "MusicSelectListUIController.LyristTextList", "2" },
+		{ "MusicSelectListUIController.ComposerTextList", "2" },
+		{ "MusicSelectListUIController.PlaneList", "2" },
+		{ "MusicSelectListUIController.SortStatusObjects", "3" },
+		{ "MusicSelectListUIController.ScoreRankImageList", "5" },
+		{ "MusicSelectListUIController.ComboRankImageList", "5" },
+		{ "MusicSelectListUIController.ClearRankImageList", "5" },
+		{ "MusicSelectListUIController.DifficultyIconList", "3" },
+		{ "MusicSelectListUIController.LockIconList", "3" },
+		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "MusicDetailUIController.AttributeImeagList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconImageList", "7" },
+		{ "MusicDetailUIController.ViewList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonBaseList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicDetailListItemUIView.RankScoreCounterTextList", "4" },
+		{ "MusicDetailListItemUIView.RankOffItemList", "4" },
+		{ "MusicDetailListItemUIView.RankOnItemList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemImageList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemCounterList", "4" },
+		{ "UnitSelectControllerNew.UnitSelectNormalControllerObject", "UnitSelectNormalController" },
+		{ "UnitSelectControllerNew.UnitSelectEnsouControllerObject", "UnitSelectEnsouController" },
+		{ "UnitSelectNormalController.SelectListItemList", "5" },
+		{ "UnitSelectNormalController.PageOnImageObject", "5" },
+		{ "UnitSelectEnsouController.SelectListItemList", "5" },
+		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectListItem.HpNumberImageList", "5" },
+		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
+		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
+		{ "UnitSelectListItem.YoukaiCardPositions", "5" },
+		{ "UnitSelectListItem.SpriteUnitNumbers", "6" },
+		{ "UnitMusicDetailComponent.DifficultyImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
+		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
+		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -115,7 +186,6 @@ public static class Program
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -124,47 +194,50 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
-	{
-		foreach (Component component in root.GetComponentsInChildren<Component>(true))
-		{
-			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-				{
-					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
-					{
-						object value = field.GetValue(component);
-						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
-					}
-				}
-			}
-		}
-	}
-
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		if (given == "hidden")
+		{
+			// made as the plainest filling makes it, inactive in the scene or prefab: no life cycle until shown
+			GameObject hidden = NewChild(component, field.Name);
+			object made = hidden;
+			if (field.FieldType != typeof(GameObject))
+			{
+				made = hidden.AddComponent(field.FieldType);
+				EngineHost.FillSerializedFields((Component)made);
+			}
+			hidden.SetActive(false);
+			return made;
+		}
+		string[] words = given.Split(' ');
+		if (given.StartsWith("="))
+		{
+			return SharedSceneObject(component, field, words);
+		}
+		if (!int.TryParse(words[0], out count))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
+			AddSceneComponents(made, words, 0);
 			return made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
+			{
+				// art (sprites...): a blank placeholder
+				list[i] = Resources.Load(field.Name + i, element);
+				continue;
+			}
 			GameObject child = NewChild(component, field.Name + i);
+			AddSceneComponents(child, words, 1);
 			object entry = child;
 			if (element == typeof(Transform))
 			{
@@ -185,6 +258,56 @@ public static class Program
 			}
 		}
 		return list;
+	}
+
+	/// <summary>The scene object that a field of an enclosing component names too ("=Class.field", the first of the
+	/// words whose class encloses this component): made there first while that field is empty; for a transform
+	/// naming a list, the object holding the list's entries (the content of a scroll whose pages they are).</summary>
+	private static object SharedSceneObject(Component component, FieldInfo field, string[] words)
+	{
+		foreach (string word in words)
+		{
+			int dot = word.LastIndexOf('.');
+			Type ownerType = FindType(word.Substring(1, dot - 1));
+			for (Transform up = component.transform.parent; up != null; up = up.parent)
+			{
+				Component owner = up.GetComponent(ownerType);
+				if (owner == null)
+				{
+					continue;
+				}
+				FieldInfo ownerField = ownerType.GetField(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object value = ownerField.GetValue(owner);
+				IList entries = value as IList;
+				if (entries != null)
+				{
+					GameObject holder = NewChild(component, field.Name);
+					foreach (object entry in entries)
+					{
+						(entry as GameObject ?? ((Component)entry).gameObject).transform.SetParent(holder.transform, false);
+					}
+					return holder.transform;
+				}
+				if (value == null)
+				{
+					GameObject made = NewChild(owner, ownerField.Name);
+					value = ownerField.FieldType == typeof(GameObject) ? (object)made : made.transform;
+					ownerField.SetValue(owner, value);
+				}
+				GameObject shared = value as GameObject ?? ((Component)value).gameObject;
+				return field.FieldType == typeof(GameObject) ? (object)shared : shared.transform;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Adds the components named from words[first] on, their references filled.</summary>
+	private static void AddSceneComponents(GameObject made, string[] words, int first)
+	{
+		for (int i = first; i < words.Length; i++)
+		{
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
+		}
 	}
 
 	private static GameObject NewChild(Component parent, string name)

@@ -347,6 +347,18 @@ namespace UnityEngine.UI
 			}
 		}
 
+		/// <summary>As the editor makes an input field: its text shown by a Text on a child.</summary>
+		protected override void Awake()
+		{
+			base.Awake();
+			if (m_TextComponent == null)
+			{
+				GameObject shown = new GameObject("Text");
+				shown.transform.SetParent(transform, false);
+				m_TextComponent = shown.AddComponent<Text>();
+			}
+		}
+
 		/// <summary>No keyboard here: nothing to open.</summary>
 		public void ActivateInputField()
 		{
