@@ -4,7 +4,7 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -13,6 +13,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public static class Program
@@ -128,9 +129,40 @@ public static class Program
 		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
 		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
 		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
-		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
 		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
+		{ "UnitFormationController.UnitSelectPageNumberObjectList", "5" },
+		{ "UnitFormationController.HpNumberImageList", "5" },
+		{ "UnitFormationController.PerformanceNumberImageList", "5" },
+		{ "UnitFormationController.TechnicNumberImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiIconComponentList", "5 ArtistYoukaiCardTapEvent" },
+		{ "UnitFormationController.UnitDragDropObjectList", "5 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "UnitFormationController.UnitYoukaiNameImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList0", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList1", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList2", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList3", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList4", "3" },
+		{ "UnitFormationController.PageControlRawObject", "PageConrolItemController" },
+		{ "UnitFormationController.HolderYoukaiNumberImageList", "3" },
+		{ "UnitFormationController.UpPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.DownPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.UpTechnicNumberImageList", "4" },
+		{ "UnitFormationController.DownTechnicNumberImageList", "4" },
+		{ "UnitFormationController.UpHpNumberImageList", "4" },
+		{ "UnitFormationController.DownHpNumberImageList", "4" },
+		{ "UnitFormationController.UpPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.DownPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.UpTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.DownTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.UpHpNumberObject", "Animator" },
+		{ "UnitFormationController.DownHpNumberObject", "Animator" },
+		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.SortKeyIconList", "7" },
+		{ "UnitFormationController.SortByIconList", "14" },
+		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
 		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
 		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
 		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
@@ -224,7 +256,7 @@ public static class Program
 		{
 			GameObject made = NewChild(component, field.Name);
 			AddSceneComponents(made, words, 0);
-			return made;
+			return field.FieldType == typeof(GameObject) ? made : (object)made.GetComponent(field.FieldType);
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -322,6 +354,10 @@ public static class Program
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words[0] == "drag")
+		{
+			return Drag(words[1]);
+		}
 		int dot = words[0].LastIndexOf('.');
 		if (dot <= 0)
 		{
@@ -383,6 +419,36 @@ public static class Program
 		{
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
+		}
+		return true;
+	}
+
+	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
+	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
+	/// end-drag; false while either is not there.</summary>
+	private static bool Drag(string names)
+	{
+		string[] ends = names.Split(' ');
+		GameObject from = GameObject.Find(ends[0]);
+		GameObject to = GameObject.Find(ends[1]);
+		if (from == null || to == null)
+		{
+			return false;
+		}
+		Debug.Log("Start: drag " + names);
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { pointerDrag = from };
+		try
+		{
+			Array.ForEach(from.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+			Array.ForEach(from.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+			Array.ForEach(to.GetComponents<IPointerEnterHandler>(), handler => handler.OnPointerEnter(pointer));
+			Array.ForEach(to.GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+			Array.ForEach(from.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+		}
+		catch (Exception e)
+		{
+			// as the event system's handlers, an exception is logged and the game goes on
+			Debug.LogException(e);
 		}
 		return true;
 	}
