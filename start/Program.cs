@@ -55,7 +55,7 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index) or class names (the components on a GameObject, or on a component field's object).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -66,6 +66,8 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -158,7 +160,7 @@ public static class Program
 			{
 				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 			}
-			return made;
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -195,7 +197,8 @@ public static class Program
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -204,7 +207,9 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		string className = words[0].Substring(0, dot);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -219,6 +224,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
