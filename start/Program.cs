@@ -57,20 +57,20 @@ public static class Program
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
 	/// field and its index, with the class names that follow the number as the components on each), class names
-	/// (the components on a GameObject) or "=Class.field" (the object that field of the enclosing component names
-	/// too, see SharedSceneObject).</summary>
+	/// (the components on a GameObject, or on a component field's object) or "=Class.field" (the object that field
+	/// of the enclosing component names too, see SharedSceneObject).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
-		{ "DialogController.UnitSelectInputFieldView", "hidden" },
-		{ "DialogController.InputNickNameView", "hidden" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
 		{ "MusicSelectListController.NormalJacketObjList", "7" },
@@ -218,6 +218,7 @@ public static class Program
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
+			HideSceneObjects(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -226,26 +227,32 @@ public static class Program
 		}
 	}
 
+	private static void HideSceneObjects(Component root)
+	{
+		foreach (Component component in root.GetComponentsInChildren<Component>(true))
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				{
+					string given;
+					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					{
+						object value = field.GetValue(component);
+						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+				}
+			}
+		}
+	}
+
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
 		{
 			return null;
-		}
-		if (given == "hidden")
-		{
-			// made as the plainest filling makes it, inactive in the scene or prefab: no life cycle until shown
-			GameObject hidden = NewChild(component, field.Name);
-			object made = hidden;
-			if (field.FieldType != typeof(GameObject))
-			{
-				made = hidden.AddComponent(field.FieldType);
-				EngineHost.FillSerializedFields((Component)made);
-			}
-			hidden.SetActive(false);
-			return made;
 		}
 		string[] words = given.Split(' ');
 		if (given.StartsWith("="))
@@ -256,7 +263,7 @@ public static class Program
 		{
 			GameObject made = NewChild(component, field.Name);
 			AddSceneComponents(made, words, 0);
-			return field.FieldType == typeof(GameObject) ? made : (object)made.GetComponent(field.FieldType);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -350,7 +357,8 @@ public static class Program
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -363,7 +371,9 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		string className = words[0].Substring(0, dot);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -378,6 +388,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;

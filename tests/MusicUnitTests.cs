@@ -27,6 +27,13 @@ public class MusicUnitTests
 		return save;
 	}
 
+	/// <summary>The taps that type a unit name into the rename dialog, end the typing and press yes.</summary>
+	private static string[] Typed(string name)
+	{
+		return new[] { "DialogUnitSelectUnitNameChangeView.UnitNameInputField.set_text " + name, "DialogUnitSelectUnitNameChangeView.OnInputEnd",
+			"DialogUnitSelectUnitNameChangeView.OnClickYes" };
+	}
+
 	private static UserUnit SavedUnit(string save, int unitNo)
 	{
 		EngineHost.Configure(null, save);
@@ -57,14 +64,14 @@ public class MusicUnitTests
 		var warning = (Text)typeof(DialogUnitSelectUnitNameChangeView).GetField("WarningText", BindingFlags.NonPublic | BindingFlags.Instance)
 			.GetValue(Object.FindObjectOfType<DialogUnitSelectUnitNameChangeView>());
 
-		TestGame.Taps("InputField.set_text ばかバンド", "DialogUnitSelectUnitNameChangeView.OnInputEnd", "DialogUnitSelectUnitNameChangeView.OnClickYes");
+		TestGame.Taps(Typed("ばかバンド"));
 		Assert.Equal("この名前は使えません", warning.text);
 		// symbols are taken out when the typing ends, which leaves no name
-		TestGame.Taps("InputField.set_text ！？", "DialogUnitSelectUnitNameChangeView.OnInputEnd", "DialogUnitSelectUnitNameChangeView.OnClickYes");
+		TestGame.Taps(Typed("！？"));
 		Assert.Equal("名前を入力してください", warning.text);
 		Assert.Equal("ユニット1", SavedUnit(save, 1).name);
-		TestGame.Taps("InputField.set_text ゲラゲラ団", "DialogUnitSelectUnitNameChangeView.OnInputEnd", "DialogUnitSelectUnitNameChangeView.OnClickYes",
-			"UnitSelectControllerNew.OnPlay");
+		TestGame.Taps(Typed("ゲラゲラ団"));
+		TestGame.Taps("UnitSelectControllerNew.OnPlay");
 
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm, Program.SettleFrames));
 		var live = (LiveDelivery)GameSceneManager.Instance.DeliveryData;
