@@ -1,7 +1,9 @@
 // Stand-in for the in-app web view plug-in (WebViewObject): no browser is shown; it keeps the
 // page address, margins, visibility and history it is given, and the scripts it is asked to run.
+// A local page (file://) is read as the browser would read it; a missing one fails as not found.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -18,6 +20,8 @@ public class WebViewObject : MonoBehaviour
 	public int marginRight { get; private set; }
 	public int marginBottom { get; private set; }
 	public List<string> evaluatedScripts { get; private set; } = new List<string>();
+	/// <summary>The text of the local page last opened, or null.</summary>
+	public string page { get; private set; }
 
 	public void Init(Action<string> cb = null, bool transparent = false, string ua = "", Action<string> err = null, Action<string> ld = null, bool enableWKWebView = false)
 	{
@@ -43,6 +47,18 @@ public class WebViewObject : MonoBehaviour
 	{
 		Debug.Log("[WebViewObject] LoadURL " + url);
 		history.Add(url);
+		page = null;
+		if (url.StartsWith("file://"))
+		{
+			string path = new Uri(url).LocalPath;
+			if (!File.Exists(path))
+			{
+				Debug.LogWarning("[WebViewObject] page not found: " + path);
+				onError?.Invoke(url);
+				return;
+			}
+			page = File.ReadAllText(path);
+		}
 	}
 
 	public void EvaluateJS(string js)
