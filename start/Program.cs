@@ -4,16 +4,19 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would. "Class.Field value" drags the slider in that field; a line may start
+// with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -55,7 +58,8 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index, or for art a blank placeholder so named), class names (the components on the object;
+	/// for a list of objects, one entry for each, a child carrying it) or "min..max" (a slider's range).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -66,6 +70,21 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -151,24 +170,45 @@ public static class Program
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
+		{
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
+		}
+		string[] names = int.TryParse(given, out count) ? null : given.Split(' ');
+		if (names != null && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
+			foreach (string name in names)
 			{
 				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 			}
-			return made;
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : (object)made;
 		}
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = names == null ? count : names.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
+		// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+		bool art = !typeof(Component).IsAssignableFrom(element) && element != typeof(GameObject);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
+			GameObject child = art ? null : NewChild(component, field.Name + i);
 			object entry = child;
-			if (element == typeof(Transform))
+			if (art)
+			{
+				entry = Resources.Load(field.Name + i, element);
+			}
+			else if (element == typeof(Transform))
 			{
 				entry = child.transform;
+			}
+			else if (names != null)
+			{
+				EngineHost.FillSerializedFields(child.AddComponent(FindType(names[i])));
 			}
 			else if (element != typeof(GameObject))
 			{
@@ -235,7 +275,7 @@ public static class Program
 		}
 		if (method == null)
 		{
-			throw new ArgumentException("no method " + line);
+			return DragSlider(target, methodName, words, line);
 		}
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] arguments = new object[parameters.Length];
@@ -261,6 +301,21 @@ public static class Program
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
 		}
+		return true;
+	}
+
+	/// <summary>A drag on a slider held in the component's field, "Class.Field value" (e.g. "OptionView.BgmSlider
+	/// 80"): moves it to that value. The handler its scene event calls is the next tap.</summary>
+	private static bool DragSlider(Behaviour target, string fieldName, string[] words, string line)
+	{
+		FieldInfo field = target.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		Slider slider = field == null ? null : field.GetValue(target) as Slider;
+		if (slider == null || words.Length < 2)
+		{
+			throw new ArgumentException("no method " + line);
+		}
+		Debug.Log("Start: drag " + line);
+		slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
 		return true;
 	}
 
@@ -299,13 +354,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -314,7 +374,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{
