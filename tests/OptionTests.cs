@@ -1,0 +1,115 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Options and the timing adjustment, reached from Home by the scene change the menu's option entry makes: the
+/// volumes and the visibility mode kept for the next start, the help pages, the purchase log, the tutorial replay,
+/// and the timing point measured from the player's taps.
+/// </summary>
+public class OptionTests
+{
+	private static void WaitForScene(GameSceneName scene)
+	{
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>The title, then the offered save slot: the save is loaded and Home opens.</summary>
+	private static void SecondStart(string save)
+	{
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+	}
+
+	[Fact]
+	public void VolumesAndVisibilityAreSavedAndInForceAfterASecondStart()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("GameSceneManager.ChangeScene Option",
+			"OptionView.BgmSlider 80", "OptionController.UpdateBgmSlider",
+			"OptionView.SeSlider 30", "OptionController.UpdateSeSlider",
+			"OptionView.TapSeSlider 90", "OptionController.UpdateTapSeSlider",
+			"OptionController.OnClickVisibilityMode 0", "OptionController.OnTitle");
+		WaitForScene(GameSceneName.Title);
+
+		// kept one above the slider's value, and the visibility mode as 1 for on
+		Assert.Equal(81, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentBgmVolume, 0, GameDataManager.SaveType.Number1));
+		Assert.Equal(31, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentSeVolume, 0, GameDataManager.SaveType.Number1));
+		Assert.Equal(91, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentTapSeVolume, 0, GameDataManager.SaveType.Number1));
+		Assert.Equal(1, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentVisibilityMode, 0, GameDataManager.SaveType.Number1));
+
+		SecondStart(save);
+		Assert.Equal(0.8f, CriAtom.GetCategoryVolume((int)Adx2Const.CATEGORY.BGM), 3);
+		Assert.Equal(0.3f, CriAtom.GetCategoryVolume((int)Adx2Const.CATEGORY.SE), 3);
+		Assert.Equal(0.9f, CriAtom.GetCategoryVolume((int)Adx2Const.CATEGORY.TAPSE), 3);
+		Assert.True(Singleton<UserDataManager>.Instance.GetIsVisibilityMode());
+	}
+
+	[Fact]
+	public void HelpPagesAreTheLocalHtmlAndThePurchaseLogOpens()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("GameSceneManager.ChangeScene Option");
+		// the web view reads the page the game wrote into the save folder from Resources/html
+		foreach (string[] open in new[] { new[] { "OptionController.OnHelp", "help/help.html" }, new[] { "OptionController.OnHowToPlay", "howto/howto.html" } })
+		{
+			TestGame.Taps(open[0]);
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null, Program.SettleFrames));
+			WebViewObject view = Object.FindObjectOfType<WebViewObject>();
+			Assert.Equal("file://" + Path.Combine(save, "Android/Html", open[1]), view.url);
+			Assert.Equal(File.ReadAllText(Path.Combine(Application.dataPath, "Resources/html", open[1])), view.page);
+			TestGame.Taps("WebViewController.OnCloseWebView");
+		}
+
+		// the billing stand-in reports no paid purchase, so the log opens empty
+		TestGame.Taps("OptionController.OnShopLog");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.NotNull(Object.FindObjectOfType<OptionDialogController>());
+		Assert.Empty(Object.FindObjectsOfType<ShopLogListItemController>());
+	}
+
+	[Theory]
+	[InlineData("OptionDialogController.OnClickTutorialLiveRhythm", GameSceneName.LiveRhythm)]
+	[InlineData("OptionDialogController.OnClickTutorialLiveBattle", GameSceneName.LiveBattle)]
+	public void TutorialReplayLoadsItsLive(string tap, GameSceneName scene)
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("GameSceneManager.ChangeScene Option", "OptionController.OnClickTutorial", tap);
+
+		// the scene load is reached (the live itself is the live's own work)
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene.ToString(), Program.SettleFrames));
+		Assert.True(((LiveDelivery)GameSceneManager.Instance.DeliveryData).IsTutorial);
+	}
+
+	[Fact]
+	public void TimingPointFromTheTapsIsSavedAndInForceAfterASecondStart()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		// on a second start the home tutorial has been read, so the scenario taps reach the timing's own
+		SecondStart(save);
+		TestGame.Taps("GameSceneManager.ChangeScene Option", "OptionController.OnTiming", "OptionDialogController.OnTimingSetting",
+			"ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
+
+		// five taps in the rings' rhythm (one each two seconds), about a tenth of a second late
+		EngineHost.RunFrames(402);
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(Program.Tap("TimingController.OnTapIcon"));
+			EngineHost.RunFrames(120);
+		}
+		TestGame.Taps("TimingDialogController.OnSave", "OptionController.OnTitle");
+		WaitForScene(GameSceneName.Title);
+
+		// late taps give a point below zero: each step is AdjustTimeLimit / TimingMax = 20 ms
+		int point = UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentTimingPoint, 0, GameDataManager.SaveType.Number1);
+		Assert.InRange(point, -8, -4);
+
+		SecondStart(save);
+		Assert.Equal(point, Singleton<UserDataManager>.Instance.GetTimingPoint());
+		Assert.Equal(point * 20, Singleton<SoundManager>.Instance.GetAdjustTimeConfig());
+	}
+}
