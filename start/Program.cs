@@ -4,8 +4,8 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would. "Class.Field value" drags the slider in that field; a line may start
-// with the frames the player waits after the tap before.
+// of that class, as the button wired to it would. A line may start with the frames the player waits after the tap
+// before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -58,8 +58,9 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, or for art a blank placeholder so named), class names (the components on the object;
-	/// for a list of objects, one entry for each, a child carrying it) or "min..max" (a slider's range).</summary>
+	/// field and its index, or for art a blank placeholder so named), class names (the components on a GameObject, or
+	/// on a component field's object; for a list of objects, one entry for each, a child carrying it) or "min..max" (a
+	/// slider's range).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -70,6 +71,8 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "OptionView.BgmSlider", "0..100" },
 		{ "OptionView.SeSlider", "0..100" },
 		{ "OptionView.TapSeSlider", "26..100" },
@@ -186,7 +189,7 @@ public static class Program
 			{
 				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 			}
-			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : (object)made;
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		// class names for a list of objects: one entry for each, a child carrying that component
 		count = names == null ? count : names.Length;
@@ -235,7 +238,8 @@ public static class Program
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -244,7 +248,9 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		string className = words[0].Substring(0, dot);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -259,6 +265,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
@@ -275,7 +286,7 @@ public static class Program
 		}
 		if (method == null)
 		{
-			return DragSlider(target, methodName, words, line);
+			throw new ArgumentException("no method " + line);
 		}
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] arguments = new object[parameters.Length];
@@ -301,21 +312,6 @@ public static class Program
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
 		}
-		return true;
-	}
-
-	/// <summary>A drag on a slider held in the component's field, "Class.Field value" (e.g. "OptionView.BgmSlider
-	/// 80"): moves it to that value. The handler its scene event calls is the next tap.</summary>
-	private static bool DragSlider(Behaviour target, string fieldName, string[] words, string line)
-	{
-		FieldInfo field = target.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-		Slider slider = field == null ? null : field.GetValue(target) as Slider;
-		if (slider == null || words.Length < 2)
-		{
-			throw new ArgumentException("no method " + line);
-		}
-		Debug.Log("Start: drag " + line);
-		slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
 		return true;
 	}
 

@@ -27,9 +27,9 @@ public class OptionTests
 		string save = TestGame.Fresh();
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		TestGame.Taps("GameSceneManager.ChangeScene Option",
-			"OptionView.BgmSlider 80", "OptionController.UpdateBgmSlider",
-			"OptionView.SeSlider 30", "OptionController.UpdateSeSlider",
-			"OptionView.TapSeSlider 90", "OptionController.UpdateTapSeSlider",
+			"OptionView.BgmSlider.set_value 80", "OptionController.UpdateBgmSlider",
+			"OptionView.SeSlider.set_value 30", "OptionController.UpdateSeSlider",
+			"OptionView.TapSeSlider.set_value 90", "OptionController.UpdateTapSeSlider",
 			"OptionController.OnClickVisibilityMode 0", "OptionController.OnTitle");
 		WaitForScene(GameSceneName.Title);
 
