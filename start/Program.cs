@@ -4,17 +4,20 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would; "drag From To" drags one named object onto another.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
+// start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -56,9 +59,10 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each), class names
-	/// (the components on a GameObject, or on a component field's object) or "=Class.field" (the object that field
-	/// of the enclosing component names too, see SharedSceneObject).</summary>
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
+	/// enclosing component names too, see SharedSceneObject) or "min..max" (a slider's range).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -169,6 +173,21 @@ public static class Program
 		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
 		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
 		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -259,33 +278,47 @@ public static class Program
 		{
 			return SharedSceneObject(component, field, words);
 		}
-		if (!int.TryParse(words[0], out count))
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
+		{
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
+		}
+		bool numbered = int.TryParse(words[0], out count);
+		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
 			AddSceneComponents(made, words, 0);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = numbered ? count : words.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
+			object entry;
 			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
 			{
-				// art (sprites...): a blank placeholder
-				list[i] = Resources.Load(field.Name + i, element);
-				continue;
+				// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+				entry = Resources.Load(field.Name + i, element);
 			}
-			GameObject child = NewChild(component, field.Name + i);
-			AddSceneComponents(child, words, 1);
-			object entry = child;
-			if (element == typeof(Transform))
+			else
 			{
-				entry = child.transform;
-			}
-			else if (element != typeof(GameObject))
-			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
+				GameObject child = NewChild(component, field.Name + i);
+				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0);
+				entry = child;
+				if (element == typeof(Transform))
+				{
+					entry = child.transform;
+				}
+				else if (element != typeof(GameObject))
+				{
+					entry = child.GetComponent(element) ?? child.AddComponent(element);
+					EngineHost.FillSerializedFields((Component)entry);
+				}
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -503,13 +536,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -518,7 +556,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{
