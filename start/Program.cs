@@ -4,17 +4,21 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "[Object/]Class.Method [argument]": it calls that method on the active
-// component of that class (on the object of that name; in the dialog opened last), as the button wired to it would.
+// component of that class (on the object of that name; in the window opened last), as the button wired to it would;
+// "drag From To" drags one named object onto another. A line may start with the frames the player waits after the tap
+// before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -54,33 +58,22 @@ public static class Program
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
 	};
 
-	/// <summary>Class.field → what the scene or prefab file gives that serialized field beyond the plainest filling:
-	/// "hidden" (the object starts inactive), a number (that many entries in a list or array, each a child named after
-	/// the field and its index, carrying the classes named after the number too) or class names (the components on a
-	/// GameObject, or beside a component).</summary>
+	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
+	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
+	/// enclosing component names too, see SharedSceneObject) or "min..max" (a slider's range).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
-		{ "TitleSaveDataController.DeleteButton", "Image UIButtonClickMotion UIButtonClickSound" },
+		{ "TitleSaveDataController.DeleteButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
 		{ "TitleSaveDataListController.ListItems", "3 TitleSaveDataListItemUIView" },
-		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
-		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
-		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
-		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
-		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
-		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
-		{ "ArtistYoukaiCardController.SplashObjects", "3" },
-		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
-		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
-		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
-		{ "DialogController.SupportView", "hidden" },
-		{ "DialogController.DownloadAgainView", "hidden" },
-		{ "DialogController.DeleteCacheView", "hidden" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
-		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIView" },
+		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIController Level5IDLinkListItemUIView" },
 		{ "Level5IDLinkListItemUIView.SaveDataOnList", "3" },
 		{ "Level5IDLinkListItemUIView.SaveDataOffList", "3" },
 		{ "Level5IDLinkListItemUIView.NameList", "3" },
@@ -89,6 +82,121 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicSelectListController.JacketPanelList", "3" },
+		{ "MusicSelectListController.EasyJacketObjList", "7" },
+		{ "MusicSelectListController.NormalJacketObjList", "7" },
+		{ "MusicSelectListController.HardJacketObjList", "7" },
+		{ "MusicSelectListController.DownloadMessageObjs", "1" },
+		{ "MusicSelectListUIController.EasyItemUIViewList", "7" },
+		{ "MusicSelectListUIController.NormalItemUIViewList", "7" },
+		{ "MusicSelectListUIController.HardItemUIViewList", "7" },
+		{ "MusicSelectListUIController.TitleImageList", "2" },
+		{ "MusicSelectListUIController.SingerTextList", "2" },
+		{ "MusicSelectListUIController.LyristTextList", "2" },
+		{ "MusicSelectListUIController.ComposerTextList", "2" },
+		{ "MusicSelectListUIController.PlaneList", "2" },
+		{ "MusicSelectListUIController.SortStatusObjects", "3" },
+		{ "MusicSelectListUIController.ScoreRankImageList", "5" },
+		{ "MusicSelectListUIController.ComboRankImageList", "5" },
+		{ "MusicSelectListUIController.ClearRankImageList", "5" },
+		{ "MusicSelectListUIController.DifficultyIconList", "3" },
+		{ "MusicSelectListUIController.LockIconList", "3" },
+		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "MusicDetailUIController.AttributeImeagList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconImageList", "7" },
+		{ "MusicDetailUIController.ViewList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonBaseList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicDetailListItemUIView.RankScoreCounterTextList", "4" },
+		{ "MusicDetailListItemUIView.RankOffItemList", "4" },
+		{ "MusicDetailListItemUIView.RankOnItemList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemImageList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemCounterList", "4" },
+		{ "UnitSelectControllerNew.UnitSelectNormalControllerObject", "UnitSelectNormalController" },
+		{ "UnitSelectControllerNew.UnitSelectEnsouControllerObject", "UnitSelectEnsouController" },
+		{ "UnitSelectNormalController.SelectListItemList", "5" },
+		{ "UnitSelectNormalController.PageOnImageObject", "5" },
+		{ "UnitSelectEnsouController.SelectListItemList", "5" },
+		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectListItem.HpNumberImageList", "5" },
+		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
+		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
+		{ "UnitSelectListItem.YoukaiCardPositions", "5" },
+		{ "UnitSelectListItem.SpriteUnitNumbers", "6" },
+		{ "UnitMusicDetailComponent.DifficultyImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
+		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
+		{ "UnitFormationController.UnitSelectPageNumberObjectList", "5" },
+		{ "UnitFormationController.HpNumberImageList", "5" },
+		{ "UnitFormationController.PerformanceNumberImageList", "5" },
+		{ "UnitFormationController.TechnicNumberImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiIconComponentList", "5 ArtistYoukaiCardTapEvent" },
+		{ "UnitFormationController.UnitDragDropObjectList", "5 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "UnitFormationController.UnitYoukaiNameImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList0", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList1", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList2", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList3", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList4", "3" },
+		{ "UnitFormationController.PageControlRawObject", "PageConrolItemController" },
+		{ "UnitFormationController.HolderYoukaiNumberImageList", "3" },
+		{ "UnitFormationController.UpPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.DownPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.UpTechnicNumberImageList", "4" },
+		{ "UnitFormationController.DownTechnicNumberImageList", "4" },
+		{ "UnitFormationController.UpHpNumberImageList", "4" },
+		{ "UnitFormationController.DownHpNumberImageList", "4" },
+		{ "UnitFormationController.UpPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.DownPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.UpTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.DownTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.UpHpNumberObject", "Animator" },
+		{ "UnitFormationController.DownHpNumberObject", "Animator" },
+		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.SortKeyIconList", "7" },
+		{ "UnitFormationController.SortByIconList", "14" },
+		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
+		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -137,7 +245,9 @@ public static class Program
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
-			sceneRoot = EngineHost.CreateSceneObject(controller) as SceneBase;
+			Component root = EngineHost.CreateSceneObject(controller);
+			HideSceneObjects(root);
+			sceneRoot = root as SceneBase;
 		}
 		else
 		{
@@ -145,30 +255,80 @@ public static class Program
 		}
 	}
 
+	private static void HideSceneObjects(Component root)
+	{
+		foreach (Component component in root.GetComponentsInChildren<Component>(true))
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				{
+					string given;
+					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					{
+						object value = field.GetValue(component);
+						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+				}
+			}
+		}
+	}
+
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
 		{
 			return null;
 		}
 		string[] words = given.Split(' ');
-		if (given == "hidden")
+		if (given.StartsWith("="))
 		{
-			object hidden = NewEntry(component, field.Name, field.FieldType, words.Skip(1));
-			(hidden as GameObject ?? ((Component)hidden).gameObject).SetActive(false);
-			return hidden;
+			return SharedSceneObject(component, field, words);
 		}
-		if (!int.TryParse(words[0], out count))
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
 		{
-			return NewEntry(component, field.Name, field.FieldType, words);
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
 		}
+		bool numbered = int.TryParse(words[0], out count);
+		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
+		{
+			GameObject made = NewChild(component, field.Name);
+			AddSceneComponents(made, words, 0);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
+		}
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = numbered ? count : words.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
-			object entry = NewEntry(component, field.Name + i, element, words.Skip(1));
+			object entry;
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
+			{
+				// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+				entry = Resources.Load(field.Name + i, element);
+			}
+			else
+			{
+				GameObject child = NewChild(component, field.Name + i);
+				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0);
+				entry = child;
+				if (element == typeof(Transform))
+				{
+					entry = child.transform;
+				}
+				else if (element != typeof(GameObject))
+				{
+					entry = child.GetComponent(element) ?? child.AddComponent(element);
+					EngineHost.FillSerializedFields((Component)entry);
+				}
+			}
 			if (field.FieldType.IsArray)
 			{
 				list[i] = entry;
@@ -181,49 +341,92 @@ public static class Program
 		return list;
 	}
 
-	/// <summary>A new child of the component's object, named so, carrying the named classes: the child itself, its
-	/// Transform or a new component of that type on it, each component filled as its scene would.</summary>
-	private static object NewEntry(Component parent, string name, Type type, IEnumerable<string> classNames)
+	/// <summary>The scene object that a field of an enclosing component names too ("=Class.field", the first of the
+	/// words whose class encloses this component): made there first while that field is empty; for a transform
+	/// naming a list, the object holding the list's entries (the content of a scroll whose pages they are).</summary>
+	private static object SharedSceneObject(Component component, FieldInfo field, string[] words)
+	{
+		foreach (string word in words)
+		{
+			int dot = word.LastIndexOf('.');
+			Type ownerType = FindType(word.Substring(1, dot - 1));
+			for (Transform up = component.transform.parent; up != null; up = up.parent)
+			{
+				Component owner = up.GetComponent(ownerType);
+				if (owner == null)
+				{
+					continue;
+				}
+				FieldInfo ownerField = ownerType.GetField(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object value = ownerField.GetValue(owner);
+				IList entries = value as IList;
+				if (entries != null)
+				{
+					GameObject holder = NewChild(component, field.Name);
+					foreach (object entry in entries)
+					{
+						(entry as GameObject ?? ((Component)entry).gameObject).transform.SetParent(holder.transform, false);
+					}
+					return holder.transform;
+				}
+				if (value == null)
+				{
+					GameObject made = NewChild(owner, ownerField.Name);
+					value = ownerField.FieldType == typeof(GameObject) ? (object)made : made.transform;
+					ownerField.SetValue(owner, value);
+				}
+				GameObject shared = value as GameObject ?? ((Component)value).gameObject;
+				return field.FieldType == typeof(GameObject) ? (object)shared : shared.transform;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Adds the components named from words[first] on, their references filled.</summary>
+	private static void AddSceneComponents(GameObject made, string[] words, int first)
+	{
+		for (int i = first; i < words.Length; i++)
+		{
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
+		}
+	}
+
+	private static GameObject NewChild(Component parent, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform, false);
-		foreach (string className in classNames)
-		{
-			EngineHost.FillSerializedFields(child.AddComponent(FindType(className)));
-		}
-		if (type == typeof(GameObject))
-		{
-			return child;
-		}
-		if (type == typeof(Transform))
-		{
-			return child.transform;
-		}
-		Component made = child.AddComponent(type);
-		EngineHost.FillSerializedFields(made);
-		return made;
+		return child;
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words[0] == "drag")
+		{
+			return Drag(words[1]);
+		}
 		int dot = words[0].LastIndexOf('.');
 		if (dot <= 0)
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
+		string className = words[0].Substring(0, dot);
 		// "Object/Class.Method": the component on the object of that name (an entry of a list, e.g. ListItems1)
-		string[] names = words[0].Substring(0, dot).Split('/');
-		Type type = FindType(names[names.Length - 1]);
+		int slash = className.IndexOf('/');
+		string objectName = className.Substring(0, Math.Max(slash, 0));
+		className = className.Substring(slash + 1);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			// the dialog opened last is on top: the newest root object holding one, and the first one on it
-			if (behaviour != null && behaviour.isActiveAndEnabled && (names.Length == 1 || behaviour.name == names[0])
+			// the window opened last is on top: the newest root object holding one, and the first one on it
+			if (behaviour != null && behaviour.isActiveAndEnabled && (slash < 0 || behaviour.name == objectName)
 				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
@@ -232,6 +435,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
@@ -284,6 +492,36 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
+	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
+	/// end-drag; false while either is not there.</summary>
+	private static bool Drag(string names)
+	{
+		string[] ends = names.Split(' ');
+		GameObject from = GameObject.Find(ends[0]);
+		GameObject to = GameObject.Find(ends[1]);
+		if (from == null || to == null)
+		{
+			return false;
+		}
+		Debug.Log("Start: drag " + names);
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { pointerDrag = from };
+		try
+		{
+			Array.ForEach(from.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+			Array.ForEach(from.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+			Array.ForEach(to.GetComponents<IPointerEnterHandler>(), handler => handler.OnPointerEnter(pointer));
+			Array.ForEach(to.GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+			Array.ForEach(from.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+		}
+		catch (Exception e)
+		{
+			// as the event system's handlers, an exception is logged and the game goes on
+			Debug.LogException(e);
+		}
+		return true;
+	}
+
 	private static Type FindType(string name)
 	{
 		Type type = EngineHost.FindComponentType(name);
@@ -319,13 +557,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -334,7 +577,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{

@@ -100,10 +100,10 @@ public class TitleTests : IDisposable
 		TestGame.Taps("WebViewController.OnCloseWebView", "TitleController.OnSupport", "DialogSupportView.OnOfficialPagePressed");
 		Assert.Contains("Application.OpenURL: http://127.0.0.1/title/", Log);
 
-		TestGame.Taps("TitleController.OnSupport", "DialogSupportView.OnDeleteCachePressed", "DialogDownloadAgain.OnYesPressed");
+		TestGame.Taps("TitleController.OnSupport", "DialogSupportView.OnDeleteCachePressed", "DialogController.DeleteCacheView.OnYesPressed");
 		Assert.False(Directory.Exists(cached));
 		Assert.True(Directory.Exists(Path.Combine(save, "Android")));
-		TestGame.Taps("TitleSaveDataController.OnClose", "TitleController.OnSupport", "DialogSupportView.OnDownloadAgainPressed", "DialogDownloadAgain.OnYesPressed");
+		TestGame.Taps("TitleSaveDataController.OnClose", "TitleController.OnSupport", "DialogSupportView.OnDownloadAgainPressed", "DialogController.DownloadAgainView.OnYesPressed");
 		Assert.Empty(Directory.GetDirectories(save));
 		Assert.Equal(0, SavedSlot(save, GameDataManager.SaveType.Number1));
 	}
