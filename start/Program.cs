@@ -55,17 +55,55 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index; a number field's value), numbers (a list of numbers) or class names (the components on
+	/// a GameObject, or on a component's object). "Prefab/Class.field" is what that prefab file gives, before the
+	/// plain key.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
+		{ "GameSceneManager.FadeTime", "0.5" },
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		// each area's map shows its own area's stages of these, one icon, road and effect a stage
+		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
+		{ "StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageRoads", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageEffects", "4" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectIconController.StageNumber", "StageSelectAchieveController" },
+		{ "StageSelectAchieveController.ImageStageNumList", "2" },
+		{ "StageSelectAchieveController.StageTypeObjList", "3" },
+		{ "StageSelectAchieveController.StageAchieveMaskList", "3" },
+		{ "StageSelectDetailController.AudienceYoukaiCenterList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiLeftList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiRightList", "4" },
+		{ "StageSelectDetailController.GlassButtonList", "4" },
+		{ "StageSelectDetailController.GlassButtonMotionList", "4" },
+		{ "StageSelectDetailController.EnemyInfoPanelPosList", "4" },
+		{ "StageSelectEnemyInfoController.FavoriteInstrumentList", "7" },
+		{ "StageSelectEnemyInfoController.FavoriteArtistYoukaiList", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "EnemyInfoArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
+		{ "StageAchieveDialogController.AchieveTextList", "3" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -107,7 +145,7 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					EngineHost.CreateSceneObject(manager);
+					SetSceneObjects(EngineHost.CreateSceneObject(manager));
 				}
 			}
 		}
@@ -115,7 +153,7 @@ public static class Program
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
+			SetSceneObjects(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -124,7 +162,8 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
+	/// <summary>Hides the objects that start hidden and sets the numbers the scene file gives.</summary>
+	private static void SetSceneObjects(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -138,6 +177,10 @@ public static class Program
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
 					}
+					else if (given != null && field.FieldType.IsPrimitive)
+					{
+						field.SetValue(component, Convert.ChangeType(given, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+					}
 				}
 			}
 		}
@@ -147,9 +190,14 @@ public static class Program
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		string key = field.DeclaringType.Name + "." + field.Name;
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden")
 		{
 			return null;
+		}
+		if (field.FieldType == typeof(List<int>))
+		{
+			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
 		}
 		if (!int.TryParse(given, out count))
 		{
@@ -158,7 +206,7 @@ public static class Program
 			{
 				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 			}
-			return made;
+			return field.FieldType == typeof(GameObject) ? made : (object)made.GetComponent(field.FieldType);
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -194,23 +242,25 @@ public static class Program
 		return child;
 	}
 
-	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// <summary>Does what the button wired to "[Object/]Class.Method [argument]" does (on the object of that name,
+	/// where one of a list is meant); false while no active component of that class is there to take it.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		int slash = words[0].IndexOf('/');
+		string objectName = slash > 0 ? words[0].Substring(0, slash) : null;
 		int dot = words[0].LastIndexOf('.');
-		if (dot <= 0)
+		if (dot <= slash + 1)
 		{
-			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
+			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		Type type = FindType(words[0].Substring(slash + 1, dot - slash - 1));
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled)
+			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName))
 			{
 				target = behaviour;
 				break;
