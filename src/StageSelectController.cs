@@ -228,6 +228,12 @@ public class StageSelectController : UseSceneBase
             {
 	            PrefabBaseController.GrayOutImageForTutorial();
             }
+            // セリフ: with no tutorial, the whisper plays (once a run)
+            if (!startFlg)
+            {
+                LoadScriptFile();
+                StartScript();
+            }
         }
 
         // Coming back from music select reopens the enemy info of the chosen stage.

@@ -603,7 +603,7 @@ public class StageSelectDetailController : MonoBehaviour
 					// WaitInit polls these three flags; each is set either here on load or
 					// directly when the slot is empty, so an empty slot never blocks it.
 					IsAudience1 = true;
-				});
+				}, isAudience: true);
 
 				Singleton<ImageDataManager>.Instance.Load(ImageDataManager.Category.GuestName, ImageDataManager.GuestNamePath + aY1.FileKeyword(), (sprite) =>
 				{
@@ -692,7 +692,7 @@ public class StageSelectDetailController : MonoBehaviour
 						meshs[i].material.SetFloat("_Outline", AudienceYoukaiOutline);
 					}
 					IsAudience2 = true;
-				});
+				}, isAudience: true);
 
 				Singleton<ImageDataManager>.Instance.Load(ImageDataManager.Category.GuestName, ImageDataManager.GuestNamePath + aY2.FileKeyword(), (sprite) =>
 				{
@@ -734,7 +734,7 @@ public class StageSelectDetailController : MonoBehaviour
 						meshs[i].material.SetFloat("_Outline", AudienceYoukaiOutline);
 					}
 					IsAudience3 = true;
-				});
+				}, isAudience: true);
 
 				Singleton<ImageDataManager>.Instance.Load(ImageDataManager.Category.GuestName, ImageDataManager.GuestNamePath + aY3.FileKeyword(), (sprite) =>
 				{
