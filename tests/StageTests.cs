@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Stage select and area select from Home: a stage's detail and its begin, the stage skip that clears a stage and
+/// opens the next, an area chosen in the area select.
+/// </summary>
+public class StageTests
+{
+	/// <summary>A new player at Home reads the home tutorial and opens the stage map.</summary>
+	private static string OpenMap()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickStageSelect");
+		return save;
+	}
+
+	[Fact]
+	public void StageDetailShowsItsEnemyAndBeginsTheLive()
+	{
+		OpenMap();
+		TestGame.Taps("StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnClickInfo 0");
+		StageSelectDetailController detail = Object.FindObjectOfType<StageSelectDetailController>();
+		Assert.True(detail.IsInit);
+		Assert.Equal(101, detail.CurrentStageData.Id());
+		Assert.NotNull(Object.FindObjectOfType<StageSelectEnemyInfoController>());
+
+		TestGame.Taps("StageSelectDetailController.OnClickInfo 0", "StageSelectDetailController.OnDecision");
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MusicSelect", Program.SettleFrames));
+		MusicSelectDelivery delivery = (MusicSelectDelivery)GameSceneManager.Instance.DeliveryData;
+		Assert.Equal(101, delivery.StageId);
+		Assert.Equal(MusicSelectDelivery.Type.LiveBattle, delivery.DeliveryType);
+	}
+
+	[Fact]
+	public void StageSkipClearsTheStageAndSavesTheNextOpen()
+	{
+		string save = OpenMap();
+		TestGame.Taps("StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage", "StageSelectPrefabBase.OnBackScene");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home, Program.SettleFrames));
+
+		// read back from the PlayerPrefs file: cleared, and the next stage released through MessageQuestSetStageStates
+		EngineHost.Configure(null, save);
+		List<UserStage> stages = UserSaveData.GetUserStageList(UserSaveData.SaveNumber.UserStageList, GameDataManager.SaveType.Number1);
+		Assert.Equal(1, stages.Find(stage => stage.stage_id == 101).state);
+		Assert.Equal(0, stages.Find(stage => stage.stage_id == 102).state);
+	}
+
+	[Fact]
+	public void AreaChosenOpensItsStageMap()
+	{
+		OpenMap();
+		// the area's boss cleared releases the next area
+		foreach (string icon in new[] { "StageIcons0", "StageIcons1", "StageIcons2" })
+		{
+			TestGame.Taps(icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+		}
+		TestGame.Taps("StageSelectPrefabBase.OnAreaSelectScene", "AreaSelectListItemUIController.OnClick", "AreaSelectController.OnDecisionScene");
+		Assert.True(EngineHost.RunUntil(() => UserDataManager.Instance.GetUserStageData(201).state == 0, Program.TapIntervalFrames));
+		Assert.Equal(GameSceneName.StageSelect, GameSceneManager.Instance.CurrentSceneName);
+		Assert.Equal(2, UserDataManager.Instance.GetCurrentAreaID());
+	}
+}
