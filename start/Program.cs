@@ -4,16 +4,20 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
+// start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -55,9 +59,12 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index; a number field's value), numbers (a list of numbers) or class names (the components on
-	/// a GameObject, or on a component's object). "Prefab/Class.field" is what that prefab file gives, before the
-	/// plain key.</summary>
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
+	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
+	/// numbers) or a number field's value. "Prefab/Class.field" is what that prefab file gives, before the plain
+	/// key.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -119,6 +126,121 @@ public static class Program
 		{ "EnemyInfoArtistYoukaiCardController.RarityFrameObjects", "4" },
 		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
 		{ "StageAchieveDialogController.AchieveTextList", "3" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicSelectListController.JacketPanelList", "3" },
+		{ "MusicSelectListController.EasyJacketObjList", "7" },
+		{ "MusicSelectListController.NormalJacketObjList", "7" },
+		{ "MusicSelectListController.HardJacketObjList", "7" },
+		{ "MusicSelectListController.DownloadMessageObjs", "1" },
+		{ "MusicSelectListUIController.EasyItemUIViewList", "7" },
+		{ "MusicSelectListUIController.NormalItemUIViewList", "7" },
+		{ "MusicSelectListUIController.HardItemUIViewList", "7" },
+		{ "MusicSelectListUIController.TitleImageList", "2" },
+		{ "MusicSelectListUIController.SingerTextList", "2" },
+		{ "MusicSelectListUIController.LyristTextList", "2" },
+		{ "MusicSelectListUIController.ComposerTextList", "2" },
+		{ "MusicSelectListUIController.PlaneList", "2" },
+		{ "MusicSelectListUIController.SortStatusObjects", "3" },
+		{ "MusicSelectListUIController.ScoreRankImageList", "5" },
+		{ "MusicSelectListUIController.ComboRankImageList", "5" },
+		{ "MusicSelectListUIController.ClearRankImageList", "5" },
+		{ "MusicSelectListUIController.DifficultyIconList", "3" },
+		{ "MusicSelectListUIController.LockIconList", "3" },
+		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "MusicDetailUIController.AttributeImeagList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconImageList", "7" },
+		{ "MusicDetailUIController.ViewList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonBaseList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicDetailListItemUIView.RankScoreCounterTextList", "4" },
+		{ "MusicDetailListItemUIView.RankOffItemList", "4" },
+		{ "MusicDetailListItemUIView.RankOnItemList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemImageList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemCounterList", "4" },
+		{ "UnitSelectControllerNew.UnitSelectNormalControllerObject", "UnitSelectNormalController" },
+		{ "UnitSelectControllerNew.UnitSelectEnsouControllerObject", "UnitSelectEnsouController" },
+		{ "UnitSelectNormalController.SelectListItemList", "5" },
+		{ "UnitSelectNormalController.PageOnImageObject", "5" },
+		{ "UnitSelectEnsouController.SelectListItemList", "5" },
+		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectListItem.HpNumberImageList", "5" },
+		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
+		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
+		{ "UnitSelectListItem.YoukaiCardPositions", "5" },
+		{ "UnitSelectListItem.SpriteUnitNumbers", "6" },
+		{ "UnitMusicDetailComponent.DifficultyImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
+		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
+		{ "UnitFormationController.UnitSelectPageNumberObjectList", "5" },
+		{ "UnitFormationController.HpNumberImageList", "5" },
+		{ "UnitFormationController.PerformanceNumberImageList", "5" },
+		{ "UnitFormationController.TechnicNumberImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiIconComponentList", "5 ArtistYoukaiCardTapEvent" },
+		{ "UnitFormationController.UnitDragDropObjectList", "5 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "UnitFormationController.UnitYoukaiNameImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList0", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList1", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList2", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList3", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList4", "3" },
+		{ "UnitFormationController.PageControlRawObject", "PageConrolItemController" },
+		{ "UnitFormationController.HolderYoukaiNumberImageList", "3" },
+		{ "UnitFormationController.UpPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.DownPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.UpTechnicNumberImageList", "4" },
+		{ "UnitFormationController.DownTechnicNumberImageList", "4" },
+		{ "UnitFormationController.UpHpNumberImageList", "4" },
+		{ "UnitFormationController.DownHpNumberImageList", "4" },
+		{ "UnitFormationController.UpPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.DownPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.UpTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.DownTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.UpHpNumberObject", "Animator" },
+		{ "UnitFormationController.DownHpNumberObject", "Animator" },
+		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.SortKeyIconList", "7" },
+		{ "UnitFormationController.SortByIconList", "14" },
+		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
+		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -194,7 +316,7 @@ public static class Program
 					}
 					else if (given != null && field.FieldType.IsPrimitive)
 					{
-						field.SetValue(component, Convert.ChangeType(given, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+						field.SetValue(component, Convert.ChangeType(given, field.FieldType, CultureInfo.InvariantCulture));
 					}
 				}
 			}
@@ -214,29 +336,52 @@ public static class Program
 		{
 			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
 		}
-		if (!int.TryParse(given, out count))
+		string[] words = given.Split(' ');
+		if (given.StartsWith("="))
+		{
+			return SharedSceneObject(component, field, words);
+		}
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
+		{
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
+		}
+		bool numbered = int.TryParse(words[0], out count);
+		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
-			return field.FieldType == typeof(GameObject) ? made : (object)made.GetComponent(field.FieldType);
+			AddSceneComponents(made, words, 0);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = numbered ? count : words.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
-			object entry = child;
-			if (element == typeof(Transform))
+			object entry;
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
 			{
-				entry = child.transform;
+				// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+				entry = Resources.Load(field.Name + i, element);
 			}
-			else if (element != typeof(GameObject))
+			else
 			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
+				GameObject child = NewChild(component, field.Name + i);
+				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0);
+				entry = child;
+				if (element == typeof(Transform))
+				{
+					entry = child.transform;
+				}
+				else if (element != typeof(GameObject))
+				{
+					entry = child.GetComponent(element) ?? child.AddComponent(element);
+					EngineHost.FillSerializedFields((Component)entry);
+				}
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -250,6 +395,56 @@ public static class Program
 		return list;
 	}
 
+	/// <summary>The scene object that a field of an enclosing component names too ("=Class.field", the first of the
+	/// words whose class encloses this component): made there first while that field is empty; for a transform
+	/// naming a list, the object holding the list's entries (the content of a scroll whose pages they are).</summary>
+	private static object SharedSceneObject(Component component, FieldInfo field, string[] words)
+	{
+		foreach (string word in words)
+		{
+			int dot = word.LastIndexOf('.');
+			Type ownerType = FindType(word.Substring(1, dot - 1));
+			for (Transform up = component.transform.parent; up != null; up = up.parent)
+			{
+				Component owner = up.GetComponent(ownerType);
+				if (owner == null)
+				{
+					continue;
+				}
+				FieldInfo ownerField = ownerType.GetField(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object value = ownerField.GetValue(owner);
+				IList entries = value as IList;
+				if (entries != null)
+				{
+					GameObject holder = NewChild(component, field.Name);
+					foreach (object entry in entries)
+					{
+						(entry as GameObject ?? ((Component)entry).gameObject).transform.SetParent(holder.transform, false);
+					}
+					return holder.transform;
+				}
+				if (value == null)
+				{
+					GameObject made = NewChild(owner, ownerField.Name);
+					value = ownerField.FieldType == typeof(GameObject) ? (object)made : made.transform;
+					ownerField.SetValue(owner, value);
+				}
+				GameObject shared = value as GameObject ?? ((Component)value).gameObject;
+				return field.FieldType == typeof(GameObject) ? (object)shared : shared.transform;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Adds the components named from words[first] on, their references filled.</summary>
+	private static void AddSceneComponents(GameObject made, string[] words, int first)
+	{
+		for (int i = first; i < words.Length; i++)
+		{
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
+		}
+	}
+
 	private static GameObject NewChild(Component parent, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -257,11 +452,16 @@ public static class Program
 		return child;
 	}
 
-	/// <summary>Does what the button wired to "[Object/]Class.Method [argument]" does (on the object of that name,
-	/// where one of a list is meant); false while no active component of that class is there to take it.</summary>
+	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words[0] == "drag")
+		{
+			return Drag(words[1]);
+		}
 		int slash = words[0].IndexOf('/');
 		string objectName = slash > 0 ? words[0].Substring(0, slash) : null;
 		int dot = words[0].LastIndexOf('.');
@@ -269,7 +469,9 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(slash + 1, dot - slash - 1));
+		string className = words[0].Substring(slash + 1, dot - slash - 1);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -284,6 +486,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
@@ -329,6 +536,36 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
+	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
+	/// end-drag; false while either is not there.</summary>
+	private static bool Drag(string names)
+	{
+		string[] ends = names.Split(' ');
+		GameObject from = GameObject.Find(ends[0]);
+		GameObject to = GameObject.Find(ends[1]);
+		if (from == null || to == null)
+		{
+			return false;
+		}
+		Debug.Log("Start: drag " + names);
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { pointerDrag = from };
+		try
+		{
+			Array.ForEach(from.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+			Array.ForEach(from.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+			Array.ForEach(to.GetComponents<IPointerEnterHandler>(), handler => handler.OnPointerEnter(pointer));
+			Array.ForEach(to.GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+			Array.ForEach(from.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+		}
+		catch (Exception e)
+		{
+			// as the event system's handlers, an exception is logged and the game goes on
+			Debug.LogException(e);
+		}
+		return true;
+	}
+
 	private static Type FindType(string name)
 	{
 		Type type = EngineHost.FindComponentType(name);
@@ -364,13 +601,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -379,7 +621,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{
