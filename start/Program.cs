@@ -3,10 +3,9 @@
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
-// A player's tap is a line on standard input, "[Object/]Class.Method [argument]": it calls that method on the active
-// component of that class (on the object of that name; in the window opened last), as the button wired to it would;
-// "drag From To" drags one named object onto another. A line may start with the frames the player waits after the tap
-// before.
+// A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
+// start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -63,9 +62,12 @@ public static class Program
 	/// field and its index, with the class names that follow the number as the components on each, or for art a
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
-	/// enclosing component names too, see SharedSceneObject) or "min..max" (a slider's range).</summary>
+	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
+	/// numbers) or a number field's value. "Prefab/Class.field" is what that prefab file gives, before the plain
+	/// key.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
+		{ "GameSceneManager.FadeTime", "0.5" },
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
@@ -79,9 +81,59 @@ public static class Program
 		{ "Level5IDLinkListItemUIView.NameList", "3" },
 		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
 		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
+		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		// each area's map shows its own area's stages of these, one icon, road and effect a stage
+		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageRoads", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageEffects", "4" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectIconController.StageNumber", "StageSelectAchieveController" },
+		{ "StageSelectAchieveController.ImageStageNumList", "2" },
+		{ "StageSelectAchieveController.StageTypeObjList", "3" },
+		{ "StageSelectAchieveController.StageAchieveMaskList", "3" },
+		{ "StageSelectDetailController.AudienceYoukaiCenterList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiLeftList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiRightList", "4" },
+		{ "StageSelectDetailController.GlassButtonList", "4" },
+		{ "StageSelectDetailController.GlassButtonMotionList", "4" },
+		{ "StageSelectDetailController.EnemyInfoPanelPosList", "4" },
+		{ "StageSelectEnemyInfoController.FavoriteInstrumentList", "7" },
+		{ "StageSelectEnemyInfoController.FavoriteArtistYoukaiList", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "EnemyInfoArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
+		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
@@ -238,7 +290,7 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					EngineHost.CreateSceneObject(manager);
+					SetSceneObjects(EngineHost.CreateSceneObject(manager));
 				}
 			}
 		}
@@ -246,7 +298,7 @@ public static class Program
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
+			SetSceneObjects(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -255,7 +307,8 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
+	/// <summary>Hides the objects that start hidden and sets the numbers the scene file gives.</summary>
+	private static void SetSceneObjects(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -269,6 +322,10 @@ public static class Program
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
 					}
+					else if (given != null && field.FieldType.IsPrimitive)
+					{
+						field.SetValue(component, Convert.ChangeType(given, field.FieldType, CultureInfo.InvariantCulture));
+					}
 				}
 			}
 		}
@@ -278,9 +335,14 @@ public static class Program
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		string key = field.DeclaringType.Name + "." + field.Name;
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden")
 		{
 			return null;
+		}
+		if (field.FieldType == typeof(List<int>))
+		{
+			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
 		}
 		string[] words = given.Split(' ');
 		if (given.StartsWith("="))
@@ -400,7 +462,8 @@ public static class Program
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
-	/// "Class.Field.Method".</summary>
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method". Of several windows, the
+	/// one opened last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -408,16 +471,14 @@ public static class Program
 		{
 			return Drag(words[1]);
 		}
+		int slash = words[0].IndexOf('/');
+		string objectName = slash > 0 ? words[0].Substring(0, slash) : null;
 		int dot = words[0].LastIndexOf('.');
-		if (dot <= 0)
+		if (dot <= slash + 1)
 		{
-			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
+			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
 		}
-		string className = words[0].Substring(0, dot);
-		// "Object/Class.Method": the component on the object of that name (an entry of a list, e.g. ListItems1)
-		int slash = className.IndexOf('/');
-		string objectName = className.Substring(0, Math.Max(slash, 0));
-		className = className.Substring(slash + 1);
+		string className = words[0].Substring(slash + 1, dot - slash - 1);
 		int fieldDot = className.IndexOf('.');
 		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
@@ -426,7 +487,7 @@ public static class Program
 		{
 			Behaviour behaviour = found as Behaviour;
 			// the window opened last is on top: the newest root object holding one, and the first one on it
-			if (behaviour != null && behaviour.isActiveAndEnabled && (slash < 0 || behaviour.name == objectName)
+			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
 				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
