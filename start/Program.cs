@@ -1,15 +1,16 @@
 // The start program: it plays the part of the Unity player around the game's scripts and no more. It points the
 // engine stand-in's folders at the repo's Assets/ and at the save folder, answers each scene load by creating the
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
-// scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
-// until the game quits.
+// scene files would give their serialized fields beyond the engine's plainest filling, loads Title (or the scene its
+// argument names, as the Unity editor plays one) and runs frames until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would. "KeyCode.Name [frames]" holds that key.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -44,6 +45,14 @@ public static class Program
 		{ "ModelViewerApk", typeof(ModelViewerApk) },
 		{ "ScriptViewer", typeof(ScriptViewer) },
 		{ "MusicImpactViewer", typeof(SceneMusicImpactViewer) },
+		{ "MusicDataEditor", typeof(SceneMusicDataEditor) },
+		{ "ScriptViewer_base", typeof(ScriptViewer_base) },
+		{ "TestResult", typeof(TestResult) },
+		{ "ModelViewer", typeof(ModelViewer) },
+		{ "Adx2ManagerTest", typeof(Adx2ManagerTest) },
+		{ "AssetBundleTest", typeof(AssetBundleTest) },
+		{ "testStageAudYoukai", typeof(testStageAudYoukai) },
+		{ "ArtistCardEditor", typeof(ArtistCardEditorController) },
 	};
 
 	/// <summary>Scene name → the managers with serialized references that its scene file would hold and no code
@@ -51,11 +60,23 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
 	{
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "TestResult", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "ScriptViewer_base", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+	};
+
+	/// <summary>Scene name → the objects its scene file holds that the code finds by name and no field names, each
+	/// "Name [Class ...]": a root object of that name with those components; made before the root controller.</summary>
+	public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+	{
+		{ "MusicDataEditor", new[] { "Canvas TapButtonInfo", "00_Easy", "10_Normal", "20_Hard" } },
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject, or on a component field's object).</summary>
+	/// field and its index, or a blank asset of that name), class names (the components on a GameObject, or on a
+	/// component field's object; for a list or array, one entry each, a child carrying that class) or
+	/// "=value" (a plain value: a text, a number, an enum by name). A root controller's class alone → the components
+	/// beside it on its object.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -68,6 +89,15 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "SceneMusicDataEditor.m_bgmNumber", "=UTA_002" },
+		{ "TapButtonInfo.tapImage", "32" },
+		{ "TapButtonInfo.tapOn", "32" },
+		{ "TapButtonInfo.tapOff", "32" },
+		{ "testStageAudYoukai", "Rigidbody" },
+		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", string.Join(" ", Enumerable.Repeat("StageCollisionAttackInfo", (int)AppealWazaAttack.AppealWazaAttackType.Max)) },
+		{ "ScriptViewer_base.FilePath", "=Test/ScriptData" },
+		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -77,14 +107,15 @@ public static class Program
 	/// <summary>Frames the game runs on after the input has ended and the last tap was taken.</summary>
 	public const int SettleFrames = 1200;
 
-	/// <summary>Points the engine at the folders, hooks the scene table and loads Title.</summary>
-	public static void Boot(string assetsPath, string savePath)
+	/// <summary>Points the engine at the folders, hooks the scene table and loads Title (or the named scene, as the
+	/// Unity editor plays a scene the game never loads).</summary>
+	public static void Boot(string assetsPath, string savePath, string sceneName = null)
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
-		SceneManager.LoadScene(GameSceneName.Title.ToString());
+		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
 	}
 
 	/// <summary>The current scene's root controller, until it reports itself ready.</summary>
@@ -113,11 +144,25 @@ public static class Program
 				}
 			}
 		}
+		string[] objects;
+		if (SceneObjects.TryGetValue(scene.name, out objects))
+		{
+			foreach (string given in objects)
+			{
+				string[] words = given.Split(new[] { ' ' }, 2);
+				AddComponents(new GameObject(words[0]), words.Length > 1 ? words[1] : null);
+			}
+		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
+			string beside;
+			if (SceneFields.TryGetValue(controller.Name, out beside))
+			{
+				AddComponents(root.gameObject, beside);
+			}
+			ApplySceneFields(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -126,7 +171,7 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
+	private static void ApplySceneFields(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -135,47 +180,61 @@ public static class Program
 				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 				{
 					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					if (!SceneFields.TryGetValue(type.Name + "." + field.Name, out given))
+					{
+						continue;
+					}
+					if (given == "hidden")
 					{
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+					else if (given.StartsWith("="))
+					{
+						field.SetValue(component, ParseValue(field.FieldType, given.Substring(1)));
 					}
 				}
 			}
 		}
 	}
 
+	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
+	private static object ParseValue(Type type, string text)
+	{
+		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type);
+	}
+
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden" || given.StartsWith("="))
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		bool isCount = int.TryParse(given, out count);
+		if (!isCount && !field.FieldType.IsArray && !field.FieldType.IsGenericType)
 		{
-			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
+			GameObject made = AddComponents(NewChild(component, field.Name), given);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
+		string[] classes = isCount ? new string[count] : given.Split(' ');
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
-		for (int i = 0; i < count; i++)
+		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, classes.Length) : (IList)Activator.CreateInstance(field.FieldType);
+		for (int i = 0; i < classes.Length; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
-			object entry = child;
-			if (element == typeof(Transform))
+			object entry;
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
 			{
-				entry = child.transform;
+				// art (sprites…): the blank placeholder the engine gives for art it does not find
+				entry = Resources.Load(field.Name + i, element);
 			}
-			else if (element != typeof(GameObject))
+			else
 			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
+				// a child carrying the entry's class (the given one, else the element's own)
+				bool plain = element == typeof(GameObject) || element == typeof(Transform);
+				GameObject child = AddComponents(NewChild(component, field.Name + i), classes[i] ?? (plain ? null : element.FullName));
+				entry = element == typeof(GameObject) ? child : element == typeof(Transform) ? (object)child.transform : child.GetComponent(element);
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -187,6 +246,17 @@ public static class Program
 			}
 		}
 		return list;
+	}
+
+	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
+	/// scene gives it.</summary>
+	private static GameObject AddComponents(GameObject made, string classNames)
+	{
+		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+		{
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
+		}
+		return made;
 	}
 
 	private static GameObject NewChild(Component parent, string name)
@@ -208,9 +278,16 @@ public static class Program
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
 		string className = words[0].Substring(0, dot);
+		string methodName = words[0].Substring(dot + 1);
+		if (className == "KeyCode")
+		{
+			// a key the player holds for one frame, or for the given number of frames
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), methodName), words.Length > 1 ? int.Parse(words[1]) : 1);
+			Debug.Log("Start: key " + line);
+			return true;
+		}
 		int fieldDot = className.IndexOf('.');
 		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
-		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
@@ -251,10 +328,9 @@ public static class Program
 		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
 		{
-			Type parameterType = parameters[i].ParameterType;
 			if (i == 0 && words.Length > 1)
 			{
-				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1]) : Convert.ChangeType(words[1], parameterType);
+				arguments[i] = ParseValue(parameters[i].ParameterType, words[1]);
 			}
 			else
 			{
@@ -286,7 +362,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Boot(null, null);
+		Boot(null, null, args.Length > 0 ? args[0] : null);
 		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
 		bool inputEnded = false;
 		Thread reader = new Thread(() =>
@@ -307,8 +383,10 @@ public static class Program
 
 		string pending = null;
 		int quietFrames = 0;
-		// typed taps are taken as soon as they can be; scripted ones at a player's pace
-		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		// typed taps are taken as soon as they can be; scripted ones at a player's pace (GAME_TAP_FRAMES, a scene
+		// played against its music needs a quicker one)
+		string pace = Environment.GetEnvironmentVariable("GAME_TAP_FRAMES");
+		int interval = !Console.IsInputRedirected ? 0 : string.IsNullOrEmpty(pace) ? TapIntervalFrames : int.Parse(pace);
 		while (!EngineHost.IsQuitRequested)
 		{
 			if (pending == null)

@@ -110,6 +110,12 @@ namespace UnityEngine
 			return (T)EngineCore.CreateSceneObject(typeof(T));
 		}
 
+		/// <summary>Holds the key from the next frame on for that many frames: down in the first, held in each.</summary>
+		public static void PressKey(KeyCode key, int frames)
+		{
+			Input.s_Held[key] = (Time.frameCount + 1, Time.frameCount + frames);
+		}
+
 		/// <summary>Destroys every object and clears the engine's state (time, scene, caches, quit flag, loaded
 		/// PlayerPrefs) for the next test.</summary>
 		public static void Reset()
@@ -119,6 +125,7 @@ namespace UnityEngine
 			UnityEngine.SceneManagement.SceneManager.Reset();
 			Resources.ClearCache();
 			PlayerPrefs.Unload();
+			Input.s_Held.Clear();
 			Time.Reset();
 			Application.s_QuitRequested = false;
 		}

@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's Input: a device with no touches, no mouse and no keys (touchCount 0,
-// every button and key up).
+// Stand-in for the Unity engine's Input: a device with no touches and no mouse (touchCount 0, every button up);
+// a key is down only while the player holds it (EngineHost.PressKey, a line of the start program naming the key).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum TouchPhase
@@ -83,14 +85,19 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary>Key → the first and the last frame it is held.</summary>
+		internal static readonly Dictionary<KeyCode, (int from, int to)> s_Held = new Dictionary<KeyCode, (int from, int to)>();
+
 		public static bool GetKey(KeyCode key)
 		{
-			return false;
+			(int from, int to) held;
+			return s_Held.TryGetValue(key, out held) && held.from <= Time.frameCount && Time.frameCount <= held.to;
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			(int from, int to) held;
+			return s_Held.TryGetValue(key, out held) && held.from == Time.frameCount;
 		}
 	}
 }

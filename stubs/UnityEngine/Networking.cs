@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's web access: WWW and UnityEngine.Networking.UnityWebRequest with its download
 // and upload handlers. file:// URLs and plain paths read files (at once); http(s) goes only to this machine
-// (127.0.0.1 / localhost, a real request finishing in the background); any other host fails with an error,
-// as on a closed network. The hosts the game's code names are first pointed at this machine (ServerHost).
+// (127.0.0.1 / localhost, a real request, waited for as it is made: frames run at full speed, and a timeout the
+// game counts in frames must not end a request this machine answers at once); any other host fails with an
+// error, as on a closed network. The hosts the game's code names are first pointed at this machine (ServerHost).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -161,6 +162,7 @@ namespace UnityEngine
 					Finish(null, e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host", 0);
 				}
 			});
+			m_Task.Wait();
 		}
 
 		private void Finish(byte[] data, string error, long code)
