@@ -37,7 +37,7 @@ public class AssetBundleTest : MonoBehaviour
     /// Prefix for the language-dependent asset paths; each language button overwrites it before
     /// rerunning the test.
     /// </summary>
-    string CurrentLanguage = "jpn";
+    string CurrentLanguage = "ja";
 
     // UI 
     [SerializeField]
@@ -174,7 +174,7 @@ public class AssetBundleTest : MonoBehaviour
     {
         Debug.Log("## ========== Chagnge Language -> Japan ==========");
 
-        CurrentLanguage = "jpn";
+        CurrentLanguage = "ja";
 
         // 状態をクリア
         AssetBundleManager.Instance.FlushCache();
@@ -189,7 +189,7 @@ public class AssetBundleTest : MonoBehaviour
     {
         Debug.Log("## ========== Chagnge Language -> English ==========");
 
-        CurrentLanguage = "eng";
+        CurrentLanguage = "en";
 
         AssetBundleManager.Instance.FlushCache();
         AssetBundleManager.Instance.RemoveAssetBundle();
@@ -201,7 +201,7 @@ public class AssetBundleTest : MonoBehaviour
     {
         Debug.Log("## ========== Chagnge Language -> Chinese ==========");
 
-        CurrentLanguage = "chi";
+        CurrentLanguage = "cn";
 
         AssetBundleManager.Instance.FlushCache();
         AssetBundleManager.Instance.RemoveAssetBundle();
