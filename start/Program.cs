@@ -51,11 +51,15 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
 	{
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "LiveRhythm", new[] { typeof(HeaderManager) } },
+		{ "LiveBattle", new[] { typeof(HeaderManager) } },
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index, or a blank asset of that name), class names (the components on a GameObject; for a list
+	/// or array, one entry each, a child carrying that class, "GameObject" a plain child, "-" an empty slot) or
+	/// "in Name" (the field's object sits under a child of that name).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -66,6 +70,99 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "MusicGameBase.SpriteRedRings", "3" },
+		{ "MusicGameBase.SpriteBlueRings", "3" },
+		{ "MusicGameBase.SpriteAppearRings", "3" },
+		{ "MusicGameBase.SpriteLongRings", "4" },
+		{ "MusicGameBase.SpriteFlickRings", "3" },
+		{ "MusicGameBase.SpriteManyRings", "4" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController GameObject GameObject" },
+		{ "MusicGameBase.InstantiatedEffects", "5" },
+		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
+		{ "MusicGameBase.ImageTapBases", "95" },
+		{ "MusicGameBase.DrawButtonOmenControllers", "95" },
+		{ "MusicGameBase.ImageTapNumbers", "95" },
+		{ "MusicGameBase.ImageTapNumberTens", "95" },
+		{ "MusicGameBase.ImageTapNumberOnes", "95" },
+		{ "MusicGameBase.SpriteButtonNumbers", "10" },
+		{ "MusicGameBase.ImageTapButtonWazas", "10" },
+		{ "MusicGameBase.ImageManyTapEtcs", "10" },
+		{ "MusicGameBase.ImageManyTapCounts", "10" },
+		{ "MusicGameBase.SpriteManyNums", "10" },
+		{ "MusicGameBase.ImageFlickCircles", "10" },
+		{ "MusicGameBase.FlickNumberBases", "10" },
+		{ "MusicGameBase.SpriteFlickOns", "2" },
+		{ "MusicGameBase.SpriteFlickOffs", "2" },
+		{ "MusicGameBase.SpriteScores", "4" },
+		{ "MusicGameBase.SpriteMedalRanks", "5" },
+		{ "MusicGameBase.SkillInfoController", "5" },
+		{ "MusicGameBase.CharaAttributeSprites", "6" },
+		{ "MusicGameBase.CharaAttributeWakuSprites", "6" },
+		{ "MusicGameBase.CharaAttributeEyeSprites", "6" },
+		{ "MusicGameBase.ImageScoreSmalls", "7" },
+		{ "MusicGameBase.SpriteScoreNums", "10" },
+		{ "MusicGameBase.VerifyTexts", "3" },
+		{ "Live.TutorialHandPrefabs", "3" },
+		{ "TapEffectsManager.Controllers", "20" },
+		{ "TapScoreEffectsManager.Controllers", "20" },
+		{ "ScorePointOnceController.ImageScores", "7" },
+		{ "ScorePointOnceController.SpriteNums", "10" },
+		{ "ComboScorePlusEffect.ImageScores", "7" },
+		{ "ComboScorePlusEffect.SpriteNums", "10" },
+		{ "LongTapController.TapOff", "3" },
+		{ "LongTapController.TapOn", "3" },
+		{ "LongTapController.RingZone", "3" },
+		{ "ComboController.ImageCombos", "3" },
+		{ "ComboController.SpriteComboNums", "10" },
+		{ "ClearGaugeController.RankAnim", "5" },
+		{ "YoukiGaugeController.Gauges", "4" },
+		{ "YoukiGaugeController.ImageOns", "4" },
+		{ "YoukiGaugeController.ImageOnGreens", "4" },
+		{ "YoukiGaugeController.ImageFulls", "4" },
+		{ "LiveResultController.YoukaiControllers", "5" },
+		{ "LiveResultController.ExpControllers", "2" },
+		{ "LiveResultController.GpControllers", "2" },
+		{ "LiveResultController.PaperEffectList", "4" },
+		{ "LiveResultController.RewardItemPanel", "2" },
+		{ "LiveResultController.ItemControllerList", "10" },
+		{ "LiveResultController.ItemPanelPageIconBase", "2" },
+		{ "LiveResultController.ItemPanelPageIcon", "2" },
+		{ "LiveResultController.LiveRhythmResultPage1s", "2" },
+		{ "LiveResultController.LiveRhythmResultPage2s", "2" },
+		{ "LiveResultController.ScoreControllers", "2" },
+		{ "LiveResultController.ComboControllers", "2" },
+		{ "LiveResultController.CumulativeClearControllers", "2" },
+		{ "LiveResultController.LiveRhytymWinBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhytymLoseBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhythmClaerStampPanels", "2" },
+		{ "LiveResultController.ScoreAchieveStars", "5" },
+		{ "LiveResultController.ComboAchieveStars", "5" },
+		{ "LiveResultController.ClearAchieveStars", "5" },
+		{ "LiveResultController.TapResultControllers", "2" },
+		{ "LiveResultController.LiveBattleResultPage1s", "2" },
+		{ "LiveResultController.LiveBattleResultPage2s", "2" },
+		{ "LiveResultController.Achieve1PanelSlides", "2" },
+		{ "LiveResultController.Achieve2PanelSlides", "2" },
+		{ "LiveResultController.Achieve3PanelSlides", "2" },
+		{ "LiveResultController.ResultAchieveCountTextList", "6" },
+		{ "LiveResultController.AchieveStarMaskList", "6" },
+		{ "LiveResultController.LiveBattleStampPanels", "2" },
+		{ "LiveResultController.StageAchieveTextList", "6" },
+		{ "LiveResultController.MusitDiffcultyObjList", "3" },
+		{ "LiveResultYoukaiController.YoukaiPanelList", "4" },
+		{ "LiveResultTapResultController.LiveResultScoreList", "5" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -151,7 +248,12 @@ public static class Program
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		if (given.StartsWith("in "))
+		{
+			return NewEntry(NewChild(component, given.Substring(3)).transform, field.Name, field.FieldType, null);
+		}
+		bool isCount = int.TryParse(given, out count);
+		if (!isCount && !field.FieldType.IsArray && !field.FieldType.IsGenericType)
 		{
 			GameObject made = NewChild(component, field.Name);
 			foreach (string name in given.Split(' '))
@@ -160,21 +262,12 @@ public static class Program
 			}
 			return made;
 		}
+		string[] classes = isCount ? new string[count] : given.Split(' ');
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
-		for (int i = 0; i < count; i++)
+		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, classes.Length) : (IList)Activator.CreateInstance(field.FieldType);
+		for (int i = 0; i < classes.Length; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
-			object entry = child;
-			if (element == typeof(Transform))
-			{
-				entry = child.transform;
-			}
-			else if (element != typeof(GameObject))
-			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
-			}
+			object entry = classes[i] == "-" ? null : NewEntry(component, field.Name + i, element, classes[i]);
 			if (field.FieldType.IsArray)
 			{
 				list[i] = entry;
@@ -185,6 +278,29 @@ public static class Program
 			}
 		}
 		return list;
+	}
+
+	/// <summary>What a scene file puts in a field or entry of that type: a new child of that name (its transform, or
+	/// carrying a component of the type or of the named class, filled), or a blank asset of that name.</summary>
+	private static object NewEntry(Component parent, string name, Type type, string className)
+	{
+		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+		{
+			// art (sprites...): a blank placeholder
+			return Resources.Load(name, type);
+		}
+		GameObject child = NewChild(parent, name);
+		if (type == typeof(Transform))
+		{
+			return child.transform;
+		}
+		if (type == typeof(GameObject) && (className == null || className == "GameObject"))
+		{
+			return child;
+		}
+		Component added = child.AddComponent(className == null ? type : FindType(className));
+		EngineHost.FillSerializedFields(added);
+		return type == typeof(GameObject) ? (object)child : added;
 	}
 
 	private static GameObject NewChild(Component parent, string name)
