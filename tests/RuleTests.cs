@@ -42,10 +42,10 @@ public class RuleTests
 	[Fact]
 	public void RhythmMissDamageFollowsTeamLevelSongAndDifficulty()
 	{
-		// level 1 on Easy: average HP 240 over 5 misses
-		Assert.Equal(48, Calc(1, Difficulty.Easy, 1, 1, 30, 10).CalcDamageRhythmMode());
-		// level 20 on Hard (recommended 10): 1000 over 5 + (20 - 10) / 5 + 2 misses
-		Assert.Equal(111, Calc(1, Difficulty.Hard, 1, 20, 30, 10).CalcDamageRhythmMode());
+		// level 1 on Easy: a unit's average HP 607 over 5 misses
+		Assert.Equal(121, Calc(1, Difficulty.Easy, 1, 1, 30, 10).CalcDamageRhythmMode());
+		// level 20 on Hard (recommended 10): 2643 over 5 + (20 - 10) / 5 + 2 misses
+		Assert.Equal(293, Calc(1, Difficulty.Hard, 1, 20, 30, 10).CalcDamageRhythmMode());
 	}
 
 	[Theory]
