@@ -170,9 +170,10 @@ namespace UnityEngine
 	/// <summary>
 	/// Fills the serialized references left null on a component made for a scene or a prefab: a GameObject
 	/// gets a new child named after the field, a component a new child carrying it (filled likewise; where an
-	/// owner higher on the path or in the hierarchy has that type, that owner; none of its own type), an asset a blank placeholder,
-	/// an animation curve or a serializable object a new one (its fields filled likewise), an array or list an empty
-	/// one. The resolver is asked first, for these and for arrays and lists left empty or with empty slots only.
+	/// owner higher on the path, or a game component above it in the hierarchy, has that type, that owner; none of
+	/// its own type), an asset a blank placeholder, an animation curve or a serializable object a new one (its fields
+	/// filled likewise), an array or list an empty one. The resolver is asked first, for these and for arrays and
+	/// lists left empty or with empty slots only.
 	/// </summary>
 	internal static class SerializedFill
 	{
@@ -245,10 +246,13 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					// a view's reference to its owner (a component of that type higher on the path, or above it in the
-					// hierarchy) is that owner
-					Component owner = path.FindLast(p => p != c && p.GetType() == concrete)
-						?? (c.transform.parent != null ? c.transform.parent.GetComponentsInParent(concrete, true).FirstOrDefault() : null);
+					// a view's reference to its owner (a component of that type higher on the path, or a game component
+					// of that type above it in the hierarchy) is that owner
+					Component owner = path.FindLast(p => p != c && p.GetType() == concrete);
+					if (owner == null && !SerializedFields.IsEngineType(concrete) && c.transform.parent != null)
+					{
+						owner = c.transform.parent.GetComponentsInParent(concrete, true).FirstOrDefault(p => p.GetType() == concrete);
+					}
 					if (owner != null)
 					{
 						f.SetValue(holder, owner);
