@@ -1,19 +1,23 @@
 // The start program: it plays the part of the Unity player around the game's scripts and no more. It points the
 // engine stand-in's folders at the repo's Assets/ and at the save folder, answers each scene load by creating the
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
-// scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
-// until the game quits.
+// scene files would give their serialized fields beyond the engine's plainest filling, loads Title (or the scene its
+// argument names, as the Unity editor plays one) and runs frames until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another;
+// "KeyCode.Name [frames]" holds that key. A line may start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -44,6 +48,14 @@ public static class Program
 		{ "ModelViewerApk", typeof(ModelViewerApk) },
 		{ "ScriptViewer", typeof(ScriptViewer) },
 		{ "MusicImpactViewer", typeof(SceneMusicImpactViewer) },
+		{ "MusicDataEditor", typeof(SceneMusicDataEditor) },
+		{ "ScriptViewer_base", typeof(ScriptViewer_base) },
+		{ "TestResult", typeof(TestResult) },
+		{ "ModelViewer", typeof(ModelViewer) },
+		{ "Adx2ManagerTest", typeof(Adx2ManagerTest) },
+		{ "AssetBundleTest", typeof(AssetBundleTest) },
+		{ "testStageAudYoukai", typeof(testStageAudYoukai) },
+		{ "ArtistCardEditor", typeof(ArtistCardEditorController) },
 	};
 
 	/// <summary>Scene name → the managers with serialized references that its scene file would hold and no code
@@ -51,32 +63,204 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
 	{
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "TestResult", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "ScriptViewer_base", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
 		{ "LiveRhythm", new[] { typeof(HeaderManager) } },
 		{ "LiveBattle", new[] { typeof(HeaderManager) } },
 	};
 
+	/// <summary>Scene name → the objects its scene file holds that the code finds by name and no field names, each
+	/// "Name [Class ...]": a root object of that name with those components; made before the root controller.</summary>
+	public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+	{
+		{ "MusicDataEditor", new[] { "Canvas TapButtonInfo", "00_Easy", "10_Normal", "20_Hard" } },
+	};
+
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, or a blank asset of that name), class names (the components on a GameObject; for a list
-	/// or array, one entry each, a child carrying that class, "GameObject" a plain child, "-" an empty slot) or
-	/// "in Name" (the field's object sits under a child of that name).</summary>
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
+	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
+	/// numbers), "in Name" (the field's object under a child of that name) or the value of a plain field (a number,
+	/// a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root
+	/// controller's class alone → the components beside it on its object.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
+		{ "GameSceneManager.FadeTime", "0.5" },
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "TitleSaveDataController.DeleteButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "TitleSaveDataListController.ListItems", "3 TitleSaveDataListItemUIView" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIController Level5IDLinkListItemUIView" },
+		{ "Level5IDLinkListItemUIView.SaveDataOnList", "3" },
+		{ "Level5IDLinkListItemUIView.SaveDataOffList", "3" },
+		{ "Level5IDLinkListItemUIView.NameList", "3" },
+		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
+		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
+		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		// each area's map shows its own area's stages of these, one icon, road and effect a stage
+		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageRoads", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageEffects", "4" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectIconController.StageNumber", "StageSelectAchieveController" },
+		{ "StageSelectAchieveController.ImageStageNumList", "2" },
+		{ "StageSelectAchieveController.StageTypeObjList", "3" },
+		{ "StageSelectAchieveController.StageAchieveMaskList", "3" },
+		{ "StageSelectDetailController.AudienceYoukaiCenterList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiLeftList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiRightList", "4" },
+		{ "StageSelectDetailController.GlassButtonList", "4" },
+		{ "StageSelectDetailController.GlassButtonMotionList", "4" },
+		{ "StageSelectDetailController.EnemyInfoPanelPosList", "4" },
+		{ "StageSelectEnemyInfoController.FavoriteInstrumentList", "7" },
+		{ "StageSelectEnemyInfoController.FavoriteArtistYoukaiList", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "EnemyInfoArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
+		{ "StageAchieveDialogController.AchieveTextList", "3" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicSelectListController.JacketPanelList", "3" },
+		{ "MusicSelectListController.EasyJacketObjList", "7" },
+		{ "MusicSelectListController.NormalJacketObjList", "7" },
+		{ "MusicSelectListController.HardJacketObjList", "7" },
+		{ "MusicSelectListController.DownloadMessageObjs", "1" },
+		{ "MusicSelectListUIController.EasyItemUIViewList", "7" },
+		{ "MusicSelectListUIController.NormalItemUIViewList", "7" },
+		{ "MusicSelectListUIController.HardItemUIViewList", "7" },
+		{ "MusicSelectListUIController.TitleImageList", "2" },
+		{ "MusicSelectListUIController.SingerTextList", "2" },
+		{ "MusicSelectListUIController.LyristTextList", "2" },
+		{ "MusicSelectListUIController.ComposerTextList", "2" },
+		{ "MusicSelectListUIController.PlaneList", "2" },
+		{ "MusicSelectListUIController.SortStatusObjects", "3" },
+		{ "MusicSelectListUIController.ScoreRankImageList", "5" },
+		{ "MusicSelectListUIController.ComboRankImageList", "5" },
+		{ "MusicSelectListUIController.ClearRankImageList", "5" },
+		{ "MusicSelectListUIController.DifficultyIconList", "3" },
+		{ "MusicSelectListUIController.LockIconList", "3" },
+		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "MusicDetailUIController.AttributeImeagList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconImageList", "7" },
+		{ "MusicDetailUIController.ViewList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonBaseList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicDetailListItemUIView.RankScoreCounterTextList", "4" },
+		{ "MusicDetailListItemUIView.RankOffItemList", "4" },
+		{ "MusicDetailListItemUIView.RankOnItemList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemImageList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemCounterList", "4" },
+		{ "UnitSelectControllerNew.UnitSelectNormalControllerObject", "UnitSelectNormalController" },
+		{ "UnitSelectControllerNew.UnitSelectEnsouControllerObject", "UnitSelectEnsouController" },
+		{ "UnitSelectNormalController.SelectListItemList", "5" },
+		{ "UnitSelectNormalController.PageOnImageObject", "5" },
+		{ "UnitSelectEnsouController.SelectListItemList", "5" },
+		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectListItem.HpNumberImageList", "5" },
+		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
+		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
+		{ "UnitSelectListItem.YoukaiCardPositions", "5" },
+		{ "UnitSelectListItem.SpriteUnitNumbers", "6" },
+		{ "UnitMusicDetailComponent.DifficultyImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
+		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
+		{ "UnitFormationController.UnitSelectPageNumberObjectList", "5" },
+		{ "UnitFormationController.HpNumberImageList", "5" },
+		{ "UnitFormationController.PerformanceNumberImageList", "5" },
+		{ "UnitFormationController.TechnicNumberImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiIconComponentList", "5 ArtistYoukaiCardTapEvent" },
+		{ "UnitFormationController.UnitDragDropObjectList", "5 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "UnitFormationController.UnitYoukaiNameImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList0", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList1", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList2", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList3", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList4", "3" },
+		{ "UnitFormationController.PageControlRawObject", "PageConrolItemController" },
+		{ "UnitFormationController.HolderYoukaiNumberImageList", "3" },
+		{ "UnitFormationController.UpPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.DownPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.UpTechnicNumberImageList", "4" },
+		{ "UnitFormationController.DownTechnicNumberImageList", "4" },
+		{ "UnitFormationController.UpHpNumberImageList", "4" },
+		{ "UnitFormationController.DownHpNumberImageList", "4" },
+		{ "UnitFormationController.UpPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.DownPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.UpTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.DownTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.UpHpNumberObject", "Animator" },
+		{ "UnitFormationController.DownHpNumberObject", "Animator" },
+		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.SortKeyIconList", "7" },
+		{ "UnitFormationController.SortByIconList", "14" },
+		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
+		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
 		{ "MusicGameBase.SpriteRedRings", "3" },
 		{ "MusicGameBase.SpriteBlueRings", "3" },
 		{ "MusicGameBase.SpriteAppearRings", "3" },
 		{ "MusicGameBase.SpriteLongRings", "4" },
 		{ "MusicGameBase.SpriteFlickRings", "3" },
 		{ "MusicGameBase.SpriteManyRings", "4" },
-		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController GameObject GameObject" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController" },
 		{ "MusicGameBase.InstantiatedEffects", "5" },
 		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
 		{ "MusicGameBase.ImageTapBases", "95" },
@@ -151,18 +335,30 @@ public static class Program
 		{ "LiveResultController.MusitDiffcultyObjList", "3" },
 		{ "LiveResultYoukaiController.YoukaiPanelList", "4" },
 		{ "LiveResultTapResultController.LiveResultScoreList", "5" },
-		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
-		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
-		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
-		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
-		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
-		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
-		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
-		{ "ArtistYoukaiCardController.SplashObjects", "3" },
-		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
-		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
-		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
-		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
+		{ "SceneMusicDataEditor.m_bgmNumber", "UTA_002" },
+		{ "TapButtonInfo.tapImage", "32" },
+		{ "TapButtonInfo.tapOn", "32" },
+		{ "TapButtonInfo.tapOff", "32" },
+		{ "testStageAudYoukai", "Rigidbody" },
+		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " StageCollisionAttackInfo" },
+		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
+		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -172,14 +368,15 @@ public static class Program
 	/// <summary>Frames the game runs on after the input has ended and the last tap was taken.</summary>
 	public const int SettleFrames = 1200;
 
-	/// <summary>Points the engine at the folders, hooks the scene table and loads Title.</summary>
-	public static void Boot(string assetsPath, string savePath)
+	/// <summary>Points the engine at the folders, hooks the scene table and loads Title (or the named scene, as the
+	/// Unity editor plays a scene the game never loads).</summary>
+	public static void Boot(string assetsPath, string savePath, string sceneName = null)
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
-		SceneManager.LoadScene(GameSceneName.Title.ToString());
+		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
 	}
 
 	/// <summary>The current scene's root controller, until it reports itself ready.</summary>
@@ -204,15 +401,29 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					EngineHost.CreateSceneObject(manager);
+					ApplySceneFields(EngineHost.CreateSceneObject(manager));
 				}
+			}
+		}
+		string[] objects;
+		if (SceneObjects.TryGetValue(scene.name, out objects))
+		{
+			foreach (string given in objects)
+			{
+				string[] words = given.Split(new[] { ' ' }, 2);
+				AddComponents(new GameObject(words[0]), words.Length > 1 ? words[1] : null);
 			}
 		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
+			string beside;
+			if (SceneFields.TryGetValue(controller.Name, out beside))
+			{
+				AddComponents(root.gameObject, beside);
+			}
+			ApplySceneFields(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -221,7 +432,8 @@ public static class Program
 		}
 	}
 
-	private static void HideSceneObjects(Component root)
+	/// <summary>Hides the objects that start hidden and sets the plain values the scene file gives.</summary>
+	private static void ApplySceneFields(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -230,44 +442,102 @@ public static class Program
 				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 				{
 					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					if (!SceneFields.TryGetValue(type.Name + "." + field.Name, out given))
+					{
+						continue;
+					}
+					if (given == "hidden")
 					{
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+					else if (given != null && IsPlainValue(field.FieldType))
+					{
+						field.SetValue(component, ParseValue(field.FieldType, given));
 					}
 				}
 			}
 		}
 	}
 
+	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
+	private static object ParseValue(Type type, string text)
+	{
+		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
+	private static bool IsPlainValue(Type type)
+	{
+		return type.IsPrimitive || type.IsEnum || type == typeof(string);
+	}
+
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		string key = field.DeclaringType.Name + "." + field.Name;
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
+		if (field.FieldType == typeof(List<int>))
+		{
+			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
+		}
+		string[] words = given.Split(' ');
+		if (given.StartsWith("="))
+		{
+			return SharedSceneObject(component, field, words);
+		}
 		if (given.StartsWith("in "))
 		{
-			return NewEntry(NewChild(component, given.Substring(3)).transform, field.Name, field.FieldType, null);
+			// the field's object under a child of that name (a text inside its panel)
+			GameObject made = NewChild(NewChild(component, given.Substring(3)).transform, field.Name);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)AddComponents(made, field.FieldType.Name).GetComponent(field.FieldType) : made;
 		}
-		bool isCount = int.TryParse(given, out count);
-		if (!isCount && !field.FieldType.IsArray && !field.FieldType.IsGenericType)
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
+		{
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
+		}
+		bool numbered = int.TryParse(words[0], out count);
+		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
-			return made;
+			AddComponents(made, given);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
-		string[] classes = isCount ? new string[count] : given.Split(' ');
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = numbered ? count : words.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, classes.Length) : (IList)Activator.CreateInstance(field.FieldType);
-		for (int i = 0; i < classes.Length; i++)
+		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
+		for (int i = 0; i < count; i++)
 		{
-			object entry = classes[i] == "-" ? null : NewEntry(component, field.Name + i, element, classes[i]);
+			object entry;
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
+			{
+				// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+				entry = Resources.Load(field.Name + i, element);
+			}
+			else
+			{
+				GameObject child = NewChild(component, field.Name + i);
+				AddComponents(child, numbered ? given.Substring(words[0].Length) : words[i]);
+				entry = child;
+				if (element == typeof(Transform))
+				{
+					entry = child.transform;
+				}
+				else if (element != typeof(GameObject))
+				{
+					entry = child.GetComponent(element) ?? child.AddComponent(element);
+					EngineHost.FillSerializedFields((Component)entry);
+				}
+			}
 			if (field.FieldType.IsArray)
 			{
 				list[i] = entry;
@@ -280,27 +550,56 @@ public static class Program
 		return list;
 	}
 
-	/// <summary>What a scene file puts in a field or entry of that type: a new child of that name (its transform, or
-	/// carrying a component of the type or of the named class, filled), or a blank asset of that name.</summary>
-	private static object NewEntry(Component parent, string name, Type type, string className)
+	/// <summary>The scene object that a field of an enclosing component names too ("=Class.field", the first of the
+	/// words whose class encloses this component): made there first while that field is empty; for a transform
+	/// naming a list, the object holding the list's entries (the content of a scroll whose pages they are).</summary>
+	private static object SharedSceneObject(Component component, FieldInfo field, string[] words)
 	{
-		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+		foreach (string word in words)
 		{
-			// art (sprites...): a blank placeholder
-			return Resources.Load(name, type);
+			int dot = word.LastIndexOf('.');
+			Type ownerType = FindType(word.Substring(1, dot - 1));
+			for (Transform up = component.transform.parent; up != null; up = up.parent)
+			{
+				Component owner = up.GetComponent(ownerType);
+				if (owner == null)
+				{
+					continue;
+				}
+				FieldInfo ownerField = ownerType.GetField(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object value = ownerField.GetValue(owner);
+				IList entries = value as IList;
+				if (entries != null)
+				{
+					GameObject holder = NewChild(component, field.Name);
+					foreach (object entry in entries)
+					{
+						(entry as GameObject ?? ((Component)entry).gameObject).transform.SetParent(holder.transform, false);
+					}
+					return holder.transform;
+				}
+				if (value == null)
+				{
+					GameObject made = NewChild(owner, ownerField.Name);
+					value = ownerField.FieldType == typeof(GameObject) ? (object)made : made.transform;
+					ownerField.SetValue(owner, value);
+				}
+				GameObject shared = value as GameObject ?? ((Component)value).gameObject;
+				return field.FieldType == typeof(GameObject) ? (object)shared : shared.transform;
+			}
 		}
-		GameObject child = NewChild(parent, name);
-		if (type == typeof(Transform))
+		return null;
+	}
+
+	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
+	/// scene gives it.</summary>
+	private static GameObject AddComponents(GameObject made, string classNames)
+	{
+		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
-			return child.transform;
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
-		if (type == typeof(GameObject) && (className == null || className == "GameObject"))
-		{
-			return child;
-		}
-		Component added = child.AddComponent(className == null ? type : FindType(className));
-		EngineHost.FillSerializedFields(added);
-		return type == typeof(GameObject) ? (object)child : added;
+		return made;
 	}
 
 	private static GameObject NewChild(Component parent, string name)
@@ -311,30 +610,53 @@ public static class Program
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method". Of several windows, the
+	/// one opened last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-		int dot = words[0].LastIndexOf('.');
-		if (dot <= 0)
+		if (words[0] == "drag")
 		{
-			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
+			return Drag(words[1]);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		int slash = words[0].IndexOf('/');
+		string objectName = slash > 0 ? words[0].Substring(0, slash) : null;
+		int dot = words[0].LastIndexOf('.');
+		if (dot <= slash + 1)
+		{
+			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
+		}
+		string className = words[0].Substring(slash + 1, dot - slash - 1);
 		string methodName = words[0].Substring(dot + 1);
+		if (className == "KeyCode")
+		{
+			// a key the player holds for one frame, or for the given number of frames
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), methodName), words.Length > 1 ? int.Parse(words[1]) : 1);
+			Debug.Log("Start: key " + line);
+			return true;
+		}
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled)
+			// the window opened last is on top: the newest root object holding one, and the first one on it
+			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
+				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
-				break;
 			}
 		}
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
@@ -347,6 +669,11 @@ public static class Program
 					method = candidate;
 					break;
 				}
+				// an argument to a handler that takes none is what the player types on the keyboard it opens
+				if (candidate.Name == methodName && candidate.GetParameters().Length == 0)
+				{
+					method = candidate;
+				}
 			}
 		}
 		if (method == null)
@@ -357,10 +684,9 @@ public static class Program
 		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
 		{
-			Type parameterType = parameters[i].ParameterType;
 			if (i == 0 && words.Length > 1)
 			{
-				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1]) : Convert.ChangeType(words[1], parameterType);
+				arguments[i] = ParseValue(parameters[i].ParameterType, words[1]);
 			}
 			else
 			{
@@ -368,6 +694,7 @@ public static class Program
 			}
 		}
 		Debug.Log("Start: tap " + line);
+		EngineHost.KeyboardInput = parameters.Length == 0 && words.Length > 1 ? words[1] : null;
 		try
 		{
 			method.Invoke(target, arguments);
@@ -376,6 +703,37 @@ public static class Program
 		{
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
+		}
+		EngineHost.KeyboardInput = null;
+		return true;
+	}
+
+	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
+	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
+	/// end-drag; false while either is not there.</summary>
+	private static bool Drag(string names)
+	{
+		string[] ends = names.Split(' ');
+		GameObject from = GameObject.Find(ends[0]);
+		GameObject to = GameObject.Find(ends[1]);
+		if (from == null || to == null)
+		{
+			return false;
+		}
+		Debug.Log("Start: drag " + names);
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { pointerDrag = from };
+		try
+		{
+			Array.ForEach(from.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+			Array.ForEach(from.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+			Array.ForEach(to.GetComponents<IPointerEnterHandler>(), handler => handler.OnPointerEnter(pointer));
+			Array.ForEach(to.GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+			Array.ForEach(from.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+		}
+		catch (Exception e)
+		{
+			// as the event system's handlers, an exception is logged and the game goes on
+			Debug.LogException(e);
 		}
 		return true;
 	}
@@ -392,7 +750,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Boot(null, null);
+		Boot(null, null, args.Length > 0 ? args[0] : null);
 		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
 		bool inputEnded = false;
 		Thread reader = new Thread(() =>
@@ -415,13 +773,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -430,7 +793,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{

@@ -1,6 +1,6 @@
-// The rhythm live run from Home as a player runs it: a new player's first live, begun with its transaction as unit
-// select begins it and played by Home's auto-perfect switch, saved and shown on its result; a live with no input,
-// lost; the in-live tutorial read to its end.
+// The rhythm live run from Home as a player runs it: begun from music and unit select and played by Home's
+// auto-perfect switch, saved and shown on its result; a live with no input, lost; the in-live tutorial read to its
+// end.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,45 +21,31 @@ public class LiveRunTests
 	}
 
 	[Fact]
-	public void FirstLiveIsPlayedPerfectSavedAndShownOnItsResult()
+	public void AutoPerfectLiveIsSavedAndShownOnItsResult()
 	{
 		string save = TestGame.Fresh();
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps("HomeController.OnClickAutoPerfect 0");
 		int exp = UserDataManager.Instance.GetUserYoukai(1).exp;
 		int gera = UserDataManager.Instance.GetGeraPoint();
-
-		// the practice song (music score 4) at Easy for unit 1, begun as unit select begins a rhythm live
-		bool begun = false;
-		var begin = new MessageQuestBeginLive(new MessageQuestBeginLive.MessageSendData { stage_id = 101, music_score_id = 4, unit_no = 1 }, m => begun = true);
-		GameManager.Instance.StartCoroutine(begin.Send());
-		Assert.True(EngineHost.RunUntil(() => begun, 60) && begin.IsSuccess);
-		var received = (MessageQuestBeginLive.MessageReceiveData)begin.ReceiveData;
-		int[] unit = UserDataManager.Instance.GetUserUnit(1).user_youkai_ids;
-		GameSceneManager.Instance.ChangeScene(GameSceneName.LiveRhythm, new LiveDelivery
-		{
-			BgmNumber = 4, difficulty = (int)Difficulty.Easy, StageID = 101, TransactionID = received.transaction_id, UserYoukaiIds = unit,
-			UserYoukais = unit.Select(id => UserDataManager.Instance.GetUserYoukai(id)).ToArray(),
-			AudienceYoukaiIds = received.audience_youkai_ids.ToArray(), AudienceYoukaiLevels = received.audience_youkai_levels.ToArray(),
-			DropItemIDs = received.drop_item_ids.ToArray(),
-		});
+		// the current song (2, Normal) begun from music and unit select
+		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
 
 		// every note of the chart PERFECT, a full combo, the live cleared
 		LiveResultDelivery result = PlayToResult();
 		Assert.True(result.isClear);
-		Assert.Equal(new[] { 16, 0, 0, 0 }, result.AchievementData.tap_results);
+		Assert.Equal(new[] { 24, 0, 0, 0 }, result.AchievementData.tap_results);
 		Assert.Equal(1, result.AchievementData.is_fullcombo);
-		Assert.Equal(16, result.comboCountMax);
+		Assert.Equal(24, result.comboCountMax);
 
-		// the result counts its pages through (the score shown), then a first cleared live goes back home
+		// the result counts its pages through (the score shown), then goes back to music select
 		TestGame.Taps("LiveResultController.OnSkipCountUp");
 		Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == result.scorePoint.ToString());
 		TestGame.Taps("LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
-		RunUntilScene(GameSceneName.Home);
+		RunUntilScene(GameSceneName.MusicSelect);
 
 		// read back from the PlayerPrefs file: the music result, the youkai's EXP and the dropped gera points
 		EngineHost.Configure(null, save);
-		UserMusicResult saved = UserSaveData.GetUserMusicResultList(UserSaveData.SaveNumber.UserMusicResultList).Single(r => r.music_score_id == 4);
+		UserMusicResult saved = UserSaveData.GetUserMusicResultList(UserSaveData.SaveNumber.UserMusicResultList).Single(r => r.music_score_id == result.musicScoreID);
 		Assert.Equal(result.scorePoint, saved.high_score);
 		Assert.Equal(1, saved.clear_times);
 		Assert.Equal(1, saved.rank_4_times);
