@@ -72,7 +72,7 @@ public abstract partial class MusicGameBase : UseSceneBase
             AudienceCharacters[index].SetActive(false);
             AudienceCharacterAnimators.Add(AudienceCharacters[index].GetComponent<Animator>());
             AudienceDispCount++;
-        });
+        }, isAudience: true, isAttack: true);
     }
 
     private void SetBossCharacter()
@@ -89,7 +89,7 @@ public abstract partial class MusicGameBase : UseSceneBase
             BossAnimator = AudienceCharacterAnimators[0];
             // A boss live always shows exactly one character.
             AudienceDispCount = 1;
-        });
+        }, isAudience: true, isAttack: true);
     }
 
     protected bool IsCreateAudienceCharactersEnd()

@@ -82,9 +82,10 @@ public static class Program
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), "in Name" (the field's object under a child of that name) or the value of a plain field (a number,
-	/// a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root
-	/// controller's class alone → the components beside it on its object.</summary>
+	/// numbers), "in Name" (the field's object under a child of that name), "children" (a list of the components of
+	/// its kind on the object's children, as a prefab's "/Name Class" lines make them) or the value of a plain field
+	/// (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key.
+	/// A root controller's class alone → the components beside it on its object.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -273,7 +274,7 @@ public static class Program
 		{ "MusicGameBase.SpriteLongRings", "4" },
 		{ "MusicGameBase.SpriteFlickRings", "3" },
 		{ "MusicGameBase.SpriteManyRings", "4" },
-		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController Image Image" },
 		{ "MusicGameBase.InstantiatedEffects", "5" },
 		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
 		{ "MusicGameBase.ImageTapBases", "95" },
@@ -300,6 +301,46 @@ public static class Program
 		{ "MusicGameBase.SpriteScoreNums", "10" },
 		{ "MusicGameBase.VerifyTexts", "3" },
 		{ "Live.TutorialHandPrefabs", "3" },
+		{ "MusicGameBase.SpriteAttackModeAppealRings", "3" },
+		{ "MusicGameBase.SpriteAttackModeAudienceRings", "3" },
+		{ "MusicGameBase.SpriteBlueRingsBoss", "3" },
+		{ "MusicGameBase.SpriteBlueRingsBossSametime", "3" },
+		{ "MusicGameBase.SpriteAtkObjRings", "3" },
+		{ "MusicGameBase.SpriteLongRingsBoss", "3" },
+		{ "AudienceGaugeController.OneController", "3" },
+		{ "AudienceGaugeController.SpriteRewardItems", "6" },
+		{ "AudienceYoukaiManager.AudienceYoukaiOnes", "children" },
+		{ "AttackMobMaterialController.StageMobMaterials", "4" },
+		{ "AudienceYoukaiNameController.OneController", "3" },
+		{ "AudienceYoukaiHpGaugesManager.AudienceYoukaiHpGauges", "3 hidden" },
+		{ "AudienceYoukaiItemsManager.AudienceYoukaiItemOnes", "3" },
+		{ "AudienceYoukaiItemsManager.ItemTypeSprites", "6" },
+		{ "AppealWazaAttack.LandingEffects", "3" },
+		{ "AppealWazaAttack.AppealWazaOkMarkRoot", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMark", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMarkRenderers", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMarkSprites", "5" },
+		{ "MusicGameBase.AtkButtonControllers", "20" },
+		{ "AtkButtonController.Marks", "4 Image" },
+		{ "AtkButtonController.AffinityMarks", "4" },
+		{ "AtkButtonController.MarkAnims", "4" },
+		{ "AtkButtonController.Arrows", "4" },
+		{ "AtkButtonController.EventTriggers", "4" },
+		{ "AtkButtonController.AffinityMarkImages", "4" },
+		{ "TapScoreController.AttackModeScoreSprites", "3" },
+		{ "TapScoreController.AttackModeArrowSprites", "3" },
+		{ "DamageScoreController.digitMeshs", "4 MeshRenderer" },
+		{ "DamageScoreController.Numbers", "20" },
+		{ "DamageScoreController.ScoreBGs", "4" },
+		{ "DamageScoreController.ScoreTelops", "4" },
+		{ "AppealWazaPercentController.Numbers", "10" },
+		{ "AppealWazaController.ExAppealObjcts", "3" },
+		{ "ApealWazaTelop.PlusObjects", "2" },
+		{ "ApealWazaTelop.InstrumentIcons", "8" },
+		{ "ApealWazaTelop.TelopTextures", "4" },
+		{ "ApealWazaTelop.ArtistCardBGs", "4" },
+		{ "ApealWazaTelop.ArtistCardFrames", "4" },
+		{ "ApealWazaTelop.ArtistCardAttributes", "4" },
 		{ "TapEffectsManager.Controllers", "20" },
 		{ "TapScoreEffectsManager.Controllers", "20" },
 		{ "ScorePointOnceController.ImageScores", "7" },
@@ -369,7 +410,7 @@ public static class Program
 		{ "TapButtonInfo.tapOff", "32" },
 		{ "testStageAudYoukai", "Rigidbody" },
 		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
-		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " tag=Bullet StageCollisionAttackInfo SphereCollider" },
 		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
 		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
@@ -509,6 +550,22 @@ public static class Program
 			GameObject made = NewChild(NewChild(component, given.Substring(3)).transform, field.Name);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)AddComponents(made, field.FieldType.Name).GetComponent(field.FieldType) : made;
 		}
+		if (given == "children")
+		{
+			Type kind = field.FieldType.GetElementType();
+			List<Component> found = new List<Component>();
+			for (int i = 0; i < component.transform.childCount; i++)
+			{
+				Component entry = component.transform.GetChild(i).GetComponent(kind);
+				if (entry != null)
+				{
+					found.Add(entry);
+				}
+			}
+			Array entries = Array.CreateInstance(kind, found.Count);
+			Array.Copy(found.ToArray(), entries, found.Count);
+			return entries;
+		}
 		int dots = given.IndexOf("..");
 		if (dots > 0 && field.FieldType == typeof(Slider))
 		{
@@ -605,11 +662,17 @@ public static class Program
 	}
 
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
-	/// scene gives it.</summary>
+	/// scene gives it; "hidden" among them: the object starts inactive; "tag=Tag": the object's tag.</summary>
 	private static GameObject AddComponents(GameObject made, string classNames)
 	{
 		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
+			if (name == "hidden" || name.StartsWith("tag="))
+			{
+				made.tag = name == "hidden" ? made.tag : name.Substring(4);
+				made.SetActive(made.activeSelf && name != "hidden");
+				continue;
+			}
 			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
 		return made;

@@ -458,6 +458,7 @@ namespace UnityEngine
 						CallMessage(mb, "FixedUpdate");
 					}
 				}
+				Contacts.Step();
 				Time.s_InFixedStep = false;
 			}
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())

@@ -261,7 +261,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>The prefab's template object: inactive, in no scene; components made from the listed class names,
-		/// and an empty child for each "/Name" line.</summary>
+		/// and a child for each "/Name [Class...]" line ("/Name/Name..." one lower), carrying the classes that follow
+		/// its name; "tag=Tag" among a line's words is that object's tag, "hidden" makes it start inactive. The
+		/// children so named are what the prefab's serialized references of those names refer to (SerializedFill).</summary>
 		internal static GameObject LoadPrefab(string file, string name)
 		{
 			if (s_Templates.TryGetValue(file, out GameObject template) && template)
@@ -280,22 +282,47 @@ namespace UnityEngine
 					{
 						continue;
 					}
+					GameObject owner = template;
+					string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					if (line.StartsWith("/"))
 					{
-						// "/Name": an empty child object (a bone or anchor the code finds by name)
-						new GameObject(line.Substring(1)).transform.SetParent(template.transform, false);
-						continue;
+						// "/Name [Class...]": a child object (a bone or anchor the code finds by name) with those components
+						foreach (string part in words[0].Substring(1).Split('/'))
+						{
+							Transform found = owner.transform.Find(part);
+							if (found == null)
+							{
+								found = new GameObject(part).transform;
+								found.SetParent(owner.transform, false);
+								SerializedFill.s_Authored.Add(found.gameObject);
+							}
+							owner = found.gameObject;
+						}
+						words = words.Skip(1).ToArray();
 					}
-					Type t = FindComponentType(line);
-					if (t == null)
+					foreach (string word in words)
 					{
-						Debug.LogWarning("Prefab " + file + ": no component class named " + line);
-						continue;
-					}
-					Component c = template.AddComponent(t);
-					if (c != null)
-					{
-						added.Add(c);
+						if (word.StartsWith("tag=", StringComparison.Ordinal))
+						{
+							owner.tag = word.Substring(4);
+							continue;
+						}
+						if (word == "hidden")
+						{
+							owner.SetActive(false);
+							continue;
+						}
+						Type t = FindComponentType(word);
+						if (t == null)
+						{
+							Debug.LogWarning("Prefab " + file + ": no component class named " + word);
+							continue;
+						}
+						Component c = owner.AddComponent(t);
+						if (c != null)
+						{
+							added.Add(c);
+						}
 					}
 				}
 				foreach (Component c in added)

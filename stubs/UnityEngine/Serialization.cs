@@ -173,20 +173,26 @@ namespace UnityEngine
 	/// owner higher on the path, or a game component above it in the hierarchy, has that type, that owner; none of
 	/// its own type), an asset a blank placeholder, an animation curve or a serializable object a new one (its fields
 	/// filled likewise), an array or list an empty one. The resolver is asked first, for these and for arrays and
-	/// lists left empty or with empty slots only.
+	/// lists left empty or with empty slots only. In a prefab, an object of its own named after the field (below
+	/// the component's object, or below the object of the serializable object that holds the field) is what the
+	/// field refers to, and those named after it and an index (from 0) are a list's entries; a serializable object
+	/// so found has its fields filled below that object.
 	/// </summary>
 	internal static class SerializedFill
 	{
 		private const int MaxDepth = 16;
 
+		/// <summary>The objects that prefab files name (Resources.LoadPrefab).</summary>
+		internal static readonly HashSet<GameObject> s_Authored = new HashSet<GameObject>();
+
 		internal static void Fill(Component c)
 		{
-			Fill(c, c, new List<Component> { c }, 0);
+			Fill(c, c, new List<Component> { c }, 0, c.transform);
 		}
 
 		/// <summary>Fills the holder's fields: the component's own, or those of a serializable object it holds (at
-		/// that depth; Unity stops at 10).</summary>
-		private static void Fill(Component c, object holder, List<Component> path, int depth)
+		/// that depth; Unity stops at 10); a prefab's objects named after them are looked for below the scope.</summary>
+		private static void Fill(Component c, object holder, List<Component> path, int depth, Transform scope)
 		{
 			if (holder is Animator animator && animator.runtimeAnimatorController == null)
 			{
@@ -222,6 +228,12 @@ namespace UnityEngine
 						continue;
 					}
 					value = null;
+				}
+				object named = Authored(c, f.FieldType, f.Name, path, depth, scope);
+				if (named != null)
+				{
+					f.SetValue(holder, named);
+					continue;
 				}
 				if (emptyList)
 				{
@@ -284,7 +296,7 @@ namespace UnityEngine
 							continue;
 						}
 						path.Add(nc);
-						Fill(nc, nc, path, 0);
+						Fill(nc, nc, path, 0, nc.transform);
 						path.RemoveAt(path.Count - 1);
 						value = nc;
 					}
@@ -302,13 +314,98 @@ namespace UnityEngine
 					&& !typeof(Delegate).IsAssignableFrom(ft) && !(ft.Namespace ?? "").StartsWith("System", StringComparison.Ordinal))
 				{
 					value = Activator.CreateInstance(ft);
-					Fill(c, value, path, depth + 1);
+					Fill(c, value, path, depth + 1, scope);
 				}
 				if (value != null)
 				{
 					f.SetValue(holder, value);
 				}
 			}
+		}
+
+		/// <summary>What a prefab's own objects named after the field give it (see the class), or null.</summary>
+		private static object Authored(Component c, Type ft, string name, List<Component> path, int depth, Transform scope)
+		{
+			if (s_Authored.Count == 0)
+			{
+				return null;
+			}
+			Type element = ft.IsArray ? ft.GetElementType() : SerializedFields.IsListType(ft) ? ft.GetGenericArguments()[0] : null;
+			if (element == null)
+			{
+				GameObject single = FindAuthored(scope, name);
+				return single == null ? null : Refer(c, single, ft, path, depth);
+			}
+			var entries = new List<object>();
+			for (GameObject go; (go = FindAuthored(scope, name + entries.Count)) != null;)
+			{
+				object entry = Refer(c, go, element, path, depth);
+				if (entry == null)
+				{
+					break;
+				}
+				entries.Add(entry);
+			}
+			if (entries.Count == 0)
+			{
+				return null;
+			}
+			IList list = ft.IsArray ? Array.CreateInstance(element, entries.Count) : (IList)Activator.CreateInstance(ft);
+			for (int i = 0; i < entries.Count; i++)
+			{
+				if (ft.IsArray)
+				{
+					list[i] = entries[i];
+				}
+				else
+				{
+					list.Add(entries[i]);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>The object as a value of that type: itself, its transform, its component of that type, or a new
+		/// serializable object filled below it; null when it has none of these.</summary>
+		private static object Refer(Component c, GameObject go, Type type, List<Component> path, int depth)
+		{
+			if (type == typeof(GameObject))
+			{
+				return go;
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				Component found = go.GetComponent(type);
+				return Object.IsNull(found) ? null : found;
+			}
+			if (type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object value = Activator.CreateInstance(type);
+				Fill(c, value, path, depth + 1, go.transform);
+				return value;
+			}
+			return null;
+		}
+
+		/// <summary>The prefab's own object of that name below the scope, nearest first.</summary>
+		private static GameObject FindAuthored(Transform scope, string name)
+		{
+			var queue = new Queue<Transform>();
+			queue.Enqueue(scope);
+			while (queue.Count > 0)
+			{
+				Transform t = queue.Dequeue();
+				for (int i = 0; i < t.childCount; i++)
+				{
+					Transform child = t.GetChild(i);
+					if (child.name == name && s_Authored.Contains(child.gameObject))
+					{
+						return child.gameObject;
+					}
+					queue.Enqueue(child);
+				}
+			}
+			return null;
 		}
 
 		private static GameObject NewChild(Transform parent, string name)
