@@ -177,6 +177,7 @@ public static class Program
 		{ "MusicSelectListUIController.DifficultyIconList", "3" },
 		{ "MusicSelectListUIController.LockIconList", "3" },
 		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicSelectListUIController.HardDifficultyButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
