@@ -81,11 +81,12 @@ public static class Program
 	/// field and its index, with the class names that follow the number as the components on each, or for art a
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
-	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), "in Name" (the field's object under a child of that name), "children" (a list of the components of
-	/// its kind on the object's children, as a prefab's "/Name Class" lines make them) or the value of a plain field
-	/// (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key.
-	/// A root controller's class alone → the components beside it on its object.</summary>
+	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list or array
+	/// of numbers), texts with "|" between them (an array of texts), "in Name" (the field's object under a child of
+	/// that name), "children" (a list of the components of its kind on the object's children, as a prefab's
+	/// "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum by name).
+	/// "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class alone →
+	/// the components beside it on its object.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -322,6 +323,24 @@ public static class Program
 		{ "AppealWazaAttack.AppealWazaOkMarkRenderers", "5" },
 		{ "AppealWazaAttack.AppealWazaOkMarkSprites", "5" },
 		{ "MusicGameBase.AtkButtonControllers", "20" },
+		{ "FavoriteBalloonController.YoukaiIcons", "5" },
+		{ "FavoriteBalloonController.YoukaiIconImages", "5" },
+		{ "FavoriteBalloonController.AttributeBgs", "3" },
+		{ "FavoriteBalloonController.AttributeFrames", "3" },
+		{ "FavoriteBalloonController.AttributeIcons", "3" },
+		{ "AlertStartPanelController.AlertImages", "7" },
+		{ "YesNoDialog.CharaFaces", "9" },
+		{ "BossAttackHitUIController.AttackHitUITransforms", "5" },
+		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
+		{ "AlertAreaManager.AlertAreaLines", "5" },
+		{ "AlertAreaLine.AlertAreas", "3" },
+		{ "LiveTutorialResources.WhisperSerif", "ボスがあらわれたよ！たたかいかたの説明を聞く？|わかった。それじゃあ、がんばってね！|説明はここまで。それじゃあ、いくよ！|ボスのこうげきに気をつけてね！" },
+		{ "LiveTutorialResources.WhisperFaceType", "1 1 3 2" },
+		{ "LiveTutorialResources.WhisperSerifVoice", "|||||" },
+		{ "LiveTutorialResources.DescriptionSprites", "3" },
+		{ "LiveTutorialResources.Descriptions", "ボスはアタックボタンで音撃をあてて、HPをへらそう。|赤いパネルにはボスのこうげきが来るよ。よこにはじいてよけよう。|ゲージがたまったらアピール技でいっきにたおそう！" },
+		{ "LiveTutorialResources.DescriptionVoice", "||" },
+		{ "LiveTutorialResources.DescriptionWhisperFace", "3" },
 		{ "AtkButtonController.Marks", "4 Image" },
 		{ "AtkButtonController.AffinityMarks", "4" },
 		{ "AtkButtonController.MarkAnims", "4" },
@@ -536,9 +555,14 @@ public static class Program
 		{
 			return null;
 		}
-		if (field.FieldType == typeof(List<int>))
+		if (field.FieldType == typeof(List<int>) || field.FieldType == typeof(int[]))
 		{
-			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
+			int[] numbers = Array.ConvertAll(given.Split(' '), int.Parse);
+			return field.FieldType.IsArray ? (object)numbers : new List<int>(numbers);
+		}
+		if (field.FieldType == typeof(string[]))
+		{
+			return given.Split('|');
 		}
 		string[] words = given.Split(' ');
 		if (given.StartsWith("="))
