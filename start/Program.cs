@@ -417,6 +417,7 @@ public static class Program
 		{ "OptionDialogView.TimingCounters", "2" },
 		{ "OptionDialogView.CounterSprites", "10" },
 		{ "TimingDialogController.CounterSprites", "10" },
+		{ "DialogMissionGetMusicScore.MusicDifficultyImageList", "3" },
 		{ "TimingController.SpriteRedRings", "1" },
 		{ "TimingController.SpriteScores", "4" },
 		{ "TimingController.SpriteTapButton", "2" },
