@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -54,8 +55,10 @@ public static class Program
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// (the object starts inactive), "self" (the component of that type on the same object), "apart" (a component on
+	/// an object of its own at the scene's root, which stays shown when this one is hidden), a number (that many
+	/// entries in a list or array, each a child named after the field and its index, then the class names added to
+	/// each) or class names (the components on a GameObject, or on the object of a component field).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -66,6 +69,91 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HeaderStatus.TitleObjects", "3" },
+		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "ArtistYoukaiCatalogController.CommonUIController", "apart" },
+		{ "ArtistYoukaiCatalogController.InformationController", "apart" },
+		{ "ArtistYoukaiCatalogController.SortKeyIconList", "7" },
+		{ "ArtistYoukaiCatalogController.SortByIconList", "14" },
+		{ "ArtistYoukaiCatalogView.LevelCounters", "3" },
+		{ "ArtistYoukaiCatalogView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiCatalogView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiCatalogView.HpCounters", "4" },
+		{ "ArtistYoukaiCatalogView.YoukaiTotalCounters", "3" },
+		{ "ArtistYoukaiCatalogView.CounterSprites", "10" },
+		{ "ArtistYoukaiCatalogView.DetailButton", "Button UIButtonClickSound" },
+		{ "ArtistYoukaiCatalogUIListController.IconList", "15" },
+		{ "ArtistYoukaiSortController.SortKeyButtonMasks", "7" },
+		{ "ArtistYoukaiSortController.SortByButtonMasks", "2" },
+		{ "ArtistYoukaiFilterController.FilterAttributeIconMasks", "3" },
+		{ "ArtistYoukaiFilterController.FilterInstrumentIconMasks", "7" },
+		{ "ItemCatalogController.DecisionButton", "Button UIButtonClickMotion" },
+		{ "ItemCatalogController.ItemListPosList", "8" },
+		{ "ItemCatalogExpView.MaxLevelNumberList", "2" },
+		{ "ItemCatalogExpView.ParamterCountList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountBaseList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountList", "6" },
+		{ "ItemCatalogExpView.StockExpBallCountTextList", "4" },
+		{ "ItemCatalogExpView.SelectedExpBallCountTextList", "4" },
+		{ "ItemCatalogExpController.PlusButtonList", "4" },
+		{ "ItemCatalogExpController.MinusButtonList", "4" },
+		{ "ItemCatalogExpController.SelectAllButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.SelectAllButtonTextImageList", "4" },
+		{ "ItemCatalogExpController.ResetButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.ResetButtonTextImageList", "4" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemCountList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemNameTextList", "2" },
+		{ "ItemCatalogSkillUpUIController.AppealSkillDescriptionText", "2" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostObjcts", "5" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostAnimators", "5" },
+		{ "ItemCatalogSkillUpUIController.AfterCostObjects", "5" },
+		{ "ItemCatalogSkillUpUIController.LevelUpObjcts", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUIPanel", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUiPanelAnimators", "2" },
+		{ "ItemCatalogSkillUpUIController.UseButtonList", "2 UIButtonClickMotion UIButtonClickSound" },
+		{ "DialogItemCatalogWindowController.MessagePanelList", "3" },
+		{ "DialogItemCatalogWindowView.DialogMessageTextList", "3" },
+		{ "MedalYoukaiCatalogView.TribeImages", "9" },
+		{ "MedalYoukaiCatalogView.RankImages", "6" },
+		{ "MedalYoukaiCatalogUIListController.IconList", "12" },
+		{ "MedalYoukaiCardTapEvent.MedalYoukaiView", "self" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.SelectMask", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.NewObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalNoSprites", "12" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOffButtonObjects", "9" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOnButtonObjects", "9" },
+		{ "ArtistYoukaiInformationView.LevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.MaxLevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiInformationView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiInformationView.HpCounters", "4" },
+		{ "ArtistYoukaiInformationView.AgilityCounters", "4" },
+		{ "ArtistYoukaiInformationView.DefenceCounters", "4" },
+		{ "ArtistYoukaiInformationView.CounterSprites", "10" },
+		{ "ArtistYoukaiInformationView.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiInformationView.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiInformationView.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiInformationView.WazaSouls", "5" },
+		{ "ArtistYoukaiInformationView.InstrumentSelectButtonControllers", "4" },
+		{ "ArtistYoukaiCardTapEvent.ArtistCard", "self" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -147,26 +235,44 @@ public static class Program
 	{
 		string given;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden" && field.FieldType != typeof(GameObject))
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		if (given == "hidden")
+		{
+			// made hidden (a prefab's; a scene's hidden objects are hidden once the scene is made)
+			GameObject hidden = NewChild(component, field.Name);
+			hidden.SetActive(false);
+			return hidden;
+		}
+		if (given == "self")
+		{
+			return component.GetComponent(field.FieldType);
+		}
+		if (given == "apart")
+		{
+			return EngineHost.CreateSceneObject(field.FieldType);
+		}
+		string[] words = given.Split(' ');
+		if (!int.TryParse(words[0], out count))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
-			return made;
+			AddComponents(made, words);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
+			GameObject child = element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) ? NewChild(component, field.Name + i) : null;
 			object entry = child;
-			if (element == typeof(Transform))
+			if (child == null)
+			{
+				// art (a sprite...): the engine's blank placeholder under that name
+				entry = Resources.Load(field.Name + i, element);
+			}
+			else if (element == typeof(Transform))
 			{
 				entry = child.transform;
 			}
@@ -174,6 +280,10 @@ public static class Program
 			{
 				entry = child.AddComponent(element);
 				EngineHost.FillSerializedFields((Component)entry);
+			}
+			if (child != null)
+			{
+				AddComponents(child, words.Skip(1));
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -187,6 +297,14 @@ public static class Program
 		return list;
 	}
 
+	private static void AddComponents(GameObject made, IEnumerable<string> names)
+	{
+		foreach (string name in names)
+		{
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
+		}
+	}
+
 	private static GameObject NewChild(Component parent, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -194,8 +312,8 @@ public static class Program
 		return child;
 	}
 
-	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// <summary>Does what the button wired to "Class.Method [argument]" (or "Class[n].Method [argument]") does; false
+	/// while no active component of that class is there to take it.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -204,13 +322,16 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		// "Class[n]" is the n-th active one of a list's entries (from 0, in the order they were made)
+		string[] className = words[0].Substring(0, dot).Split('[', ']');
+		int skip = className.Length > 1 ? int.Parse(className[1]) : 0;
+		Type type = FindType(className[0]);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled)
+			if (behaviour != null && behaviour.isActiveAndEnabled && skip-- == 0)
 			{
 				target = behaviour;
 				break;

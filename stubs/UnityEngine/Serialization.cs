@@ -200,8 +200,9 @@ namespace UnityEngine
 					continue;
 				}
 				object current = f.GetValue(c);
-				// an empty array or list (a field initializer's) is still asked about: a scene file sets its entries
-				bool emptyList = current is ICollection collection && collection.Count == 0;
+				// an empty array or list, or one of nulls (a field initializer's), is still asked about: a scene file
+				// sets its entries
+				bool emptyList = current is ICollection collection && collection.Cast<object>().All(e => e == null);
 				if (!emptyList && (current is Object o ? !Object.IsNull(o) : current != null))
 				{
 					continue;
