@@ -58,7 +58,7 @@ public static class Program
 	/// (the object starts inactive), "self" (the component of that type on the same object), "apart" (a component on
 	/// an object of its own at the scene's root, which stays shown when this one is hidden), a number (that many
 	/// entries in a list or array, each a child named after the field and its index, then the class names added to
-	/// each) or class names (the components on a GameObject, or on the object of a component field).</summary>
+	/// each) or class names (the components on a GameObject, or on a component field's object).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -69,6 +69,8 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "HeaderStatus.TitleObjects", "3" },
 		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
@@ -259,7 +261,7 @@ public static class Program
 		{
 			GameObject made = NewChild(component, field.Name);
 			AddComponents(made, words);
-			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : made;
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -312,8 +314,10 @@ public static class Program
 		return child;
 	}
 
-	/// <summary>Does what the button wired to "Class.Method [argument]" (or "Class[n].Method [argument]") does; false
-	/// while no active component of that class is there to take it.</summary>
+	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method"; the n-th active one of a list's entries (from 0, in the order they were made) is
+	/// "Class[n].Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -322,10 +326,11 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		// "Class[n]" is the n-th active one of a list's entries (from 0, in the order they were made)
-		string[] className = words[0].Substring(0, dot).Split('[', ']');
-		int skip = className.Length > 1 ? int.Parse(className[1]) : 0;
-		Type type = FindType(className[0]);
+		string className = words[0].Substring(0, dot);
+		int fieldDot = className.IndexOf('.');
+		string[] classIndex = (fieldDot > 0 ? className.Substring(0, fieldDot) : className).Split('[', ']');
+		int skip = classIndex.Length > 1 ? int.Parse(classIndex[1]) : 0;
+		Type type = FindType(classIndex[0]);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -340,6 +345,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
