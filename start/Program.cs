@@ -56,7 +56,8 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), "self" (the component of that type on the same object), "apart" (a component on
-	/// an object of its own at the scene's root, which stays shown when this one is hidden), a number (that many
+	/// an object of its own at the scene's root, which stays shown when this one is hidden), "=path" (what the owner's
+	/// members on that path hold, e.g. the content of its scroll view's snap controller), a number (that many
 	/// entries in a list or array, each a child named after the field and its index, then the class names added to
 	/// each) or class names (the components on a GameObject, or on a component field's object).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
@@ -75,6 +76,7 @@ public static class Program
 		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
 		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "ArtistYoukaiCatalogController.ScrollContent", "=PageControlBase.ScrollRectSnapController.m_ScrollContent" },
 		{ "ArtistYoukaiCatalogController.CommonUIController", "apart" },
 		{ "ArtistYoukaiCatalogController.InformationController", "apart" },
 		{ "ArtistYoukaiCatalogController.SortKeyIconList", "7" },
@@ -121,6 +123,7 @@ public static class Program
 		{ "ItemCatalogSkillUpUIController.UseButtonList", "2 UIButtonClickMotion UIButtonClickSound" },
 		{ "DialogItemCatalogWindowController.MessagePanelList", "3" },
 		{ "DialogItemCatalogWindowView.DialogMessageTextList", "3" },
+		{ "MedalYoukaiCatalogController.ScrollContent", "=ScrollRectSnapController.m_ScrollContent" },
 		{ "MedalYoukaiCatalogView.TribeImages", "9" },
 		{ "MedalYoukaiCatalogView.RankImages", "6" },
 		{ "MedalYoukaiCatalogUIListController.IconList", "12" },
@@ -255,6 +258,23 @@ public static class Program
 		if (given == "apart")
 		{
 			return EngineHost.CreateSceneObject(field.FieldType);
+		}
+		if (given.StartsWith("="))
+		{
+			// what the owner's members on that path hold; one not filled yet is made first, as the plainest filling would
+			object found = component;
+			foreach (string name in given.Substring(1).Split('.'))
+			{
+				FieldInfo member = found.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				if (member.GetValue(found) == null)
+				{
+					GameObject made = NewChild((Component)found, name);
+					AddComponents(made, new[] { member.FieldType.Name });
+					member.SetValue(found, made.GetComponent(member.FieldType));
+				}
+				found = member.GetValue(found);
+			}
+			return found;
 		}
 		string[] words = given.Split(' ');
 		if (!int.TryParse(words[0], out count))

@@ -19,8 +19,10 @@ public static class TestGame
 		save = save ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(save);
 		EngineHost.Configure(null, save);
-		// the atlas sprite table is static too, while a new AtlasDataManager starts with nothing loaded
+		// the atlas and image sprite tables are static too, while a new AtlasDataManager or ImageDataManager starts with
+		// nothing loaded
 		((IDictionary)typeof(AtlasDataManager).GetField("AtlasSpriteTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((IDictionary)typeof(ImageDataManager).GetField("ImageSpriteTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		return save;
 	}
 

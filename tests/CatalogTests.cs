@@ -1,0 +1,192 @@
+// The catalogs reached from Home's header menu: the artist youkai catalog (cards, sort, filter, a youkai's detail),
+// the item catalog's reinforcing (EXP, rhythm skill and appeal items, kept across a start, and the code's refusals),
+// and the medal catalog (pages from the save's album sections, the page jump, a medal's youkai info).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class CatalogTests
+{
+	/// <summary>The taps from choosing the item row (its index in the list) to the EXP or skill up panel of the first
+	/// card shown.</summary>
+	private static string[] UseItemOnFirstCard(int row)
+	{
+		return new[] { "ItemCatalogItemUIController[" + row + "].OnClick", "ItemCatalogController.OnClickDecision", "ArtistYoukaiCardTapEvent.OnTapYoukaiCard", "ItemCatalogController.OnClickDecision" };
+	}
+
+	private static T Field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+	}
+
+	private static string NewPlayerAtHome()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		return save;
+	}
+
+	/// <summary>Opens the scene from Home as the header menu's entry does.</summary>
+	private static void Open(GameSceneName scene, SceneDeliveryData delivery)
+	{
+		GameSceneManager.Instance.ChangeScene(scene, delivery, false, true, true, false, false);
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>Opens the item catalog and reads its one-time explanation.</summary>
+	private static void OpenItemCatalog()
+	{
+		Open(GameSceneName.ArtistYoukaiCatalog, new ArtistYoukaiCatalogDelivery { DeliverySceneType = ArtistYoukaiCatalogDelivery.SceneType.ItemCatalog });
+		TestGame.Taps("ScenarioScriptController.OnClick");
+	}
+
+	/// <summary>The youkai of the cards shown, in their order.</summary>
+	private static List<UserYoukai> CardsShown()
+	{
+		List<UserYoukai> shown = new List<UserYoukai>();
+		foreach (GameObject card in Field<List<GameObject>>(Object.FindObjectOfType<ArtistYoukaiCatalogController>(), "ArtistCardList"))
+		{
+			if (card.activeSelf)
+			{
+				shown.Add(card.GetComponent<ArtistYoukaiCardController>().GetUserYoukaiData());
+			}
+		}
+		return shown;
+	}
+
+	private static UserYoukai SavedYoukai(int id)
+	{
+		return UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList, GameDataManager.SaveType.Number1).Find(youkai => youkai.id == id);
+	}
+
+	private static int SavedItemCount(int itemId)
+	{
+		UserItem item = UserSaveData.GetUserItemList(UserSaveData.SaveNumber.UserItemList, GameDataManager.SaveType.Number1).Find(saved => saved.item_id == itemId);
+		return item == null ? 0 : item.item_count;
+	}
+
+	[Fact]
+	public void ArtistCatalogShowsTheYoukaiSortsFiltersAndOpensADetail()
+	{
+		NewPlayerAtHome();
+		Open(GameSceneName.ArtistYoukaiCatalog, new ArtistYoukaiCatalogDelivery());
+		List<UserYoukai> shown = CardsShown();
+		Assert.Equal(Singleton<UserDataManager>.Instance.GetUserYoukaiList().Count, shown.Count);
+
+		TestGame.Taps("ArtistYoukaiCatalogController.OnSort", "ArtistYoukaiSortController.OnSortByHP", "ArtistYoukaiSortController.OnAscending", "ArtistYoukaiSortController.OnSetSort");
+		List<int> hps = CardsShown().ConvertAll(youkai => youkai.hp);
+		List<int> ascending = new List<int>(hps);
+		ascending.Sort();
+		Assert.Equal(ascending, hps);
+
+		// the first attribute filtered out
+		TestGame.Taps("ArtistYoukaiCatalogController.OnFilter", "ArtistYoukaiFilterController.SetAttribute 0", "ArtistYoukaiFilterController.SetFilter");
+		shown = CardsShown();
+		Assert.NotEmpty(shown);
+		Assert.DoesNotContain(shown, youkai => YoukaiDatabase.GetDataFromID(youkai.youkai_id).YoukaiAttribute() == 1);
+
+		// the first card shown is selected: its detail opens and the back button closes it
+		TestGame.Taps("ArtistYoukaiCatalogController.OnTapDetail");
+		Assert.Same(shown[0], Object.FindObjectOfType<ArtistYoukaiInformationView>().CurrentUserYoukai);
+		Assert.Null(Object.FindObjectOfType<ArtistYoukaiCatalogController>());
+		TestGame.Taps("SceneCommonUIController.OnBackButton");
+		Assert.NotNull(Object.FindObjectOfType<ArtistYoukaiCatalogController>());
+	}
+
+	[Fact]
+	public void ExpItemsRaiseTheYoukaiAndTheSaveKeepsItAfterASecondStart()
+	{
+		string save = NewPlayerAtHome();
+		OpenItemCatalog();
+		TestGame.Taps(UseItemOnFirstCard(1));
+		int youkaiId = Object.FindObjectOfType<ItemCatalogExpController>().CurrentYoukai.id;
+		// one EXP ball S (100), previewed, then used: level 2 needs 100
+		Assert.True(Program.Tap("ItemCatalogExpController.OnTapPlusButton 0"));
+		Program.Tap("ItemCatalogExpController.OnPointerUp");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<ItemCatalogExpController>().PredictionYoukai.level == 2, Program.SettleFrames));
+		TestGame.Taps("ItemCatalogExpController.OnClickDecision");
+		EngineHost.RunFrames(Program.SettleFrames);
+
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		Assert.Equal(2, SavedYoukai(youkaiId).level);
+		Assert.Equal(100, SavedYoukai(youkaiId).exp);
+		Assert.Equal(9, SavedItemCount(3002));
+	}
+
+	[Fact]
+	public void RhythmSkillAndAppealItemsRaiseTheirLevels()
+	{
+		string save = NewPlayerAtHome();
+		OpenItemCatalog();
+		TestGame.Taps(UseItemOnFirstCard(5));
+		TestGame.Taps("ItemCatalogSkillUpUIController.OnClickDecision 0", "SceneCommonUIController.OnBackButton", "SceneCommonUIController.OnBackButton");
+		TestGame.Taps(UseItemOnFirstCard(6));
+		int youkaiId = Object.FindObjectOfType<ItemCatalogController>().GetCurrentSelectedYoukai().id;
+		TestGame.Taps("ItemCatalogSkillUpUIController.OnClickDecision 1");
+		EngineHost.RunFrames(Program.SettleFrames);
+
+		EngineHost.Configure(null, save);
+		Assert.Equal(2, SavedYoukai(youkaiId).skill_level);
+		Assert.Equal(2, SavedYoukai(youkaiId).appeal_level);
+		Assert.Equal(1, SavedItemCount(4001));
+		Assert.Equal(1, SavedItemCount(5001));
+	}
+
+	[Fact]
+	public void ExpBallsStopAtTheStockAndAtTheMaximumLevel()
+	{
+		string save = NewPlayerAtHome();
+		Singleton<UserDataManager>.Instance.UpdateUserItem(new UserItem(3005, 2));
+		OpenItemCatalog();
+		TestGame.Taps(UseItemOnFirstCard(1));
+		ItemCatalogExpController exp = Object.FindObjectOfType<ItemCatalogExpController>();
+		int youkaiId = exp.CurrentYoukai.id;
+		// held down, the S balls are added one a frame up to the ten owned
+		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 0", "ItemCatalogExpController.OnPointerUp");
+		Assert.Equal(10, Field<int[]>(exp, "SelectedExpBallCounts")[0]);
+		// the second EX ball passes the maximum level: the preview reports the limit and no ball can be added
+		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "ItemCatalogExpController.OnPointerUp", "ItemCatalogExpController.OnTapPlusButton 1", "ItemCatalogExpController.OnPointerUp");
+		Assert.Equal(new[] { 10, 0, 0, 2 }, Field<int[]>(exp, "SelectedExpBallCounts"));
+		TestGame.Taps("ItemCatalogExpController.OnClickDecision", "DialogGetNewInstrumentView.OnPushYesButton", "DialogItemCatalogWindowView.OnYesPressed");
+		EngineHost.RunFrames(Program.SettleFrames);
+
+		// the youkai at its maximum level is no longer offered for EXP balls
+		Assert.Equal(YoukaiParameterDatabase.GetLevelMax(SavedYoukai(youkaiId).youkai_id), Singleton<UserDataManager>.Instance.GetUserYoukai(youkaiId).level);
+		Assert.DoesNotContain(CardsShown(), youkai => youkai.id == youkaiId);
+		EngineHost.Configure(null, save);
+		Assert.Equal(YoukaiParameterDatabase.GetLevelMax(SavedYoukai(youkaiId).youkai_id), SavedYoukai(youkaiId).level);
+		Assert.Equal(0, SavedItemCount(3002));
+		Assert.Equal(0, SavedItemCount(3005));
+		Assert.Equal(3, SavedItemCount(3003));
+	}
+
+	[Fact]
+	public void MedalCatalogPagesTheAlbumJumpsToATribeAndShowsAMedalsInfo()
+	{
+		NewPlayerAtHome();
+		// the first medal of the album owned (a new player has none): it is selected when the catalog opens
+		MasterData.Medal first = Database<MasterData.Medal>.Get(Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList()[0].medal_id);
+		Singleton<UserDataManager>.Instance.UpdateUserMedal(new UserMedal { id = 1, medal_id = first.Id() });
+		Open(GameSceneName.MedalYoukaiCatalog, new SceneDeliveryData());
+		MedalYoukaiCatalogController catalog = Object.FindObjectOfType<MedalYoukaiCatalogController>();
+		TestGame.Taps("MedalYoukaiCatalogView.OnYoukaiInfoDialog");
+		Assert.Equal(first.Description(), Field<UnityEngine.UI.Text>(Object.FindObjectOfType<MedalYoukaiCatalogYoukaiInfoController>(), "MedalInfoText").text);
+		TestGame.Taps("MedalYoukaiCatalogYoukaiInfoController.OnCloseDialog");
+		Assert.Equal((Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList().Count + 11) / 12, Field<List<GameObject>>(catalog, "BaseList").Count);
+
+		// the next page's arrow, then the page jump: the boss tribe's first medal is on the last page; a tribe with no
+		// medal stays where it is
+		cScrollRectSnapController pages = Field<cScrollRectSnapController>(catalog, "ScrollRectSnapController");
+		TestGame.Taps("cScrollRectSnapController.OnNextBannerButtonClick");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Equal(1, pages.currentBannerIndex);
+		TestGame.Taps("MedalYoukaiCatalogController.OnPageJump", "MedalYoukaiCatalogPageJumpController.OnTribe " + (int)MedalYoukaiTribe.Boss, "MedalYoukaiCatalogPageJumpController.OnDecision");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Equal(Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
+		TestGame.Taps("MedalYoukaiCatalogController.OnPageJump", "MedalYoukaiCatalogPageJumpController.OnTribe " + (int)MedalYoukaiTribe.Isamashi, "MedalYoukaiCatalogPageJumpController.OnDecision");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Equal(Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
+	}
+}
