@@ -72,8 +72,16 @@ public static class Program
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "TitleSaveDataController.DeleteButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "TitleSaveDataListController.ListItems", "3 TitleSaveDataListItemUIView" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIController Level5IDLinkListItemUIView" },
+		{ "Level5IDLinkListItemUIView.SaveDataOnList", "3" },
+		{ "Level5IDLinkListItemUIView.SaveDataOffList", "3" },
+		{ "Level5IDLinkListItemUIView.NameList", "3" },
+		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
+		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
 		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
@@ -543,7 +551,8 @@ public static class Program
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
 	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method", or through its place among
-	/// the active ones (from 0, in the order they were made), "Class[n].Method".</summary>
+	/// the active ones (from 0, in the order they were made), "Class[n].Method". Of several windows, the one opened
+	/// last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -568,10 +577,11 @@ public static class Program
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName) && skip-- == 0)
+			// the window opened last is on top: the newest root object holding one, and the first one on it
+			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
+				&& (classIndex.Length > 1 ? skip-- == 0 : target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
-				break;
 			}
 		}
 		if (target == null)
@@ -594,6 +604,11 @@ public static class Program
 					method = candidate;
 					break;
 				}
+				// an argument to a handler that takes none is what the player types on the keyboard it opens
+				if (candidate.Name == methodName && candidate.GetParameters().Length == 0)
+				{
+					method = candidate;
+				}
 			}
 		}
 		if (method == null)
@@ -615,6 +630,7 @@ public static class Program
 			}
 		}
 		Debug.Log("Start: tap " + line);
+		EngineHost.KeyboardInput = parameters.Length == 0 && words.Length > 1 ? words[1] : null;
 		try
 		{
 			method.Invoke(target, arguments);
@@ -624,6 +640,7 @@ public static class Program
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
 		}
+		EngineHost.KeyboardInput = null;
 		return true;
 	}
 
