@@ -1,11 +1,11 @@
 // The start program: it plays the part of the Unity player around the game's scripts and no more. It points the
 // engine stand-in's folders at the repo's Assets/ and at the save folder, answers each scene load by creating the
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
-// scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
-// until the game quits.
+// scene files would give their serialized fields beyond the engine's plainest filling, loads Title (or the scene its
+// argument names, as the Unity editor plays one) and runs frames until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
-// start with the frames the player waits after the tap before.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another;
+// "KeyCode.Name [frames]" holds that key. A line may start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -48,6 +48,14 @@ public static class Program
 		{ "ModelViewerApk", typeof(ModelViewerApk) },
 		{ "ScriptViewer", typeof(ScriptViewer) },
 		{ "MusicImpactViewer", typeof(SceneMusicImpactViewer) },
+		{ "MusicDataEditor", typeof(SceneMusicDataEditor) },
+		{ "ScriptViewer_base", typeof(ScriptViewer_base) },
+		{ "TestResult", typeof(TestResult) },
+		{ "ModelViewer", typeof(ModelViewer) },
+		{ "Adx2ManagerTest", typeof(Adx2ManagerTest) },
+		{ "AssetBundleTest", typeof(AssetBundleTest) },
+		{ "testStageAudYoukai", typeof(testStageAudYoukai) },
+		{ "ArtistCardEditor", typeof(ArtistCardEditorController) },
 	};
 
 	/// <summary>Scene name → the managers with serialized references that its scene file would hold and no code
@@ -55,6 +63,15 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
 	{
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "TestResult", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "ScriptViewer_base", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+	};
+
+	/// <summary>Scene name → the objects its scene file holds that the code finds by name and no field names, each
+	/// "Name [Class ...]": a root object of that name with those components; made before the root controller.</summary>
+	public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+	{
+		{ "MusicDataEditor", new[] { "Canvas TapButtonInfo", "00_Easy", "10_Normal", "20_Hard" } },
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
@@ -63,9 +80,10 @@ public static class Program
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), a number field's value, "self" (the component of that type on the same object) or "apart" (a
-	/// component on an object of its own at the scene's root, which stays shown when this one is hidden). "hidden" also
-	/// serves a prefab's objects. "Prefab/Class.field" is what that prefab file gives, before the plain key.</summary>
+	/// numbers), the value of a plain field (a number, a text, an enum by name), "self" (the component of that type on
+	/// the same object) or "apart" (a component on an object of its own at the scene's root, which stays shown when this
+	/// one is hidden). "hidden" also serves a prefab's objects. "Prefab/Class.field" is what that prefab file gives,
+	/// before the plain key. A root controller's class alone → the components beside it on its object.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -322,6 +340,15 @@ public static class Program
 		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
 		{ "TimingController.TapEffect", "TapEffectController Image" },
 		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
+		{ "SceneMusicDataEditor.m_bgmNumber", "UTA_002" },
+		{ "TapButtonInfo.tapImage", "32" },
+		{ "TapButtonInfo.tapOn", "32" },
+		{ "TapButtonInfo.tapOff", "32" },
+		{ "testStageAudYoukai", "Rigidbody" },
+		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " StageCollisionAttackInfo" },
+		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
+		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -331,14 +358,15 @@ public static class Program
 	/// <summary>Frames the game runs on after the input has ended and the last tap was taken.</summary>
 	public const int SettleFrames = 1200;
 
-	/// <summary>Points the engine at the folders, hooks the scene table and loads Title.</summary>
-	public static void Boot(string assetsPath, string savePath)
+	/// <summary>Points the engine at the folders, hooks the scene table and loads Title (or the named scene, as the
+	/// Unity editor plays a scene the game never loads).</summary>
+	public static void Boot(string assetsPath, string savePath, string sceneName = null)
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
-		SceneManager.LoadScene(GameSceneName.Title.ToString());
+		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
 	}
 
 	/// <summary>The current scene's root controller, until it reports itself ready.</summary>
@@ -363,15 +391,29 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					SetSceneObjects(EngineHost.CreateSceneObject(manager));
+					ApplySceneFields(EngineHost.CreateSceneObject(manager));
 				}
+			}
+		}
+		string[] objects;
+		if (SceneObjects.TryGetValue(scene.name, out objects))
+		{
+			foreach (string given in objects)
+			{
+				string[] words = given.Split(new[] { ' ' }, 2);
+				AddComponents(new GameObject(words[0]), words.Length > 1 ? words[1] : null);
 			}
 		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			SetSceneObjects(root);
+			string beside;
+			if (SceneFields.TryGetValue(controller.Name, out beside))
+			{
+				AddComponents(root.gameObject, beside);
+			}
+			ApplySceneFields(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -380,8 +422,8 @@ public static class Program
 		}
 	}
 
-	/// <summary>Hides the objects that start hidden and sets the numbers the scene file gives.</summary>
-	private static void SetSceneObjects(Component root)
+	/// <summary>Hides the objects that start hidden and sets the plain values the scene file gives.</summary>
+	private static void ApplySceneFields(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -390,18 +432,34 @@ public static class Program
 				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 				{
 					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					if (!SceneFields.TryGetValue(type.Name + "." + field.Name, out given))
+					{
+						continue;
+					}
+					if (given == "hidden")
 					{
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
 					}
-					else if (given != null && field.FieldType.IsPrimitive)
+					else if (given != null && IsPlainValue(field.FieldType))
 					{
-						field.SetValue(component, Convert.ChangeType(given, field.FieldType, CultureInfo.InvariantCulture));
+						field.SetValue(component, ParseValue(field.FieldType, given));
 					}
 				}
 			}
 		}
+	}
+
+	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
+	private static object ParseValue(Type type, string text)
+	{
+		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
+	private static bool IsPlainValue(Type type)
+	{
+		return type.IsPrimitive || type.IsEnum || type == typeof(string);
 	}
 
 	private static object FillSceneField(Component component, FieldInfo field)
@@ -409,7 +467,7 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" && field.FieldType != typeof(GameObject))
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" && field.FieldType != typeof(GameObject) || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
@@ -449,7 +507,7 @@ public static class Program
 		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			AddSceneComponents(made, words, 0);
+			AddComponents(made, given);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		// class names for a list of objects: one entry for each, a child carrying that component
@@ -467,7 +525,7 @@ public static class Program
 			else
 			{
 				GameObject child = NewChild(component, field.Name + i);
-				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0);
+				AddComponents(child, numbered ? given.Substring(words[0].Length) : words[i]);
 				entry = child;
 				if (element == typeof(Transform))
 				{
@@ -532,13 +590,15 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>Adds the components named from words[first] on, their references filled.</summary>
-	private static void AddSceneComponents(GameObject made, string[] words, int first)
+	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
+	/// scene gives it.</summary>
+	private static GameObject AddComponents(GameObject made, string classNames)
 	{
-		for (int i = first; i < words.Length; i++)
+		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
-			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
+		return made;
 	}
 
 	private static GameObject NewChild(Component parent, string name)
@@ -568,11 +628,18 @@ public static class Program
 			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
 		}
 		string className = words[0].Substring(slash + 1, dot - slash - 1);
+		string methodName = words[0].Substring(dot + 1);
+		if (className == "KeyCode")
+		{
+			// a key the player holds for one frame, or for the given number of frames
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), methodName), words.Length > 1 ? int.Parse(words[1]) : 1);
+			Debug.Log("Start: key " + line);
+			return true;
+		}
 		int fieldDot = className.IndexOf('.');
 		string[] classIndex = (fieldDot > 0 ? className.Substring(0, fieldDot) : className).Split('[', ']');
 		int skip = classIndex.Length > 1 ? int.Parse(classIndex[1]) : 0;
 		Type type = FindType(classIndex[0]);
-		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
@@ -619,10 +686,9 @@ public static class Program
 		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
 		{
-			Type parameterType = parameters[i].ParameterType;
 			if (i == 0 && words.Length > 1)
 			{
-				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1]) : Convert.ChangeType(words[1], parameterType);
+				arguments[i] = ParseValue(parameters[i].ParameterType, words[1]);
 			}
 			else
 			{
@@ -686,7 +752,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Boot(null, null);
+		Boot(null, null, args.Length > 0 ? args[0] : null);
 		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
 		bool inputEnded = false;
 		Thread reader = new Thread(() =>
