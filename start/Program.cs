@@ -77,6 +77,11 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HomeController.DebugStagePanel", "hidden" },
+		{ "HomeController.DebugLevelPanel", "hidden" },
+		{ "HomeController.DebugYokaiMedalSelectionPanel", "hidden" },
+		{ "HomeController.DebugMusicResultSelectionPanel", "hidden" },
+		{ "HomeController.ClearTimes", "3" },
 		// each area's map shows its own area's stages of these, one icon, road and effect a stage
 		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
 		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
@@ -127,6 +132,11 @@ public static class Program
 		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
 		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "TestMenu.SelectCharaName", "5" },
+		{ "TestMenu.TextButtonMusic", "3" },
+		{ "ModelViewerApk.Mode", "2" },
+		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
+		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
@@ -436,11 +446,18 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>Adds the components named from words[first] on, their references filled.</summary>
+	/// <summary>Adds the components named from words[first] on, their references filled, and the children named
+	/// "/Name".</summary>
 	private static void AddSceneComponents(GameObject made, string[] words, int first)
 	{
 		for (int i = first; i < words.Length; i++)
 		{
+			if (words[i].StartsWith("/"))
+			{
+				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
+				NewChild(made.transform, words[i].Substring(1));
+				continue;
+			}
 			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
 		}
 	}
@@ -516,7 +533,10 @@ public static class Program
 			Type parameterType = parameters[i].ParameterType;
 			if (i == 0 && words.Length > 1)
 			{
-				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1]) : Convert.ChangeType(words[1], parameterType);
+				// a component argument (a dropdown handing on itself) is named by its object
+				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1])
+					: typeof(Component).IsAssignableFrom(parameterType) ? GameObject.Find(words[1]).GetComponent(parameterType)
+					: Convert.ChangeType(words[1], parameterType);
 			}
 			else
 			{

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Resources and AssetBundle loading. Resources.Load reads
 // Assets/Resources/<path>.<ext>: text/bytes files as TextAsset, <path>.prefab as a prefab (its plainest view:
-// the class names of the root object's components, one a line, "/Name" an empty child, "# " lines are comments),
+// the class names of the root object's components, one a line, "/Name" a child with the components named after it,
+// "# " lines are comments),
 // images, sounds and animator controllers (.controller) as blank assets; missing art gives a blank placeholder
 // with that name, anything else missing gives null.
 // An AssetBundle is a plain folder (or a zip file) read the same way.
@@ -261,7 +262,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The prefab's template object: inactive, in no scene; components made from the listed class names,
-		/// and an empty child for each "/Name" line.</summary>
+		/// and a child for each "/Name [Class ...]" line, with those components.</summary>
 		internal static GameObject LoadPrefab(string file, string name)
 		{
 			if (s_Templates.TryGetValue(file, out GameObject template) && template)
@@ -282,8 +283,14 @@ namespace UnityEngine
 					}
 					if (line.StartsWith("/"))
 					{
-						// "/Name": an empty child object (a bone or anchor the code finds by name)
-						new GameObject(line.Substring(1)).transform.SetParent(template.transform, false);
+						// "/Name [Class ...]": a child object (a bone or anchor the code finds by name), with those components
+						string[] words = line.Substring(1).Split(' ');
+						GameObject child = new GameObject(words[0]);
+						child.transform.SetParent(template.transform, false);
+						for (int i = 1; i < words.Length; i++)
+						{
+							added.Add(child.AddComponent(FindComponentType(words[i])));
+						}
 						continue;
 					}
 					Type t = FindComponentType(line);

@@ -170,8 +170,9 @@ namespace UnityEngine
 	/// <summary>
 	/// Fills the serialized references left null on a component made for a scene or a prefab: a GameObject
 	/// gets a new child named after the field, a component a new child carrying it (filled likewise; where an
-	/// owner higher on the path has that type, that owner; none of its own type), an asset a blank placeholder,
-	/// an array or list an empty one. The resolver is asked first, for these and for arrays and lists left empty.
+	/// owner higher on the path or in the hierarchy has that type, that owner; none of its own type), an asset a blank placeholder,
+	/// an animation curve or a serializable object a new one (its fields filled likewise), an array or list an empty
+	/// one. The resolver is asked first, for these and for arrays and lists left empty or with empty slots only.
 	/// </summary>
 	internal static class SerializedFill
 	{
@@ -179,29 +180,32 @@ namespace UnityEngine
 
 		internal static void Fill(Component c)
 		{
-			Fill(c, new List<Component> { c });
+			Fill(c, c, new List<Component> { c }, 0);
 		}
 
-		private static void Fill(Component c, List<Component> path)
+		/// <summary>Fills the holder's fields: the component's own, or those of a serializable object it holds (at
+		/// that depth; Unity stops at 10).</summary>
+		private static void Fill(Component c, object holder, List<Component> path, int depth)
 		{
-			if (c is Animator animator && animator.runtimeAnimatorController == null)
+			if (holder is Animator animator && animator.runtimeAnimatorController == null)
 			{
 				// a scene's animator has its controller
 				animator.runtimeAnimatorController = (RuntimeAnimatorController)Assets.Placeholder(typeof(RuntimeAnimatorController), c.name);
 			}
-			if (path.Count > MaxDepth)
+			if (path.Count > MaxDepth || depth > 10)
 			{
 				return;
 			}
-			foreach (FieldInfo f in SerializedFields.AllFields(c.GetType()))
+			foreach (FieldInfo f in SerializedFields.AllFields(holder.GetType()))
 			{
 				if (SerializedFields.IsEngineType(f.DeclaringType) || !SerializedFields.IsSerialized(f))
 				{
 					continue;
 				}
-				object current = f.GetValue(c);
-				// an empty array or list (a field initializer's) is still asked about: a scene file sets its entries
-				bool emptyList = current is ICollection collection && collection.Count == 0;
+				object current = f.GetValue(holder);
+				// an empty array or list, or one of empty slots (a field initializer's), is still asked about: a scene
+				// file sets its entries
+				bool emptyList = current is ICollection collection && collection.Cast<object>().All(e => e == null);
 				if (!emptyList && (current is Object o ? !Object.IsNull(o) : current != null))
 				{
 					continue;
@@ -213,7 +217,7 @@ namespace UnityEngine
 					value = EngineHost.SerializedFieldResolver(c, f);
 					if (value != null && ft.IsInstanceOfType(value))
 					{
-						f.SetValue(c, value);
+						f.SetValue(holder, value);
 						continue;
 					}
 					value = null;
@@ -241,11 +245,13 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					// a view's reference to its owner (a component of that type higher on the path) is that owner
-					Component owner = path.FindLast(p => p != c && p.GetType() == concrete);
+					// a view's reference to its owner (a component of that type higher on the path, or above it in the
+					// hierarchy) is that owner
+					Component owner = path.FindLast(p => p != c && p.GetType() == concrete)
+						?? (c.transform.parent != null ? c.transform.parent.GetComponentsInParent(concrete, true).FirstOrDefault() : null);
 					if (owner != null)
 					{
-						f.SetValue(c, owner);
+						f.SetValue(holder, owner);
 						continue;
 					}
 					if (concrete == c.GetType())
@@ -274,7 +280,7 @@ namespace UnityEngine
 							continue;
 						}
 						path.Add(nc);
-						Fill(nc, path);
+						Fill(nc, nc, path, 0);
 						path.RemoveAt(path.Count - 1);
 						value = nc;
 					}
@@ -283,9 +289,20 @@ namespace UnityEngine
 				{
 					value = Assets.Placeholder(ft, f.Name);
 				}
+				else if (ft == typeof(AnimationCurve))
+				{
+					// Unity's serializer never leaves a curve or a serializable object null: one never edited is empty
+					value = new AnimationCurve();
+				}
+				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null
+					&& !typeof(Delegate).IsAssignableFrom(ft) && !(ft.Namespace ?? "").StartsWith("System", StringComparison.Ordinal))
+				{
+					value = Activator.CreateInstance(ft);
+					Fill(c, value, path, depth + 1);
+				}
 				if (value != null)
 				{
-					f.SetValue(c, value);
+					f.SetValue(holder, value);
 				}
 			}
 		}
