@@ -59,8 +59,8 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, or for art a
-	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// field and its index, with the class names that follow the number as the components on each, "/Name" among them
+	/// an empty child so named, or for art a blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
 	/// numbers) or a number field's value. "Prefab/Class.field" is what that prefab file gives, before the plain
