@@ -27,7 +27,9 @@ public class DebugTests
 	[Fact]
 	public void TestMenuStartsTheChosenLive()
 	{
-		Open<TestMenu>("OnClickTestMenu");
+		TestMenu menu = Open<TestMenu>("OnClickTestMenu");
+		// the character buttons show the names of Resources/Test/Chara_Data_List
+		Assert.All(Field<UnityEngine.UI.Text[]>(menu, "SelectCharaName"), name => Assert.NotEmpty(name.text));
 		// the song list one on (its second button: ゲラゲラおんど), hard, attack mode, a boss stage with the second boss,
 		// auto full combo
 		TestGame.Taps("TestMenu.PressMusicIndexChange 1", "TestMenu.pressButtonDifficulty", "TestMenu.pressButtonAttackMode",
