@@ -1,11 +1,11 @@
 // The start program: it plays the part of the Unity player around the game's scripts and no more. It points the
 // engine stand-in's folders at the repo's Assets/ and at the save folder, answers each scene load by creating the
 // scene's root controller (scene files are not written) and, for Title, the managers that scene holds, with what the
-// scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
-// until the game quits.
+// scene files would give their serialized fields beyond the engine's plainest filling, loads Title (or the scene its
+// argument names, as the Unity editor plays one) and runs frames until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
-// start with the frames the player waits after the tap before.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another;
+// "KeyCode.Name [frames]" holds that key. A line may start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -48,6 +48,14 @@ public static class Program
 		{ "ModelViewerApk", typeof(ModelViewerApk) },
 		{ "ScriptViewer", typeof(ScriptViewer) },
 		{ "MusicImpactViewer", typeof(SceneMusicImpactViewer) },
+		{ "MusicDataEditor", typeof(SceneMusicDataEditor) },
+		{ "ScriptViewer_base", typeof(ScriptViewer_base) },
+		{ "TestResult", typeof(TestResult) },
+		{ "ModelViewer", typeof(ModelViewer) },
+		{ "Adx2ManagerTest", typeof(Adx2ManagerTest) },
+		{ "AssetBundleTest", typeof(AssetBundleTest) },
+		{ "testStageAudYoukai", typeof(testStageAudYoukai) },
+		{ "ArtistCardEditor", typeof(ArtistCardEditorController) },
 	};
 
 	/// <summary>Scene name → the managers with serialized references that its scene file would hold and no code
@@ -55,16 +63,29 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> SceneManagers = new Dictionary<string, Type[]>
 	{
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "TestResult", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "ScriptViewer_base", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "LiveRhythm", new[] { typeof(HeaderManager) } },
+		{ "LiveBattle", new[] { typeof(HeaderManager) } },
+	};
+
+	/// <summary>Scene name → the objects its scene file holds that the code finds by name and no field names, each
+	/// "Name [Class ...]": a root object of that name with those components; made before the root controller.</summary>
+	public static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+	{
+		{ "MusicDataEditor", new[] { "Canvas TapButtonInfo", "00_Easy", "10_Normal", "20_Hard" } },
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, "/Name" among them
-	/// an empty child so named, or for art a blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers) or a number field's value. "Prefab/Class.field" is what that prefab file gives, before the plain
-	/// key.</summary>
+	/// numbers), "in Name" (the field's object under a child of that name) or the value of a plain field (a number,
+	/// a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root
+	/// controller's class alone → the components beside it on its object. "/Name" among class names: an empty child
+	/// so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -244,6 +265,87 @@ public static class Program
 		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
 		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
 		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "MusicGameBase.SpriteRedRings", "3" },
+		{ "MusicGameBase.SpriteBlueRings", "3" },
+		{ "MusicGameBase.SpriteAppearRings", "3" },
+		{ "MusicGameBase.SpriteLongRings", "4" },
+		{ "MusicGameBase.SpriteFlickRings", "3" },
+		{ "MusicGameBase.SpriteManyRings", "4" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController" },
+		{ "MusicGameBase.InstantiatedEffects", "5" },
+		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
+		{ "MusicGameBase.ImageTapBases", "95" },
+		{ "MusicGameBase.DrawButtonOmenControllers", "95" },
+		{ "MusicGameBase.ImageTapNumbers", "95" },
+		{ "MusicGameBase.ImageTapNumberTens", "95" },
+		{ "MusicGameBase.ImageTapNumberOnes", "95" },
+		{ "MusicGameBase.SpriteButtonNumbers", "10" },
+		{ "MusicGameBase.ImageTapButtonWazas", "10" },
+		{ "MusicGameBase.ImageManyTapEtcs", "10" },
+		{ "MusicGameBase.ImageManyTapCounts", "10" },
+		{ "MusicGameBase.SpriteManyNums", "10" },
+		{ "MusicGameBase.ImageFlickCircles", "10" },
+		{ "MusicGameBase.FlickNumberBases", "10" },
+		{ "MusicGameBase.SpriteFlickOns", "2" },
+		{ "MusicGameBase.SpriteFlickOffs", "2" },
+		{ "MusicGameBase.SpriteScores", "4" },
+		{ "MusicGameBase.SpriteMedalRanks", "5" },
+		{ "MusicGameBase.SkillInfoController", "5" },
+		{ "MusicGameBase.CharaAttributeSprites", "6" },
+		{ "MusicGameBase.CharaAttributeWakuSprites", "6" },
+		{ "MusicGameBase.CharaAttributeEyeSprites", "6" },
+		{ "MusicGameBase.ImageScoreSmalls", "7" },
+		{ "MusicGameBase.SpriteScoreNums", "10" },
+		{ "MusicGameBase.VerifyTexts", "3" },
+		{ "Live.TutorialHandPrefabs", "3" },
+		{ "TapEffectsManager.Controllers", "20" },
+		{ "TapScoreEffectsManager.Controllers", "20" },
+		{ "ScorePointOnceController.ImageScores", "7" },
+		{ "ScorePointOnceController.SpriteNums", "10" },
+		{ "ComboScorePlusEffect.ImageScores", "7" },
+		{ "ComboScorePlusEffect.SpriteNums", "10" },
+		{ "LongTapController.TapOff", "3" },
+		{ "LongTapController.TapOn", "3" },
+		{ "LongTapController.RingZone", "3" },
+		{ "ComboController.ImageCombos", "3" },
+		{ "ComboController.SpriteComboNums", "10" },
+		{ "ClearGaugeController.RankAnim", "5" },
+		{ "YoukiGaugeController.Gauges", "4" },
+		{ "YoukiGaugeController.ImageOns", "4" },
+		{ "YoukiGaugeController.ImageOnGreens", "4" },
+		{ "YoukiGaugeController.ImageFulls", "4" },
+		{ "LiveResultController.YoukaiControllers", "5" },
+		{ "LiveResultController.ExpControllers", "2" },
+		{ "LiveResultController.GpControllers", "2" },
+		{ "LiveResultController.PaperEffectList", "4" },
+		{ "LiveResultController.RewardItemPanel", "2" },
+		{ "LiveResultController.ItemControllerList", "10" },
+		{ "LiveResultController.ItemPanelPageIconBase", "2" },
+		{ "LiveResultController.ItemPanelPageIcon", "2" },
+		{ "LiveResultController.LiveRhythmResultPage1s", "2" },
+		{ "LiveResultController.LiveRhythmResultPage2s", "2" },
+		{ "LiveResultController.ScoreControllers", "2" },
+		{ "LiveResultController.ComboControllers", "2" },
+		{ "LiveResultController.CumulativeClearControllers", "2" },
+		{ "LiveResultController.LiveRhytymWinBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhytymLoseBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhythmClaerStampPanels", "2" },
+		{ "LiveResultController.ScoreAchieveStars", "5" },
+		{ "LiveResultController.ComboAchieveStars", "5" },
+		{ "LiveResultController.ClearAchieveStars", "5" },
+		{ "LiveResultController.TapResultControllers", "2" },
+		{ "LiveResultController.LiveBattleResultPage1s", "2" },
+		{ "LiveResultController.LiveBattleResultPage2s", "2" },
+		{ "LiveResultController.Achieve1PanelSlides", "2" },
+		{ "LiveResultController.Achieve2PanelSlides", "2" },
+		{ "LiveResultController.Achieve3PanelSlides", "2" },
+		{ "LiveResultController.ResultAchieveCountTextList", "6" },
+		{ "LiveResultController.AchieveStarMaskList", "6" },
+		{ "LiveResultController.LiveBattleStampPanels", "2" },
+		{ "LiveResultController.StageAchieveTextList", "6" },
+		{ "LiveResultController.MusitDiffcultyObjList", "3" },
+		{ "LiveResultYoukaiController.YoukaiPanelList", "4" },
+		{ "LiveResultTapResultController.LiveResultScoreList", "5" },
 		{ "OptionView.BgmSlider", "0..100" },
 		{ "OptionView.SeSlider", "0..100" },
 		{ "OptionView.TapSeSlider", "26..100" },
@@ -259,6 +361,15 @@ public static class Program
 		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
 		{ "TimingController.TapEffect", "TapEffectController Image" },
 		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
+		{ "SceneMusicDataEditor.m_bgmNumber", "UTA_002" },
+		{ "TapButtonInfo.tapImage", "32" },
+		{ "TapButtonInfo.tapOn", "32" },
+		{ "TapButtonInfo.tapOff", "32" },
+		{ "testStageAudYoukai", "Rigidbody" },
+		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " StageCollisionAttackInfo" },
+		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
+		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -268,14 +379,15 @@ public static class Program
 	/// <summary>Frames the game runs on after the input has ended and the last tap was taken.</summary>
 	public const int SettleFrames = 1200;
 
-	/// <summary>Points the engine at the folders, hooks the scene table and loads Title.</summary>
-	public static void Boot(string assetsPath, string savePath)
+	/// <summary>Points the engine at the folders, hooks the scene table and loads Title (or the named scene, as the
+	/// Unity editor plays a scene the game never loads).</summary>
+	public static void Boot(string assetsPath, string savePath, string sceneName = null)
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
-		SceneManager.LoadScene(GameSceneName.Title.ToString());
+		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
 	}
 
 	/// <summary>The current scene's root controller, until it reports itself ready.</summary>
@@ -300,15 +412,29 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					SetSceneObjects(EngineHost.CreateSceneObject(manager));
+					ApplySceneFields(EngineHost.CreateSceneObject(manager));
 				}
+			}
+		}
+		string[] objects;
+		if (SceneObjects.TryGetValue(scene.name, out objects))
+		{
+			foreach (string given in objects)
+			{
+				string[] words = given.Split(new[] { ' ' }, 2);
+				AddComponents(new GameObject(words[0]), words.Length > 1 ? words[1] : null);
 			}
 		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
 			Component root = EngineHost.CreateSceneObject(controller);
-			SetSceneObjects(root);
+			string beside;
+			if (SceneFields.TryGetValue(controller.Name, out beside))
+			{
+				AddComponents(root.gameObject, beside);
+			}
+			ApplySceneFields(root);
 			sceneRoot = root as SceneBase;
 		}
 		else
@@ -317,8 +443,8 @@ public static class Program
 		}
 	}
 
-	/// <summary>Hides the objects that start hidden and sets the numbers the scene file gives.</summary>
-	private static void SetSceneObjects(Component root)
+	/// <summary>Hides the objects that start hidden and sets the plain values the scene file gives.</summary>
+	private static void ApplySceneFields(Component root)
 	{
 		foreach (Component component in root.GetComponentsInChildren<Component>(true))
 		{
@@ -327,18 +453,37 @@ public static class Program
 				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 				{
 					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					if (!SceneFields.TryGetValue(type.Name + "." + field.Name, out given))
+					{
+						continue;
+					}
+					if (given == "hidden")
 					{
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
 					}
-					else if (given != null && field.FieldType.IsPrimitive)
+					else if (given != null && IsPlainValue(field.FieldType))
 					{
-						field.SetValue(component, Convert.ChangeType(given, field.FieldType, CultureInfo.InvariantCulture));
+						field.SetValue(component, ParseValue(field.FieldType, given));
 					}
 				}
 			}
 		}
+	}
+
+	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
+	private static object ParseValue(Type type, string text)
+	{
+		// a component argument (a dropdown handing on itself) is named by its object
+		return type.IsEnum ? Enum.Parse(type, text)
+			: typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text).GetComponent(type)
+			: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
+	private static bool IsPlainValue(Type type)
+	{
+		return type.IsPrimitive || type.IsEnum || type == typeof(string);
 	}
 
 	private static object FillSceneField(Component component, FieldInfo field)
@@ -346,7 +491,7 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden")
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
@@ -358,6 +503,12 @@ public static class Program
 		if (given.StartsWith("="))
 		{
 			return SharedSceneObject(component, field, words);
+		}
+		if (given.StartsWith("in "))
+		{
+			// the field's object under a child of that name (a text inside its panel)
+			GameObject made = NewChild(NewChild(component, given.Substring(3)).transform, field.Name);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)AddComponents(made, field.FieldType.Name).GetComponent(field.FieldType) : made;
 		}
 		int dots = given.IndexOf("..");
 		if (dots > 0 && field.FieldType == typeof(Slider))
@@ -371,7 +522,7 @@ public static class Program
 		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			AddSceneComponents(made, words, 0);
+			AddComponents(made, given);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
 		// class names for a list of objects: one entry for each, a child carrying that component
@@ -389,7 +540,7 @@ public static class Program
 			else
 			{
 				GameObject child = NewChild(component, field.Name + i);
-				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0);
+				AddComponents(child, numbered ? given.Substring(words[0].Length) : words[i]);
 				entry = child;
 				if (element == typeof(Transform))
 				{
@@ -454,20 +605,21 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>Adds the components named from words[first] on, their references filled, and the children named
-	/// "/Name".</summary>
-	private static void AddSceneComponents(GameObject made, string[] words, int first)
+	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
+	/// scene gives it, and the empty children named "/Name".</summary>
+	private static GameObject AddComponents(GameObject made, string classNames)
 	{
-		for (int i = first; i < words.Length; i++)
+		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
-			if (words[i].StartsWith("/"))
+			if (name.StartsWith("/"))
 			{
 				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
-				NewChild(made.transform, words[i].Substring(1));
+				NewChild(made.transform, name.Substring(1));
 				continue;
 			}
-			EngineHost.FillSerializedFields(made.AddComponent(FindType(words[i])));
+			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
+		return made;
 	}
 
 	private static GameObject NewChild(Component parent, string name)
@@ -496,9 +648,16 @@ public static class Program
 			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
 		}
 		string className = words[0].Substring(slash + 1, dot - slash - 1);
+		string methodName = words[0].Substring(dot + 1);
+		if (className == "KeyCode")
+		{
+			// a key the player holds for one frame, or for the given number of frames
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), methodName), words.Length > 1 ? int.Parse(words[1]) : 1);
+			Debug.Log("Start: key " + line);
+			return true;
+		}
 		int fieldDot = className.IndexOf('.');
 		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
-		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
@@ -545,13 +704,9 @@ public static class Program
 		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
 		{
-			Type parameterType = parameters[i].ParameterType;
 			if (i == 0 && words.Length > 1)
 			{
-				// a component argument (a dropdown handing on itself) is named by its object
-				arguments[i] = parameterType.IsEnum ? Enum.Parse(parameterType, words[1])
-					: typeof(Component).IsAssignableFrom(parameterType) ? GameObject.Find(words[1]).GetComponent(parameterType)
-					: Convert.ChangeType(words[1], parameterType);
+				arguments[i] = ParseValue(parameters[i].ParameterType, words[1]);
 			}
 			else
 			{
@@ -615,7 +770,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Boot(null, null);
+		Boot(null, null, args.Length > 0 ? args[0] : null);
 		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
 		bool inputEnded = false;
 		Thread reader = new Thread(() =>
