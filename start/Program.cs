@@ -84,7 +84,8 @@ public static class Program
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
 	/// numbers), "in Name" (the field's object under a child of that name) or the value of a plain field (a number,
 	/// a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root
-	/// controller's class alone → the components beside it on its object.</summary>
+	/// controller's class alone → the components beside it on its object. "/Name" among class names: an empty child
+	/// so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -105,6 +106,11 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HomeController.DebugStagePanel", "hidden" },
+		{ "HomeController.DebugLevelPanel", "hidden" },
+		{ "HomeController.DebugYokaiMedalSelectionPanel", "hidden" },
+		{ "HomeController.DebugMusicResultSelectionPanel", "hidden" },
+		{ "HomeController.ClearTimes", "3" },
 		// each area's map shows its own area's stages of these, one icon, road and effect a stage
 		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
 		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
@@ -155,6 +161,11 @@ public static class Program
 		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
 		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "TestMenu.SelectCharaName", "5" },
+		{ "TestMenu.TextButtonMusic", "3" },
+		{ "ModelViewerApk.Mode", "2" },
+		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
+		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
@@ -463,7 +474,10 @@ public static class Program
 	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
 	private static object ParseValue(Type type, string text)
 	{
-		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		// a component argument (a dropdown handing on itself) is named by its object
+		return type.IsEnum ? Enum.Parse(type, text)
+			: typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text).GetComponent(type)
+			: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
@@ -592,11 +606,17 @@ public static class Program
 	}
 
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
-	/// scene gives it.</summary>
+	/// scene gives it, and the empty children named "/Name".</summary>
 	private static GameObject AddComponents(GameObject made, string classNames)
 	{
 		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
+			if (name.StartsWith("/"))
+			{
+				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
+				NewChild(made.transform, name.Substring(1));
+				continue;
+			}
 			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
 		return made;
