@@ -65,6 +65,8 @@ public static class Program
 		{ "Title", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
 		{ "TestResult", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
 		{ "ScriptViewer_base", new[] { typeof(GameSceneManager), typeof(Loading), typeof(HeaderManager) } },
+		{ "LiveRhythm", new[] { typeof(HeaderManager) } },
+		{ "LiveBattle", new[] { typeof(HeaderManager) } },
 	};
 
 	/// <summary>Scene name → the objects its scene file holds that the code finds by name and no field names, each
@@ -80,10 +82,11 @@ public static class Program
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), the value of a plain field (a number, a text, an enum by name), "self" (the component of that type on
-	/// the same object) or "apart" (a component on an object of its own at the scene's root, which stays shown when this
-	/// one is hidden). "hidden" also serves a prefab's objects. "Prefab/Class.field" is what that prefab file gives,
-	/// before the plain key. A root controller's class alone → the components beside it on its object.</summary>
+	/// numbers), "in Name" (the field's object under a child of that name), the value of a plain field (a number, a
+	/// text, an enum by name), "self" (the component of that type on the same object) or "apart" (a component on an
+	/// object of its own at the scene's root, which stays shown when this one is hidden). "hidden" also serves a
+	/// prefab's objects. "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's
+	/// class alone → the components beside it on its object. "/Name" among class names: an empty child so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -104,6 +107,11 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HomeController.DebugStagePanel", "hidden" },
+		{ "HomeController.DebugLevelPanel", "hidden" },
+		{ "HomeController.DebugYokaiMedalSelectionPanel", "hidden" },
+		{ "HomeController.DebugMusicResultSelectionPanel", "hidden" },
+		{ "HomeController.ClearTimes", "3" },
 		// each area's map shows its own area's stages of these, one icon, road and effect a stage
 		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
 		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
@@ -154,6 +162,11 @@ public static class Program
 		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
 		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "TestMenu.SelectCharaName", "5" },
+		{ "TestMenu.TextButtonMusic", "3" },
+		{ "ModelViewerApk.Mode", "2" },
+		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
+		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
@@ -325,6 +338,87 @@ public static class Program
 		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
 		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
 		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "MusicGameBase.SpriteRedRings", "3" },
+		{ "MusicGameBase.SpriteBlueRings", "3" },
+		{ "MusicGameBase.SpriteAppearRings", "3" },
+		{ "MusicGameBase.SpriteLongRings", "4" },
+		{ "MusicGameBase.SpriteFlickRings", "3" },
+		{ "MusicGameBase.SpriteManyRings", "4" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController" },
+		{ "MusicGameBase.InstantiatedEffects", "5" },
+		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
+		{ "MusicGameBase.ImageTapBases", "95" },
+		{ "MusicGameBase.DrawButtonOmenControllers", "95" },
+		{ "MusicGameBase.ImageTapNumbers", "95" },
+		{ "MusicGameBase.ImageTapNumberTens", "95" },
+		{ "MusicGameBase.ImageTapNumberOnes", "95" },
+		{ "MusicGameBase.SpriteButtonNumbers", "10" },
+		{ "MusicGameBase.ImageTapButtonWazas", "10" },
+		{ "MusicGameBase.ImageManyTapEtcs", "10" },
+		{ "MusicGameBase.ImageManyTapCounts", "10" },
+		{ "MusicGameBase.SpriteManyNums", "10" },
+		{ "MusicGameBase.ImageFlickCircles", "10" },
+		{ "MusicGameBase.FlickNumberBases", "10" },
+		{ "MusicGameBase.SpriteFlickOns", "2" },
+		{ "MusicGameBase.SpriteFlickOffs", "2" },
+		{ "MusicGameBase.SpriteScores", "4" },
+		{ "MusicGameBase.SpriteMedalRanks", "5" },
+		{ "MusicGameBase.SkillInfoController", "5" },
+		{ "MusicGameBase.CharaAttributeSprites", "6" },
+		{ "MusicGameBase.CharaAttributeWakuSprites", "6" },
+		{ "MusicGameBase.CharaAttributeEyeSprites", "6" },
+		{ "MusicGameBase.ImageScoreSmalls", "7" },
+		{ "MusicGameBase.SpriteScoreNums", "10" },
+		{ "MusicGameBase.VerifyTexts", "3" },
+		{ "Live.TutorialHandPrefabs", "3" },
+		{ "TapEffectsManager.Controllers", "20" },
+		{ "TapScoreEffectsManager.Controllers", "20" },
+		{ "ScorePointOnceController.ImageScores", "7" },
+		{ "ScorePointOnceController.SpriteNums", "10" },
+		{ "ComboScorePlusEffect.ImageScores", "7" },
+		{ "ComboScorePlusEffect.SpriteNums", "10" },
+		{ "LongTapController.TapOff", "3" },
+		{ "LongTapController.TapOn", "3" },
+		{ "LongTapController.RingZone", "3" },
+		{ "ComboController.ImageCombos", "3" },
+		{ "ComboController.SpriteComboNums", "10" },
+		{ "ClearGaugeController.RankAnim", "5" },
+		{ "YoukiGaugeController.Gauges", "4" },
+		{ "YoukiGaugeController.ImageOns", "4" },
+		{ "YoukiGaugeController.ImageOnGreens", "4" },
+		{ "YoukiGaugeController.ImageFulls", "4" },
+		{ "LiveResultController.YoukaiControllers", "5" },
+		{ "LiveResultController.ExpControllers", "2" },
+		{ "LiveResultController.GpControllers", "2" },
+		{ "LiveResultController.PaperEffectList", "4" },
+		{ "LiveResultController.RewardItemPanel", "2" },
+		{ "LiveResultController.ItemControllerList", "10" },
+		{ "LiveResultController.ItemPanelPageIconBase", "2" },
+		{ "LiveResultController.ItemPanelPageIcon", "2" },
+		{ "LiveResultController.LiveRhythmResultPage1s", "2" },
+		{ "LiveResultController.LiveRhythmResultPage2s", "2" },
+		{ "LiveResultController.ScoreControllers", "2" },
+		{ "LiveResultController.ComboControllers", "2" },
+		{ "LiveResultController.CumulativeClearControllers", "2" },
+		{ "LiveResultController.LiveRhytymWinBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhytymLoseBgInkObjs", "3" },
+		{ "LiveResultController.LiveRhythmClaerStampPanels", "2" },
+		{ "LiveResultController.ScoreAchieveStars", "5" },
+		{ "LiveResultController.ComboAchieveStars", "5" },
+		{ "LiveResultController.ClearAchieveStars", "5" },
+		{ "LiveResultController.TapResultControllers", "2" },
+		{ "LiveResultController.LiveBattleResultPage1s", "2" },
+		{ "LiveResultController.LiveBattleResultPage2s", "2" },
+		{ "LiveResultController.Achieve1PanelSlides", "2" },
+		{ "LiveResultController.Achieve2PanelSlides", "2" },
+		{ "LiveResultController.Achieve3PanelSlides", "2" },
+		{ "LiveResultController.ResultAchieveCountTextList", "6" },
+		{ "LiveResultController.AchieveStarMaskList", "6" },
+		{ "LiveResultController.LiveBattleStampPanels", "2" },
+		{ "LiveResultController.StageAchieveTextList", "6" },
+		{ "LiveResultController.MusitDiffcultyObjList", "3" },
+		{ "LiveResultYoukaiController.YoukaiPanelList", "4" },
+		{ "LiveResultTapResultController.LiveResultScoreList", "5" },
 		{ "OptionView.BgmSlider", "0..100" },
 		{ "OptionView.SeSlider", "0..100" },
 		{ "OptionView.TapSeSlider", "26..100" },
@@ -453,7 +547,10 @@ public static class Program
 	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
 	private static object ParseValue(Type type, string text)
 	{
-		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		// a component argument (a dropdown handing on itself) is named by its object
+		return type.IsEnum ? Enum.Parse(type, text)
+			: typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text).GetComponent(type)
+			: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
@@ -494,6 +591,12 @@ public static class Program
 		if (given.StartsWith("="))
 		{
 			return SharedSceneObject(component, field, words);
+		}
+		if (given.StartsWith("in "))
+		{
+			// the field's object under a child of that name (a text inside its panel)
+			GameObject made = NewChild(NewChild(component, given.Substring(3)).transform, field.Name);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)AddComponents(made, field.FieldType.Name).GetComponent(field.FieldType) : made;
 		}
 		int dots = given.IndexOf("..");
 		if (dots > 0 && field.FieldType == typeof(Slider))
@@ -591,11 +694,17 @@ public static class Program
 	}
 
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
-	/// scene gives it.</summary>
+	/// scene gives it, and the empty children named "/Name".</summary>
 	private static GameObject AddComponents(GameObject made, string classNames)
 	{
 		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
+			if (name.StartsWith("/"))
+			{
+				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
+				NewChild(made.transform, name.Substring(1));
+				continue;
+			}
 			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
 		}
 		return made;
