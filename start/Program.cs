@@ -82,10 +82,11 @@ public static class Program
 	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), "in Name" (the field's object under a child of that name) or the value of a plain field (a number,
-	/// a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root
-	/// controller's class alone → the components beside it on its object. "/Name" among class names: an empty child
-	/// so named.</summary>
+	/// numbers), "in Name" (the field's object under a child of that name), the value of a plain field (a number, a
+	/// text, an enum by name), "self" (the component of that type on the same object) or "apart" (a component on an
+	/// object of its own at the scene's root, which stays shown when this one is hidden). "hidden" also serves a
+	/// prefab's objects. "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's
+	/// class alone → the components beside it on its object. "/Name" among class names: an empty child so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -187,6 +188,78 @@ public static class Program
 		{ "MusicSelectListUIController.DifficultyIconList", "3" },
 		{ "MusicSelectListUIController.LockIconList", "3" },
 		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "HeaderStatus.TitleObjects", "3" },
+		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCatalogController.CommonUIController", "apart" },
+		{ "ArtistYoukaiCatalogController.InformationController", "apart" },
+		{ "ArtistYoukaiCatalogController.SortKeyIconList", "7" },
+		{ "ArtistYoukaiCatalogController.SortByIconList", "14" },
+		{ "ArtistYoukaiCatalogView.LevelCounters", "3" },
+		{ "ArtistYoukaiCatalogView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiCatalogView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiCatalogView.HpCounters", "4" },
+		{ "ArtistYoukaiCatalogView.YoukaiTotalCounters", "3" },
+		{ "ArtistYoukaiCatalogView.CounterSprites", "10" },
+		{ "ArtistYoukaiCatalogView.DetailButton", "Button UIButtonClickSound" },
+		{ "ArtistYoukaiCatalogUIListController.IconList", "15" },
+		{ "ArtistYoukaiSortController.SortKeyButtonMasks", "7" },
+		{ "ArtistYoukaiSortController.SortByButtonMasks", "2" },
+		{ "ArtistYoukaiFilterController.FilterAttributeIconMasks", "3" },
+		{ "ArtistYoukaiFilterController.FilterInstrumentIconMasks", "7" },
+		{ "ItemCatalogController.DecisionButton", "Button UIButtonClickMotion" },
+		{ "ItemCatalogController.ItemListPosList", "8" },
+		{ "ItemCatalogExpView.MaxLevelNumberList", "2" },
+		{ "ItemCatalogExpView.ParamterCountList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountBaseList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountList", "6" },
+		{ "ItemCatalogExpView.StockExpBallCountTextList", "4" },
+		{ "ItemCatalogExpView.SelectedExpBallCountTextList", "4" },
+		{ "ItemCatalogExpController.PlusButtonList", "4" },
+		{ "ItemCatalogExpController.MinusButtonList", "4" },
+		{ "ItemCatalogExpController.SelectAllButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.SelectAllButtonTextImageList", "4" },
+		{ "ItemCatalogExpController.ResetButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.ResetButtonTextImageList", "4" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemCountList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemNameTextList", "2" },
+		{ "ItemCatalogSkillUpUIController.AppealSkillDescriptionText", "2" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostObjcts", "5" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostAnimators", "5" },
+		{ "ItemCatalogSkillUpUIController.AfterCostObjects", "5" },
+		{ "ItemCatalogSkillUpUIController.LevelUpObjcts", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUIPanel", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUiPanelAnimators", "2" },
+		{ "ItemCatalogSkillUpUIController.UseButtonList", "2 UIButtonClickMotion UIButtonClickSound" },
+		{ "DialogItemCatalogWindowController.MessagePanelList", "3" },
+		{ "DialogItemCatalogWindowView.DialogMessageTextList", "3" },
+		{ "MedalYoukaiCatalogView.TribeImages", "9" },
+		{ "MedalYoukaiCatalogView.RankImages", "6" },
+		{ "MedalYoukaiCatalogUIListController.IconList", "12" },
+		{ "MedalYoukaiCardTapEvent.MedalYoukaiView", "self" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.SelectMask", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.NewObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalNoSprites", "12" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOffButtonObjects", "9" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOnButtonObjects", "9" },
+		{ "ArtistYoukaiInformationView.LevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.MaxLevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiInformationView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiInformationView.HpCounters", "4" },
+		{ "ArtistYoukaiInformationView.AgilityCounters", "4" },
+		{ "ArtistYoukaiInformationView.DefenceCounters", "4" },
+		{ "ArtistYoukaiInformationView.CounterSprites", "10" },
+		{ "ArtistYoukaiInformationView.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiInformationView.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiInformationView.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiInformationView.WazaSouls", "5" },
+		{ "ArtistYoukaiInformationView.InstrumentSelectButtonControllers", "4" },
+		{ "ArtistYoukaiCardTapEvent.ArtistCard", "self" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
@@ -225,7 +298,7 @@ public static class Program
 		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
 		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
 		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
-		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent =ArtistYoukaiCatalogController.ScrollContent =MedalYoukaiCatalogController.ScrollContent" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
 		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
 		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
@@ -491,9 +564,24 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" || IsPlainValue(field.FieldType))
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" && field.FieldType != typeof(GameObject) || IsPlainValue(field.FieldType))
 		{
 			return null;
+		}
+		if (given == "hidden")
+		{
+			// made hidden (a prefab's; a scene's hidden objects are hidden once the scene is made)
+			GameObject hidden = NewChild(component, field.Name);
+			hidden.SetActive(false);
+			return hidden;
+		}
+		if (given == "self")
+		{
+			return component.GetComponent(field.FieldType);
+		}
+		if (given == "apart")
+		{
+			return EngineHost.CreateSceneObject(field.FieldType);
 		}
 		if (field.FieldType == typeof(List<int>))
 		{
@@ -631,8 +719,9 @@ public static class Program
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
-	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method". Of several windows, the
-	/// one opened last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method", or through its place among
+	/// the active ones (from 0, in the order they were made), "Class[n].Method". Of several windows, the one opened
+	/// last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -657,14 +746,16 @@ public static class Program
 			return true;
 		}
 		int fieldDot = className.IndexOf('.');
-		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
+		string[] classIndex = (fieldDot > 0 ? className.Substring(0, fieldDot) : className).Split('[', ']');
+		int skip = classIndex.Length > 1 ? int.Parse(classIndex[1]) : 0;
+		Type type = FindType(classIndex[0]);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
 			// the window opened last is on top: the newest root object holding one, and the first one on it
 			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
-				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
+				&& (classIndex.Length > 1 ? skip-- == 0 : target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
 			}
