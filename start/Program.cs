@@ -55,7 +55,10 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index) or class names (the components on a GameObject).</summary>
+	/// field and its index), followed by class names that each entry carries too, class names (the components on a
+	/// GameObject, or on the object of a component field; their references to the owner are the owner) or "=path"
+	/// (what the owner's members on that path already hold, e.g. the same object another field was given; for a
+	/// component field or an array, the component or components of that type that object carries).</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -66,6 +69,22 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HeaderManager.MenuControlelr", "=HeaderControlelr.MenuButton" },
+		{ "MenuButtonController.MenuPlaneTransform", "=transform.parent" },
+		{ "MenuPadController.MenuPlaneObj", "MenuPadListController Animator MenuPadAnimatorController" },
+		{ "MenuPadController.MenuListController", "=MenuPlaneObj" },
+		{ "MenuPadController.MenuAnimators", "=MenuPlaneObj" },
+		{ "MenuPadListController.MenuPadItemUIControllerList", "9 MenuPadItemUIView Image Button UIButtonClickMotion Animator" },
+		{ "MenuPadListController.CloseButton", "Button UIButtonClickMotion" },
+		{ "MenuPadListController.HintMarks", "5 Image" },
+		{ "MenuPadListController.HintMarkIcons", "5" },
+	};
+
+	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
+	/// that class (clips are not written; the engine's animator reports each state played through at once).</summary>
+	public static readonly Dictionary<string, string> DeactivatingStates = new Dictionary<string, string>
+	{
+		{ "MenuPadAnimatorController", "IsClose" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
@@ -80,6 +99,7 @@ public static class Program
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
+		EngineHost.AnimatorStateEntered = EndAnimatorState;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.LoadScene(GameSceneName.Title.ToString());
@@ -143,6 +163,17 @@ public static class Program
 		}
 	}
 
+	private static void EndAnimatorState(Animator animator, string state)
+	{
+		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
+		{
+			if (deactivating.Value == state && animator.GetComponent(FindType(deactivating.Key)) != null)
+			{
+				animator.gameObject.SetActive(false);
+			}
+		}
+	}
+
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
 		string given;
@@ -151,14 +182,33 @@ public static class Program
 		{
 			return null;
 		}
-		if (!int.TryParse(given, out count))
+		if (given.StartsWith("="))
+		{
+			object found = component;
+			foreach (string name in given.Substring(1).Split('.'))
+			{
+				found = Member(found, name);
+			}
+			GameObject carrier = found as GameObject;
+			if (carrier == null || field.FieldType == typeof(GameObject))
+			{
+				return found;
+			}
+			if (!field.FieldType.IsArray)
+			{
+				return carrier.GetComponent(field.FieldType);
+			}
+			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
+			Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
+			Array.Copy(carried, array, carried.Length);
+			return array;
+		}
+		string[] names = given.Split(' ');
+		if (!int.TryParse(names[0], out count))
 		{
 			GameObject made = NewChild(component, field.Name);
-			foreach (string name in given.Split(' '))
-			{
-				EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
-			}
-			return made;
+			AddSceneComponents(made, component, names);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : (object)made;
 		}
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
@@ -172,8 +222,13 @@ public static class Program
 			}
 			else if (element != typeof(GameObject))
 			{
-				entry = child.AddComponent(element);
-				EngineHost.FillSerializedFields((Component)entry);
+				names[0] = element.Name;
+				AddSceneComponents(child, component, names);
+				entry = child.GetComponent(element);
+			}
+			else
+			{
+				AddSceneComponents(child, component, names[1..]);
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -185,6 +240,49 @@ public static class Program
 			}
 		}
 		return list;
+	}
+
+	/// <summary>Adds the named components to the object, then fills each, its references to the owner being the owner.</summary>
+	private static void AddSceneComponents(GameObject made, Component owner, string[] names)
+	{
+		List<Component> added = new List<Component>();
+		foreach (string name in names)
+		{
+			added.Add(made.AddComponent(FindType(name)));
+		}
+		foreach (Component component in added)
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				{
+					if (field.FieldType == owner.GetType() && (field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+					{
+						field.SetValue(component, owner);
+					}
+				}
+			}
+			EngineHost.FillSerializedFields(component);
+		}
+	}
+
+	/// <summary>The value of the field or property of that name on the object.</summary>
+	private static object Member(object owner, string name)
+	{
+		for (Type type = owner.GetType(); type != null; type = type.BaseType)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null)
+			{
+				return field.GetValue(owner);
+			}
+			PropertyInfo property = type.GetProperty(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (property != null)
+			{
+				return property.GetValue(owner);
+			}
+		}
+		throw new ArgumentException("no member " + name + " on " + owner.GetType().Name);
 	}
 
 	private static GameObject NewChild(Component parent, string name)

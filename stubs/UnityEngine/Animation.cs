@@ -86,18 +86,22 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode;
 		public RuntimeAnimatorController runtimeAnimatorController;
 
+		/// <summary>Told each state an animator goes to (EngineHost.AnimatorStateEntered).</summary>
+		internal static Action<Animator, string> s_StateEntered;
+
 		private void SetState(string name)
 		{
 			m_State = name;
 			m_HashNames[StringToHash(name)] = name;
 			m_HashNames[StringToHash("Base Layer." + name)] = name;
+			s_StateEntered?.Invoke(this, name);
 		}
 
 		private void SetState(int hash)
 		{
 			if (m_HashNames.TryGetValue(hash, out string name))
 			{
-				m_State = name;
+				SetState(name);
 			}
 		}
 

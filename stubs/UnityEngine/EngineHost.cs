@@ -85,6 +85,14 @@ namespace UnityEngine
 		/// default filling.</summary>
 		public static Func<Component, System.Reflection.FieldInfo, object> SerializedFieldResolver { get; set; }
 
+		/// <summary>Told each state an animator is sent to (played, crossfaded or triggered), reported played through at
+		/// once: what its clip does at its end (clips are not read) is the caller's.</summary>
+		public static Action<Animator, string> AnimatorStateEntered
+		{
+			get { return Animator.s_StateEntered; }
+			set { Animator.s_StateEntered = value; }
+		}
+
 		/// <summary>Fills the component's serialized references left null as a scene or prefab file would (as
 		/// CreateSceneObject does for its root), e.g. for a component the resolver adds.</summary>
 		public static void FillSerializedFields(Component component)
