@@ -58,7 +58,8 @@ public static class Program
 	/// field and its index), followed by class names that each entry carries too, class names (the components on a
 	/// GameObject, or on the object of a component field; their references to the owner are the owner) or "=path"
 	/// (what the owner's members on that path already hold, e.g. the same object another field was given; for a
-	/// component field or an array, the component or components of that type that object carries).</summary>
+	/// component field or an array, the component or components of that type that object carries) or "none" (left
+	/// unassigned). "Owner.field.Field" gives it only for the component made for that owner's field.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -78,6 +79,32 @@ public static class Program
 		{ "MenuPadListController.CloseButton", "Button UIButtonClickMotion" },
 		{ "MenuPadListController.HintMarks", "5 Image" },
 		{ "MenuPadListController.HintMarkIcons", "5" },
+		{ "MissionController.AllGetbutton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MissionListController.MissionItemUIList", "4" },
+		{ "MissionListController.HintMarkList", "5" },
+		{ "MissionGetYoukaiController.AttributeIconObjects", "3" },
+		{ "MissionGetYoukaiController.InstrumentIconRarityBgObjects", "4" },
+		{ "MissionGetYoukaiController.InstrumentIconObjects", "7" },
+		{ "MissionGetYoukaiController.AttributeBgObjects", "3" },
+		{ "MissionGetYoukaiController.AttributeFrameObjects", "3" },
+		{ "MissionGetYoukaiController.RarityFrameObjects", "4" },
+		{ "DialogMissionDescriptionProView.Panel", "4" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageRefList", "3" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
+		{ "MissionGetYoukaiController.SerifText.YesButton", "none" },
+		{ "MissionGetYoukaiController.SerifText.NoButton", "none" },
+		{ "MissionGetMedalController.SerifText.YesButton", "none" },
+		{ "MissionGetMedalController.SerifText.NoButton", "none" },
+		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
+		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
+		{ "ArtistYoukaiCardController.SplashObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
 	};
 
 	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
@@ -176,11 +203,23 @@ public static class Program
 
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
-		string given;
+		string given = null;
 		int count;
-		if (!SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		Transform parent = component.transform.parent;
+		foreach (Component owner in parent == null ? new Component[0] : parent.GetComponents<Component>())
+		{
+			if (SceneFields.TryGetValue(owner.GetType().Name + "." + component.name + "." + field.Name, out given))
+			{
+				break;
+			}
+		}
+		if (given == null && !SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
 		{
 			return null;
+		}
+		if (given == "none")
+		{
+			return EngineHost.Unassigned;
 		}
 		if (given.StartsWith("="))
 		{

@@ -85,6 +85,9 @@ namespace UnityEngine
 		/// default filling.</summary>
 		public static Func<Component, System.Reflection.FieldInfo, object> SerializedFieldResolver { get; set; }
 
+		/// <summary>What the resolver answers for a field the scene or prefab leaves unassigned: it stays null.</summary>
+		public static readonly object Unassigned = new object();
+
 		/// <summary>Told each state an animator is sent to (played, crossfaded or triggered), reported played through at
 		/// once: what its clip does at its end (clips are not read) is the caller's.</summary>
 		public static Action<Animator, string> AnimatorStateEntered

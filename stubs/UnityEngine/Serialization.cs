@@ -216,6 +216,10 @@ namespace UnityEngine
 						f.SetValue(c, value);
 						continue;
 					}
+					if (ReferenceEquals(value, EngineHost.Unassigned))
+					{
+						continue;
+					}
 					value = null;
 				}
 				if (emptyList)
