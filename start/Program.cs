@@ -70,6 +70,8 @@ public static class Program
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "HeaderManager.MenuControlelr", "=HeaderControlelr.MenuButton" },
 		{ "MenuButtonController.MenuPlaneTransform", "=transform.parent" },
 		{ "MenuPadController.MenuPlaneObj", "MenuPadListController Animator MenuPadAnimatorController" },
@@ -332,7 +334,8 @@ public static class Program
 	}
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
-	/// that class is there to take it.</summary>
+	/// that class is there to take it. A view that several windows hold is named through its window's field,
+	/// "Class.Field.Method".</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -341,7 +344,9 @@ public static class Program
 		{
 			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
 		}
-		Type type = FindType(words[0].Substring(0, dot));
+		string className = words[0].Substring(0, dot);
+		int fieldDot = className.IndexOf('.');
+		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
@@ -356,6 +361,11 @@ public static class Program
 		if (target == null)
 		{
 			return false;
+		}
+		if (fieldDot > 0)
+		{
+			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
 		MethodInfo method = null;
