@@ -84,6 +84,8 @@ public static class Program
 		{ "MissionController.AllGetbutton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MissionListController.MissionItemUIList", "4" },
 		{ "MissionListController.HintMarkList", "5" },
+		{ "YoukaiGetAnimationController.GetYoukaiController", "hidden" },
+		{ "YoukaiGetAnimationController.GetMedalController", "hidden" },
 		{ "MissionGetYoukaiController.AttributeIconObjects", "3" },
 		{ "MissionGetYoukaiController.InstrumentIconRarityBgObjects", "4" },
 		{ "MissionGetYoukaiController.InstrumentIconObjects", "7" },
@@ -163,32 +165,11 @@ public static class Program
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
-			Component root = EngineHost.CreateSceneObject(controller);
-			HideSceneObjects(root);
-			sceneRoot = root as SceneBase;
+			sceneRoot = EngineHost.CreateSceneObject(controller) as SceneBase;
 		}
 		else
 		{
 			Debug.LogWarning("Start: no controller for scene " + scene.name);
-		}
-	}
-
-	private static void HideSceneObjects(Component root)
-	{
-		foreach (Component component in root.GetComponentsInChildren<Component>(true))
-		{
-			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-				{
-					string given;
-					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
-					{
-						object value = field.GetValue(component);
-						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
-					}
-				}
-			}
 		}
 	}
 
@@ -215,9 +196,21 @@ public static class Program
 				break;
 			}
 		}
-		if (given == null && !SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given) || given == "hidden")
+		if (given == null && !SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
 		{
 			return null;
+		}
+		if (given == "hidden")
+		{
+			// made as the plainest filling makes it, inactive in the scene or prefab: no life cycle until shown
+			GameObject hidden = NewChild(component, field.Name);
+			hidden.SetActive(false);
+			if (field.FieldType == typeof(GameObject))
+			{
+				return hidden;
+			}
+			AddSceneComponents(hidden, component, new[] { field.FieldType.Name });
+			return hidden.GetComponent(field.FieldType);
 		}
 		if (given == "none")
 		{
