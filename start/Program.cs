@@ -58,8 +58,9 @@ public static class Program
 	/// field and its index), followed by class names that each entry carries too, class names (the components on a
 	/// GameObject, or on the object of a component field; their references to the owner are the owner) or "=path"
 	/// (what the owner's members on that path already hold, e.g. the same object another field was given; for a
-	/// component field or an array, the component or components of that type that object carries) or "none" (left
-	/// unassigned). "Owner.field.Field" gives it only for the component made for that owner's field.</summary>
+	/// component field or an array, the component or components of that type that object carries; left unassigned
+	/// where there is none) or "none" (left unassigned). "Prefab/Class.field" gives it only in that prefab (or scene
+	/// root), before the plain key.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "TitleController.Level5IDStatusList", "3" },
@@ -95,10 +96,19 @@ public static class Program
 		{ "DialogMissionDescriptionProView.Panel", "4" },
 		{ "DialogMissionDescriptionProView.MusicDifficultyImageRefList", "3" },
 		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
-		{ "MissionGetYoukaiController.SerifText.YesButton", "none" },
-		{ "MissionGetYoukaiController.SerifText.NoButton", "none" },
-		{ "MissionGetMedalController.SerifText.YesButton", "none" },
-		{ "MissionGetMedalController.SerifText.NoButton", "none" },
+		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
+		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
+		{ "ShopController.ShopScrollContent", "ScrollRect" },
+		{ "ShopListItemUIController.MusicView", "=gameObject" },
+		{ "ShopListItemUIController.ListenView", "=gameObject" },
+		{ "ShopListItemUIController.YoukaiView", "=gameObject" },
+		{ "ShopListItemUIController.ItemView", "=gameObject" },
+		{ "MusicCollectionListController.UIControllerList", "7 MusicCollectionListItemUIView" },
+		{ "MusicCollectionListController.DetailButton", "Button Image UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicCollectionListController.SortStatusObjects", "3" },
+		{ "MusicCollectionListController.JacketButtonTexts", "7" },
+		{ "MusicCollectionListItemUIView.SelcetPanels", "2" },
+		{ "MusicCollectionListItemUIView.DiffcultyNotes", "3" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
@@ -186,17 +196,10 @@ public static class Program
 
 	private static object FillSceneField(Component component, FieldInfo field)
 	{
-		string given = null;
+		string given;
 		int count;
-		Transform parent = component.transform.parent;
-		foreach (Component owner in parent == null ? new Component[0] : parent.GetComponents<Component>())
-		{
-			if (SceneFields.TryGetValue(owner.GetType().Name + "." + component.name + "." + field.Name, out given))
-			{
-				break;
-			}
-		}
-		if (given == null && !SceneFields.TryGetValue(field.DeclaringType.Name + "." + field.Name, out given))
+		string key = field.DeclaringType.Name + "." + field.Name;
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given))
 		{
 			return null;
 		}
@@ -224,18 +227,18 @@ public static class Program
 				found = Member(found, name);
 			}
 			GameObject carrier = found as GameObject;
-			if (carrier == null || field.FieldType == typeof(GameObject))
+			if (carrier != null && field.FieldType.IsArray)
 			{
-				return found;
+				Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
+				Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
+				Array.Copy(carried, array, carried.Length);
+				return array;
 			}
-			if (!field.FieldType.IsArray)
+			if (carrier != null && field.FieldType != typeof(GameObject))
 			{
-				return carrier.GetComponent(field.FieldType);
+				found = carrier.GetComponent(field.FieldType);
 			}
-			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
-			Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
-			Array.Copy(carried, array, carried.Length);
-			return array;
+			return found ?? EngineHost.Unassigned;
 		}
 		string[] names = given.Split(' ');
 		if (!int.TryParse(names[0], out count))
