@@ -4,16 +4,20 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title and runs frames
 // until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would.
+// of that class, as the button wired to it would; "drag From To" drags one named object onto another. A line may
+// start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -55,29 +59,89 @@ public static class Program
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
 	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index), followed by class names that each entry carries too, class names (the components on a
-	/// GameObject, or on the object of a component field; their references to the owner are the owner) or "=path"
-	/// (what the owner's members on that path already hold, e.g. the same object another field was given; for a
-	/// component field or an array, the component or components of that type that object carries; left unassigned
-	/// where there is none) or "none" (left unassigned). "Prefab/Class.field" gives it only in that prefab (or scene
-	/// root), before the plain key.</summary>
+	/// field and its index, with the class names that follow the number as the components on each, or for art a
+	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
+	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
+	/// numbers), a number field's value, "this.member" (what the component's own members on that path already hold,
+	/// see HeldSceneObject) or "none" (left unassigned). "Prefab/Class.field" is what that prefab file gives, before
+	/// the plain key.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
+		{ "GameSceneManager.FadeTime", "0.5" },
 		{ "TitleController.Level5IDStatusList", "3" },
 		{ "TitleController.Level5IDButton", "Button UIButtonClickMotion" },
 		{ "TitleSaveDataController.SaveDataDialogBase", "hidden" },
+		{ "TitleSaveDataController.DeleteButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "TitleSaveDataListController.ListItems", "3 TitleSaveDataListItemUIView" },
 		{ "Level5IDLinkController.DialogBases", "6" },
 		{ "Level5IDLinkController.TitleTexts", "6" },
+		{ "Level5IDLinkController.ConfirmUIController", "Level5IDLinkListItemUIController Level5IDLinkListItemUIView" },
+		{ "Level5IDLinkListItemUIView.SaveDataOnList", "3" },
+		{ "Level5IDLinkListItemUIView.SaveDataOffList", "3" },
+		{ "Level5IDLinkListItemUIView.NameList", "3" },
+		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
+		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		// each area's map shows its own area's stages of these, one icon, road and effect a stage
+		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageRoads", "4" },
+		{ "StageSelectArea01/StageSelectPrefabBase.StageEffects", "4" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea02/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea03/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea04/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea05/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea06/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageIcons", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageRoads", "2" },
+		{ "StageSelectArea07/StageSelectPrefabBase.StageEffects", "2" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageIcons", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageRoads", "3" },
+		{ "StageSelectArea08GameClearVer/StageSelectPrefabBase.StageEffects", "3" },
+		{ "StageSelectIconController.StageNumber", "StageSelectAchieveController" },
+		{ "StageSelectAchieveController.ImageStageNumList", "2" },
+		{ "StageSelectAchieveController.StageTypeObjList", "3" },
+		{ "StageSelectAchieveController.StageAchieveMaskList", "3" },
+		{ "StageSelectDetailController.AudienceYoukaiCenterList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiLeftList", "4" },
+		{ "StageSelectDetailController.AudienceYoukaiRightList", "4" },
+		{ "StageSelectDetailController.GlassButtonList", "4" },
+		{ "StageSelectDetailController.GlassButtonMotionList", "4" },
+		{ "StageSelectDetailController.EnemyInfoPanelPosList", "4" },
+		{ "StageSelectEnemyInfoController.FavoriteInstrumentList", "7" },
+		{ "StageSelectEnemyInfoController.FavoriteArtistYoukaiList", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeIconObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeBgObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.AttributeFrameObjects", "3" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "EnemyInfoArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
+		{ "EnemyInfoArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
+		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
-		{ "HeaderManager.MenuControlelr", "=HeaderControlelr.MenuButton" },
-		{ "MenuButtonController.MenuPlaneTransform", "=transform.parent" },
+		{ "HeaderStatus.MenuButton", "MenuButtonController Button" },
+		{ "HeaderManager.MenuControlelr", "this.HeaderControlelr.MenuButton" },
+		{ "MenuButtonController.MenuPlaneTransform", "this.transform.parent" },
 		{ "MenuPadController.MenuPlaneObj", "MenuPadListController Animator MenuPadAnimatorController" },
-		{ "MenuPadController.MenuListController", "=MenuPlaneObj" },
-		{ "MenuPadController.MenuAnimators", "=MenuPlaneObj" },
+		{ "MenuPadController.MenuListController", "this.MenuPlaneObj" },
+		{ "MenuPadController.MenuAnimators", "this.MenuPlaneObj" },
 		{ "MenuPadListController.MenuPadItemUIControllerList", "9 MenuPadItemUIView Image Button UIButtonClickMotion Animator" },
 		{ "MenuPadListController.CloseButton", "Button UIButtonClickMotion" },
 		{ "MenuPadListController.HintMarks", "5 Image" },
@@ -99,19 +163,40 @@ public static class Program
 		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
 		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
 		{ "ShopController.ShopScrollContent", "ScrollRect" },
-		{ "ShopListItemUIController.MusicView", "=gameObject" },
-		{ "ShopListItemUIController.ListenView", "=gameObject" },
-		{ "ShopListItemUIController.YoukaiView", "=gameObject" },
-		{ "ShopListItemUIController.ItemView", "=gameObject" },
+		{ "ShopListItemUIController.MusicView", "this.gameObject" },
+		{ "ShopListItemUIController.ListenView", "this.gameObject" },
+		{ "ShopListItemUIController.YoukaiView", "this.gameObject" },
+		{ "ShopListItemUIController.ItemView", "this.gameObject" },
 		{ "MusicCollectionListController.UIControllerList", "7 MusicCollectionListItemUIView" },
 		{ "MusicCollectionListController.DetailButton", "Button Image UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicCollectionListController.SortStatusObjects", "3" },
 		{ "MusicCollectionListController.JacketButtonTexts", "7" },
 		{ "MusicCollectionListItemUIView.SelcetPanels", "2" },
 		{ "MusicCollectionListItemUIView.DiffcultyNotes", "3" },
+		{ "MusicSelectListController.JacketPanelList", "3" },
+		{ "MusicSelectListController.EasyJacketObjList", "7" },
+		{ "MusicSelectListController.NormalJacketObjList", "7" },
+		{ "MusicSelectListController.HardJacketObjList", "7" },
+		{ "MusicSelectListController.DownloadMessageObjs", "1" },
+		{ "MusicSelectListUIController.EasyItemUIViewList", "7" },
+		{ "MusicSelectListUIController.NormalItemUIViewList", "7" },
+		{ "MusicSelectListUIController.HardItemUIViewList", "7" },
+		{ "MusicSelectListUIController.TitleImageList", "2" },
+		{ "MusicSelectListUIController.SingerTextList", "2" },
+		{ "MusicSelectListUIController.LyristTextList", "2" },
+		{ "MusicSelectListUIController.ComposerTextList", "2" },
+		{ "MusicSelectListUIController.PlaneList", "2" },
+		{ "MusicSelectListUIController.SortStatusObjects", "3" },
+		{ "MusicSelectListUIController.ScoreRankImageList", "5" },
+		{ "MusicSelectListUIController.ComboRankImageList", "5" },
+		{ "MusicSelectListUIController.ClearRankImageList", "5" },
+		{ "MusicSelectListUIController.DifficultyIconList", "3" },
+		{ "MusicSelectListUIController.LockIconList", "3" },
+		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiCardController.LevelTextControllerList", "3" },
 		{ "ArtistYoukaiCardController.LovelyBaseObjcts", "4" },
 		{ "ArtistYoukaiCardController.CoolBaseObjects", "4" },
 		{ "ArtistYoukaiCardController.WildBaseObjects", "4" },
@@ -119,6 +204,88 @@ public static class Program
 		{ "ArtistYoukaiCardController.AttributeBgObjects", "3" },
 		{ "ArtistYoukaiCardController.AttributeFrameObjects", "3" },
 		{ "ArtistYoukaiCardController.RarityFrameObjects", "4" },
+		{ "ArtistYoukaiCardController.MusicAttributeEffectObjectList", "3" },
+		{ "MusicDetailUIController.AttributeImeagList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconList", "3" },
+		{ "MusicDetailUIController.InstrumentIdIconImageList", "7" },
+		{ "MusicDetailUIController.ViewList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonList", "3" },
+		{ "MusicDetailUIController.DifficultyButtonBaseList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicDetailListItemUIView.RankScoreCounterTextList", "4" },
+		{ "MusicDetailListItemUIView.RankOffItemList", "4" },
+		{ "MusicDetailListItemUIView.RankOnItemList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemImageList", "4" },
+		{ "MusicDetailListItemUIView.RewardItemCounterList", "4" },
+		{ "UnitSelectControllerNew.UnitSelectNormalControllerObject", "UnitSelectNormalController" },
+		{ "UnitSelectControllerNew.UnitSelectEnsouControllerObject", "UnitSelectEnsouController" },
+		{ "UnitSelectNormalController.SelectListItemList", "5" },
+		{ "UnitSelectNormalController.PageOnImageObject", "5" },
+		{ "UnitSelectEnsouController.SelectListItemList", "5" },
+		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectListItem.HpNumberImageList", "5" },
+		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
+		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
+		{ "UnitSelectListItem.YoukaiCardPositions", "5" },
+		{ "UnitSelectListItem.SpriteUnitNumbers", "6" },
+		{ "UnitMusicDetailComponent.DifficultyImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
+		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
+		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
+		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
+		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
+		{ "UnitFormationController.UnitSelectPageNumberObjectList", "5" },
+		{ "UnitFormationController.HpNumberImageList", "5" },
+		{ "UnitFormationController.PerformanceNumberImageList", "5" },
+		{ "UnitFormationController.TechnicNumberImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiIconComponentList", "5 ArtistYoukaiCardTapEvent" },
+		{ "UnitFormationController.UnitDragDropObjectList", "5 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "UnitFormationController.UnitYoukaiNameImageList", "5" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList0", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList1", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList2", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList3", "3" },
+		{ "UnitFormationController.UnitYoukaiAttributeBgImageList4", "3" },
+		{ "UnitFormationController.PageControlRawObject", "PageConrolItemController" },
+		{ "UnitFormationController.HolderYoukaiNumberImageList", "3" },
+		{ "UnitFormationController.UpPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.DownPerformanceNumberImageList", "4" },
+		{ "UnitFormationController.UpTechnicNumberImageList", "4" },
+		{ "UnitFormationController.DownTechnicNumberImageList", "4" },
+		{ "UnitFormationController.UpHpNumberImageList", "4" },
+		{ "UnitFormationController.DownHpNumberImageList", "4" },
+		{ "UnitFormationController.UpPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.DownPerformanceNumberObject", "Animator" },
+		{ "UnitFormationController.UpTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.DownTechnicNumberObject", "Animator" },
+		{ "UnitFormationController.UpHpNumberObject", "Animator" },
+		{ "UnitFormationController.DownHpNumberObject", "Animator" },
+		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.SortKeyIconList", "7" },
+		{ "UnitFormationController.SortByIconList", "14" },
+		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
+		{ "MusicSelectUnitController.LiveRhythmUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.LiveRhythmYoukaiEffectList", "5" },
+		{ "MusicSelectUnitController.LiveBattleUnitNumberImageList", "5" },
+		{ "MusicSelectUnitController.LiveBattleYoukaiCardList", "5" },
+		{ "MusicSelectUnitController.youkaiAppealCountTextList", "6" },
+		{ "OptionView.BgmSlider", "0..100" },
+		{ "OptionView.SeSlider", "0..100" },
+		{ "OptionView.TapSeSlider", "26..100" },
+		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionDialogView.TimingSlider", "-50..50" },
+		{ "OptionDialogView.TimingCounters", "2" },
+		{ "OptionDialogView.CounterSprites", "10" },
+		{ "TimingDialogController.CounterSprites", "10" },
+		{ "TimingController.SpriteRedRings", "1" },
+		{ "TimingController.SpriteScores", "4" },
+		{ "TimingController.SpriteTapButton", "2" },
+		{ "TimingController.CountDowns", "4" },
+		{ "TimingController.TapButton", "DrawButtonOmenController Image" },
+		{ "TimingController.TapEffect", "TapEffectController Image" },
+		{ "TimingController.InstantiatedPrefabs", "TapEffectController TapRingController TapScoreController" },
 	};
 
 	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
@@ -168,14 +335,16 @@ public static class Program
 			{
 				if (UnityEngine.Object.FindObjectOfType(manager) == null)
 				{
-					EngineHost.CreateSceneObject(manager);
+					SetSceneObjects(EngineHost.CreateSceneObject(manager));
 				}
 			}
 		}
 		Type controller;
 		if (SceneControllers.TryGetValue(scene.name, out controller))
 		{
-			sceneRoot = EngineHost.CreateSceneObject(controller) as SceneBase;
+			Component root = EngineHost.CreateSceneObject(controller);
+			SetSceneObjects(root);
+			sceneRoot = root as SceneBase;
 		}
 		else
 		{
@@ -190,6 +359,30 @@ public static class Program
 			if (deactivating.Value == state && animator.GetComponent(FindType(deactivating.Key)) != null)
 			{
 				animator.gameObject.SetActive(false);
+			}
+		}
+	}
+
+	/// <summary>Hides the objects that start hidden and sets the numbers the scene file gives.</summary>
+	private static void SetSceneObjects(Component root)
+	{
+		foreach (Component component in root.GetComponentsInChildren<Component>(true))
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+				{
+					string given;
+					if (SceneFields.TryGetValue(type.Name + "." + field.Name, out given) && given == "hidden")
+					{
+						object value = field.GetValue(component);
+						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+					else if (given != null && field.FieldType.IsPrimitive)
+					{
+						field.SetValue(component, Convert.ChangeType(given, field.FieldType, CultureInfo.InvariantCulture));
+					}
+				}
 			}
 		}
 	}
@@ -212,60 +405,67 @@ public static class Program
 			{
 				return hidden;
 			}
-			AddSceneComponents(hidden, component, new[] { field.FieldType.Name });
+			AddSceneComponents(hidden, new[] { field.FieldType.Name }, 0, component);
 			return hidden.GetComponent(field.FieldType);
 		}
 		if (given == "none")
 		{
 			return EngineHost.Unassigned;
 		}
+		if (given.StartsWith("this."))
+		{
+			return HeldSceneObject(component, field, given);
+		}
+		if (field.FieldType == typeof(List<int>))
+		{
+			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
+		}
+		string[] words = given.Split(' ');
 		if (given.StartsWith("="))
 		{
-			object found = component;
-			foreach (string name in given.Substring(1).Split('.'))
-			{
-				found = Member(found, name);
-			}
-			GameObject carrier = found as GameObject;
-			if (carrier != null && field.FieldType.IsArray)
-			{
-				Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
-				Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
-				Array.Copy(carried, array, carried.Length);
-				return array;
-			}
-			if (carrier != null && field.FieldType != typeof(GameObject))
-			{
-				found = carrier.GetComponent(field.FieldType);
-			}
-			return found ?? EngineHost.Unassigned;
+			return SharedSceneObject(component, field, words);
 		}
-		string[] names = given.Split(' ');
-		if (!int.TryParse(names[0], out count))
+		int dots = given.IndexOf("..");
+		if (dots > 0 && field.FieldType == typeof(Slider))
+		{
+			Slider slider = NewChild(component, field.Name).AddComponent<Slider>();
+			slider.maxValue = float.Parse(given.Substring(dots + 2), CultureInfo.InvariantCulture);
+			slider.minValue = float.Parse(given.Substring(0, dots), CultureInfo.InvariantCulture);
+			return slider;
+		}
+		bool numbered = int.TryParse(words[0], out count);
+		if (!numbered && !typeof(IList).IsAssignableFrom(field.FieldType))
 		{
 			GameObject made = NewChild(component, field.Name);
-			AddSceneComponents(made, component, names);
-			return typeof(Component).IsAssignableFrom(field.FieldType) ? made.GetComponent(field.FieldType) : (object)made;
+			AddSceneComponents(made, words, 0, component);
+			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)made.GetComponent(field.FieldType) : made;
 		}
+		// class names for a list of objects: one entry for each, a child carrying that component
+		count = numbered ? count : words.Length;
 		Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 		IList list = field.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(field.FieldType);
 		for (int i = 0; i < count; i++)
 		{
-			GameObject child = NewChild(component, field.Name + i);
-			object entry = child;
-			if (element == typeof(Transform))
+			object entry;
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
 			{
-				entry = child.transform;
-			}
-			else if (element != typeof(GameObject))
-			{
-				names[0] = element.Name;
-				AddSceneComponents(child, component, names);
-				entry = child.GetComponent(element);
+				// art (the sprites of a counter's digits...): a blank placeholder named after the field and its index
+				entry = Resources.Load(field.Name + i, element);
 			}
 			else
 			{
-				AddSceneComponents(child, component, names[1..]);
+				GameObject child = NewChild(component, field.Name + i);
+				AddSceneComponents(child, numbered ? words : new[] { words[i] }, numbered ? 1 : 0, component);
+				entry = child;
+				if (element == typeof(Transform))
+				{
+					entry = child.transform;
+				}
+				else if (element != typeof(GameObject))
+				{
+					entry = child.GetComponent(element) ?? child.AddComponent(element);
+					EngineHost.FillSerializedFields((Component)entry);
+				}
 			}
 			if (field.FieldType.IsArray)
 			{
@@ -279,13 +479,55 @@ public static class Program
 		return list;
 	}
 
-	/// <summary>Adds the named components to the object, then fills each, its references to the owner being the owner.</summary>
-	private static void AddSceneComponents(GameObject made, Component owner, string[] names)
+	/// <summary>The scene object that a field of an enclosing component names too ("=Class.field", the first of the
+	/// words whose class encloses this component): made there first while that field is empty; for a transform
+	/// naming a list, the object holding the list's entries (the content of a scroll whose pages they are).</summary>
+	private static object SharedSceneObject(Component component, FieldInfo field, string[] words)
+	{
+		foreach (string word in words)
+		{
+			int dot = word.LastIndexOf('.');
+			Type ownerType = FindType(word.Substring(1, dot - 1));
+			for (Transform up = component.transform.parent; up != null; up = up.parent)
+			{
+				Component owner = up.GetComponent(ownerType);
+				if (owner == null)
+				{
+					continue;
+				}
+				FieldInfo ownerField = ownerType.GetField(word.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				object value = ownerField.GetValue(owner);
+				IList entries = value as IList;
+				if (entries != null)
+				{
+					GameObject holder = NewChild(component, field.Name);
+					foreach (object entry in entries)
+					{
+						(entry as GameObject ?? ((Component)entry).gameObject).transform.SetParent(holder.transform, false);
+					}
+					return holder.transform;
+				}
+				if (value == null)
+				{
+					GameObject made = NewChild(owner, ownerField.Name);
+					value = ownerField.FieldType == typeof(GameObject) ? (object)made : made.transform;
+					ownerField.SetValue(owner, value);
+				}
+				GameObject shared = value as GameObject ?? ((Component)value).gameObject;
+				return field.FieldType == typeof(GameObject) ? (object)shared : shared.transform;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Adds the components named from words[first] on, then fills their references, those to the owner being
+	/// the owner.</summary>
+	private static void AddSceneComponents(GameObject made, string[] words, int first, Component owner)
 	{
 		List<Component> added = new List<Component>();
-		foreach (string name in names)
+		for (int i = first; i < words.Length; i++)
 		{
-			added.Add(made.AddComponent(FindType(name)));
+			added.Add(made.AddComponent(FindType(words[i])));
 		}
 		foreach (Component component in added)
 		{
@@ -301,6 +543,31 @@ public static class Program
 			}
 			EngineHost.FillSerializedFields(component);
 		}
+	}
+
+	/// <summary>What the component's own members on the path ("this.member.member") already hold; for a component
+	/// field or an array, the component or components of that type that object carries, left unassigned where there
+	/// is none.</summary>
+	private static object HeldSceneObject(Component component, FieldInfo field, string given)
+	{
+		object found = component;
+		foreach (string name in given.Substring(5).Split('.'))
+		{
+			found = Member(found, name);
+		}
+		GameObject carrier = found as GameObject;
+		if (carrier != null && field.FieldType.IsArray)
+		{
+			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
+			Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
+			Array.Copy(carried, array, carried.Length);
+			return array;
+		}
+		if (carrier != null && field.FieldType != typeof(GameObject))
+		{
+			found = carrier.GetComponent(field.FieldType);
+		}
+		return found ?? EngineHost.Unassigned;
 	}
 
 	/// <summary>The value of the field or property of that name on the object.</summary>
@@ -331,16 +598,23 @@ public static class Program
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
-	/// "Class.Field.Method".</summary>
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method". Of several windows, the
+	/// one opened last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-		int dot = words[0].LastIndexOf('.');
-		if (dot <= 0)
+		if (words[0] == "drag")
 		{
-			throw new ArgumentException("a tap is Class.Method [argument]: " + line);
+			return Drag(words[1]);
 		}
-		string className = words[0].Substring(0, dot);
+		int slash = words[0].IndexOf('/');
+		string objectName = slash > 0 ? words[0].Substring(0, slash) : null;
+		int dot = words[0].LastIndexOf('.');
+		if (dot <= slash + 1)
+		{
+			throw new ArgumentException("a tap is [Object/]Class.Method [argument]: " + line);
+		}
+		string className = words[0].Substring(slash + 1, dot - slash - 1);
 		int fieldDot = className.IndexOf('.');
 		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
 		string methodName = words[0].Substring(dot + 1);
@@ -348,10 +622,11 @@ public static class Program
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
-			if (behaviour != null && behaviour.isActiveAndEnabled)
+			// the window opened last is on top: the newest root object holding one, and the first one on it
+			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
+				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
-				break;
 			}
 		}
 		if (target == null)
@@ -374,6 +649,11 @@ public static class Program
 					method = candidate;
 					break;
 				}
+				// an argument to a handler that takes none is what the player types on the keyboard it opens
+				if (candidate.Name == methodName && candidate.GetParameters().Length == 0)
+				{
+					method = candidate;
+				}
 			}
 		}
 		if (method == null)
@@ -395,6 +675,7 @@ public static class Program
 			}
 		}
 		Debug.Log("Start: tap " + line);
+		EngineHost.KeyboardInput = parameters.Length == 0 && words.Length > 1 ? words[1] : null;
 		try
 		{
 			method.Invoke(target, arguments);
@@ -403,6 +684,37 @@ public static class Program
 		{
 			// as a button's handler, an exception is logged and the game goes on
 			Debug.LogException(e.InnerException);
+		}
+		EngineHost.KeyboardInput = null;
+		return true;
+	}
+
+	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
+	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
+	/// end-drag; false while either is not there.</summary>
+	private static bool Drag(string names)
+	{
+		string[] ends = names.Split(' ');
+		GameObject from = GameObject.Find(ends[0]);
+		GameObject to = GameObject.Find(ends[1]);
+		if (from == null || to == null)
+		{
+			return false;
+		}
+		Debug.Log("Start: drag " + names);
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { pointerDrag = from };
+		try
+		{
+			Array.ForEach(from.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+			Array.ForEach(from.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+			Array.ForEach(to.GetComponents<IPointerEnterHandler>(), handler => handler.OnPointerEnter(pointer));
+			Array.ForEach(to.GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+			Array.ForEach(from.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+		}
+		catch (Exception e)
+		{
+			// as the event system's handlers, an exception is logged and the game goes on
+			Debug.LogException(e);
 		}
 		return true;
 	}
@@ -442,13 +754,18 @@ public static class Program
 		int quietFrames = 0;
 		// typed taps are taken as soon as they can be; scripted ones at a player's pace
 		int interval = Console.IsInputRedirected ? TapIntervalFrames : 0;
+		int wait = interval;
 		while (!EngineHost.IsQuitRequested)
 		{
-			if (pending == null)
+			if (pending == null && taps.TryDequeue(out pending))
 			{
-				taps.TryDequeue(out pending);
+				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
+				int space = pending.IndexOf(' ');
+				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
+				pending = paced ? pending.Substring(space + 1) : pending;
+				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= interval && Tap(pending))
+			if (pending != null && quietFrames >= wait && Tap(pending))
 			{
 				pending = null;
 				quietFrames = 0;
@@ -457,7 +774,7 @@ public static class Program
 			LogSceneReady();
 			quietFrames++;
 			// a tap that nothing takes ends the run once the input has ended, with the taps still waiting behind it
-			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : interval + SettleFrames))
+			if (inputEnded && (pending != null || taps.IsEmpty) && quietFrames >= (pending == null ? SettleFrames : wait + SettleFrames))
 			{
 				if (pending != null)
 				{

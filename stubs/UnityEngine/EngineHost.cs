@@ -96,6 +96,10 @@ namespace UnityEngine
 			set { Animator.s_StateEntered = value; }
 		}
 
+		/// <summary>What the player types on the on-screen keyboard (TouchScreenKeyboard) that opens next; null when
+		/// nothing is typed.</summary>
+		public static string KeyboardInput { get; set; }
+
 		/// <summary>Fills the component's serialized references left null as a scene or prefab file would (as
 		/// CreateSceneObject does for its root), e.g. for a component the resolver adds.</summary>
 		public static void FillSerializedFields(Component component)
