@@ -58,9 +58,9 @@ public static class Program
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, or for art a
-	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
+	/// (the object starts inactive, in a prefab too; class names after it are on that object as well), a number
+	/// (that many entries in a list or array, each a child named after the field and its index, with the class names
+	/// that follow the number as the components on each, or for art a blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
 	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
 	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
 	/// numbers), a number field's value, "this.member" (what the component's own members on that path already hold,
@@ -149,8 +149,10 @@ public static class Program
 		{ "MissionController.AllGetbutton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MissionListController.MissionItemUIList", "4" },
 		{ "MissionListController.HintMarkList", "5" },
-		{ "YoukaiGetAnimationController.GetYoukaiController", "hidden" },
-		{ "YoukaiGetAnimationController.GetMedalController", "hidden" },
+		{ "YoukaiGetAnimationController.GetYoukaiController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.GetMedalController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.YokaiGetEffectCanvas", "this.GetYoukaiController" },
+		{ "YoukaiGetAnimationController.MedalGetEffectCanvas", "this.GetMedalController" },
 		{ "MissionGetYoukaiController.AttributeIconObjects", "3" },
 		{ "MissionGetYoukaiController.InstrumentIconRarityBgObjects", "4" },
 		{ "MissionGetYoukaiController.InstrumentIconObjects", "7" },
@@ -163,6 +165,8 @@ public static class Program
 		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
 		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
 		{ "ShopController.ShopScrollContent", "ScrollRect" },
+		{ "ShopYoukaiView.DefaultYoukaiTransformList", "4" },
+		{ "MusicGetDialogController.MusicTextList", "1" },
 		{ "ShopListItemUIController.MusicView", "this.gameObject" },
 		{ "ShopListItemUIController.ListenView", "this.gameObject" },
 		{ "ShopListItemUIController.YoukaiView", "this.gameObject" },
@@ -396,17 +400,16 @@ public static class Program
 		{
 			return null;
 		}
-		if (given == "hidden")
+		if (given.StartsWith("hidden"))
 		{
-			// made as the plainest filling makes it, inactive in the scene or prefab: no life cycle until shown
+			// made as the plainest filling makes it (with the classes named after "hidden" too), inactive in the scene
+			// or prefab: no life cycle until shown
 			GameObject hidden = NewChild(component, field.Name);
 			hidden.SetActive(false);
-			if (field.FieldType == typeof(GameObject))
-			{
-				return hidden;
-			}
-			AddSceneComponents(hidden, new[] { field.FieldType.Name }, 0, component);
-			return hidden.GetComponent(field.FieldType);
+			string[] carried = given.Split(' ');
+			carried[0] = field.FieldType.Name;
+			AddSceneComponents(hidden, carried, field.FieldType == typeof(GameObject) ? 1 : 0, component);
+			return field.FieldType == typeof(GameObject) ? hidden : (object)hidden.GetComponent(field.FieldType);
 		}
 		if (given == "none")
 		{
@@ -545,9 +548,9 @@ public static class Program
 		}
 	}
 
-	/// <summary>What the component's own members on the path ("this.member.member") already hold; for a component
-	/// field or an array, the component or components of that type that object carries, left unassigned where there
-	/// is none.</summary>
+	/// <summary>What the component's own members on the path ("this.member.member") already hold; for another type
+	/// of field, the object, component or components of that type on the object held, left unassigned where there is
+	/// none.</summary>
 	private static object HeldSceneObject(Component component, FieldInfo field, string given)
 	{
 		object found = component;
@@ -555,7 +558,7 @@ public static class Program
 		{
 			found = Member(found, name);
 		}
-		GameObject carrier = found as GameObject;
+		GameObject carrier = found as GameObject ?? (found as Component)?.gameObject;
 		if (carrier != null && field.FieldType.IsArray)
 		{
 			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
@@ -563,9 +566,9 @@ public static class Program
 			Array.Copy(carried, array, carried.Length);
 			return array;
 		}
-		if (carrier != null && field.FieldType != typeof(GameObject))
+		if (carrier != null && !field.FieldType.IsInstanceOfType(found))
 		{
-			found = carrier.GetComponent(field.FieldType);
+			found = field.FieldType == typeof(GameObject) ? carrier : (object)carrier.GetComponent(field.FieldType);
 		}
 		return found ?? EngineHost.Unassigned;
 	}

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -11,6 +13,12 @@ public class MenuShopTests
 {
 	/// <summary>The two taps that read Home's first-visit script.</summary>
 	private static readonly string[] HomeScriptTaps = { "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick" };
+
+	/// <summary>The save's record of the GP shop's youkai row (4).</summary>
+	private static UserPurchase YoukaiExchange()
+	{
+		return UserSaveData.GetUserPurchaseList(UserSaveData.SaveNumber.UserPurchaseList).Find(purchase => purchase.id == 4 && purchase.purchaseType == (int)ShopController.SceneType.GP);
+	}
 
 	private static T Field<T>(object owner, string name)
 	{
@@ -62,7 +70,81 @@ public class MenuShopTests
 		List<UserItem> items = UserSaveData.GetUserItemList(UserSaveData.SaveNumber.UserItemList);
 		Assert.Equal(2, items.Find(item => item.item_id == 3004).item_count);
 		Assert.Equal(1, items.Find(item => item.item_id == 3005).item_count);
-		Assert.Contains(UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList), youkai => youkai.youkai_id == 6);
+		Assert.Contains(UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList), youkai => youkai.youkai_id == 7);
 		Assert.Contains(UserSaveData.GetUserMedalList(UserSaveData.SaveNumber.UserMedalList), medal => medal.medal_id == 1);
+	}
+
+	[Fact]
+	public void GeraPointExchangeIsRefusedWithoutPointsAndGivesTheYoukaiWithThem()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps(HomeScriptTaps);
+		string[] exchangeYoukai = { "ShopController.OnTapYoukaiTab", "ShopListItemUIController.OnTapDetailButton", "ShopPurchaseController.OnTapExchange", "DialogNoTitleAndYesButtonView.OnYesPressed" };
+
+		// no gera points: the shop's own check refuses and the save keeps what it had
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick GpShop");
+		TestGame.Taps(exchangeYoukai);
+		TestGame.Taps("ShopController.OnBackScene", "ShopController.OnBackScene");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		Assert.Equal(0, UserSaveData.GetInt(UserSaveData.SaveNumber.GeraPoint));
+		Assert.Equal((int)ShopState.NotPurchased, YoukaiExchange().purchaseState);
+
+		// Home's debug button gives 10000: the exchange spends 2000 and gives the youkai (its level, as it is owned)
+		TestGame.Taps("HomeController.OnClickDebugGetGeraPoint", "MenuPadListController.OnClick GpShop");
+		TestGame.Taps(exchangeYoukai);
+		TestGame.Taps("SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow", "ShopController.OnBackScene");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		EngineHost.Configure(null, save);
+		Assert.Equal(8000, UserSaveData.GetInt(UserSaveData.SaveNumber.GeraPoint));
+		Assert.Equal((int)ShopState.Purchased, YoukaiExchange().purchaseState);
+	}
+
+	[Fact]
+	public void UnpaidPurchaseInTheRealMoneyShopGrantsNothing()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps(HomeScriptTaps);
+		TestGame.Taps("HomeController.OnClickRealMoneyShop", "PurchaseConsentDialogController.OnCloseDialog");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Shop && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+
+		// the songs, the song pack and the character of real_money_shops, at the master price the store stand-in leaves
+		List<ShopListData> listed = Field<List<ShopListData>>(Object.FindObjectOfType<ShopController>(), "PackageDataList");
+		Assert.Equal(new[] { 2, 3, 4 }, listed.ConvertAll(data => data.ID).FindAll(id => id > 1).OrderBy(id => id));
+		Assert.Equal(480, listed.Find(data => data.ID == 4).Price);
+		// the restore at the shop's start found nothing
+		Assert.Null(PurchaserManager.Instance.GetPendingProducts());
+
+		TestGame.Taps("ShopListItemUIController.OnTapDetailButton", "ShopPurchaseController.OnTapPurchased");
+		EngineHost.RunFrames(Program.TapIntervalFrames);
+		DialogViewBase shown = Object.FindObjectOfType<DialogNoTitleAndYesButtonView>();
+		Assert.Equal(TextDatabase.Get("PURCHASE_DIALOG_BUY_FAILED"), ((Text)typeof(DialogViewBase).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shown)).text);
+		TestGame.Taps("DialogNoTitleAndYesButtonView.OnYesPressed", "ShopController.OnBackScene", "ShopController.OnBackScene");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		EngineHost.Configure(null, save);
+		Assert.All(UserSaveData.GetUserPurchaseList(UserSaveData.SaveNumber.UserPurchaseList), purchase => Assert.Equal((int)ShopState.NotPurchased, purchase.purchaseState));
+		Assert.DoesNotContain(UserSaveData.GetUserMusicScoreList(UserSaveData.SaveNumber.UserMusicScoreList), score => score.music_score_id == 6 || score.music_score_id == 7);
+	}
+
+	[Fact]
+	public void MusicCollectionPlaysThePreviewAndTakesADlcSongToTheShop()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps(HomeScriptTaps);
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.MusicCollection && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+
+		// the owned songs are released, the DLC ones buyable; the first one's preview plays
+		MusicCollectionListController list = Object.FindObjectOfType<MusicCollectionListController>();
+		Assert.Equal((int)MusicCollection.MusicStatus.Released, list.GetMusicData(1).Status);
+		Assert.Equal((int)MusicCollection.MusicStatus.DownloadLicenses, list.GetMusicData(6).Status);
+		Assert.True(SoundManager.Instance.IsPlayingBgmName("bgm_001_preview"));
+
+		TestGame.Taps("MusicCollectionController.OnScrollbar True", "MusicCollectionListController.ListScrollbar.set_value 0.75", "MusicCollectionController.OnScrollbar False",
+			"MusicCollectionListController.OnClickJacketButton", "PurchaseConsentDialogController.OnCloseDialog");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Shop && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		Assert.Equal(ShopController.ViewType.Detail, Object.FindObjectOfType<ShopMainView>().GetViewType());
 	}
 }
