@@ -23,6 +23,8 @@ public static class TestGame
 		// nothing loaded
 		((IDictionary)typeof(AtlasDataManager).GetField("AtlasSpriteTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		((IDictionary)typeof(ImageDataManager).GetField("ImageSpriteTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		// so is the last receipt check's result, which a new process starts with as a success
+		PurchaserUtility.SetAnalysisReceiptResultSuccess();
 		return save;
 	}
 
