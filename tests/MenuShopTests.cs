@@ -20,6 +20,21 @@ public class MenuShopTests
 		return UserSaveData.GetUserPurchaseList(UserSaveData.SaveNumber.UserPurchaseList).Find(purchase => purchase.id == 4 && purchase.purchaseType == (int)ShopController.SceneType.GP);
 	}
 
+	/// <summary>A new player on Home with its first-visit script read; the save folder.</summary>
+	private static string NewPlayerOnHome()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps(HomeScriptTaps);
+		return save;
+	}
+
+	/// <summary>Runs until the game has changed to that scene.</summary>
+	private static void ReachScene(GameSceneName scene)
+	{
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
 	private static T Field<T>(object owner, string name)
 	{
 		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -28,9 +43,7 @@ public class MenuShopTests
 	[Fact]
 	public void MenuOpensWithItsHintMarksAndGoesToMissions()
 	{
-		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
+		NewPlayerOnHome();
 		TestGame.Taps("MenuButtonController.OnClickShowMenu");
 		MenuPadController menu = Object.FindObjectOfType<MenuPadController>();
 		Assert.True(EngineHost.RunUntil(() => menu.IsShowing, Program.SettleFrames));
@@ -43,15 +56,13 @@ public class MenuShopTests
 		Assert.True(UserSaveData.GetUserMissionList(UserSaveData.SaveNumber.UserMissionList).Exists(mission => mission.state == (int)MissionState.Complete));
 
 		TestGame.Taps("MenuPadController.OnClickMenuClose", "MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.GetActiveScene() == GameSceneName.Mission, Program.SettleFrames));
+		ReachScene(GameSceneName.Mission);
 	}
 
 	[Fact]
 	public void FinishedMissionsGiveTheirRewardsAndUnfinishedOnesDoNot()
 	{
-		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
+		string save = NewPlayerOnHome();
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson",
 			"MissionListController.OnClick 1", "DialogMissionDescriptionProView.OnNoPressed", "MissionController.OnClickArtistYoukai",
 			"MissionListController.OnClick 12", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
@@ -59,7 +70,7 @@ public class MenuShopTests
 			"MissionListController.OnClick 10", "DialogMissionGetItem.OnNoPressed",
 			"MissionController.OnAllGet", "DialogNoTitleAndYesNoButtonView.OnYesPressed", "DialogMissionGetAllItems.OnNoPressed",
 			"MissionController.OnBackScene");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Home);
 
 		// read back from the PlayerPrefs file: the unfinished mission 1 is untouched, 10 to 13 are received (11 opened by
 		// 10 and finished by the youkai 12 gave), with their items, youkai and medal
@@ -77,16 +88,14 @@ public class MenuShopTests
 	[Fact]
 	public void GeraPointExchangeIsRefusedWithoutPointsAndGivesTheYoukaiWithThem()
 	{
-		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
+		string save = NewPlayerOnHome();
 		string[] exchangeYoukai = { "ShopController.OnTapYoukaiTab", "ShopListItemUIController.OnTapDetailButton", "ShopPurchaseController.OnTapExchange", "DialogNoTitleAndYesButtonView.OnYesPressed" };
 
 		// no gera points: the shop's own check refuses and the save keeps what it had
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick GpShop");
 		TestGame.Taps(exchangeYoukai);
 		TestGame.Taps("ShopController.OnBackScene", "ShopController.OnBackScene");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Home);
 		Assert.Equal(0, UserSaveData.GetInt(UserSaveData.SaveNumber.GeraPoint));
 		Assert.Equal((int)ShopState.NotPurchased, YoukaiExchange().purchaseState);
 
@@ -94,7 +103,7 @@ public class MenuShopTests
 		TestGame.Taps("HomeController.OnClickDebugGetGeraPoint", "MenuPadListController.OnClick GpShop");
 		TestGame.Taps(exchangeYoukai);
 		TestGame.Taps("SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow", "ShopController.OnBackScene");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Home);
 		EngineHost.Configure(null, save);
 		Assert.Equal(8000, UserSaveData.GetInt(UserSaveData.SaveNumber.GeraPoint));
 		Assert.Equal((int)ShopState.Purchased, YoukaiExchange().purchaseState);
@@ -103,11 +112,9 @@ public class MenuShopTests
 	[Fact]
 	public void UnpaidPurchaseInTheRealMoneyShopGrantsNothing()
 	{
-		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
+		string save = NewPlayerOnHome();
 		TestGame.Taps("HomeController.OnClickRealMoneyShop", "PurchaseConsentDialogController.OnCloseDialog");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Shop && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Shop);
 
 		// the songs, the song pack and the character of real_money_shops, at the master price the store stand-in leaves
 		List<ShopListData> listed = Field<List<ShopListData>>(Object.FindObjectOfType<ShopController>(), "PackageDataList");
@@ -121,7 +128,7 @@ public class MenuShopTests
 		DialogViewBase shown = Object.FindObjectOfType<DialogNoTitleAndYesButtonView>();
 		Assert.Equal(TextDatabase.Get("PURCHASE_DIALOG_BUY_FAILED"), ((Text)typeof(DialogViewBase).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shown)).text);
 		TestGame.Taps("DialogNoTitleAndYesButtonView.OnYesPressed", "ShopController.OnBackScene", "ShopController.OnBackScene");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Home);
 		EngineHost.Configure(null, save);
 		Assert.All(UserSaveData.GetUserPurchaseList(UserSaveData.SaveNumber.UserPurchaseList), purchase => Assert.Equal((int)ShopState.NotPurchased, purchase.purchaseState));
 		Assert.DoesNotContain(UserSaveData.GetUserMusicScoreList(UserSaveData.SaveNumber.UserMusicScoreList), score => score.music_score_id == 6 || score.music_score_id == 7);
@@ -130,11 +137,9 @@ public class MenuShopTests
 	[Fact]
 	public void MusicCollectionPlaysThePreviewAndTakesADlcSongToTheShop()
 	{
-		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
+		NewPlayerOnHome();
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.MusicCollection && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.MusicCollection);
 
 		// the owned songs are released, the DLC ones buyable; the first one's preview plays
 		MusicCollectionListController list = Object.FindObjectOfType<MusicCollectionListController>();
@@ -144,7 +149,7 @@ public class MenuShopTests
 
 		TestGame.Taps("MusicCollectionController.OnScrollbar True", "MusicCollectionListController.ListScrollbar.set_value 0.75", "MusicCollectionController.OnScrollbar False",
 			"MusicCollectionListController.OnClickJacketButton", "PurchaseConsentDialogController.OnCloseDialog");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Shop && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		ReachScene(GameSceneName.Shop);
 		Assert.Equal(ShopController.ViewType.Detail, Object.FindObjectOfType<ShopMainView>().GetViewType());
 	}
 }
