@@ -131,7 +131,7 @@ public class MenuShopTests
 		ReachScene(GameSceneName.Home);
 		EngineHost.Configure(null, save);
 		Assert.All(UserSaveData.GetUserPurchaseList(UserSaveData.SaveNumber.UserPurchaseList), purchase => Assert.Equal((int)ShopState.NotPurchased, purchase.purchaseState));
-		Assert.DoesNotContain(UserSaveData.GetUserMusicScoreList(UserSaveData.SaveNumber.UserMusicScoreList), score => score.music_score_id == 6 || score.music_score_id == 7);
+		Assert.DoesNotContain(UserSaveData.GetUserMusicScoreList(UserSaveData.SaveNumber.UserMusicScoreList), score => score.music_score_id == 7 || score.music_score_id == 8);
 	}
 
 	[Fact]
@@ -144,10 +144,10 @@ public class MenuShopTests
 		// the owned songs are released, the DLC ones buyable; the first one's preview plays
 		MusicCollectionListController list = Object.FindObjectOfType<MusicCollectionListController>();
 		Assert.Equal((int)MusicCollection.MusicStatus.Released, list.GetMusicData(1).Status);
-		Assert.Equal((int)MusicCollection.MusicStatus.DownloadLicenses, list.GetMusicData(6).Status);
+		Assert.Equal((int)MusicCollection.MusicStatus.DownloadLicenses, list.GetMusicData(7).Status);
 		Assert.True(SoundManager.Instance.IsPlayingBgmName("bgm_001_preview"));
 
-		TestGame.Taps("MusicCollectionController.OnScrollbar True", "MusicCollectionListController.ListScrollbar.set_value 0.75", "MusicCollectionController.OnScrollbar False",
+		TestGame.Taps("MusicCollectionController.OnScrollbar True", "MusicCollectionListController.ListScrollbar.set_value 0.72", "MusicCollectionController.OnScrollbar False",
 			"MusicCollectionListController.OnClickJacketButton", "PurchaseConsentDialogController.OnCloseDialog");
 		ReachScene(GameSceneName.Shop);
 		Assert.Equal(ShopController.ViewType.Detail, Object.FindObjectOfType<ShopMainView>().GetViewType());
