@@ -77,16 +77,16 @@ public static class Program
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive, in a prefab too; class names after it are on that object as well), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, or for art a
-	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
-	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
-	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), "in Name" (the field's object under a child of that name), "this.member" (what the component's own
-	/// members on that path already hold, see HeldSceneObject), "none" (left unassigned) or the value of a plain field
-	/// (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives, before the plain
-	/// key. A root controller's class alone → the components beside it on its object. "/Name" among class names: an
-	/// empty child so named.</summary>
+	/// (the object starts inactive, in a prefab too; class names after it are on that object as well), a number (that
+	/// many entries in a list or array, each a child named after the field and its index, with the class names that
+	/// follow the number as the components on each, or for art a blank placeholder so named), class names (the
+	/// components on a GameObject, or on a component field's object; for a list of objects, one entry for each, a child
+	/// carrying it), "=Class.field" (the object that field of the enclosing component names too, see
+	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list of numbers), "in Name" (the field's object
+	/// under a child of that name), "this.member" (what the component's own members on that path already hold, see
+	/// HeldSceneObject), "none" (left unassigned) or the value of a plain field (a number, a text, an enum by name).
+	/// "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class alone → the
+	/// components beside it on its object. "/Name" among class names: an empty child so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
