@@ -77,16 +77,18 @@ public static class Program
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, or for art a
-	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
-	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
-	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list of
-	/// numbers), "in Name" (the field's object under a child of that name), the value of a plain field (a number, a
-	/// text, an enum by name), "self" (the component of that type on the same object) or "apart" (a component on an
-	/// object of its own at the scene's root, which stays shown when this one is hidden). "hidden" also serves a
-	/// prefab's objects. "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's
-	/// class alone → the components beside it on its object. "/Name" among class names: an empty child so named.</summary>
+	/// (the object starts inactive, in a prefab too; class names after it are on that object as well), a number (that
+	/// many entries in a list or array, each a child named after the field and its index, with the class names that
+	/// follow the number as the components on each, or for art a blank placeholder so named), class names (the
+	/// components on a GameObject, or on a component field's object; for a list of objects, one entry for each, a child
+	/// carrying it), "=Class.field" (the object that field of the enclosing component names too, see
+	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list of numbers), "in Name" (the field's object
+	/// under a child of that name), "this.member" (what the component's own members on that path already hold, see
+	/// HeldSceneObject), "none" (left unassigned), "self" (the component of that type on the same object), "apart" (a
+	/// component on an object of its own at the scene's root, which stays shown when this one is hidden) or the value
+	/// of a plain field (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives,
+	/// before the plain key. A root controller's class alone → the components beside it on its object. "/Name" among
+	/// class names: an empty child so named.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -103,7 +105,6 @@ public static class Program
 		{ "Level5IDLinkListItemUIView.NameList", "3" },
 		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
 		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
-		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
@@ -168,6 +169,47 @@ public static class Program
 		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
 		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "HeaderStatus.MenuButton", "MenuButtonController Button" },
+		{ "HeaderManager.MenuControlelr", "this.HeaderControlelr.MenuButton" },
+		{ "MenuButtonController.MenuPlaneTransform", "this.transform.parent" },
+		{ "MenuPadController.MenuPlaneObj", "MenuPadListController Animator MenuPadAnimatorController" },
+		{ "MenuPadController.MenuListController", "this.MenuPlaneObj" },
+		{ "MenuPadController.MenuAnimators", "this.MenuPlaneObj" },
+		{ "MenuPadListController.MenuPadItemUIControllerList", "9 MenuPadItemUIView Image Button UIButtonClickMotion Animator" },
+		{ "MenuPadListController.CloseButton", "Button UIButtonClickMotion" },
+		{ "MenuPadListController.HintMarks", "5 Image" },
+		{ "MenuPadListController.HintMarkIcons", "5" },
+		{ "MissionController.AllGetbutton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MissionListController.MissionItemUIList", "4" },
+		{ "MissionListController.HintMarkList", "5" },
+		{ "YoukaiGetAnimationController.GetYoukaiController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.GetMedalController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.YokaiGetEffectCanvas", "this.GetYoukaiController" },
+		{ "YoukaiGetAnimationController.MedalGetEffectCanvas", "this.GetMedalController" },
+		{ "MissionGetYoukaiController.AttributeIconObjects", "3" },
+		{ "MissionGetYoukaiController.InstrumentIconRarityBgObjects", "4" },
+		{ "MissionGetYoukaiController.InstrumentIconObjects", "7" },
+		{ "MissionGetYoukaiController.AttributeBgObjects", "3" },
+		{ "MissionGetYoukaiController.AttributeFrameObjects", "3" },
+		{ "MissionGetYoukaiController.RarityFrameObjects", "4" },
+		{ "DialogMissionDescriptionProView.Panel", "4" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageRefList", "3" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
+		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
+		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
+		{ "ShopController.ShopScrollContent", "ScrollRect" },
+		{ "ShopYoukaiView.DefaultYoukaiTransformList", "4" },
+		{ "MusicGetDialogController.MusicTextList", "1" },
+		{ "ShopListItemUIController.MusicView", "this.gameObject" },
+		{ "ShopListItemUIController.ListenView", "this.gameObject" },
+		{ "ShopListItemUIController.YoukaiView", "this.gameObject" },
+		{ "ShopListItemUIController.ItemView", "this.gameObject" },
+		{ "MusicCollectionListController.UIControllerList", "7 MusicCollectionListItemUIView" },
+		{ "MusicCollectionListController.DetailButton", "Button Image UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicCollectionListController.SortStatusObjects", "3" },
+		{ "MusicCollectionListController.JacketButtonTexts", "7" },
+		{ "MusicCollectionListItemUIView.SelcetPanels", "2" },
+		{ "MusicCollectionListItemUIView.DiffcultyNotes", "3" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
 		{ "MusicSelectListController.NormalJacketObjList", "7" },
@@ -445,6 +487,13 @@ public static class Program
 		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
+	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
+	/// that class (clips are not written; the engine's animator reports each state played through at once).</summary>
+	public static readonly Dictionary<string, string> DeactivatingStates = new Dictionary<string, string>
+	{
+		{ "MenuPadAnimatorController", "IsClose" },
+	};
+
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
 	/// a second); the title's intro takes up to 30 seconds.</summary>
 	public const int TapIntervalFrames = 2400;
@@ -458,6 +507,7 @@ public static class Program
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
+		EngineHost.AnimatorStateEntered = EndAnimatorState;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
@@ -516,6 +566,17 @@ public static class Program
 		}
 	}
 
+	private static void EndAnimatorState(Animator animator, string state)
+	{
+		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
+		{
+			if (deactivating.Value == state && animator.GetComponent(FindType(deactivating.Key)) != null)
+			{
+				animator.gameObject.SetActive(false);
+			}
+		}
+	}
+
 	/// <summary>Hides the objects that start hidden and sets the plain values the scene file gives.</summary>
 	private static void ApplySceneFields(Component root)
 	{
@@ -564,16 +625,18 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" && field.FieldType != typeof(GameObject) || IsPlainValue(field.FieldType))
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
-		if (given == "hidden")
+		if (given.StartsWith("hidden"))
 		{
-			// made hidden (a prefab's; a scene's hidden objects are hidden once the scene is made)
+			// made as the plainest filling makes it (with the classes named after "hidden" too), inactive in the scene
+			// or prefab: no life cycle until shown
 			GameObject hidden = NewChild(component, field.Name);
 			hidden.SetActive(false);
-			return hidden;
+			AddComponents(hidden, (field.FieldType == typeof(GameObject) ? string.Empty : field.FieldType.Name) + given.Substring(6));
+			return field.FieldType == typeof(GameObject) ? hidden : (object)hidden.GetComponent(field.FieldType);
 		}
 		if (given == "self")
 		{
@@ -582,6 +645,14 @@ public static class Program
 		if (given == "apart")
 		{
 			return EngineHost.CreateSceneObject(field.FieldType);
+		}
+		if (given == "none")
+		{
+			return EngineHost.Unassigned;
+		}
+		if (given.StartsWith("this."))
+		{
+			return HeldSceneObject(component, field, given);
 		}
 		if (field.FieldType == typeof(List<int>))
 		{
@@ -691,6 +762,50 @@ public static class Program
 			}
 		}
 		return null;
+	}
+
+	/// <summary>What the component's own members on the path ("this.member.member") already hold; for another type
+	/// of field, the object, component or components of that type on the object held, left unassigned where there is
+	/// none.</summary>
+	private static object HeldSceneObject(Component component, FieldInfo field, string given)
+	{
+		object found = component;
+		foreach (string name in given.Substring(5).Split('.'))
+		{
+			found = Member(found, name);
+		}
+		GameObject carrier = found as GameObject ?? (found as Component)?.gameObject;
+		if (carrier != null && field.FieldType.IsArray)
+		{
+			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
+			Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
+			Array.Copy(carried, array, carried.Length);
+			return array;
+		}
+		if (carrier != null && !field.FieldType.IsInstanceOfType(found))
+		{
+			found = field.FieldType == typeof(GameObject) ? carrier : (object)carrier.GetComponent(field.FieldType);
+		}
+		return found ?? EngineHost.Unassigned;
+	}
+
+	/// <summary>The value of the field or property of that name on the object.</summary>
+	private static object Member(object owner, string name)
+	{
+		for (Type type = owner.GetType(); type != null; type = type.BaseType)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null)
+			{
+				return field.GetValue(owner);
+			}
+			PropertyInfo property = type.GetProperty(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (property != null)
+			{
+				return property.GetValue(owner);
+			}
+		}
+		throw new ArgumentException("no member " + name + " on " + owner.GetType().Name);
 	}
 
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a

@@ -221,6 +221,10 @@ namespace UnityEngine
 						f.SetValue(holder, value);
 						continue;
 					}
+					if (ReferenceEquals(value, EngineHost.Unassigned))
+					{
+						continue;
+					}
 					value = null;
 				}
 				if (emptyList)
