@@ -27,17 +27,17 @@ public class CatalogTests
 		return save;
 	}
 
-	/// <summary>Opens the scene from Home as the header menu's entry does.</summary>
-	private static void Open(GameSceneName scene, SceneDeliveryData delivery)
+	/// <summary>Opens the scene from Home through the header menu's entry.</summary>
+	private static void Open(GameSceneName scene, MenuCategory entry)
 	{
-		GameSceneManager.Instance.ChangeScene(scene, delivery, false, true, true, false, false);
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick " + entry);
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 
 	/// <summary>Opens the item catalog and reads its one-time explanation.</summary>
 	private static void OpenItemCatalog()
 	{
-		Open(GameSceneName.ArtistYoukaiCatalog, new ArtistYoukaiCatalogDelivery { DeliverySceneType = ArtistYoukaiCatalogDelivery.SceneType.ItemCatalog });
+		Open(GameSceneName.ArtistYoukaiCatalog, MenuCategory.ItemCollection);
 		TestGame.Taps("ScenarioScriptController.OnClick");
 	}
 
@@ -70,7 +70,7 @@ public class CatalogTests
 	public void ArtistCatalogShowsTheYoukaiSortsFiltersAndOpensADetail()
 	{
 		NewPlayerAtHome();
-		Open(GameSceneName.ArtistYoukaiCatalog, new ArtistYoukaiCatalogDelivery());
+		Open(GameSceneName.ArtistYoukaiCatalog, MenuCategory.ArtistYoukaiCatalog);
 		List<UserYoukai> shown = CardsShown();
 		Assert.Equal(Singleton<UserDataManager>.Instance.GetUserYoukaiList().Count, shown.Count);
 
@@ -169,7 +169,7 @@ public class CatalogTests
 		// the first medal of the album owned (a new player has none): it is selected when the catalog opens
 		MasterData.Medal first = Database<MasterData.Medal>.Get(Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList()[0].medal_id);
 		Singleton<UserDataManager>.Instance.UpdateUserMedal(new UserMedal { id = 1, medal_id = first.Id() });
-		Open(GameSceneName.MedalYoukaiCatalog, new SceneDeliveryData());
+		Open(GameSceneName.MedalYoukaiCatalog, MenuCategory.MedalCollection);
 		MedalYoukaiCatalogController catalog = Object.FindObjectOfType<MedalYoukaiCatalogController>();
 		TestGame.Taps("MedalYoukaiCatalogView.OnYoukaiInfoDialog");
 		Assert.Equal(first.Description(), Field<UnityEngine.UI.Text>(Object.FindObjectOfType<MedalYoukaiCatalogYoukaiInfoController>(), "MedalInfoText").text);

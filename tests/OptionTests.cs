@@ -26,7 +26,7 @@ public class OptionTests
 	{
 		string save = TestGame.Fresh();
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps("GameSceneManager.ChangeScene Option",
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option",
 			"OptionView.BgmSlider.set_value 80", "OptionController.UpdateBgmSlider",
 			"OptionView.SeSlider.set_value 30", "OptionController.UpdateSeSlider",
 			"OptionView.TapSeSlider.set_value 90", "OptionController.UpdateTapSeSlider",
@@ -51,7 +51,7 @@ public class OptionTests
 	{
 		string save = TestGame.Fresh();
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps("GameSceneManager.ChangeScene Option");
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option");
 		// the web view reads the page the game wrote into the save folder from Resources/html
 		foreach (string[] open in new[] { new[] { "OptionController.OnHelp", "help/help.html" }, new[] { "OptionController.OnHowToPlay", "howto/howto.html" } })
 		{
@@ -77,7 +77,7 @@ public class OptionTests
 	{
 		string save = TestGame.Fresh();
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps("GameSceneManager.ChangeScene Option", "OptionController.OnClickTutorial", tap);
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option", "OptionController.OnClickTutorial", tap);
 
 		// the scene load is reached (the live itself is the live's own work)
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene.ToString(), Program.SettleFrames));
@@ -91,7 +91,7 @@ public class OptionTests
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		// on a second start the home tutorial has been read, so the scenario taps reach the timing's own
 		SecondStart(save);
-		TestGame.Taps("GameSceneManager.ChangeScene Option", "OptionController.OnTiming", "OptionDialogController.OnTimingSetting",
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option", "OptionController.OnTiming", "OptionDialogController.OnTimingSetting",
 			"ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
 
 		// five taps in the rings' rhythm (one each two seconds), about a tenth of a second late
