@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -82,6 +83,23 @@ public class DebugTests
 			stage => Assert.Equal((int)UserStage.StageState.Clear, stage.state));
 		Assert.Equal(2, UserSaveData.GetInt(UserSaveData.SaveNumber.GameClear, 0, type));
 		Assert.True(UserSaveData.GetInt(UserSaveData.SaveNumber.GeraPoint, 0, type) >= 10000);
+	}
+
+	[Fact]
+	public void GetAllYoukaiDownloadsThePurchasableModelsFromTheAssetHostAndGrantsThem()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.WithAssetHost(() =>
+		{
+			TestGame.Taps("HomeController.OnClickDebugGetAllAudienceYoukai");
+			Assert.True(EngineHost.RunUntil(() => GameManager.Instance.IsDebugAllArtistYoukais, Program.SettleFrames));
+		});
+		// the real-money shop's youkai (7) is downloaded, and every youkai with a level 1 parameter is in the save
+		Assert.True(File.Exists(Path.Combine(save, "Android/3d/character/youkai/chara_y007/y007")));
+		EngineHost.Configure(null, save);
+		Assert.Equal(YoukaiParameterDatabase.GetListForLevel(1).Select(parameter => parameter.YoukaiId()).ToHashSet(),
+			UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList, GameDataManager.SaveType.Number1).Select(youkai => youkai.youkai_id).ToHashSet());
 	}
 
 	[Fact]

@@ -4,10 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -102,39 +99,7 @@ public class EditorSceneTests
 	[Fact]
 	public void AssetBundleTestDownloadsFromTheAssetHostAndLoadsTheChosenLanguage()
 	{
-		string root = Path.Combine(Path.GetDirectoryName(Application.dataPath), "AssetBundleServer");
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		HttpListener server = new HttpListener();
-		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		server.Start();
-		Task.Run(() =>
-		{
-			while (server.IsListening)
-			{
-				HttpListenerContext context;
-				try
-				{
-					context = server.GetContext();
-				}
-				catch (HttpListenerException)
-				{
-					return;
-				}
-				string file = Path.Combine(root, context.Request.Url.AbsolutePath.TrimStart('/'));
-				context.Response.StatusCode = File.Exists(file) ? 200 : 404;
-				if (File.Exists(file))
-				{
-					context.Response.OutputStream.Write(File.ReadAllBytes(file));
-				}
-				context.Response.Close();
-			}
-		});
-		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
-		try
+		TestGame.WithAssetHost(() =>
 		{
 			StartScene("AssetBundleTest");
 			AssetBundleTest test = Object.FindObjectOfType<AssetBundleTest>();
@@ -144,12 +109,7 @@ public class EditorSceneTests
 
 			Tap("AssetBundleTest.OnClickEnglishButton");
 			Assert.True(EngineHost.RunUntil(() => Field<string>(test, "Test2") == "en/testdata/test.txt", Program.SettleFrames));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", host);
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]

@@ -3,7 +3,10 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +63,53 @@ public static class TestGame
 		Program.Boot(null, save);
 		Taps(taps);
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>Runs the steps while a plain file server on this machine serves AssetBundleServer/ as the asset host,
+	/// the host setting pointing at it, as the README's file server line does.</summary>
+	public static void WithAssetHost(Action run)
+	{
+		string root = Path.Combine(Path.GetDirectoryName(Application.dataPath), "AssetBundleServer");
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		HttpListener server = new HttpListener();
+		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		server.Start();
+		Task.Run(() =>
+		{
+			while (server.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = server.GetContext();
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
+				string file = Path.Combine(root, context.Request.Url.AbsolutePath.TrimStart('/'));
+				context.Response.StatusCode = File.Exists(file) ? 200 : 404;
+				if (File.Exists(file))
+				{
+					context.Response.OutputStream.Write(File.ReadAllBytes(file));
+				}
+				context.Response.Close();
+			}
+		});
+		string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", host);
+			server.Stop();
+		}
 	}
 
 	/// <summary>Each tap at a player's pace, as the start program takes piped taps; each must be taken.</summary>

@@ -15,8 +15,9 @@ namespace UnityEngine
 	/// <summary>
 	/// The setting that points every host the game's code names (its server, asset and sound storage, sign-in
 	/// service…) at this machine: the environment variable GAME_SERVER_HOST, "host" or "host:port", default
-	/// 127.0.0.1. An http(s) URL naming any other host goes there instead, so a named host is never contacted;
-	/// a setting that is not this machine fails like any other host.
+	/// 127.0.0.1. An http(s) URL naming any other host goes there instead, as plain http (what stands in for those
+	/// hosts here is a plain server, such as a file server), so a named host is never contacted; a setting that is
+	/// not this machine fails like any other host.
 	/// </summary>
 	internal static class ServerHost
 	{
@@ -28,7 +29,7 @@ namespace UnityEngine
 			}
 			string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
 			host = string.IsNullOrWhiteSpace(host) ? "127.0.0.1" : host.Trim();
-			var builder = new UriBuilder(uri);
+			var builder = new UriBuilder(uri) { Scheme = Uri.UriSchemeHttp, Port = uri.IsDefaultPort ? -1 : uri.Port };
 			int colon = host.LastIndexOf(':');
 			int port;
 			if (colon > 0 && colon == host.IndexOf(':') && int.TryParse(host.Substring(colon + 1), out port))
