@@ -77,16 +77,20 @@ public static class Program
 	};
 
 	/// <summary>Class.field → what the scene file gives that serialized field beyond the plainest filling: "hidden"
-	/// (the object starts inactive), a number (that many entries in a list or array, each a child named after the
-	/// field and its index, with the class names that follow the number as the components on each, or for art a
-	/// blank placeholder so named), class names (the components on a GameObject, or on a component field's object;
-	/// for a list of objects, one entry for each, a child carrying it), "=Class.field" (the object that field of the
-	/// enclosing component names too, see SharedSceneObject), "min..max" (a slider's range), numbers (a list or array
-	/// of numbers), texts with "|" between them (an array of texts), "in Name" (the field's object under a child of
-	/// that name), "children" (a list of the components of its kind on the object's children, as a prefab's
-	/// "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum by name).
-	/// "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class alone →
-	/// the components beside it on its object.</summary>
+	/// (the object starts inactive, in a prefab too; class names after it are on that object as well), a number (that
+	/// many entries in a list or array, each a child named after the field and its index, with the class names that
+	/// follow the number as the components on each, or for art a blank placeholder so named), class names (the
+	/// components on a GameObject, or on a component field's object; for a list of objects, one entry for each, a child
+	/// carrying it), "=Class.field" (the object that field of the enclosing component names too, see
+	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list or array of numbers), texts with "|" between
+	/// them (an array of texts), "in Name" (the field's object under a child of that name), "this.member" (what the
+	/// component's own members on that path already hold, see HeldSceneObject), "none" (left unassigned), "self" (the
+	/// component of that type on the same object), "apart" (a component on an object of its own at the scene's root,
+	/// which stays shown when this one is hidden), "children" (a list of the components of its kind on the object's
+	/// children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
+	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class
+	/// alone → the components beside it on its object. Among class names: "/Name", an empty child so named; "hidden",
+	/// the object starts inactive; "tag=Tag", the object's tag.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -103,10 +107,14 @@ public static class Program
 		{ "Level5IDLinkListItemUIView.NameList", "3" },
 		{ "Level5IDLinkListItemUIView.TimeTextList", "3" },
 		{ "Level5IDLinkListItemUIView.CardControllers", "3" },
-		{ "HeaderManager.MenuControlelr", "MenuButtonController Button" },
 		{ "HomeYoukaiController.YoukaiSmallSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiMediumSizeTransFormList", "5" },
 		{ "HomeYoukaiController.YoukaiLargeSizeTransFormList", "5" },
+		{ "HomeController.DebugStagePanel", "hidden" },
+		{ "HomeController.DebugLevelPanel", "hidden" },
+		{ "HomeController.DebugYokaiMedalSelectionPanel", "hidden" },
+		{ "HomeController.DebugMusicResultSelectionPanel", "hidden" },
+		{ "HomeController.ClearTimes", "3" },
 		// each area's map shows its own area's stages of these, one icon, road and effect a stage
 		{ "StageSelectPrefabBase.CurrentStageIDs", "101 102 103 104 201 202 301 302 401 402 501 502 601 602 701 702 801 813 823" },
 		{ "StageSelectArea01/StageSelectPrefabBase.StageIcons", "4" },
@@ -157,7 +165,53 @@ public static class Program
 		{ "StageAchieveDialogController.StageAchieveMaskList", "3" },
 		{ "StageAchieveDialogController.AchieveTextList", "3" },
 		{ "ScriptViewer.TextButtonScenario", "8" },
+		{ "TestMenu.SelectCharaName", "5" },
+		{ "TestMenu.TextButtonMusic", "3" },
+		{ "ModelViewerApk.Mode", "2" },
+		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
+		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "HeaderStatus.MenuButton", "MenuButtonController Button" },
+		{ "HeaderManager.MenuControlelr", "this.HeaderControlelr.MenuButton" },
+		{ "MenuButtonController.MenuPlaneTransform", "this.transform.parent" },
+		{ "MenuPadController.MenuPlaneObj", "MenuPadListController Animator MenuPadAnimatorController" },
+		{ "MenuPadController.MenuListController", "this.MenuPlaneObj" },
+		{ "MenuPadController.MenuAnimators", "this.MenuPlaneObj" },
+		{ "MenuPadListController.MenuPadItemUIControllerList", "9 MenuPadItemUIView Image Button UIButtonClickMotion Animator" },
+		{ "MenuPadListController.CloseButton", "Button UIButtonClickMotion" },
+		{ "MenuPadListController.HintMarks", "5 Image" },
+		{ "MenuPadListController.HintMarkIcons", "5" },
+		{ "MissionController.AllGetbutton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MissionListController.MissionItemUIList", "4" },
+		{ "MissionListController.HintMarkList", "5" },
+		{ "YoukaiGetAnimationController.GetYoukaiController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.GetMedalController", "hidden Canvas" },
+		{ "YoukaiGetAnimationController.YokaiGetEffectCanvas", "this.GetYoukaiController" },
+		{ "YoukaiGetAnimationController.MedalGetEffectCanvas", "this.GetMedalController" },
+		{ "MissionGetYoukaiController.AttributeIconObjects", "3" },
+		{ "MissionGetYoukaiController.InstrumentIconRarityBgObjects", "4" },
+		{ "MissionGetYoukaiController.InstrumentIconObjects", "7" },
+		{ "MissionGetYoukaiController.AttributeBgObjects", "3" },
+		{ "MissionGetYoukaiController.AttributeFrameObjects", "3" },
+		{ "MissionGetYoukaiController.RarityFrameObjects", "4" },
+		{ "DialogMissionDescriptionProView.Panel", "4" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageRefList", "3" },
+		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
+		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
+		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
+		{ "ShopController.ShopScrollContent", "ScrollRect" },
+		{ "ShopYoukaiView.DefaultYoukaiTransformList", "4" },
+		{ "MusicGetDialogController.MusicTextList", "1" },
+		{ "ShopListItemUIController.MusicView", "this.gameObject" },
+		{ "ShopListItemUIController.ListenView", "this.gameObject" },
+		{ "ShopListItemUIController.YoukaiView", "this.gameObject" },
+		{ "ShopListItemUIController.ItemView", "this.gameObject" },
+		{ "MusicCollectionListController.UIControllerList", "7 MusicCollectionListItemUIView" },
+		{ "MusicCollectionListController.DetailButton", "Button Image UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicCollectionListController.SortStatusObjects", "3" },
+		{ "MusicCollectionListController.JacketButtonTexts", "7" },
+		{ "MusicCollectionListItemUIView.SelcetPanels", "2" },
+		{ "MusicCollectionListItemUIView.DiffcultyNotes", "3" },
 		{ "MusicSelectListController.JacketPanelList", "3" },
 		{ "MusicSelectListController.EasyJacketObjList", "7" },
 		{ "MusicSelectListController.NormalJacketObjList", "7" },
@@ -179,6 +233,78 @@ public static class Program
 		{ "MusicSelectListUIController.LockIconList", "3" },
 		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
 		{ "MusicSelectListUIController.HardDifficultyButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "HeaderStatus.TitleObjects", "3" },
+		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ArtistYoukaiCatalogController.CommonUIController", "apart" },
+		{ "ArtistYoukaiCatalogController.InformationController", "apart" },
+		{ "ArtistYoukaiCatalogController.SortKeyIconList", "7" },
+		{ "ArtistYoukaiCatalogController.SortByIconList", "14" },
+		{ "ArtistYoukaiCatalogView.LevelCounters", "3" },
+		{ "ArtistYoukaiCatalogView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiCatalogView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiCatalogView.HpCounters", "4" },
+		{ "ArtistYoukaiCatalogView.YoukaiTotalCounters", "3" },
+		{ "ArtistYoukaiCatalogView.CounterSprites", "10" },
+		{ "ArtistYoukaiCatalogView.DetailButton", "Button UIButtonClickSound" },
+		{ "ArtistYoukaiCatalogUIListController.IconList", "15" },
+		{ "ArtistYoukaiSortController.SortKeyButtonMasks", "7" },
+		{ "ArtistYoukaiSortController.SortByButtonMasks", "2" },
+		{ "ArtistYoukaiFilterController.FilterAttributeIconMasks", "3" },
+		{ "ArtistYoukaiFilterController.FilterInstrumentIconMasks", "7" },
+		{ "ItemCatalogController.DecisionButton", "Button UIButtonClickMotion" },
+		{ "ItemCatalogController.ItemListPosList", "8" },
+		{ "ItemCatalogExpView.MaxLevelNumberList", "2" },
+		{ "ItemCatalogExpView.ParamterCountList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountBaseList", "6" },
+		{ "ItemCatalogExpView.PredictionParamterCountList", "6" },
+		{ "ItemCatalogExpView.StockExpBallCountTextList", "4" },
+		{ "ItemCatalogExpView.SelectedExpBallCountTextList", "4" },
+		{ "ItemCatalogExpController.PlusButtonList", "4" },
+		{ "ItemCatalogExpController.MinusButtonList", "4" },
+		{ "ItemCatalogExpController.SelectAllButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.SelectAllButtonTextImageList", "4" },
+		{ "ItemCatalogExpController.ResetButtonList", "4 Image UIButtonClickSound" },
+		{ "ItemCatalogExpController.ResetButtonTextImageList", "4" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.CurrentSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillMaxLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.AfterSkillLevelNumberList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemCountList", "2" },
+		{ "ItemCatalogSkillUpUIController.ItemNameTextList", "2" },
+		{ "ItemCatalogSkillUpUIController.AppealSkillDescriptionText", "2" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostObjcts", "5" },
+		{ "ItemCatalogSkillUpUIController.BeforeCostAnimators", "5" },
+		{ "ItemCatalogSkillUpUIController.AfterCostObjects", "5" },
+		{ "ItemCatalogSkillUpUIController.LevelUpObjcts", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUIPanel", "2" },
+		{ "ItemCatalogSkillUpUIController.SkillUpUiPanelAnimators", "2" },
+		{ "ItemCatalogSkillUpUIController.UseButtonList", "2 UIButtonClickMotion UIButtonClickSound" },
+		{ "DialogItemCatalogWindowController.MessagePanelList", "3" },
+		{ "DialogItemCatalogWindowView.DialogMessageTextList", "3" },
+		{ "MedalYoukaiCatalogView.TribeImages", "9" },
+		{ "MedalYoukaiCatalogView.RankImages", "6" },
+		{ "MedalYoukaiCatalogUIListController.IconList", "12" },
+		{ "MedalYoukaiCardTapEvent.MedalYoukaiView", "self" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.SelectMask", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.NewObj", "hidden" },
+		{ "MedalYoukaiCatalogMedalUIView.MedalNoSprites", "12" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOffButtonObjects", "9" },
+		{ "MedalYoukaiCatalogPageJumpController.TapOnButtonObjects", "9" },
+		{ "ArtistYoukaiInformationView.LevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.MaxLevelCounters", "3" },
+		{ "ArtistYoukaiInformationView.PerformanceCounters", "4" },
+		{ "ArtistYoukaiInformationView.TechniqueCounters", "4" },
+		{ "ArtistYoukaiInformationView.HpCounters", "4" },
+		{ "ArtistYoukaiInformationView.AgilityCounters", "4" },
+		{ "ArtistYoukaiInformationView.DefenceCounters", "4" },
+		{ "ArtistYoukaiInformationView.CounterSprites", "10" },
+		{ "ArtistYoukaiInformationView.AttributeIconObjects", "3" },
+		{ "ArtistYoukaiInformationView.InstrumentIconRarityBgObjects", "4" },
+		{ "ArtistYoukaiInformationView.InstrumentIconObjects", "7" },
+		{ "ArtistYoukaiInformationView.WazaSouls", "5" },
+		{ "ArtistYoukaiInformationView.InstrumentSelectButtonControllers", "4" },
+		{ "ArtistYoukaiCardTapEvent.ArtistCard", "self" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
@@ -230,7 +356,7 @@ public static class Program
 		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
 		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
 		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
-		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitSelectLiveBattleController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitSelectLiveBattleController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent =ArtistYoukaiCatalogController.ScrollContent =MedalYoukaiCatalogController.ScrollContent" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
 		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
 		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
@@ -436,6 +562,13 @@ public static class Program
 		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
 
+	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
+	/// that class (clips are not written; the engine's animator reports each state played through at once).</summary>
+	public static readonly Dictionary<string, string> DeactivatingStates = new Dictionary<string, string>
+	{
+		{ "MenuPadAnimatorController", "IsClose" },
+	};
+
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
 	/// a second); the title's intro takes up to 30 seconds.</summary>
 	public const int TapIntervalFrames = 2400;
@@ -449,6 +582,7 @@ public static class Program
 	{
 		EngineHost.Configure(assetsPath, savePath);
 		EngineHost.SerializedFieldResolver = FillSceneField;
+		EngineHost.AnimatorStateEntered = EndAnimatorState;
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.LoadScene(sceneName ?? GameSceneName.Title.ToString());
@@ -507,6 +641,17 @@ public static class Program
 		}
 	}
 
+	private static void EndAnimatorState(Animator animator, string state)
+	{
+		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
+		{
+			if (deactivating.Value == state && animator.GetComponent(FindType(deactivating.Key)) != null)
+			{
+				animator.gameObject.SetActive(false);
+			}
+		}
+	}
+
 	/// <summary>Hides the objects that start hidden and sets the plain values the scene file gives.</summary>
 	private static void ApplySceneFields(Component root)
 	{
@@ -538,7 +683,10 @@ public static class Program
 	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
 	private static object ParseValue(Type type, string text)
 	{
-		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		// a component argument (a dropdown handing on itself) is named by its object
+		return type.IsEnum ? Enum.Parse(type, text)
+			: typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text).GetComponent(type)
+			: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>A field that the scene file gives a value, not an object: a number, a text, an enum.</summary>
@@ -552,9 +700,34 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || given == "hidden" || IsPlainValue(field.FieldType))
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
 		{
 			return null;
+		}
+		if (given.StartsWith("hidden"))
+		{
+			// made as the plainest filling makes it (with the classes named after "hidden" too), inactive in the scene
+			// or prefab: no life cycle until shown
+			GameObject hidden = NewChild(component, field.Name);
+			hidden.SetActive(false);
+			AddComponents(hidden, (field.FieldType == typeof(GameObject) ? string.Empty : field.FieldType.Name) + given.Substring(6));
+			return field.FieldType == typeof(GameObject) ? hidden : (object)hidden.GetComponent(field.FieldType);
+		}
+		if (given == "self")
+		{
+			return component.GetComponent(field.FieldType);
+		}
+		if (given == "apart")
+		{
+			return EngineHost.CreateSceneObject(field.FieldType);
+		}
+		if (given == "none")
+		{
+			return EngineHost.Unassigned;
+		}
+		if (given.StartsWith("this."))
+		{
+			return HeldSceneObject(component, field, given);
 		}
 		if (field.FieldType == typeof(List<int>) || field.FieldType == typeof(int[]))
 		{
@@ -687,12 +860,63 @@ public static class Program
 		return null;
 	}
 
+	/// <summary>What the component's own members on the path ("this.member.member") already hold; for another type
+	/// of field, the object, component or components of that type on the object held, left unassigned where there is
+	/// none.</summary>
+	private static object HeldSceneObject(Component component, FieldInfo field, string given)
+	{
+		object found = component;
+		foreach (string name in given.Substring(5).Split('.'))
+		{
+			found = Member(found, name);
+		}
+		GameObject carrier = found as GameObject ?? (found as Component)?.gameObject;
+		if (carrier != null && field.FieldType.IsArray)
+		{
+			Component[] carried = carrier.GetComponents(field.FieldType.GetElementType());
+			Array array = Array.CreateInstance(field.FieldType.GetElementType(), carried.Length);
+			Array.Copy(carried, array, carried.Length);
+			return array;
+		}
+		if (carrier != null && !field.FieldType.IsInstanceOfType(found))
+		{
+			found = field.FieldType == typeof(GameObject) ? carrier : (object)carrier.GetComponent(field.FieldType);
+		}
+		return found ?? EngineHost.Unassigned;
+	}
+
+	/// <summary>The value of the field or property of that name on the object.</summary>
+	private static object Member(object owner, string name)
+	{
+		for (Type type = owner.GetType(); type != null; type = type.BaseType)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null)
+			{
+				return field.GetValue(owner);
+			}
+			PropertyInfo property = type.GetProperty(name, BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (property != null)
+			{
+				return property.GetValue(owner);
+			}
+		}
+		throw new ArgumentException("no member " + name + " on " + owner.GetType().Name);
+	}
+
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
-	/// scene gives it; "hidden" among them: the object starts inactive; "tag=Tag": the object's tag.</summary>
+	/// scene gives it, the empty children named "/Name", "hidden" (the object starts inactive) and "tag=Tag" (its
+	/// tag).</summary>
 	private static GameObject AddComponents(GameObject made, string classNames)
 	{
 		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
+			if (name.StartsWith("/"))
+			{
+				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
+				NewChild(made.transform, name.Substring(1));
+				continue;
+			}
 			if (name == "hidden" || name.StartsWith("tag="))
 			{
 				made.tag = name == "hidden" ? made.tag : name.Substring(4);
@@ -713,8 +937,9 @@ public static class Program
 
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
-	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method". Of several windows, the
-	/// one opened last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
+	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method", or through its place among
+	/// the active ones (from 0, in the order they were made), "Class[n].Method". Of several windows, the one opened
+	/// last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
 	public static bool Tap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -739,14 +964,16 @@ public static class Program
 			return true;
 		}
 		int fieldDot = className.IndexOf('.');
-		Type type = FindType(fieldDot > 0 ? className.Substring(0, fieldDot) : className);
+		string[] classIndex = (fieldDot > 0 ? className.Substring(0, fieldDot) : className).Split('[', ']');
+		int skip = classIndex.Length > 1 ? int.Parse(classIndex[1]) : 0;
+		Type type = FindType(classIndex[0]);
 		Behaviour target = null;
 		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(type))
 		{
 			Behaviour behaviour = found as Behaviour;
 			// the window opened last is on top: the newest root object holding one, and the first one on it
 			if (behaviour != null && behaviour.isActiveAndEnabled && (objectName == null || behaviour.name == objectName)
-				&& (target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
+				&& (classIndex.Length > 1 ? skip-- == 0 : target == null || behaviour.transform.root.gameObject.GetInstanceID() > target.transform.root.gameObject.GetInstanceID()))
 			{
 				target = behaviour;
 			}

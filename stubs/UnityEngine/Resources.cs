@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Resources and AssetBundle loading. Resources.Load reads
 // Assets/Resources/<path>.<ext>: text/bytes files as TextAsset, <path>.prefab as a prefab (its plainest view:
-// the class names of the root object's components, one a line, "/Name" an empty child, "# " lines are comments),
+// the class names of the root object's components, one a line, "/Name" a child with the components named after it,
+// "# " lines are comments),
 // images, sounds and animator controllers (.controller) as blank assets; missing art gives a blank placeholder
 // with that name, anything else missing gives null.
 // An AssetBundle is a plain folder (or a zip file) read the same way.

@@ -227,6 +227,10 @@ namespace UnityEngine
 						f.SetValue(holder, value);
 						continue;
 					}
+					if (ReferenceEquals(value, EngineHost.Unassigned))
+					{
+						continue;
+					}
 					value = null;
 				}
 				object named = Authored(c, f.FieldType, f.Name, path, depth, scope);
