@@ -82,13 +82,15 @@ public static class Program
 	/// follow the number as the components on each, or for art a blank placeholder so named), class names (the
 	/// components on a GameObject, or on a component field's object; for a list of objects, one entry for each, a child
 	/// carrying it), "=Class.field" (the object that field of the enclosing component names too, see
-	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list of numbers), "in Name" (the field's object
-	/// under a child of that name), "this.member" (what the component's own members on that path already hold, see
-	/// HeldSceneObject), "none" (left unassigned), "self" (the component of that type on the same object), "apart" (a
-	/// component on an object of its own at the scene's root, which stays shown when this one is hidden) or the value
-	/// of a plain field (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives,
-	/// before the plain key. A root controller's class alone → the components beside it on its object. "/Name" among
-	/// class names: an empty child so named.</summary>
+	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list or array of numbers), texts with "|" between
+	/// them (an array of texts), "in Name" (the field's object under a child of that name), "this.member" (what the
+	/// component's own members on that path already hold, see HeldSceneObject), "none" (left unassigned), "self" (the
+	/// component of that type on the same object), "apart" (a component on an object of its own at the scene's root,
+	/// which stays shown when this one is hidden), "children" (a list of the components of its kind on the object's
+	/// children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
+	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class
+	/// alone → the components beside it on its object. Among class names: "/Name", an empty child so named; "hidden",
+	/// the object starts inactive; "tag=Tag", the object's tag.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -230,6 +232,7 @@ public static class Program
 		{ "MusicSelectListUIController.DifficultyIconList", "3" },
 		{ "MusicSelectListUIController.LockIconList", "3" },
 		{ "MusicSelectListUIController.DifficultyIconMaskList", "3 Button UIButtonClickMotion UIButtonClickSound" },
+		{ "MusicSelectListUIController.HardDifficultyButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "HeaderStatus.TitleObjects", "3" },
 		{ "SceneCommonUIController.CommonBackButton", "Image Button UIButtonClickMotion UIButtonClickSound" },
 		{ "ArtistYoukaiCatalogController.CommonUIController", "apart" },
@@ -331,6 +334,19 @@ public static class Program
 		{ "UnitSelectNormalController.PageOnImageObject", "5" },
 		{ "UnitSelectEnsouController.SelectListItemList", "5" },
 		{ "UnitSelectEnsouController.PageOnImageObject", "5" },
+		{ "UnitSelectControllerNew.UnitSelectLiveBattleControllerObject", "UnitSelectLiveBattleController" },
+		{ "UnitSelectControllerNew.CurrentStageSelectAchieveController", "StageSelectAchieveController" },
+		{ "UnitSelectLiveBattleController.SelectListItemList", "5" },
+		{ "UnitSelectLiveBattleController.PageOnImageObject", "5" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiImageList", "3" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiImageBgObjectCenter", "2" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiImageBgObjectLeft", "2" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiImageBgObjectRight", "2" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiInstrumentImageObjectListCenter", "7" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiInstrumentImageObjectListLeft", "7" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiInstrumentImageObjectListRight", "7" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiFavoriteEffectList", "3" },
+		{ "UnitSelectLiveBattleController.GuestYoukaiFavoriteBgList", "3" },
 		{ "UnitSelectListItem.HpNumberImageList", "5" },
 		{ "UnitSelectListItem.PerformanceNumberImageList", "5" },
 		{ "UnitSelectListItem.TechnicNumberImageList", "5" },
@@ -340,7 +356,7 @@ public static class Program
 		{ "UnitMusicDetailComponent.MusicAttributeImageList", "3" },
 		{ "UnitMusicDetailComponent.MusicAttributeEffectObject", "3" },
 		{ "UnitMusicDetailComponent.RecommendInstrumentImageList1", "7" },
-		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent =ArtistYoukaiCatalogController.ScrollContent =MedalYoukaiCatalogController.ScrollContent" },
+		{ "cScrollRectSnapController.m_ScrollContent", "=UnitSelectNormalController.SelectListItemList =UnitSelectEnsouController.SelectListItemList =UnitSelectLiveBattleController.SelectListItemList =UnitFormationController.YoukaiIconPanelScrollContent =ArtistYoukaiCatalogController.ScrollContent =MedalYoukaiCatalogController.ScrollContent" },
 		{ "cScrollRectSnapController.m_PrevButtonObject", "Button UIButtonClickMotion" },
 		{ "cScrollRectSnapController.m_NextButtonObject", "Button UIButtonClickMotion" },
 		{ "UnitFormationController.UnitSelectPageIconObjectList", "5" },
@@ -386,7 +402,7 @@ public static class Program
 		{ "MusicGameBase.SpriteLongRings", "4" },
 		{ "MusicGameBase.SpriteFlickRings", "3" },
 		{ "MusicGameBase.SpriteManyRings", "4" },
-		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController" },
+		{ "MusicGameBase.InstantiatedPrefabs", "TapEffectController TapRingController LongTapController ManyTapController FlickController TapScoreController MessageClearController MessageFullComboController BossNameController MessageYouiController MessageStartController ScorePointOnceController ButtonBarController Image Image" },
 		{ "MusicGameBase.InstantiatedEffects", "5" },
 		{ "MusicGameBase.DebugTextBgm", "in DebugMenuBgmTime" },
 		{ "MusicGameBase.ImageTapBases", "95" },
@@ -413,6 +429,64 @@ public static class Program
 		{ "MusicGameBase.SpriteScoreNums", "10" },
 		{ "MusicGameBase.VerifyTexts", "3" },
 		{ "Live.TutorialHandPrefabs", "3" },
+		{ "MusicGameBase.SpriteAttackModeAppealRings", "3" },
+		{ "MusicGameBase.SpriteAttackModeAudienceRings", "3" },
+		{ "MusicGameBase.SpriteBlueRingsBoss", "3" },
+		{ "MusicGameBase.SpriteBlueRingsBossSametime", "3" },
+		{ "MusicGameBase.SpriteAtkObjRings", "3" },
+		{ "MusicGameBase.SpriteLongRingsBoss", "3" },
+		{ "AudienceGaugeController.OneController", "3" },
+		{ "AudienceGaugeController.SpriteRewardItems", "6" },
+		{ "AudienceYoukaiManager.AudienceYoukaiOnes", "children" },
+		{ "AttackMobMaterialController.StageMobMaterials", "4" },
+		{ "AudienceYoukaiNameController.OneController", "3" },
+		{ "AudienceYoukaiHpGaugesManager.AudienceYoukaiHpGauges", "3 hidden" },
+		{ "AudienceYoukaiItemsManager.AudienceYoukaiItemOnes", "3" },
+		{ "AudienceYoukaiItemsManager.ItemTypeSprites", "6" },
+		{ "AppealWazaAttack.LandingEffects", "3" },
+		{ "AppealWazaAttack.AppealWazaOkMarkRoot", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMark", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMarkRenderers", "5" },
+		{ "AppealWazaAttack.AppealWazaOkMarkSprites", "5" },
+		{ "MusicGameBase.AtkButtonControllers", "20" },
+		{ "FavoriteBalloonController.YoukaiIcons", "5" },
+		{ "FavoriteBalloonController.YoukaiIconImages", "5" },
+		{ "FavoriteBalloonController.AttributeBgs", "3" },
+		{ "FavoriteBalloonController.AttributeFrames", "3" },
+		{ "FavoriteBalloonController.AttributeIcons", "3" },
+		{ "AlertStartPanelController.AlertImages", "7" },
+		{ "YesNoDialog.CharaFaces", "9" },
+		{ "BossAttackHitUIController.AttackHitUITransforms", "5" },
+		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
+		{ "AlertAreaManager.AlertAreaLines", "5" },
+		{ "AlertAreaLine.AlertAreas", "3" },
+		{ "LiveTutorialResources.WhisperSerif", "ボスがあらわれたよ！たたかいかたの説明を聞く？|わかった。それじゃあ、がんばってね！|説明はここまで。それじゃあ、いくよ！|ボスのこうげきに気をつけてね！" },
+		{ "LiveTutorialResources.WhisperFaceType", "1 1 3 2" },
+		{ "LiveTutorialResources.WhisperSerifVoice", "|||||" },
+		{ "LiveTutorialResources.DescriptionSprites", "3" },
+		{ "LiveTutorialResources.Descriptions", "ボスはアタックボタンで音撃をあてて、HPをへらそう。|赤いパネルにはボスのこうげきが来るよ。よこにはじいてよけよう。|ゲージがたまったらアピール技でいっきにたおそう！" },
+		{ "LiveTutorialResources.DescriptionVoice", "||" },
+		{ "LiveTutorialResources.DescriptionWhisperFace", "3" },
+		{ "AtkButtonController.Marks", "4 Image" },
+		{ "AtkButtonController.AffinityMarks", "4" },
+		{ "AtkButtonController.MarkAnims", "4" },
+		{ "AtkButtonController.Arrows", "4" },
+		{ "AtkButtonController.EventTriggers", "4" },
+		{ "AtkButtonController.AffinityMarkImages", "4" },
+		{ "TapScoreController.AttackModeScoreSprites", "3" },
+		{ "TapScoreController.AttackModeArrowSprites", "3" },
+		{ "DamageScoreController.digitMeshs", "4 MeshRenderer" },
+		{ "DamageScoreController.Numbers", "20" },
+		{ "DamageScoreController.ScoreBGs", "4" },
+		{ "DamageScoreController.ScoreTelops", "4" },
+		{ "AppealWazaPercentController.Numbers", "10" },
+		{ "AppealWazaController.ExAppealObjcts", "3" },
+		{ "ApealWazaTelop.PlusObjects", "2" },
+		{ "ApealWazaTelop.InstrumentIcons", "8" },
+		{ "ApealWazaTelop.TelopTextures", "4" },
+		{ "ApealWazaTelop.ArtistCardBGs", "4" },
+		{ "ApealWazaTelop.ArtistCardFrames", "4" },
+		{ "ApealWazaTelop.ArtistCardAttributes", "4" },
 		{ "TapEffectsManager.Controllers", "20" },
 		{ "TapScoreEffectsManager.Controllers", "20" },
 		{ "ScorePointOnceController.ImageScores", "7" },
@@ -469,6 +543,7 @@ public static class Program
 		{ "OptionDialogView.TimingCounters", "2" },
 		{ "OptionDialogView.CounterSprites", "10" },
 		{ "TimingDialogController.CounterSprites", "10" },
+		{ "DialogMissionGetMusicScore.MusicDifficultyImageList", "3" },
 		{ "TimingController.SpriteRedRings", "1" },
 		{ "TimingController.SpriteScores", "4" },
 		{ "TimingController.SpriteTapButton", "2" },
@@ -482,7 +557,7 @@ public static class Program
 		{ "TapButtonInfo.tapOff", "32" },
 		{ "testStageAudYoukai", "Rigidbody" },
 		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
-		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " StageCollisionAttackInfo" },
+		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " tag=Bullet StageCollisionAttackInfo SphereCollider" },
 		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
 		{ "ScriptViewer_base.NodeObject", "Text" },
 	};
@@ -654,9 +729,14 @@ public static class Program
 		{
 			return HeldSceneObject(component, field, given);
 		}
-		if (field.FieldType == typeof(List<int>))
+		if (field.FieldType == typeof(List<int>) || field.FieldType == typeof(int[]))
 		{
-			return new List<int>(Array.ConvertAll(given.Split(' '), int.Parse));
+			int[] numbers = Array.ConvertAll(given.Split(' '), int.Parse);
+			return field.FieldType.IsArray ? (object)numbers : new List<int>(numbers);
+		}
+		if (field.FieldType == typeof(string[]))
+		{
+			return given.Split('|');
 		}
 		string[] words = given.Split(' ');
 		if (given.StartsWith("="))
@@ -668,6 +748,22 @@ public static class Program
 			// the field's object under a child of that name (a text inside its panel)
 			GameObject made = NewChild(NewChild(component, given.Substring(3)).transform, field.Name);
 			return typeof(Component).IsAssignableFrom(field.FieldType) ? (object)AddComponents(made, field.FieldType.Name).GetComponent(field.FieldType) : made;
+		}
+		if (given == "children")
+		{
+			Type kind = field.FieldType.GetElementType();
+			List<Component> found = new List<Component>();
+			for (int i = 0; i < component.transform.childCount; i++)
+			{
+				Component entry = component.transform.GetChild(i).GetComponent(kind);
+				if (entry != null)
+				{
+					found.Add(entry);
+				}
+			}
+			Array entries = Array.CreateInstance(kind, found.Count);
+			Array.Copy(found.ToArray(), entries, found.Count);
+			return entries;
 		}
 		int dots = given.IndexOf("..");
 		if (dots > 0 && field.FieldType == typeof(Slider))
@@ -809,7 +905,8 @@ public static class Program
 	}
 
 	/// <summary>Adds the named component classes (space-separated; none for null) to the object, each filled as a
-	/// scene gives it, and the empty children named "/Name".</summary>
+	/// scene gives it, the empty children named "/Name", "hidden" (the object starts inactive) and "tag=Tag" (its
+	/// tag).</summary>
 	private static GameObject AddComponents(GameObject made, string classNames)
 	{
 		foreach (string name in (classNames ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
@@ -818,6 +915,12 @@ public static class Program
 			{
 				// "/Name": an empty child the code finds by name (a model's node), as in a prefab file
 				NewChild(made.transform, name.Substring(1));
+				continue;
+			}
+			if (name == "hidden" || name.StartsWith("tag="))
+			{
+				made.tag = name == "hidden" ? made.tag : name.Substring(4);
+				made.SetActive(made.activeSelf && name != "hidden");
 				continue;
 			}
 			EngineHost.FillSerializedFields(made.AddComponent(FindType(name)));
