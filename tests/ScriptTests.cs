@@ -1,5 +1,6 @@
-// Scenario scripts as the player reads them: Home's first-visit script read by taps and kept as read, and the script
-// viewer listing Resources/Test/ScriptData and playing a story with a reward, and the prologue's name input and choice.
+// Scenario scripts as the player reads them: the prologue a new game plays on Title with its name input and choice,
+// Home's first-visit script read by taps and kept as read, and the script viewer listing Resources/Test/ScriptData and
+// playing a story with a reward.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,7 +32,7 @@ public class ScriptTests
 		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<ScenarioScriptController>() == null, Program.SettleFrames));
 
 		EngineHost.Configure(null, save);
-		Assert.Equal(new[] { 3 }, UserSaveData.GetIntList(UserSaveData.SaveNumber.UserScenarioScriptIdList, GameDataManager.SaveType.Number1).ToArray());
+		Assert.Equal(new[] { 6, 3 }, UserSaveData.GetIntList(UserSaveData.SaveNumber.UserScenarioScriptIdList, GameDataManager.SaveType.Number1).ToArray());
 		Assert.True(UserSaveData.GetUserTutorial(UserSaveData.SaveNumber.UserTutorial, GameDataManager.SaveType.Number1).GetIsExecuted(TutorialID.RythmHome));
 
 		TestGame.Fresh(save);
@@ -55,24 +56,28 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void PrologueRefusesAnNgNameTakesTheChoiceAndJumpsHome()
+	public void NewGamePlaysThePrologueOnTitleWithItsNameAndChoice()
 	{
 		string save = TestGame.Fresh();
-		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
-		TestGame.Taps(HomeScriptTaps);
-		TestGame.Taps(OpenViewerAt("Prologue"), "ScenarioScriptController.OnClick");
+		TestGame.LoadMasterData();
+		Program.Boot(null, save);
+		TestGame.Taps(TestGame.NewPlayerTaps[..^TestGame.PrologueTaps.Length]);
+		TestGame.Taps("ScenarioScriptController.OnClick");
 		// an NG word: the warning's OK asks for the name again
 		TestGame.Taps("CustomInputField.set_text ばかくん", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick", "DialogNoTitleAndYesButtonView.OnYesPressed");
-		TestGame.Taps("CustomInputField.set_text たろう", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick");
+		TestGame.Taps("CustomInputField.set_text じろう", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick");
 		// "no" takes the ELSE branch
 		TestGame.Taps("ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
 		EngineHost.RunFrames(Program.TapIntervalFrames);
 		Text message = (Text)typeof(BaseScriptController).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>());
 		Assert.Equal("だいじょうぶ、すぐ好きになるよ。", message.text);
+		Assert.Equal(GameSceneName.Title, GameSceneManager.Instance.CurrentSceneName);
 
+		// its end hands on to the title's own change to Home, where Home's first-visit script begins
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		Assert.False(Singleton<ScriptManager>.Instance.IsFinished());
 		EngineHost.Configure(null, save);
-		Assert.Equal("たろう", UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).nickname);
+		Assert.Equal("じろう", UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).nickname);
 	}
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -45,16 +46,30 @@ public static class TestGame
 		}
 	}
 
+	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, "yes", its
+	/// last two messages.</summary>
+	public static readonly string[] PrologueTaps =
+	{
+		"ScenarioScriptController.OnClick",
+		"CustomInputField.set_text たろう",
+		"DialogInputNickName.OnEdit",
+		"DialogInputNickName.OnInputEnd",
+		"DialogInputNickName.OnClick",
+		"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
+		"ScenarioScriptController.OnClick",
+		"ScenarioScriptController.OnClick",
+	};
+
 	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation, "start now",
-	/// the title again.</summary>
-	public static readonly string[] NewPlayerTaps =
+	/// the title again, then the prologue.</summary>
+	public static readonly string[] NewPlayerTaps = new[]
 	{
 		"TitleController.OnScreen",
 		"Level5IDLinkController.OnAgreementYesClick",
 		"Level5IDLinkController.OnExplanationYesClick",
 		"Level5IDLinkController.OnFirstStartClick",
 		"TitleController.OnScreen",
-	};
+	}.Concat(PrologueTaps).ToArray();
 
 	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
 	public static void BootToHome(string save, params string[] taps)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -64,7 +65,7 @@ public class TitleTests : IDisposable
 		foreach (string slot in new[] { "ListItems1", "ListItems2" })
 		{
 			TestGame.Fresh(save);
-			TestGame.BootToHome(save, "TitleController.OnScreen", slot + "/TitleSaveDataListItemUIController.OnClick");
+			TestGame.BootToHome(save, new[] { "TitleController.OnScreen", slot + "/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray());
 		}
 		Assert.Equal(2, SavedSlot(save, GameDataManager.SaveType.Number3));
 		TestGame.Fresh(save);
@@ -114,7 +115,7 @@ public class TitleTests : IDisposable
 		string save = NewPlayer();
 		Restart(save, Upload);
 		TestGame.Fresh(save);
-		TestGame.BootToHome(save, "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick");
+		TestGame.BootToHome(save, new[] { "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray());
 		Assert.Equal(1, SavedSlot(save, GameDataManager.SaveType.Number2));
 
 		Restart(save, "TitleController.OnSupport", "DialogSupportView.OnMELMEZOSaveCloudDownload",
@@ -138,19 +139,30 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
-	public void HomeGivesTheRewardOfTheServiceRank()
+	public void HomeGivesTheRewardOfTheServiceRankAfterTheTutorial()
 	{
 		string save = NewPlayer();
-		// the save as the live battle's tutorial leaves it, and the service reporting rank 1 for the account
-		Singleton<UserDataManager>.Instance.GetUserTutorial().SetIsExecuted(TutorialID.SelectLiveBattle, true);
-		Singleton<UserDataManager>.Instance.Save();
+		// the service reporting rank 1 for the account, then a second start
 		string account = Path.Combine(save, "MelmeZo.json");
 		File.WriteAllText(account, File.ReadAllText(account).Replace("\"status\":0", "\"status\":1"));
-
 		TestGame.Fresh(save);
 		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		// the tutorial's song (4, Easy) won, then Home's script after the win, which starts the battle tutorial
+		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectListController.OnLeftScroll",
+			"MusicSelectListController.OnLeftScroll", "MusicSelectController.OnSetDifficulty 0", "MusicSelectController.OnUnitSelect",
+			"UnitSelectControllerNew.OnPlay", "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps(Enumerable.Repeat("ScenarioScriptController.OnClick", 8).ToArray());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>());
+
+		// back on Home, the script of the tutorial's end, then the reward dialog; closed, the got-youkai scene plays and
+		// its end destroys the dialog
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>() != null, Program.SettleFrames));
 		Assert.Equal("ランクエコノミーの報酬", UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>().StatusText.text);
-		Assert.Equal(1, Singleton<UserDataManager>.Instance.GetCurrentL5RewardStatus());
+		Assert.True(Singleton<UserDataManager>.Instance.GetUserTutorial().GetIsExecuted(TutorialID.SelectLiveBattle));
+		TestGame.Taps("Level5IDRewardGetController.OnCloseDialog", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow");
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>() == null, Program.SettleFrames));
+		EngineHost.Configure(null, save);
+		Assert.Equal(1, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentL5RewardStatus, 0, GameDataManager.SaveType.Number1));
 	}
 }
