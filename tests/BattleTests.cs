@@ -1,6 +1,6 @@
 // The live battle run from a stage as a player runs it: begun from stage, music and unit select, won by Home's
-// auto-perfect switch (the stage cleared, the next one opened) or lost with no input; the battle tutorial read to its
-// end; the last boss from its stage through the LastBoss scene to game clear.
+// auto-perfect switch (the stage cleared, the next one opened) or lost with no input; an area's boss stage won; the
+// battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game clear.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -72,6 +72,25 @@ public class BattleTests
 
 		Assert.Equal((int)UserStage.StageState.Release, SavedStage(save, 101).state);
 		Assert.Equal((int)UserStage.StageState.NonRelease, SavedStage(save, 102).state);
+	}
+
+	[Fact]
+	public void AreaBossStageBegunFromStageSelectIsWonAndOpensTheNextArea()
+	{
+		string save = NewPlayerAtHome();
+		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickStageSelect", "StageIcons0/StageSelectIconController.OnClick",
+			"StageSelectDetailController.OnSkipStage", "StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+
+		// stage 103 against its boss on the boss song, the only one music select offers (its explanation declined)
+		LiveResultDelivery result = Battle("StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
+			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0");
+		Assert.True(result.isClear);
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
+
+		Assert.Equal((int)UserStage.StageState.Clear, SavedStage(save, 103).state);
+		Assert.NotEqual((int)UserStage.StageState.NonRelease, SavedStage(save, 201).state);
+		Assert.NotEqual((int)UserArea.AreaState.NonRelease, UserSaveData.GetUserAreaList(UserSaveData.SaveNumber.UserAreaList).Single(area => area.area_id == 2).state);
 	}
 
 	[Fact]
