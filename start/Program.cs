@@ -633,12 +633,27 @@ public static class Program
 				AddComponents(root.gameObject, beside);
 			}
 			ApplySceneFields(root);
+			HandSoundManager(root as Adx2ManagerTest);
 			sceneRoot = root as SceneBase;
 		}
 		else
 		{
 			Debug.LogWarning("Start: no controller for scene " + scene.name);
 		}
+	}
+
+	/// <summary>The sound test's scene holds an ADX2 manager that nothing in it initializes: it is handed the one the
+	/// sound manager makes and initializes, and its player plays through that one, as the sound manager's own does.</summary>
+	private static void HandSoundManager(Adx2ManagerTest soundTest)
+	{
+		if (soundTest == null)
+		{
+			return;
+		}
+		SoundManager.Instance.CreateCriPrefabs();
+		Adx2Manager manager = SoundManager.Instance.GetComponent<Adx2Manager>();
+		soundTest.SetAdx2Manager(manager);
+		soundTest.GetComponentInChildren<Adx2Player>(true).SetManager(manager);
 	}
 
 	private static void EndAnimatorState(Animator animator, string state)

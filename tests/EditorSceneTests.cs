@@ -1,5 +1,5 @@
 // The scenes that the Unity editor plays and the game never loads, started by the start's argument: the music data
-// editor placing notes against a BGM, the test scenes (script list, result, sound installer, asset bundles from the
+// editor placing notes against a BGM, the test scenes (script list, result, sound test, asset bundles from the
 // asset host, the stage's keys and bullets), the two camera viewers' keys, and cSmfReader's MIDI to chart CSV.
 using System;
 using System.IO;
@@ -76,24 +76,60 @@ public class EditorSceneTests
 	}
 
 	[Fact]
-	public void Adx2ManagerTestInstallsAndItsUninitializedManagerLoadsNothing()
+	public void Adx2ManagerTestLoadsPlaysStopsSetsVolumesAndClearsThroughTheSoundManagersManager()
 	{
 		StartScene("Adx2ManagerTest");
-		bool finished = false;
-		Action<string, string, LogType> watch = (text, stack, type) => finished |= text == "<Adx2Installer> install finished";
+		// the sound files an earlier install left in the save, as the README's copy puts them there
+		CopyFolder(Path.Combine(Application.dataPath, "ExternalSounds"), Path.Combine(Application.persistentDataPath, "ExternalSounds"));
+		string refused = null;
+		Action<string, string, LogType> watch = (text, stack, type) => refused = type == LogType.Error || text.Contains("先に初期化") ? text : refused;
 		EngineHost.LogReceived += watch;
 		try
 		{
+			Adx2ManagerTest test = Object.FindObjectOfType<Adx2ManagerTest>();
+			Adx2Manager manager = Field<Adx2Manager>(test, "m_Adx2Manager");
 			Tap("Adx2ManagerTest.OnClickInstallButton");
-			Assert.True(EngineHost.RunUntil(() => finished, 60));
+			Assert.True(EngineHost.RunUntil(() => manager.IsLoadSoundData(Adx2Const.CATEGORY.VOICE, "external_voice") && !manager.IsLoading, 60));
+			Assert.True(manager.IsLoadSoundData(Adx2Const.CATEGORY.SE, "external_se") && manager.IsLoadSoundData(Adx2Const.CATEGORY.BGM, "external_bgm"));
+			EngineHost.RunFrames(1);
+			Assert.Equal("Install 100.00%", Field<Text>(test, "m_InstallProgressText").text);
+
+			// a cue of each category shown playing, stopped by name, played again and stopped with the rest; its volume set
+			foreach (string[] button in new[] { new[] { "Se", "se_test_decide" }, new[] { "Bgm", "bgm_test_01" }, new[] { "Voice", "battle_chara_voice1_001" } })
+			{
+				Text playing = Field<Text>(test, "m_IsPlaying" + button[0] + "Text");
+				Tap("Adx2ManagerTest.OnClickPlay" + button[0] + "Button " + button[1]);
+				EngineHost.RunFrames(1);
+				Assert.Equal("True", playing.text);
+				Tap("Adx2ManagerTest.OnClickStop" + button[0] + "Button " + button[1]);
+				EngineHost.RunFrames(1);
+				Assert.Equal("False", playing.text);
+				Tap("Adx2ManagerTest.OnClickPlay" + button[0] + "Button " + button[1]);
+				Tap("Adx2ManagerTest.OnClickStopAll" + button[0] + "Button");
+				EngineHost.RunFrames(1);
+				Assert.Equal("False", playing.text);
+				Tap("Adx2ManagerTest.OnClickSet" + button[0] + "VolumeButton 0.5");
+				Assert.Equal(0.5f, manager.GetCategoryVolume((Adx2Const.CATEGORY)Enum.Parse(typeof(Adx2Const.CATEGORY), button[0], true)));
+			}
+
+			Tap("Adx2ManagerTest.OnClickClearData");
+			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "ExternalSounds/Battle/battle_chara_voice1.acb")));
 		}
 		finally
 		{
 			EngineHost.LogReceived -= watch;
 		}
-		Adx2Manager manager = Field<Adx2Manager>(Object.FindObjectOfType<Adx2ManagerTest>(), "m_Adx2Manager");
-		Assert.False(manager.IsLoadSoundData(Adx2Const.CATEGORY.SE, "external_se"));
-		Assert.False(manager.IsLoading);
+		Assert.Null(refused);
+	}
+
+	private static void CopyFolder(string from, string to)
+	{
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
 	}
 
 	[Fact]
