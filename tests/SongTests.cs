@@ -57,8 +57,21 @@ public class SongTests
 		Assert.Equal(result.scorePoint, UserDataManager.Instance.GetUserMusicResult(106).high_score);
 		ResultToHome();
 
-		TestMenuLive(5, 6);
+		try
+		{
+			TestMenuLive(5, 6);
+			DlcSongs(save);
+		}
+		finally
+		{
+			// the test menu's place back where a new process has it, for the other tests of this run
+			typeof(TestMenu).GetField("MusicButtonIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		}
+	}
 
+	/// <summary>The DLC songs' sound downloaded, then each played from the test menu.</summary>
+	private static void DlcSongs(string save)
+	{
 		// the song pack, paid (this test's own mark: the billing stand-in pays nothing), offers its download in the
 		// real-money shop; the sound of songs 7 and 8 is installed from the sound server
 		UserDataManager.Instance.UpdateUserPurchaseList(new UserPurchase(4, (int)ShopController.SceneType.DLC, (int)ShopState.Purchased));
@@ -78,7 +91,5 @@ public class SongTests
 
 		TestMenuLive(7, 6);
 		TestMenuLive(8, 6);
-		// the test menu's place back where a new process has it, for the other tests of this run
-		typeof(TestMenu).GetField("MusicButtonIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 	}
 }
