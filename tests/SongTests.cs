@@ -1,7 +1,9 @@
 // The songs a player can own beside the first ones, each played to its result with Home's auto-perfect switch:
 // みほんのうた (5) from the test menu, ゲラポのうた (6) from music select once the GP shop has exchanged it, and the DLC
 // songs ダウンロードのうた (7) and パックのうた (8) from the test menu once their sound is downloaded.
+using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -23,8 +25,18 @@ public class SongTests
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 
-	/// <summary>The test menu's live of that song (Normal): cleared with every note PERFECT. The menu keeps its list's
-	/// place from one visit to the next (a static field), so the list is moved on from where it is.</summary>
+	/// <summary>The test menu keeps its settings (the list's place, attack mode, boss) in static fields from one visit
+	/// to the next: they are set back to what a new process has.</summary>
+	private static void ResetTestMenu()
+	{
+		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Where(field => !field.IsInitOnly && !field.IsLiteral))
+		{
+			field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+		}
+	}
+
+	/// <summary>The test menu's live of that song (Normal): cleared with every note PERFECT. The list is moved on from
+	/// where the last visit left it.</summary>
 	private static void TestMenuLive(int music, int notes)
 	{
 		int index = (int)typeof(TestMenu).GetField("MusicButtonIndex", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -57,6 +69,7 @@ public class SongTests
 		Assert.Equal(result.scorePoint, UserDataManager.Instance.GetUserMusicResult(106).high_score);
 		ResultToHome();
 
+		ResetTestMenu();
 		try
 		{
 			TestMenuLive(5, 6);
@@ -64,8 +77,7 @@ public class SongTests
 		}
 		finally
 		{
-			// the test menu's place back where a new process has it, for the other tests of this run
-			typeof(TestMenu).GetField("MusicButtonIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+			ResetTestMenu();
 		}
 	}
 
@@ -77,7 +89,7 @@ public class SongTests
 		UserDataManager.Instance.UpdateUserPurchaseList(new UserPurchase(4, (int)ShopController.SceneType.DLC, (int)ShopState.Purchased));
 		TestGame.Taps("HomeController.OnClickRealMoneyShop", "PurchaseConsentDialogController.OnCloseDialog", "ShopController.OnTapMusicTab",
 			"ShopListItemUIController.OnTapDetailButton");
-		ShopPurchaseController detail = Object.FindObjectOfType<ShopPurchaseController>();
+		ShopPurchaseController detail = UnityEngine.Object.FindObjectOfType<ShopPurchaseController>();
 		Assert.True(((GameObject)typeof(ShopPurchaseController).GetField("DownloadButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(detail)).activeSelf);
 		TestGame.WithAssetHost(() =>
 		{
