@@ -468,6 +468,7 @@ public static class Program
 		{ "MusicGameBase.PreviewNoteDispChangeUI", "hidden Animator" },
 		{ "MusicGameBase.PreviewNoteDispOnUIs", "1" },
 		{ "MusicGameBase.PreviewNoteDispOffUIs", "1 hidden" },
+		{ "MusicGameBase.DebugWindowTexts", "3" },
 		{ "FavoriteBalloonController.YoukaiIcons", "5" },
 		{ "FavoriteBalloonController.YoukaiIconImages", "5" },
 		{ "FavoriteBalloonController.AttributeBgs", "3" },
