@@ -88,7 +88,8 @@ public static class Program
 	/// component of that type on the same object), "apart" (a component on an object of its own at the scene's root,
 	/// which stays shown when this one is hidden), "children" (a list of the components of its kind on the object's
 	/// children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
-	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class
+	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key, and "Prefab/Object/Class.field"
+	/// what it gives the component on its object of that name (one of several alike), before that. A root controller's class
 	/// alone → the components beside it on its object. Among class names: "/Name", an empty child so named; "hidden",
 	/// the object starts inactive; "tag=Tag", the object's tag.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
@@ -171,6 +172,9 @@ public static class Program
 		{ "SceneMusicImpactViewer.StageAudienceYoukais", "3 MaterialColorController CapsuleCollider" },
 		{ "SceneMusicImpactViewer.AudienceYoukais", "3 Animator /output" },
 		{ "DialogInputNickName.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "DialogSelectSexView.OkButton", "Button UIButtonClickMotion UIButtonClickSound" },
+		{ "ScenarioSelectYoukaiWindowController.SelectUIList", "3" },
+		{ "ScenarioSelectYoukaiWindowController.DecisionButton", "Button UIButtonClickMotion UIButtonClickSound" },
 		{ "HeaderStatus.MenuButton", "MenuButtonController Button" },
 		{ "HeaderManager.MenuControlelr", "this.HeaderControlelr.MenuButton" },
 		{ "MenuButtonController.MenuPlaneTransform", "this.transform.parent" },
@@ -199,6 +203,21 @@ public static class Program
 		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
 		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
 		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
+		{ "ScenarioController/BaseScriptController.SerifWindowNormalController", "Animator SerifWindowController" },
+		{ "ScenarioController/BaseScriptController.SerifWindowConfirmController", "Animator SerifWindowController" },
+		{ "ScenarioController/BaseScriptController.SerifWindowNoticeController", "Animator SerifWindowController" },
+		{ "ScenarioController/BaseScriptController.SystemMessageWindowNormalController", "Animator SerifWindowController" },
+		{ "ScenarioController/BaseScriptController.SystemMessageWindowConfirmController", "Animator SerifWindowController" },
+		{ "ScenarioController/BaseScriptController.SystemMessageWindowNoticeController", "Animator SerifWindowController" },
+		{ "ScenarioController/SerifWindowController.WindowAnim", "self" },
+		{ "ScenarioController/SerifWindowController.YesButton", "none" },
+		{ "ScenarioController/SerifWindowController.NoButton", "none" },
+		{ "ScenarioController/SerifWindowConfirmController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/SerifWindowConfirmController/SerifWindowController.NoButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/SystemMessageWindowConfirmController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/SystemMessageWindowConfirmController/SerifWindowController.NoButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/SerifWindowNoticeController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/SystemMessageWindowNoticeController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
 		{ "ShopController.ShopScrollContent", "ScrollRect" },
 		{ "ShopYoukaiView.DefaultYoukaiTransformList", "4" },
 		{ "MusicGetDialogController.MusicTextList", "1" },
@@ -641,8 +660,24 @@ public static class Program
 		}
 	}
 
+	/// <summary>Class → "State Method": the animator state whose clip ends with an animation event calling that method of
+	/// the class beside the animator.</summary>
+	public static readonly Dictionary<string, string> StateEndEvents = new Dictionary<string, string>
+	{
+		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
+	};
+
 	private static void EndAnimatorState(Animator animator, string state)
 	{
+		foreach (KeyValuePair<string, string> ending in StateEndEvents)
+		{
+			string[] words = ending.Value.Split(' ');
+			Component beside = animator.GetComponent(FindType(ending.Key));
+			if (words[0] == state && beside != null)
+			{
+				beside.GetType().GetMethod(words[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(beside, null);
+			}
+		}
 		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
 		{
 			if (deactivating.Value == state && animator.GetComponent(FindType(deactivating.Key)) != null)
@@ -700,7 +735,7 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
+		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + component.name + "/" + key, out given) && !SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
