@@ -210,6 +210,8 @@ public static class Program
 		{ "ScenarioController/BaseScriptController.SystemMessageWindowConfirmController", "Animator SerifWindowController" },
 		{ "ScenarioController/BaseScriptController.SystemMessageWindowNoticeController", "Animator SerifWindowController" },
 		{ "ScenarioController/SerifWindowController.WindowAnim", "self" },
+		{ "TutorialImageDescriptionObject/TutorialImageDescription.ObjectAnimator", "self" },
+		{ "TutorialImageDescriptionObject/TutorialImageDescription.RootObject", "hidden" },
 		{ "ScenarioController/SerifWindowController.YesButton", "none" },
 		{ "ScenarioController/SerifWindowController.NoButton", "none" },
 		{ "ScenarioController/SerifWindowConfirmController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
@@ -660,11 +662,12 @@ public static class Program
 		}
 	}
 
-	/// <summary>Class → "State Method": the animator state whose clip ends with an animation event calling that method of
-	/// the class beside the animator.</summary>
+	/// <summary>Class → "State Method" pairs: each animator state whose clip ends with an animation event calling that
+	/// method of the class beside the animator.</summary>
 	public static readonly Dictionary<string, string> StateEndEvents = new Dictionary<string, string>
 	{
 		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
+		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
 	};
 
 	private static void EndAnimatorState(Animator animator, string state)
@@ -673,9 +676,10 @@ public static class Program
 		{
 			string[] words = ending.Value.Split(' ');
 			Component beside = animator.GetComponent(FindType(ending.Key));
-			if (words[0] == state && beside != null)
+			int at = Array.IndexOf(words, state);
+			if (at >= 0 && at % 2 == 0 && beside != null)
 			{
-				beside.GetType().GetMethod(words[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(beside, null);
+				beside.GetType().GetMethod(words[at + 1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(beside, null);
 			}
 		}
 		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
