@@ -1,6 +1,6 @@
-// Scenario scripts as the player reads them: the prologue a new game plays on Title with its name input and choice,
-// Home's first-visit script read by taps and kept as read, and the script viewer listing Resources/Test/ScriptData and
-// playing a story with a reward.
+// Scenario scripts as the player reads them: the prologue a new game plays on Title with its name and sex input and
+// choice, Home's first-visit script read by taps and kept as read, and the script viewer listing Resources/Test/ScriptData
+// and playing a story with a reward.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,7 +56,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void NewGamePlaysThePrologueOnTitleWithItsNameAndChoice()
+	public void NewGamePlaysThePrologueOnTitleWithItsNameSexAndChoice()
 	{
 		string save = TestGame.Fresh();
 		TestGame.LoadMasterData();
@@ -66,6 +66,8 @@ public class ScriptTests
 		// an NG word: the warning's OK asks for the name again
 		TestGame.Taps("CustomInputField.set_text ばかくん", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick", "DialogNoTitleAndYesButtonView.OnYesPressed");
 		TestGame.Taps("CustomInputField.set_text じろう", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick");
+		// the sex dialog: OK does nothing before a choice; "woman" saves honorific 3
+		TestGame.Taps("DialogSelectSexView.OnClickOK", "DialogSelectSexView.OnClickWomen", "DialogSelectSexView.OnClickOK");
 		// "no" takes the ELSE branch
 		TestGame.Taps("ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
 		EngineHost.RunFrames(Program.TapIntervalFrames);
@@ -78,6 +80,8 @@ public class ScriptTests
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 		Assert.False(Singleton<ScriptManager>.Instance.IsFinished());
 		EngineHost.Configure(null, save);
-		Assert.Equal("じろう", UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).nickname);
+		UserData saved = UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1);
+		Assert.Equal("じろう", saved.nickname);
+		Assert.Equal(3, saved.honorific_id);
 	}
 }

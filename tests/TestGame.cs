@@ -46,8 +46,8 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, "yes", its
-	/// last two messages.</summary>
+	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, the sex, "yes",
+	/// its last two messages.</summary>
 	public static readonly string[] PrologueTaps =
 	{
 		"ScenarioScriptController.OnClick",
@@ -55,6 +55,8 @@ public static class TestGame
 		"DialogInputNickName.OnEdit",
 		"DialogInputNickName.OnInputEnd",
 		"DialogInputNickName.OnClick",
+		"DialogSelectSexView.OnClickMan",
+		"DialogSelectSexView.OnClickOK",
 		"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
 		"ScenarioScriptController.OnClick",
 		"ScenarioScriptController.OnClick",
