@@ -4,7 +4,8 @@
 // scene files would give their serialized fields beyond the engine's plainest filling, loads Title (or the scene its
 // argument names, as the Unity editor plays one) and runs frames until the game quits.
 // A player's tap is a line on standard input, "Class.Method [argument]": it calls that method on the active component
-// of that class, as the button wired to it would; "drag From To" drags one named object onto another;
+// of that class, as the button wired to it would (an event system's handler, such as OnPointerClick, with the pointer's
+// event data); "drag From To" drags one named object onto another;
 // "KeyCode.Name [frames]" holds that key. A line may start with the frames the player waits after the tap before.
 using System;
 using System.Collections;
@@ -212,6 +213,8 @@ public static class Program
 		{ "ScenarioController/SerifWindowController.WindowAnim", "self" },
 		{ "ScenarioController/BaseScriptController.SerifCharaImages", "2" },
 		{ "ScenarioController/BaseScriptController.BackMaskSpaceImages", "2" },
+		{ "ScenarioController/BaseScriptController.TutorialRoot", "hidden" },
+		{ "ScenarioController/BaseScriptController.TutorialMaskImages", "1 hidden" },
 		{ "ScenarioController/BaseScriptController.CharaImageObjects", "2" },
 		{ "ScenarioController/BaseScriptController.CharaImages", "2" },
 		{ "ScenarioController/BaseScriptController.CharaFadeImageObjects", "2" },
@@ -1038,7 +1041,9 @@ public static class Program
 		{
 			foreach (MethodInfo candidate in declaring.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
-				if (candidate.Name == methodName && (words.Length > 1) == (candidate.GetParameters().Length > 0))
+				// an event system's handler (OnPointerClick) gets the pointer's event data, as a tap on its object gives it
+				bool pointer = candidate.GetParameters().Length == 1 && candidate.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(PointerEventData));
+				if (candidate.Name == methodName && (words.Length > 1 || pointer) == (candidate.GetParameters().Length > 0))
 				{
 					method = candidate;
 					break;
@@ -1061,6 +1066,10 @@ public static class Program
 			if (i == 0 && words.Length > 1)
 			{
 				arguments[i] = ParseValue(parameters[i].ParameterType, words[1]);
+			}
+			else if (parameters[i].ParameterType.IsAssignableFrom(typeof(PointerEventData)))
+			{
+				arguments[i] = new PointerEventData(EventSystem.current);
 			}
 			else
 			{
