@@ -1,6 +1,6 @@
 // The live battle run from a stage as a player runs it: begun from stage, music and unit select, won by Home's
 // auto-perfect switch (the stage cleared, the next one opened) or lost with no input; an area's boss stage won; the
-// battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game clear.
+// battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game clear and its dialog.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -151,5 +151,12 @@ public class BattleTests
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 		EngineHost.Configure(null, save);
 		Assert.Equal((int)LastBossDefine.GameClear.Clear, UserSaveData.GetInt(UserSaveData.SaveNumber.GameClear));
+
+		// the map plays the last boss's win script, which goes Home, where the game-clear dialog takes its OK
+		TestGame.Taps("ScenarioScriptController.OnClick");
+		RunUntilScene(GameSceneName.Home, Program.SettleFrames);
+		Assert.True(GameManager.Instance.IsShowGameClaerDialog);
+		TestGame.Taps("DialogController.NoTitleAndYesButtonView.OnYesPressed");
+		Assert.False(GameManager.Instance.IsShowGameClaerDialog);
 	}
 }

@@ -1,0 +1,126 @@
+// The screens the script player's commands open, run from the scripts that play them: the picture-book pages of the
+// unit formation's one-time tutorial, and the script viewer's test scripts (the commands that open no screen with their
+// branch and jumps, the message windows, the button mask, the first partner's choice).
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScriptScreenTests
+{
+	/// <summary>A new player at Home who has read the home tutorial.</summary>
+	private static string NewPlayerAtHome()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
+		return save;
+	}
+
+	/// <summary>Opens the script viewer and plays the file, its list stepped back from its start as the README's
+	/// blocks do.</summary>
+	private static void PlayInViewer(string file)
+	{
+		TestGame.Taps("HomeController.OnClickScenarioScriptViewer");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<ScriptViewer>() != null, Program.SettleFrames));
+		List<string> files = (List<string>)typeof(ScriptViewer).GetField("TextFileNameList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScriptViewer>());
+		int back = files.Count - files.IndexOf(file);
+		TestGame.Taps(Enumerable.Repeat("ScriptViewer.PressScenarioIndexChange -1", back).Append("ScriptViewer.PressScenarioButton 0").ToArray());
+	}
+
+	private static string Message()
+	{
+		return ((Text)typeof(BaseScriptController).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>())).text;
+	}
+
+	private static void AssertScriptEnded()
+	{
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<ScenarioScriptController>() == null, Program.SettleFrames));
+	}
+
+	[Fact]
+	public void UnitFormationTutorialTurnsItsPagesAndGoesOnWhenSkipped()
+	{
+		NewPlayerAtHome();
+		TestGame.Taps("HomeController.OnClickRhythm", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnTapSettingButton");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<TutorialImageDescription>() != null, Program.SettleFrames));
+		Text page = (Text)typeof(TutorialImageDescription).GetField("DescriptionText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<TutorialImageDescription>());
+		Assert.Equal("五体の妖怪でユニットを作ろう。", page.text);
+		TestGame.Taps("TutorialImageDescription.OnTapNextButton", "TutorialImageDescription.OnTapNextButton", "TutorialImageDescription.OnTapPrevButton");
+		Assert.Equal("カードを下のわくへドラッグして入れかえよう。", page.text);
+
+		// the skip button closes the pages; the script goes on to its message
+		TestGame.Taps("TutorialImageDescriptionSkipButtonComponent.OnClickSkipButton");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Equal("さっそく編成してみよう。", Message());
+		TestGame.Taps("ScenarioScriptController.OnClick");
+		AssertScriptEnded();
+	}
+
+	[Fact]
+	public void TestScriptsBranchCallsTheNoticeAndJumpsPastTheMessageAfterIt()
+	{
+		NewPlayerAtHome();
+		PlayInViewer("ViewerCommands");
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick",
+			"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
+		EngineHost.RunFrames(Program.SettleFrames);
+		// 3 + 2 - 1 = 4: the IF's call to the notice's label, whose JUMP passes the message after the IF
+		Assert.Equal(4, (int)typeof(BaseScriptController).GetField("GenvalA", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>()));
+		Assert.Equal("おしまい。", Message());
+		TestGame.Taps("ScenarioScriptController.OnClick");
+		AssertScriptEnded();
+	}
+
+	[Fact]
+	public void MessageWindowsTakeTheirButtonsAndCloseWhenTheirAnimationEnds()
+	{
+		NewPlayerAtHome();
+		PlayInViewer("ViewerWindows");
+		TestGame.Taps("SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressYes",
+			"SerifWindowController.OnPressYes", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
+			"SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
+			"SerifWindowController.OnPressNo");
+		EngineHost.RunFrames(Program.SettleFrames);
+		// the last window's "no" is RESULT_A 1
+		Assert.Equal("さいごは「おわる」だね。", Message());
+		TestGame.Taps("ScenarioScriptController.OnClick");
+		AssertScriptEnded();
+	}
+
+	[Fact]
+	public void ButtonMaskTakesTheTapOnItsHole()
+	{
+		NewPlayerAtHome();
+		PlayInViewer("ViewerTutorial");
+		TestGame.Taps("ScenarioScriptController.OnClick");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<TutorialMask>() != null, Program.SettleFrames));
+		TestGame.Taps("ButtonEventHookAndNotify.OnPointerClick");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Null(Object.FindObjectOfType<TutorialMask>());
+		Assert.Equal("リズム演奏のチュートリアルへ行こう。", Message());
+	}
+
+	[Fact]
+	public void FirstPartnerChosenSavesItsYoukaiAndOpensItsMission()
+	{
+		string save = NewPlayerAtHome();
+		PlayInViewer("ViewerPartner");
+		// declined at the confirmation, then the third taken
+		TestGame.Taps("ScenarioSelectYoukaiWindowController.OnSelectYoukai 0", "ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai",
+			"DialogController.TitleAndYesNoButtonView.OnNoPressed", "ScenarioSelectYoukaiWindowController.OnSelectYoukai 2",
+			"ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai", "DialogController.TitleAndYesNoButtonView.OnYesPressed",
+			"SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
+			"ScenarioGetArtistWindowController.ScenarioSystemWindowView.OnYesPressed");
+		TestGame.Taps(Enumerable.Repeat(new[] { "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow" }, 3).SelectMany(taps => taps)
+			.Append("ScenarioScriptController.OnClick").ToArray());
+		AssertScriptEnded();
+
+		EngineHost.Configure(null, save);
+		Assert.Equal(UserData.UniqueYoukai.Usapyon, UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).unique_youkai);
+		Assert.Contains(UserSaveData.GetUserMissionList(UserSaveData.SaveNumber.UserMissionList, GameDataManager.SaveType.Number1),
+			mission => mission.mission_id == 9 && mission.state == (int)MissionState.Progress);
+	}
+}
