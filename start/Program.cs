@@ -89,10 +89,10 @@ public static class Program
 	/// component of that type on the same object), "apart" (a component on an object of its own at the scene's root,
 	/// which stays shown when this one is hidden), "children" (a list of the components of its kind on the object's
 	/// children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
-	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key, and "Prefab/Object/Class.field"
-	/// what it gives the component on its object of that name (one of several alike), before that. A root controller's class
-	/// alone → the components beside it on its object. Among class names: "/Name", an empty child so named; "hidden",
-	/// the object starts inactive; "tag=Tag", the object's tag.</summary>
+	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key, and
+	/// "Prefab/Object/Class.field" what it gives the component on its object of that name (one of several alike),
+	/// before that. A root controller's class alone → the components beside it on its object. Among class names:
+	/// "/Name", an empty child so named; "hidden", the object starts inactive; "tag=Tag", the object's tag.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -204,6 +204,9 @@ public static class Program
 		{ "DialogMissionDescriptionProView.MusicDifficultyImageList", "2" },
 		{ "Canvas_GetItem/SerifWindowController.YesButton", "none" },
 		{ "Canvas_GetItem/SerifWindowController.NoButton", "none" },
+		// the script player: its six message windows, each with its animator beside it (the close state's end event goes
+		// on), yes and no buttons on the confirm and notice windows only; the speech pictures' two places, the
+		// background's space masks, the picture layers' two images and fades, the tutorial masks; the picture-book pages
 		{ "ScenarioController/BaseScriptController.SerifWindowNormalController", "Animator SerifWindowController" },
 		{ "ScenarioController/BaseScriptController.SerifWindowConfirmController", "Animator SerifWindowController" },
 		{ "ScenarioController/BaseScriptController.SerifWindowNoticeController", "Animator SerifWindowController" },
@@ -211,16 +214,6 @@ public static class Program
 		{ "ScenarioController/BaseScriptController.SystemMessageWindowConfirmController", "Animator SerifWindowController" },
 		{ "ScenarioController/BaseScriptController.SystemMessageWindowNoticeController", "Animator SerifWindowController" },
 		{ "ScenarioController/SerifWindowController.WindowAnim", "self" },
-		{ "ScenarioController/BaseScriptController.SerifCharaImages", "2" },
-		{ "ScenarioController/BaseScriptController.BackMaskSpaceImages", "2" },
-		{ "ScenarioController/BaseScriptController.TutorialRoot", "hidden" },
-		{ "ScenarioController/BaseScriptController.TutorialMaskImages", "1 hidden" },
-		{ "ScenarioController/BaseScriptController.CharaImageObjects", "2" },
-		{ "ScenarioController/BaseScriptController.CharaImages", "2" },
-		{ "ScenarioController/BaseScriptController.CharaFadeImageObjects", "2" },
-		{ "ScenarioController/BaseScriptController.CharaFadeImages", "2" },
-		{ "TutorialImageDescriptionObject/TutorialImageDescription.ObjectAnimator", "self" },
-		{ "TutorialImageDescriptionObject/TutorialImageDescription.RootObject", "hidden" },
 		{ "ScenarioController/SerifWindowController.YesButton", "none" },
 		{ "ScenarioController/SerifWindowController.NoButton", "none" },
 		{ "ScenarioController/SerifWindowConfirmController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
@@ -229,6 +222,16 @@ public static class Program
 		{ "ScenarioController/SystemMessageWindowConfirmController/SerifWindowController.NoButton", "Button UIButtonClickSound" },
 		{ "ScenarioController/SerifWindowNoticeController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
 		{ "ScenarioController/SystemMessageWindowNoticeController/SerifWindowController.YesButton", "Button UIButtonClickSound" },
+		{ "ScenarioController/BaseScriptController.SerifCharaImages", "2" },
+		{ "ScenarioController/BaseScriptController.BackMaskSpaceImages", "2" },
+		{ "ScenarioController/BaseScriptController.CharaImageObjects", "2" },
+		{ "ScenarioController/BaseScriptController.CharaImages", "2" },
+		{ "ScenarioController/BaseScriptController.CharaFadeImageObjects", "2" },
+		{ "ScenarioController/BaseScriptController.CharaFadeImages", "2" },
+		{ "ScenarioController/BaseScriptController.TutorialRoot", "hidden" },
+		{ "ScenarioController/BaseScriptController.TutorialMaskImages", "1 hidden" },
+		{ "TutorialImageDescriptionObject/TutorialImageDescription.ObjectAnimator", "self" },
+		{ "TutorialImageDescriptionObject/TutorialImageDescription.RootObject", "hidden" },
 		{ "ShopController.ShopScrollContent", "ScrollRect" },
 		{ "ShopYoukaiView.DefaultYoukaiTransformList", "4" },
 		{ "MusicGetDialogController.MusicTextList", "1" },
@@ -676,7 +679,8 @@ public static class Program
 	public static readonly Dictionary<string, string> StateEndEvents = new Dictionary<string, string>
 	{
 		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
-		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
+		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd"
+			+ " DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
 	};
 
 	private static void EndAnimatorState(Animator animator, string state)
@@ -688,7 +692,8 @@ public static class Program
 			int at = Array.IndexOf(words, state);
 			if (at >= 0 && at % 2 == 0 && beside != null)
 			{
-				beside.GetType().GetMethod(words[at + 1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(beside, null);
+				MethodInfo handler = beside.GetType().GetMethod(words[at + 1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				handler.Invoke(beside, null);
 			}
 		}
 		foreach (KeyValuePair<string, string> deactivating in DeactivatingStates)
@@ -748,7 +753,9 @@ public static class Program
 		string given;
 		int count;
 		string key = field.DeclaringType.Name + "." + field.Name;
-		if (!SceneFields.TryGetValue(component.transform.root.name + "/" + component.name + "/" + key, out given) && !SceneFields.TryGetValue(component.transform.root.name + "/" + key, out given) && !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
+		string prefab = component.transform.root.name + "/";
+		if (!SceneFields.TryGetValue(prefab + component.name + "/" + key, out given) && !SceneFields.TryGetValue(prefab + key, out given)
+			&& !SceneFields.TryGetValue(key, out given) || IsPlainValue(field.FieldType))
 		{
 			return null;
 		}
@@ -1042,7 +1049,8 @@ public static class Program
 			foreach (MethodInfo candidate in declaring.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				// an event system's handler (OnPointerClick) gets the pointer's event data, as a tap on its object gives it
-				bool pointer = candidate.GetParameters().Length == 1 && candidate.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(PointerEventData));
+				bool pointer = candidate.GetParameters().Length == 1
+					&& candidate.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(PointerEventData));
 				if (candidate.Name == methodName && (words.Length > 1 || pointer) == (candidate.GetParameters().Length > 0))
 				{
 					method = candidate;
