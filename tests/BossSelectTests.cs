@@ -1,7 +1,7 @@
 // The test menu's boss select: each of the seven bosses between Mitsumatanozuchi and Kusoyumemigachino fought in the
 // attack mode's boss stage with Home's auto-perfect switch, through its own action controller, its explanation read.
-using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +15,7 @@ public class BossSelectTests
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
 
 		// the boss select's steps 1 to 7: bosses 14 and 98 to 103, each with its controller and its explanation
-		var bosses = new (Type controller, TutorialID explanation)[]
+		var bosses = new (System.Type controller, TutorialID explanation)[]
 		{
 			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho),
 			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei),
@@ -25,18 +25,28 @@ public class BossSelectTests
 			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
 			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
 		};
+		// the test menu keeps its switches in statics, which a new process starts off; other tests of the run may have
+		// switched them
+		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+		{
+			field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
+		}
 		for (int step = 1; step <= bosses.Length; step++)
 		{
-			TestGame.Taps(new[] { "HomeController.OnClickTestMenu", "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage" }
-				.Concat(Enumerable.Repeat("TestMenu.pressButtonBossSelect", step))
-				.Concat(new[] { "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
+			// the first visit switches the attack mode and its boss stage on and turns the song list once; the menu
+			// keeps them, so each later visit only steps the boss select on
+			string[] menu = step == 1
+				? new[] { "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressMusicIndexChange 1" }
+				: new[] { "TestMenu.pressButtonBossSelect" };
+			TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
+				.Concat(new[] { "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
 				.Concat(Enumerable.Repeat("DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
 			var (controller, explanation) = bosses[step - 1];
 			Assert.Single(Object.FindObjectsOfType(controller));
-			Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
 
 			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
 			Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
+			Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
 			TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
 		}
 	}
