@@ -7,6 +7,16 @@ using Xunit;
 
 public class BossSelectTests
 {
+	/// <summary>The test menu keeps its switches in statics, which a new process starts off; other tests of the run
+	/// switch them too.</summary>
+	private static void ResetTestMenu()
+	{
+		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+		{
+			field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
+		}
+	}
+
 	[Fact]
 	public void EachBossOfTheBossSelectIsFoughtThroughItsOwnControllerToAWin()
 	{
@@ -25,29 +35,31 @@ public class BossSelectTests
 			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
 			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
 		};
-		// the test menu keeps its switches in statics, which a new process starts off; other tests of the run may have
-		// switched them
-		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+		ResetTestMenu();
+		try
 		{
-			field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
-		}
-		for (int step = 1; step <= bosses.Length; step++)
-		{
-			// the first visit switches the attack mode and its boss stage on and turns the song list once; the menu
-			// keeps them, so each later visit only steps the boss select on
-			string[] menu = step == 1
-				? new[] { "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressMusicIndexChange 1" }
-				: new[] { "TestMenu.pressButtonBossSelect" };
-			TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
-				.Concat(new[] { "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
-				.Concat(Enumerable.Repeat("DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
-			var (controller, explanation) = bosses[step - 1];
-			Assert.Single(Object.FindObjectsOfType(controller));
+			for (int step = 1; step <= bosses.Length; step++)
+			{
+				// the first visit switches the attack mode and its boss stage on and turns the song list once; the menu
+				// keeps them, so each later visit only steps the boss select on
+				string[] menu = step == 1
+					? new[] { "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressMusicIndexChange 1" }
+					: new[] { "TestMenu.pressButtonBossSelect" };
+				TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
+					.Concat(new[] { "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
+					.Concat(Enumerable.Repeat("DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
+				var (controller, explanation) = bosses[step - 1];
+				Assert.Single(Object.FindObjectsOfType(controller));
 
-			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
-			Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
-			Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
-			TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
+				Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
+				Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
+				Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
+				TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
+			}
+		}
+		finally
+		{
+			ResetTestMenu();
 		}
 	}
 }
