@@ -1,22 +1,11 @@
 // The test menu's boss select: each of the seven bosses between Mitsumatanozuchi and Kusoyumemigachino fought in the
 // attack mode's boss stage with Home's auto-perfect switch, through its own action controller, its explanation read.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class BossSelectTests
 {
-	/// <summary>The test menu keeps its switches in statics, which a new process starts off; other tests of the run
-	/// switch them too.</summary>
-	private static void ResetTestMenu()
-	{
-		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-		{
-			field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
-		}
-	}
-
 	[Fact]
 	public void EachBossOfTheBossSelectIsFoughtThroughItsOwnControllerToAWin()
 	{
@@ -35,7 +24,7 @@ public class BossSelectTests
 			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
 			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
 		};
-		ResetTestMenu();
+		TestGame.ResetTestMenu();
 		try
 		{
 			for (int step = 1; step <= bosses.Length; step++)
@@ -59,7 +48,7 @@ public class BossSelectTests
 		}
 		finally
 		{
-			ResetTestMenu();
+			TestGame.ResetTestMenu();
 		}
 	}
 }

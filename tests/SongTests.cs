@@ -25,16 +25,6 @@ public class SongTests
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 
-	/// <summary>The test menu keeps its settings (the list's place, attack mode, boss) in static fields from one visit
-	/// to the next: they are set back to what a new process has.</summary>
-	private static void ResetTestMenu()
-	{
-		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Where(field => !field.IsInitOnly && !field.IsLiteral))
-		{
-			field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-		}
-	}
-
 	/// <summary>The test menu's live of that song (Normal): cleared with every note PERFECT. The list is moved on from
 	/// where the last visit left it.</summary>
 	private static void TestMenuLive(int music, int notes)
@@ -69,7 +59,7 @@ public class SongTests
 		Assert.Equal(result.scorePoint, UserDataManager.Instance.GetUserMusicResult(106).high_score);
 		ResultToHome();
 
-		ResetTestMenu();
+		TestGame.ResetTestMenu();
 		try
 		{
 			TestMenuLive(5, 6);
@@ -77,7 +67,7 @@ public class SongTests
 		}
 		finally
 		{
-			ResetTestMenu();
+			TestGame.ResetTestMenu();
 		}
 	}
 

@@ -127,6 +127,16 @@ public static class TestGame
 		}
 	}
 
+	/// <summary>The test menu keeps its settings (the list's place, attack mode, boss stage and boss) in static fields
+	/// from one visit to the next: they are set back to what a new process has.</summary>
+	public static void ResetTestMenu()
+	{
+		foreach (FieldInfo field in typeof(TestMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Where(field => !field.IsInitOnly && !field.IsLiteral))
+		{
+			field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+		}
+	}
+
 	/// <summary>Each tap at a player's pace, as the start program takes piped taps; each must be taken.</summary>
 	public static void Taps(params string[] taps)
 	{
