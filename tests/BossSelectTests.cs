@@ -1,0 +1,54 @@
+// The test menu's boss select: each of the seven bosses between Mitsumatanozuchi and Kusoyumemigachino fought in the
+// attack mode's boss stage with Home's auto-perfect switch, through its own action controller, its explanation read.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BossSelectTests
+{
+	[Fact]
+	public void EachBossOfTheBossSelectIsFoughtThroughItsOwnControllerToAWin()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
+
+		// the boss select's steps 1 to 7: bosses 14 and 98 to 103, each with its controller and its explanation
+		var bosses = new (System.Type controller, TutorialID explanation)[]
+		{
+			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho),
+			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei),
+			(typeof(MosoActionController), TutorialID.Mosomonmon),
+			(typeof(KabukiActionController), TutorialID.Kabukiroid),
+			(typeof(GalactaActionController), TutorialID.Galactalian),
+			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
+			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
+		};
+		TestGame.ResetTestMenu();
+		try
+		{
+			for (int step = 1; step <= bosses.Length; step++)
+			{
+				// the first visit switches the attack mode and its boss stage on and turns the song list once; the menu
+				// keeps them, so each later visit only steps the boss select on
+				string[] menu = step == 1
+					? new[] { "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressMusicIndexChange 1" }
+					: new[] { "TestMenu.pressButtonBossSelect" };
+				TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
+					.Concat(new[] { "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
+					.Concat(Enumerable.Repeat("DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
+				var (controller, explanation) = bosses[step - 1];
+				Assert.Single(Object.FindObjectsOfType(controller));
+
+				Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
+				Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
+				Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
+				TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
+			}
+		}
+		finally
+		{
+			TestGame.ResetTestMenu();
+		}
+	}
+}
