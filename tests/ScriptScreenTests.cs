@@ -1,6 +1,6 @@
 // The screens the script player's commands open, run from the scripts that play them: the picture-book pages of the
-// unit formation's one-time tutorial, and the script viewer's test scripts (the commands that open no screen with their
-// branch and jumps, the message windows, the button mask, the first partner's choice).
+// unit formation's one-time tutorial, the script viewer's test scripts (the commands that open no screen with their
+// branch and jumps, the message windows, the button mask), and the prologue's first partner's choice.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -104,23 +104,26 @@ public class ScriptScreenTests
 	}
 
 	[Fact]
-	public void FirstPartnerChosenSavesItsYoukaiAndOpensItsMission()
+	public void FirstPartnerChosenInThePrologueRebuildsTheYoukaiAndUnitsAndOpensItsMission()
 	{
-		string save = NewPlayerAtHome();
-		PlayInViewer("ViewerPartner");
-		// declined at the confirmation, then the third taken
-		TestGame.Taps("ScenarioSelectYoukaiWindowController.OnSelectYoukai 0", "ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai",
-			"DialogController.TitleAndYesNoButtonView.OnNoPressed", "ScenarioSelectYoukaiWindowController.OnSelectYoukai 2",
-			"ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai", "DialogController.TitleAndYesNoButtonView.OnYesPressed",
-			"SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
-			"ScenarioGetArtistWindowController.ScenarioSystemWindowView.OnYesPressed");
-		TestGame.Taps(Enumerable.Repeat(new[] { "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow" }, 3).SelectMany(taps => taps)
-			.Append("ScenarioScriptController.OnClick").ToArray());
-		AssertScriptEnded();
+		string save = TestGame.Fresh();
+		TestGame.LoadMasterData();
+		Program.Boot(null, save);
+		int partner = System.Array.IndexOf(TestGame.NewPlayerTaps, TestGame.PartnerTaps[0]);
+		TestGame.Taps(TestGame.NewPlayerTaps[..partner]);
+		// USAピョン declined at the confirmation, then コマさん taken: the tutorial's youkai 1, 2, 4, 5 hold one place
+		// each with it, and the other starter (6) follows; USAピョン (3), a choice not taken, is let go
+		TestGame.Taps("ScenarioSelectYoukaiWindowController.OnSelectYoukai 2", "ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai",
+			"DialogController.TitleAndYesNoButtonView.OnNoPressed", "ScenarioSelectYoukaiWindowController.OnSelectYoukai 0");
+		TestGame.Taps(TestGame.PartnerTaps[1..]);
+		TestGame.Taps(TestGame.NewPlayerTaps[(partner + TestGame.PartnerTaps.Length)..]);
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 
 		EngineHost.Configure(null, save);
-		Assert.Equal(UserData.UniqueYoukai.Usapyon, UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).unique_youkai);
+		Assert.Equal(UserData.UniqueYoukai.Komasan, UserSaveData.GetUserData(UserSaveData.SaveNumber.UserData, GameDataManager.SaveType.Number1).unique_youkai);
+		Assert.Equal(new[] { 1, 2, 4, 5, 6 }, UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList, GameDataManager.SaveType.Number1).Select(youkai => youkai.youkai_id));
+		Assert.All(UserSaveData.GetUserUnitList(UserSaveData.SaveNumber.UserUnitList, GameDataManager.SaveType.Number1), unit => Assert.Equal(new[] { 1, 2, 3, 4, 5 }, unit.user_youkai_ids));
 		Assert.Contains(UserSaveData.GetUserMissionList(UserSaveData.SaveNumber.UserMissionList, GameDataManager.SaveType.Number1),
-			mission => mission.mission_id == 9 && mission.state == (int)MissionState.Progress);
+			mission => mission.mission_id == 7 && mission.state == (int)MissionState.Progress);
 	}
 }

@@ -68,8 +68,9 @@ public class ScriptTests
 		TestGame.Taps("CustomInputField.set_text じろう", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick");
 		// the sex dialog: OK does nothing before a choice; "woman" saves honorific 3
 		TestGame.Taps("DialogSelectSexView.OnClickOK", "DialogSelectSexView.OnClickWomen", "DialogSelectSexView.OnClickOK");
+		TestGame.Taps(TestGame.PartnerTaps);
 		// "no" takes the ELSE branch
-		TestGame.Taps("ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
+		TestGame.Taps("240 ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
 		EngineHost.RunFrames(Program.TapIntervalFrames);
 		Text message = (Text)typeof(BaseScriptController).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>());
 		Assert.Equal("だいじょうぶ、すぐ好きになるよ。", message.text);

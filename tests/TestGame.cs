@@ -46,9 +46,28 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, the sex, "yes",
-	/// its last two messages.</summary>
-	public static readonly string[] PrologueTaps =
+	/// <summary>The prologue's taps that choose the first partner, the third (USAピョン, youkai 3, which keeps a new
+	/// player's youkai 1-6 and units of 1-5), and read its got-youkai scene and the tutorial's three youkai's, each once
+	/// its line is shown.</summary>
+	public static readonly string[] PartnerTaps =
+	{
+		"ScenarioSelectYoukaiWindowController.OnSelectYoukai 2",
+		"ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai",
+		"DialogController.TitleAndYesNoButtonView.OnYesPressed",
+		"240 SerifWindowController.PressSerifWindowNextCursor",
+		"MissionGetYoukaiController.OnCloseWindow",
+		"240 ScenarioGetArtistWindowController.ScenarioSystemWindowView.OnYesPressed",
+		"240 SerifWindowController.PressSerifWindowNextCursor",
+		"MissionGetYoukaiController.OnCloseWindow",
+		"240 SerifWindowController.PressSerifWindowNextCursor",
+		"MissionGetYoukaiController.OnCloseWindow",
+		"240 SerifWindowController.PressSerifWindowNextCursor",
+		"MissionGetYoukaiController.OnCloseWindow",
+	};
+
+	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, the sex, the
+	/// first partner, "yes" (once the last youkai's scene has faded), its last two messages.</summary>
+	public static readonly string[] PrologueTaps = new[]
 	{
 		"ScenarioScriptController.OnClick",
 		"CustomInputField.set_text たろう",
@@ -57,10 +76,12 @@ public static class TestGame
 		"DialogInputNickName.OnClick",
 		"DialogSelectSexView.OnClickMan",
 		"DialogSelectSexView.OnClickOK",
-		"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
+	}.Concat(PartnerTaps).Concat(new[]
+	{
+		"240 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
 		"ScenarioScriptController.OnClick",
 		"ScenarioScriptController.OnClick",
-	};
+	}).ToArray();
 
 	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation, "start now",
 	/// the title again, then the prologue.</summary>
@@ -139,12 +160,24 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>Each tap at a player's pace, as the start program takes piped taps; each must be taken.</summary>
+	/// <summary>Each tap at a player's pace, as the start program takes piped taps, or after the frames its
+	/// "frames Class.Method" prefix gives; each must be taken.</summary>
 	public static void Taps(params string[] taps)
 	{
-		foreach (string tap in taps)
+		foreach (string line in taps)
 		{
-			EngineHost.RunFrames(Program.TapIntervalFrames);
+			string tap = line;
+			int space = line.IndexOf(' ');
+			int wait;
+			if (space > 0 && int.TryParse(line.Substring(0, space), out wait))
+			{
+				tap = line.Substring(space + 1);
+			}
+			else
+			{
+				wait = Program.TapIntervalFrames;
+			}
+			EngineHost.RunFrames(wait);
 			Assert.True(Program.Tap(tap), tap);
 		}
 	}
