@@ -387,6 +387,8 @@ public static class Program
 		{ "UnitFormationController.UpHpNumberObject", "Animator" },
 		{ "UnitFormationController.DownHpNumberObject", "Animator" },
 		{ "UnitFormationController.DetailButton", "Button UIButtonClickSound" },
+		{ "UnitFormationController.CommonUIController", "apart" },
+		{ "UnitFormationController.InformationController", "apart" },
 		{ "UnitFormationController.SortKeyIconList", "7" },
 		{ "UnitFormationController.SortByIconList", "14" },
 		{ "UnitFormationHolderYoukaiPanelController.AttachRootObjectList", "15 YapUnitFormationDragObject YapUnitFormationDropObject" },
