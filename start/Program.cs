@@ -84,10 +84,10 @@ public static class Program
 	/// carrying it), "=Class.field" (the object that field of the enclosing component names too, see
 	/// SharedSceneObject), "min..max" (a slider's range), numbers (a list or array of numbers), texts with "|" between
 	/// them (an array of texts), "in Name" (the field's object under a child of that name), "this.member" (what the
-	/// component's own members on that path already hold, see HeldSceneObject), "none" (left unassigned), "self" (the
-	/// component of that type on the same object), "apart" (a component on an object of its own at the scene's root,
-	/// which stays shown when this one is hidden), "children" (a list of the components of its kind on the object's
-	/// children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
+	/// component's own members on that path already hold; several such paths, an array of what each holds; see
+	/// HeldSceneObject), "none" (left unassigned), "self" (the component of that type on the same object), "apart" (a
+	/// component on an object of its own at the scene's root, which stays shown when this one is hidden), "children" (a
+	/// list of the components of its kind on the object's children, as a prefab's "/Name Class" lines make them) or the value of a plain field (a number, a text, an enum
 	/// by name). "Prefab/Class.field" is what that prefab file gives, before the plain key. A root controller's class
 	/// alone → the components beside it on its object. Among class names: "/Name", an empty child so named; "hidden",
 	/// the object starts inactive; "tag=Tag", the object's tag.</summary>
@@ -541,6 +541,7 @@ public static class Program
 		{ "OptionView.SeSlider", "0..100" },
 		{ "OptionView.TapSeSlider", "26..100" },
 		{ "OptionView.VisibilityButtonMaskObjs", "2" },
+		{ "OptionController.soundSliderList", "this.View.BgmSlider this.View.SeSlider this.View.TapSeSlider" },
 		{ "OptionDialogView.TimingSlider", "-50..50" },
 		{ "OptionDialogView.TimingCounters", "2" },
 		{ "OptionDialogView.CounterSprites", "10" },
@@ -685,9 +686,12 @@ public static class Program
 	/// <summary>A tap's argument or a scene field's value as the given type (an enum by name).</summary>
 	private static object ParseValue(Type type, string text)
 	{
-		// a component argument (a dropdown handing on itself) is named by its object
+		// a component argument (a dropdown handing on itself) or an object (an icon handing on itself) is named by the
+		// active object
+		GameObject named = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text) ?? throw new ArgumentException("no active object " + text) : null;
 		return type.IsEnum ? Enum.Parse(type, text)
-			: typeof(Component).IsAssignableFrom(type) ? GameObject.Find(text).GetComponent(type)
+			: type == typeof(GameObject) ? named
+			: typeof(Component).IsAssignableFrom(type) ? named.GetComponent(type) ?? throw new ArgumentException("no " + type.Name + " on " + text)
 			: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
@@ -864,9 +868,25 @@ public static class Program
 
 	/// <summary>What the component's own members on the path ("this.member.member") already hold; for another type
 	/// of field, the object, component or components of that type on the object held, left unassigned where there is
-	/// none.</summary>
+	/// none. Several paths: an array of what each holds.</summary>
 	private static object HeldSceneObject(Component component, FieldInfo field, string given)
 	{
+		string[] paths = given.Split(' ');
+		if (paths.Length > 1)
+		{
+			// several paths: an array of what each holds, in that order (the sliders that a view holds)
+			Array held = Array.CreateInstance(field.FieldType.GetElementType(), paths.Length);
+			for (int i = 0; i < paths.Length; i++)
+			{
+				object one = component;
+				foreach (string name in paths[i].Substring(5).Split('.'))
+				{
+					one = Member(one, name);
+				}
+				held.SetValue(one, i);
+			}
+			return held;
+		}
 		object found = component;
 		foreach (string name in given.Substring(5).Split('.'))
 		{
@@ -940,9 +960,24 @@ public static class Program
 	/// <summary>Does what the button wired to "Class.Method [argument]" does; false while no active component of
 	/// that class is there to take it. A view that several windows hold is named through its window's field,
 	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method", or through its place among
-	/// the active ones (from 0, in the order they were made), "Class[n].Method". Of several windows, the one opened
-	/// last takes it; an argument to a handler that takes none is typed on the keyboard that it opens.</summary>
+	/// the active ones (from 0, in the order they were made), "Class[n].Method", or through fields in turn,
+	/// "Class.Field.Field.Method". Of several windows, the one opened last takes it; an argument to a handler that takes
+	/// none is typed on the keyboard that it opens. A tap the program can't take (no such class, member or method, an
+	/// argument not of the handler's kind) is logged as such and dropped.</summary>
 	public static bool Tap(string line)
+	{
+		try
+		{
+			return TakeTap(line);
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException)
+		{
+			Debug.LogWarning("Start: the program can't take the tap " + line + ": " + e.Message);
+			return true;
+		}
+	}
+
+	private static bool TakeTap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words[0] == "drag")
@@ -986,7 +1021,12 @@ public static class Program
 		}
 		if (fieldDot > 0)
 		{
-			target = (Behaviour)type.GetField(className.Substring(fieldDot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			object held = target;
+			foreach (string name in className.Substring(fieldDot + 1).Split('.'))
+			{
+				held = Member(held, name) ?? throw new ArgumentException(name + " holds nothing");
+			}
+			target = held as Behaviour ?? throw new ArgumentException(className + " is no component");
 			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
