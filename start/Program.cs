@@ -572,6 +572,20 @@ public static class Program
 		{ "MenuPadAnimatorController", "IsClose" },
 	};
 
+	/// <summary>Model → its animator controller's way back to its idle, "State Idle": once that state is played through
+	/// the animator goes on to the idle state (clips are not written; the engine's animator reports each state played
+	/// through at once). A Home youkai's tap action ends in its instrument's play01.</summary>
+	public static readonly Dictionary<string, string> ReturningStates = new Dictionary<string, string>
+	{
+		{ "y001", "Action guitar_play01" },
+		{ "y002", "Action drum_play01" },
+		{ "y003", "Action keyboard_play01" },
+		{ "y004", "Action bass_play01" },
+		{ "y005", "Action djset_play01" },
+		{ "y006", "Action saxophone_play01" },
+		{ "y007", "Action accordion_play01" },
+	};
+
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames
 	/// a second); the title's intro takes up to 30 seconds.</summary>
 	public const int TapIntervalFrames = 2400;
@@ -652,6 +666,11 @@ public static class Program
 			{
 				animator.gameObject.SetActive(false);
 			}
+		}
+		string returning;
+		if (ReturningStates.TryGetValue(animator.name.Replace("(Clone)", string.Empty), out returning) && returning.StartsWith(state + " "))
+		{
+			animator.Play(returning.Substring(state.Length + 1));
 		}
 	}
 
