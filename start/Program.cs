@@ -305,6 +305,7 @@ public static class Program
 		{ "ArtistYoukaiInformationView.WazaSouls", "5" },
 		{ "ArtistYoukaiInformationView.InstrumentSelectButtonControllers", "4" },
 		{ "ArtistYoukaiCardTapEvent.ArtistCard", "self" },
+		{ "ArtistYoukaiCatalogController/ArtistYoukaiCardController.ArtistYoukaiTouchCntroller", "apart" },
 		{ "ArtistYoukaiCardController.AttributeIconObjects", "3" },
 		{ "ArtistYoukaiCardController.InstrumentIconRarityBgObjects", "4" },
 		{ "ArtistYoukaiCardController.InstrumentIconObjects", "7" },
