@@ -189,4 +189,39 @@ public class CatalogTests
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Equal(Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
 	}
+
+	[Fact]
+	public void ItemOnACardWhoseModelHoldsItsInstrumentLogsNoError()
+	{
+		NewPlayerAtHome();
+		// youkai 6 (a saxophone, held on its body bone), the highest HP, first in the catalogs
+		Open(GameSceneName.ArtistYoukaiCatalog, MenuCategory.ArtistYoukaiCatalog);
+		TestGame.Taps("ArtistYoukaiCatalogController.OnSort", "ArtistYoukaiSortController.OnSortByHP", "ArtistYoukaiSortController.OnDescending",
+			"ArtistYoukaiSortController.OnSetSort", "SceneCommonUIController.OnBackButton");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		List<string> errors = new List<string>();
+		System.Action<string, string, LogType> record = (text, stack, type) =>
+		{
+			if (type == LogType.Error || type == LogType.Exception)
+			{
+				errors.Add(text);
+			}
+		};
+		EngineHost.LogReceived += record;
+		try
+		{
+			// the menu stays open on Home
+			TestGame.Taps("MenuPadListController.OnClick " + MenuCategory.ItemCollection);
+			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.ArtistYoukaiCatalog && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+			TestGame.Taps("ScenarioScriptController.OnClick");
+			TestGame.Taps(UseItemOnFirstCard(5));
+			EngineHost.RunFrames(Program.SettleFrames);
+		}
+		finally
+		{
+			EngineHost.LogReceived -= record;
+		}
+		Assert.Equal(6, Object.FindObjectOfType<ItemCatalogController>().GetCurrentSelectedYoukai().youkai_id);
+		Assert.Empty(errors);
+	}
 }

@@ -152,4 +152,19 @@ public class MenuShopTests
 		ReachScene(GameSceneName.Shop);
 		Assert.Equal(ShopController.ViewType.Detail, Object.FindObjectOfType<ShopMainView>().GetViewType());
 	}
+
+	[Fact]
+	public void AccountLinkMissionGivesItsYoukai()
+	{
+		string save = NewPlayerOnHome();
+		// the account linked to the sign-in service on Title finishes mission 6 (on the Other tab)
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnLevel5ID", "Level5IDLinkController.OnExplanationYesClick", "Level5IDLinkController.OnMenuLinkClick",
+			"TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson", "MissionController.OnClickOther",
+			"MissionListController.OnClick 6", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow");
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Equal((int)MissionState.Received, UserDataManager.Instance.GetUserMissionList().Find(mission => mission.mission_id == 6).state);
+		Assert.Equal(1, UserDataManager.Instance.GetUserYoukaiForYoukaiID(7).level);
+	}
 }

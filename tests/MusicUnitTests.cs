@@ -96,4 +96,28 @@ public class MusicUnitTests
 		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
 		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, UserDataManager.Instance.GetUserUnit(1).user_youkai_ids);
 	}
+
+	[Fact]
+	public void YoukaiIconOpensTheFormationWhoseDetailAndLongTapOpenAndClose()
+	{
+		BootToUnitSelect();
+		// the icon hands on its card's object (the unit's third youkai)
+		TestGame.Taps("UnitSelectListItem.OnClickYoukaiIcon YoukaiCardPositions2/PrefabYoukaiCard(Clone)");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<UnitFormationController>()?.IsInit == true, Program.SettleFrames));
+		UnitFormationController formation = Object.FindObjectOfType<UnitFormationController>();
+		var information = (ArtistYoukaiInformationController)typeof(UnitFormationController).GetField("InformationController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(formation);
+		// the detail button and a unit card's long tap each open the detail in place of the formation, and back closes it
+		foreach (string open in new[] { "UnitFormationController.OnTapYoukaiDetailButton", "UnitFormationController.OnIconLongTap UnitYoukaiIconComponentList0" })
+		{
+			TestGame.Taps(open);
+			Assert.True(information.gameObject.activeInHierarchy);
+			Assert.False(formation.gameObject.activeSelf);
+			TestGame.Taps("SceneCommonUIController.OnBackButton");
+			Assert.False(information.gameObject.activeSelf);
+			Assert.True(formation.gameObject.activeSelf);
+		}
+		TestGame.Taps("drag AttachRootObjectList5 UnitDragDropObjectList4", "UnitFormationController.OnClickDecideButton");
+		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.UnitSelect, Program.SettleFrames));
+		Assert.Equal(new[] { 1, 2, 3, 4, 6 }, UserDataManager.Instance.GetUserUnit(1).user_youkai_ids);
+	}
 }

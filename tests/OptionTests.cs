@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>
@@ -111,5 +114,54 @@ public class OptionTests
 		SecondStart(save);
 		Assert.Equal(point, Singleton<UserDataManager>.Instance.GetTimingPoint());
 		Assert.Equal(point * 20, Singleton<SoundManager>.Instance.GetAdjustTimeConfig());
+	}
+
+	[Fact]
+	public void SoundSliderHeldLocksTheOtherTwoUntilLetGo()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option", "OptionController.OnDownSoundSlider SeSlider");
+		OptionView view = Object.FindObjectOfType<OptionView>();
+		Assert.True(view.SeSlider.interactable);
+		Assert.False(view.BgmSlider.interactable);
+		Assert.False(view.TapSeSlider.interactable);
+		// a locked slider let go unlocks nothing; the held one unlocks the others
+		TestGame.Taps("OptionController.OnUpSoundSlider BgmSlider");
+		Assert.False(view.TapSeSlider.interactable);
+		TestGame.Taps("OptionController.OnUpSoundSlider SeSlider");
+		Assert.True(view.BgmSlider.interactable && view.SeSlider.interactable && view.TapSeSlider.interactable);
+	}
+
+	[Fact]
+	public void TapsTheProgramCantTakeAreReportedAndTheRunGoesOn()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		List<string> refused = new List<string>();
+		Action<string, string, LogType> record = (text, stack, type) =>
+		{
+			if (text.StartsWith("Start: the program can't take the tap "))
+			{
+				refused.Add(text);
+			}
+		};
+		EngineHost.LogReceived += record;
+		try
+		{
+			// a view named through two fields is reached; no method, an unknown one, an argument of another kind are not
+			TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option", "OptionController.OnTiming",
+				"OptionDialogController.View.TimingSlider.set_value 3");
+			Assert.Equal(3f, Object.FindObjectOfType<OptionDialogView>().TimingSlider.value);
+			TestGame.Taps("OptionDialogController", "OptionDialogController.OnNothing", "OptionController.OnClickVisibilityMode X",
+				"OptionDialogController.OnCloseDialog");
+		}
+		finally
+		{
+			EngineHost.LogReceived -= record;
+		}
+		Assert.Equal(3, refused.Count);
+		EngineHost.RunFrames(Program.SettleFrames);
+		Assert.Null(Object.FindObjectOfType<OptionDialogController>());
 	}
 }

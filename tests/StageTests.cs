@@ -62,4 +62,35 @@ public class StageTests
 		Assert.Equal(GameSceneName.StageSelect, GameSceneManager.Instance.CurrentSceneName);
 		Assert.Equal(2, UserDataManager.Instance.GetCurrentAreaID());
 	}
+
+	[Fact]
+	public void NextAndPreviousAreaOpenEachAreaOnItsCurrentStage()
+	{
+		OpenMap();
+		foreach (string icon in new[] { "StageIcons0", "StageIcons1", "StageIcons2" })
+		{
+			TestGame.Taps(icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+		}
+		// area 2 on its first stage; with that one cleared, on its second, the highest open; area 1 on its boss stage
+		(string tap, int stage)[] steps = { ("StageSelectPrefabBase.OnNextArea 2", 201), ("StageIcons0/StageSelectIconController.OnClick", 201),
+			("StageSelectDetailController.OnSkipStage", 201), ("StageSelectPrefabBase.OnPrevArea 1", 103), ("StageSelectPrefabBase.OnNextArea 2", 202),
+			("StageSelectPrefabBase.OnPrevArea 1", 103) };
+		// the map logs the stage of the icon it selects, the area's current one
+		string selected = null;
+		System.Action<string, string, LogType> record = (text, stack, type) => selected = text.StartsWith("currentStageId: ") ? text.Substring(16, 3) : selected;
+		EngineHost.LogReceived += record;
+		try
+		{
+			foreach ((string tap, int stage) in steps)
+			{
+				selected = null;
+				TestGame.Taps(tap);
+				Assert.True(EngineHost.RunUntil(() => selected == stage.ToString() && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames), tap);
+			}
+		}
+		finally
+		{
+			EngineHost.LogReceived -= record;
+		}
+	}
 }
