@@ -982,22 +982,9 @@ public static class Program
 	/// "Class.Field.Method"; one of a list through its object's name, "Object/Class.Method", or through its place among
 	/// the active ones (from 0, in the order they were made), "Class[n].Method", or through fields in turn,
 	/// "Class.Field.Field.Method". Of several windows, the one opened last takes it; an argument to a handler that takes
-	/// none is typed on the keyboard that it opens. A tap the program can't take (no such class, member or method, an
-	/// argument not of the handler's kind) is logged as such and dropped.</summary>
+	/// none is typed on the keyboard that it opens. A tap it can't take (no such class, member or method, an argument
+	/// not of the handler's kind) throws.</summary>
 	public static bool Tap(string line)
-	{
-		try
-		{
-			return TakeTap(line);
-		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException)
-		{
-			Debug.LogWarning("Start: the program can't take the tap " + line + ": " + e.Message);
-			return true;
-		}
-	}
-
-	private static bool TakeTap(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words[0] == "drag")
@@ -1099,6 +1086,21 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Takes the player's tap as Tap does; one the program can't take is logged as such and dropped, and the
+	/// run goes on.</summary>
+	public static bool TapOrReport(string line)
+	{
+		try
+		{
+			return Tap(line);
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException)
+		{
+			Debug.LogWarning("Start: the program can't take the tap " + line + ": " + e.Message);
+			return true;
+		}
+	}
+
 	/// <summary>Does what a player's drag of one object onto another does ("drag From To", the names of the active
 	/// objects): the event system's begin-drag and drag on the first, pointer-enter and drop on the second, then
 	/// end-drag; false while either is not there.</summary>
@@ -1175,7 +1177,7 @@ public static class Program
 				pending = paced ? pending.Substring(space + 1) : pending;
 				wait = paced ? wait : interval;
 			}
-			if (pending != null && quietFrames >= wait && Tap(pending))
+			if (pending != null && quietFrames >= wait && TapOrReport(pending))
 			{
 				pending = null;
 				quietFrames = 0;

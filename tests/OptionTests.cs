@@ -153,8 +153,12 @@ public class OptionTests
 			TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option", "OptionController.OnTiming",
 				"OptionDialogController.View.TimingSlider.set_value 3");
 			Assert.Equal(3f, Object.FindObjectOfType<OptionDialogView>().TimingSlider.value);
-			TestGame.Taps("OptionDialogController", "OptionDialogController.OnNothing", "OptionController.OnClickVisibilityMode X",
-				"OptionDialogController.OnCloseDialog");
+			// taken as the start program takes a player's taps: each dropped, and the next one taken
+			foreach (string tap in new[] { "OptionDialogController", "OptionDialogController.OnNothing", "OptionController.OnClickVisibilityMode X" })
+			{
+				Assert.True(Program.TapOrReport(tap));
+			}
+			TestGame.Taps("OptionDialogController.OnCloseDialog");
 		}
 		finally
 		{
