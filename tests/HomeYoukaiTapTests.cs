@@ -33,10 +33,10 @@ public class HomeYoukaiTapTests
 		try
 		{
 			// the unit's youkai models, their file keywords (each the name of the youkai's voice cue) and their idle states
-			foreach (string[] pair in new[] { new[] { "y001", "hinoko", "guitar_play01" }, new[] { "y002", "mizuchimaru", "drum_play01" },
+			foreach (string[] row in new[] { new[] { "y001", "hinoko", "guitar_play01" }, new[] { "y002", "mizuchimaru", "drum_play01" },
 				new[] { "y003", "kazenosuke", "keyboard_play01" }, new[] { "y004", "tsuchibou", "bass_play01" }, new[] { "y005", "hoshigami", "djset_play01" } })
 			{
-				string model = pair[0];
+				string model = row[0];
 				HomeYoukaiAnimController youkai = GameObject.Find(model + "(Clone)").GetComponent<HomeYoukaiAnimController>();
 				Adx2Player player = Object.FindObjectOfType<SoundManager>().GetComponent<Adx2Player>();
 				for (int tap = 0; tap < 2; tap++)
@@ -45,8 +45,8 @@ public class HomeYoukaiTapTests
 					TestGame.Taps(model + "(Clone)/HomeYoukaiAnimController.StartTapAction");
 					// taken: the voice (the youkai's file keyword) is the last cue played; the action played through, the
 					// animator is back in play01 and the next tap can be taken
-					Assert.Equal(pair[1], player.LastSoundName);
-					Assert.True(youkai.AnimController.GetCurrentAnimatorStateInfo(0).IsName(pair[2]));
+					Assert.Equal(row[1], player.LastSoundName);
+					Assert.True(youkai.AnimController.GetCurrentAnimatorStateInfo(0).IsName(row[2]));
 					Assert.True(youkai.IsCanTap);
 				}
 			}
