@@ -124,6 +124,6 @@ public class ScriptScreenTests
 		Assert.Equal(new[] { 1, 2, 4, 5, 6 }, UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList, GameDataManager.SaveType.Number1).Select(youkai => youkai.youkai_id));
 		Assert.All(UserSaveData.GetUserUnitList(UserSaveData.SaveNumber.UserUnitList, GameDataManager.SaveType.Number1), unit => Assert.Equal(new[] { 1, 2, 3, 4, 5 }, unit.user_youkai_ids));
 		Assert.Contains(UserSaveData.GetUserMissionList(UserSaveData.SaveNumber.UserMissionList, GameDataManager.SaveType.Number1),
-			mission => mission.mission_id == 7 && mission.state == (int)MissionState.Progress);
+			mission => mission.mission_id == 8 && mission.state == (int)MissionState.Progress);
 	}
 }
