@@ -135,9 +135,18 @@ public class LivePauseTests : IDisposable
 	public void DebugWindowIsShownThroughATestMenuLive()
 	{
 		NewPlayer();
-		Paced("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm && Object.FindObjectsOfType<Text>().Any(text => text.text.StartsWith("UserID=")), Program.SettleFrames));
-		Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "UserID=" + UserDataManager.Instance.GetUserID());
-		RunUntilScene(GameSceneName.LiveResult);
+		TestGame.ResetTestMenu();
+		try
+		{
+			Paced("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
+			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm && Object.FindObjectsOfType<Text>().Any(text => text.text.StartsWith("UserID=")), Program.SettleFrames));
+			Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "UserID=" + UserDataManager.Instance.GetUserID());
+			RunUntilScene(GameSceneName.LiveResult);
+		}
+		finally
+		{
+			// the test menu's list place and settings set back, so the tests after it find them as a new process does
+			TestGame.ResetTestMenu();
+		}
 	}
 }
