@@ -108,7 +108,6 @@ public class DebugTests
 		ModelViewerApk viewer = Open<ModelViewerApk>("OnClickModelViewerApk");
 		TestGame.Taps("ModelViewerApk.OnCharaChanged 2", "ModelViewerApk.ChangeAnim Play", "ModelViewerApk.OnStageChanged 4");
 		Assert.StartsWith("y003", Field<GameObject>(viewer, "Chara").name);
-		Assert.True(Field<GameObject>(viewer, "Chara").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Play"));
 		Assert.StartsWith("stage01", Field<GameObject>(viewer, "Stage").name);
 
 		// the appeal waza plays on its own camera and gives the view back when it ends

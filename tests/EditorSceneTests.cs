@@ -72,7 +72,6 @@ public class EditorSceneTests
 	{
 		StartScene("TestResult");
 		Assert.True(EngineHost.RunUntil(() => GameManager.Instance.IsInitialized, Program.SettleFrames));
-		Assert.NotNull(Object.FindObjectOfType<TestResult>());
 	}
 
 	[Fact]

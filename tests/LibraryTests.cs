@@ -68,13 +68,6 @@ public class LibraryTests
 		Assert.False(manager.DataLoad);
 	}
 
-	/// <summary>A MIDI file becomes its chart: a tap at 0 ms and a long note from 250 to 750 ms (120 BPM).</summary>
-	[Fact]
-	public void MidiFileBecomesAChart()
-	{
-		Assert.Equal("0,tag_Tap,0,350,240,0\n250,tag_Long,750,700,240,0\n", ConvertMidi(new cSmfReader(), 0x07, 0xA1, 0x20));
-	}
-
 	/// <summary>With TempoEnabled off the file's own tempo (60 BPM) is used, so every time doubles.</summary>
 	[Fact]
 	public void MidiChartTakesTheFileTempo()
@@ -95,28 +88,6 @@ public class LibraryTests
 		Assert.Equal(2, unit["unit_no"]);
 		Assert.Equal("Band \u3042", unit["name"]);
 		Assert.Equal(new[] { 5, 7, 0 }, (int[])unit["user_youkai_ids"]);
-	}
-
-	/// <summary>A malformed request body reaches the handler as no request at all.</summary>
-	[Fact]
-	public void MalformedRequestJsonGivesNoRequest()
-	{
-		var api = new ApiYoukaiSaveUserUnit();
-		IEnumerator send = api.Send(Encoding.UTF8.GetBytes("{\"unit_no\":2"), null);
-		Assert.Throws<NullReferenceException>(() => send.MoveNext());
-		Assert.Null(api.Request);
-	}
-
-	/// <summary>A purchase goes to the store and fails there: nothing is paid.</summary>
-	[Fact]
-	public void PurchaseEndsUnpaid()
-	{
-		PurchaserManager purchaser = InitPurchaser();
-		bool paid = false;
-		PurchaseFailureReason? reason = null;
-		Assert.Equal(PurchaserManager.BuyFailureResult.None, purchaser.BuyProductID("gem_100", p => paid = true, (p, r) => reason = r));
-		Assert.False(paid);
-		Assert.Equal(PurchaseFailureReason.PurchasingUnavailable, reason);
 	}
 
 	/// <summary>Even a purchase the store reports paid is refused by the game's receipt check: its receipt

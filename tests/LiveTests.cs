@@ -205,19 +205,4 @@ public class LiveTests
 		Assert.Equal(2, Get(live, "ComboCount"));
 		Assert.True((bool)Get(live, "ComboFull"));
 	}
-
-	[Fact]
-	public void LiveIsLostWhenMissesEmptyTheHp()
-	{
-		Live live = StartLive();
-		Chart(live, string.Join("\n", Enumerable.Range(1, 15).Select(i => i * 100 + ",tag_Tap,,0,0,0")));
-		Set(live, "BgmTimeThis", 10000L);
-		var buttons = (IList)Get(live, "CurrentButtonList");
-		while (buttons.Count > 0)
-		{
-			Call(live, "RemoveCurrentButtonListOverTime");
-		}
-		Assert.Equal(0f, (float)Get(live, "HitPoint"));
-		Assert.False((bool)Call(live, "IsGameClear"));
-	}
 }

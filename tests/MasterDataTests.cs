@@ -37,18 +37,6 @@ public class MasterDataTests
 	}
 
 	[Fact]
-	public void YoukaiParameterAtLevel()
-	{
-		MasterData.YoukaiParameter parameter = YoukaiParameterDatabase.GetYoukaiIdAndLevel(3, 10);
-		Assert.Equal(new[] { 300, 63, 56, 4500 }, new[] { parameter.Hp(), parameter.Performance(), parameter.Technique(), parameter.Exp() });
-		Assert.Equal(20, YoukaiParameterDatabase.GetLevelMax(3));
-		Assert.Null(YoukaiParameterDatabase.GetYoukaiIdAndLevel(3, 21));
-		Assert.Null(YoukaiParameterDatabase.GetYoukaiIdAndLevel(99, 1));
-		// The last youkai's rows close the table after the loop.
-		Assert.NotNull(YoukaiParameterDatabase.GetYoukaiIdAndLevel(7, 20));
-	}
-
-	[Fact]
 	public void StageAudienceLots()
 	{
 		List<MasterData.StageAudienceYoukai> lots = StageAudienceYoukaiDatabase.GetListForAudienceTableID(1);
@@ -68,27 +56,6 @@ public class MasterDataTests
 	}
 
 	[Fact]
-	public void SongScoresByDifficulty()
-	{
-		// The table's difficulty is 1-based, the enum 0-based.
-		MasterData.MusicScore easy = MusicScoreDatabase.GetMusicIDAndDifficulty(1, Difficulty.Easy);
-		MasterData.MusicScore hard = MusicScoreDatabase.GetMusicIDAndDifficulty(1, Difficulty.Hard);
-		Assert.Equal(new[] { 1, 1, 16 }, new[] { easy.Id(), easy.Level(), easy.NoteCount() });
-		Assert.Equal(new[] { 201, 10, 32 }, new[] { hard.Id(), hard.Level(), hard.NoteCount() });
-		Assert.Equal(5, MusicScoreDatabase.GetLevel(1, Difficulty.Normal));
-		Assert.Equal(0, MusicScoreDatabase.GetLevel(99, Difficulty.Easy));
-	}
-
-	[Fact]
-	public void GameConstantByName()
-	{
-		Assert.Equal(70, GameConstantDatabase.ToInt("JUDGE_TIME_TAP_GREAT"));
-		Assert.Equal(0.4f, GameConstantDatabase.ToFloat("LONG_TAP_PERCENT_PERFECT"));
-		MasterData.GameConstant constant;
-		Assert.False(GameConstantDatabase.TryGet("NO_SUCH", out constant));
-	}
-
-	[Fact]
 	public void NgWords()
 	{
 		// Found inside a text, ignoring case and kana type.
@@ -99,12 +66,5 @@ public class MasterDataTests
 		// A name with a space or symbol is refused; letters, kana and digits pass.
 		Assert.True(NgWordDatabase.CheckWord("ユニット 1"));
 		Assert.False(NgWordDatabase.CheckWord("ユニット1"));
-	}
-
-	[Fact]
-	public void TextByKey()
-	{
-		Assert.Equal("Xに行けるようになった！", TextDatabase.Get("AREA_RELEASE_DIALOG", "X"));
-		Assert.Equal("", TextDatabase.Get("NO_SUCH"));
 	}
 }

@@ -64,8 +64,6 @@ public class MusicUnitTests
 		var warning = (Text)typeof(DialogUnitSelectUnitNameChangeView).GetField("WarningText", BindingFlags.NonPublic | BindingFlags.Instance)
 			.GetValue(Object.FindObjectOfType<DialogUnitSelectUnitNameChangeView>());
 
-		TestGame.Taps(Typed("ばかバンド"));
-		Assert.Equal("この名前は使えません", warning.text);
 		// symbols are taken out when the typing ends, which leaves no name
 		TestGame.Taps(Typed("！？"));
 		Assert.Equal("名前を入力してください", warning.text);

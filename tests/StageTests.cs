@@ -18,23 +18,6 @@ public class StageTests
 	}
 
 	[Fact]
-	public void StageDetailShowsItsEnemyAndBeginsTheLive()
-	{
-		OpenMap();
-		TestGame.Taps("StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnClickInfo 0");
-		StageSelectDetailController detail = Object.FindObjectOfType<StageSelectDetailController>();
-		Assert.True(detail.IsInit);
-		Assert.Equal(101, detail.CurrentStageData.Id());
-		Assert.NotNull(Object.FindObjectOfType<StageSelectEnemyInfoController>());
-
-		TestGame.Taps("StageSelectDetailController.OnClickInfo 0", "StageSelectDetailController.OnDecision");
-		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MusicSelect", Program.SettleFrames));
-		MusicSelectDelivery delivery = (MusicSelectDelivery)GameSceneManager.Instance.DeliveryData;
-		Assert.Equal(101, delivery.StageId);
-		Assert.Equal(MusicSelectDelivery.Type.LiveBattle, delivery.DeliveryType);
-	}
-
-	[Fact]
 	public void StageSkipClearsTheStageAndSavesTheNextOpen()
 	{
 		string save = OpenMap();

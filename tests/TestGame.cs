@@ -46,8 +46,8 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, "yes", its
-	/// last two messages.</summary>
+	/// <summary>The taps that read the prologue a new game plays on Title: its first message, the name, "yes" (once its
+	/// window has opened), its last two messages.</summary>
 	public static readonly string[] PrologueTaps =
 	{
 		"ScenarioScriptController.OnClick",
@@ -55,19 +55,19 @@ public static class TestGame
 		"DialogInputNickName.OnEdit",
 		"DialogInputNickName.OnInputEnd",
 		"DialogInputNickName.OnClick",
-		"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
+		"30 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
 		"ScenarioScriptController.OnClick",
 		"ScenarioScriptController.OnClick",
 	};
 
-	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation, "start now",
-	/// the title again, then the prologue.</summary>
+	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation and "start now"
+	/// (each once the dialog before has closed), the title again, then the prologue.</summary>
 	public static readonly string[] NewPlayerTaps = new[]
 	{
 		"TitleController.OnScreen",
 		"Level5IDLinkController.OnAgreementYesClick",
-		"Level5IDLinkController.OnExplanationYesClick",
-		"Level5IDLinkController.OnFirstStartClick",
+		"30 Level5IDLinkController.OnExplanationYesClick",
+		"30 Level5IDLinkController.OnFirstStartClick",
 		"TitleController.OnScreen",
 	}.Concat(PrologueTaps).ToArray();
 
@@ -76,8 +76,46 @@ public static class TestGame
 	{
 		LoadMasterData();
 		Program.Boot(null, save);
+		TitleTakesTaps();
 		Taps(taps);
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>Runs until the title's intro has ended and its screen takes a tap (it ignores one before).</summary>
+	public static void TitleTakesTaps()
+	{
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleController>()?.IsTapBan() == false, Program.TapIntervalFrames));
+	}
+
+	/// <summary>Whether the screen takes the tap now: no scene is changing, and where the tap's class has its own
+	/// IsTapBan (a fade, an animation or a dialog of its own under way), one of its active components allows it.</summary>
+	private static bool TakesTaps(string tap)
+	{
+		GameSceneManager scenes = UnityEngine.Object.FindObjectOfType<GameSceneManager>();
+		if (scenes != null && scenes.IsChangingScene)
+		{
+			return false;
+		}
+		string name = tap.Split(' ')[0];
+		name = name.Substring(name.IndexOf('/') + 1);
+		Type type = name.Contains('.') ? EngineHost.FindComponentType(name.Substring(0, name.LastIndexOf('.')).Split('.', '[')[0]) : null;
+		if (type != null && typeof(BaseScriptController).IsAssignableFrom(type))
+		{
+			// a script's message is read once its whole text is shown
+			return UnityEngine.Object.FindObjectsOfType(type).Any(found => ((Behaviour)found).isActiveAndEnabled
+				&& (bool)ScriptField("CanClick").GetValue(found) && (int)ScriptField("CurrentTextIndex").GetValue(found) < 0);
+		}
+		MethodInfo ban = null;
+		for (; type != null && ban == null; type = type.BaseType)
+		{
+			ban = type.GetMethod("IsTapBan", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+		}
+		return ban == null || UnityEngine.Object.FindObjectsOfType(ban.DeclaringType).Any(found => ((Behaviour)found).isActiveAndEnabled && !(bool)ban.Invoke(found, null));
+	}
+
+	private static FieldInfo ScriptField(string name)
+	{
+		return typeof(BaseScriptController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 	}
 
 	/// <summary>Runs the steps while a plain file server on this machine serves AssetBundleServer/ as the asset host,
@@ -127,13 +165,26 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>Each tap at a player's pace, as the start program takes piped taps; each must be taken.</summary>
+	/// <summary>Each tap as soon as its class is on screen, as the start program takes typed taps: one frame after the
+	/// tap before, or after the frames its "frames Class.Method" prefix gives (where the job needs game time to pass
+	/// first); each must be taken within a player's pace of piped taps.</summary>
 	public static void Taps(params string[] taps)
 	{
-		foreach (string tap in taps)
+		foreach (string line in taps)
 		{
-			EngineHost.RunFrames(Program.TapIntervalFrames);
-			Assert.True(Program.Tap(tap), tap);
+			string tap = line;
+			int space = line.IndexOf(' ');
+			int wait;
+			if (space > 0 && int.TryParse(line.Substring(0, space), out wait))
+			{
+				tap = line.Substring(space + 1);
+			}
+			else
+			{
+				wait = 1;
+			}
+			EngineHost.RunFrames(wait);
+			Assert.True(EngineHost.RunUntil(() => TakesTaps(tap) && Program.Tap(tap), Program.TapIntervalFrames), tap);
 		}
 	}
 }

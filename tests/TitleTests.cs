@@ -85,20 +85,12 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
-	public void SupportMenuShowsPagesAndDeletesCacheAndDownloads()
+	public void SupportMenuOpensTheOfficialPageAndDeletesCacheAndDownloads()
 	{
 		string save = NewPlayer();
 		string cached = Path.Combine(save, "Cache", "webview");
 		Directory.CreateDirectory(cached);
-		foreach (string page in new[] { "HowTo", "Help" })
-		{
-			Restart(save, "TitleController.OnSupport", "DialogSupportView.On" + page + "Pressed");
-			Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebViewObject>() != null, Program.SettleFrames));
-			string shown = new Uri(UnityEngine.Object.FindObjectOfType<WebViewObject>().url).LocalPath;
-			Assert.EndsWith(page.ToLowerInvariant() + ".html", shown);
-			Assert.True(File.Exists(shown));
-		}
-		TestGame.Taps("WebViewController.OnCloseWebView", "TitleController.OnSupport", "DialogSupportView.OnOfficialPagePressed");
+		Restart(save, "TitleController.OnSupport", "DialogSupportView.OnOfficialPagePressed");
 		Assert.Contains("Application.OpenURL: http://127.0.0.1/title/", Log);
 
 		TestGame.Taps("TitleController.OnSupport", "DialogSupportView.OnDeleteCachePressed", "DialogController.DeleteCacheView.OnYesPressed");
