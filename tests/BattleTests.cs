@@ -53,7 +53,7 @@ public class BattleTests
 		LiveResultDelivery result = Battle(new[] { "HomeController.OnClickAutoPerfect 0" }.Concat(StageOneBattle).ToArray());
 		Assert.True(result.isLiveBattle);
 		Assert.True(result.isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "2400 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 
 		Assert.Equal((int)UserStage.StageState.Clear, SavedStage(save, 101).state);
@@ -67,7 +67,7 @@ public class BattleTests
 		string save = NewPlayerAtHome();
 		Battle(StageOneBattle);
 		Assert.False(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "2400 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 
 		Assert.Equal((int)UserStage.StageState.Release, SavedStage(save, 101).state);
@@ -78,14 +78,14 @@ public class BattleTests
 	public void AreaBossStageBegunFromStageSelectIsWonAndOpensTheNextArea()
 	{
 		string save = NewPlayerAtHome();
-		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickStageSelect", "StageIcons0/StageSelectIconController.OnClick",
-			"StageSelectDetailController.OnSkipStage", "StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+		TestGame.Taps(TestGame.AtPlayersPace("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickStageSelect", "StageIcons0/StageSelectIconController.OnClick",
+			"StageSelectDetailController.OnSkipStage", "StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage"));
 
 		// stage 103 against its boss on the boss song, the only one music select offers (its explanation declined)
-		LiveResultDelivery result = Battle("StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
-			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0");
+		LiveResultDelivery result = Battle(TestGame.AtPlayersPace("StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
+			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0"));
 		Assert.True(result.isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps(TestGame.AtPlayersPace("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton"));
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 
 		Assert.Equal((int)UserStage.StageState.Clear, SavedStage(save, 103).state);
@@ -110,8 +110,8 @@ public class BattleTests
 	{
 		string save = NewPlayerAtHome();
 		// the S rank of はじまりのうた (Normal) gives the last song's score; the stages up to 801 skipped open 813
-		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectListController.OnRihgtScroll",
-			"MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
+		TestGame.Taps(TestGame.AtPlayersPace("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectListController.OnRihgtScroll",
+			"MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay"));
 		RunUntilScene(GameSceneName.LiveResult, Program.TapIntervalFrames * 3);
 		var taps = new List<string> { "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "MusicSelectController.OnBackScene",
 			"HomeController.OnClickStageSelect" };
@@ -126,28 +126,28 @@ public class BattleTests
 				taps.AddRange(new[] { "StageIcons" + icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage" });
 			}
 		}
-		TestGame.Taps(taps.ToArray());
+		TestGame.Taps(TestGame.AtPlayersPace(taps.ToArray()));
 
 		// stage 813 against its boss (its explanation declined), won: LiveResult leads to the LastBoss scene
-		Battle("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
-			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0");
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		Battle(TestGame.AtPlayersPace("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
+			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0"));
+		TestGame.Taps(TestGame.AtPlayersPace("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton"));
 		RunUntilScene(GameSceneName.LastBoss, Program.SettleFrames);
 		Assert.Equal(1, UserDataManager.Instance.GetCurrentLastBossState());
-		TestGame.Taps("LastBossSceneController.OnClickInfo 0");
+		TestGame.Taps(TestGame.AtPlayersPace("LastBossSceneController.OnClickInfo 0"));
 		Assert.NotNull(Object.FindObjectOfType<StageSelectEnemyInfoController>());
 
 		// its script goes back to the stage map, where 813 begins the last battle, against the last boss
-		TestGame.Taps("StageSelectEnemyInfoController.OnClickGlassButton", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
+		TestGame.Taps(TestGame.AtPlayersPace("StageSelectEnemyInfoController.OnClickGlassButton", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick"));
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
-		TestGame.Taps("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
+		TestGame.Taps(TestGame.AtPlayersPace("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay"));
 		RunUntilScene(GameSceneName.LiveBattle, Program.SettleFrames);
 		Assert.Equal(LastBossDefine.LastBossYoukaiId, ((LiveDelivery)GameSceneManager.Instance.DeliveryData).AudienceYoukaiIds[0]);
 
 		// won, its result (the five performers' new instruments shown) saves game clear
 		RunUntilScene(GameSceneName.LiveResult, Program.TapIntervalFrames * 3);
-		TestGame.Taps(new[] { "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton" }
-			.Concat(Enumerable.Repeat("DialogController.GetNewInstrumentView.OnPushYesButton", 5)).Concat(new[] { "LiveResultController.OnNextButton" }).ToArray());
+		TestGame.Taps(TestGame.AtPlayersPace(new[] { "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton" }
+			.Concat(Enumerable.Repeat("DialogController.GetNewInstrumentView.OnPushYesButton", 5)).Concat(new[] { "LiveResultController.OnNextButton" }).ToArray()));
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 		EngineHost.Configure(null, save);
 		Assert.Equal((int)LastBossDefine.GameClear.Clear, UserSaveData.GetInt(UserSaveData.SaveNumber.GameClear));

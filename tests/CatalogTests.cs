@@ -120,11 +120,11 @@ public class CatalogTests
 	{
 		string save = NewPlayerAtHome();
 		OpenItemCatalog();
-		TestGame.Taps(UseItemOnFirstCard(5));
-		TestGame.Taps("ItemCatalogSkillUpUIController.OnClickDecision 0", "SceneCommonUIController.OnBackButton", "SceneCommonUIController.OnBackButton");
-		TestGame.Taps(UseItemOnFirstCard(6));
+		TestGame.Taps(TestGame.AtPlayersPace(UseItemOnFirstCard(5)));
+		TestGame.Taps(TestGame.AtPlayersPace("ItemCatalogSkillUpUIController.OnClickDecision 0", "SceneCommonUIController.OnBackButton", "SceneCommonUIController.OnBackButton"));
+		TestGame.Taps(TestGame.AtPlayersPace(UseItemOnFirstCard(6)));
 		int youkaiId = Object.FindObjectOfType<ItemCatalogController>().GetCurrentSelectedYoukai().id;
-		TestGame.Taps("ItemCatalogSkillUpUIController.OnClickDecision 1");
+		TestGame.Taps(TestGame.AtPlayersPace("ItemCatalogSkillUpUIController.OnClickDecision 1"));
 		EngineHost.RunFrames(Program.SettleFrames);
 
 		EngineHost.Configure(null, save);
@@ -144,10 +144,10 @@ public class CatalogTests
 		ItemCatalogExpController exp = Object.FindObjectOfType<ItemCatalogExpController>();
 		int youkaiId = exp.CurrentYoukai.id;
 		// held down, the S balls are added one a frame up to the ten owned
-		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 0", "ItemCatalogExpController.OnPointerUp");
+		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 0", "60 ItemCatalogExpController.OnPointerUp");
 		Assert.Equal(10, Field<int[]>(exp, "SelectedExpBallCounts")[0]);
 		// the second EX ball passes the maximum level: the preview reports the limit and no ball can be added
-		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "ItemCatalogExpController.OnPointerUp", "ItemCatalogExpController.OnTapPlusButton 1", "ItemCatalogExpController.OnPointerUp");
+		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "60 ItemCatalogExpController.OnPointerUp", "60 ItemCatalogExpController.OnTapPlusButton 1", "2400 ItemCatalogExpController.OnPointerUp");
 		Assert.Equal(new[] { 10, 0, 0, 2 }, Field<int[]>(exp, "SelectedExpBallCounts"));
 		TestGame.Taps("ItemCatalogExpController.OnClickDecision", "DialogGetNewInstrumentView.OnPushYesButton", "DialogItemCatalogWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);

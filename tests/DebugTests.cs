@@ -61,10 +61,10 @@ public class DebugTests
 			"HomeController.OnClickChangeClearTimesEnter",
 			"HomeController.OnClickDebugModeIsGuestBoss", "HomeController.OnClickAutoAppealWaza",
 			// every stage cleared (its lives level the unit up), every youkai's level ten more than the unit leader's
-			"HomeController.OnClickDebugGameClear", "HomeController.OnClickDebugSetAudienceYoukaiLevels", "HomeController.OnClickDebugLevelDigit2 1",
-			"HomeController.OnClickDebugLevelEnter",
+			"HomeController.OnClickDebugGameClear", "HomeController.OnClickDebugSetAudienceYoukaiLevels", "60 HomeController.OnClickDebugLevelDigit2 1",
+			"60 HomeController.OnClickDebugLevelEnter",
 			// the gera points, which save what the stage saves left in memory
-			"HomeController.OnClickDebugGetGeraPoint");
+			"2400 HomeController.OnClickDebugGetGeraPoint");
 		HomeController home = Object.FindObjectOfType<HomeController>();
 		int level = int.Parse(Field<UnityEngine.UI.Text>(home, "TextLevelDigit2").text + Field<UnityEngine.UI.Text>(home, "TextLevelDigit1").text);
 		Assert.True(GameManager.Instance.IsGuestBoss);

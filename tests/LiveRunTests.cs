@@ -40,7 +40,7 @@ public class LiveRunTests
 		// the result counts its pages through (the score shown), then goes back to music select
 		TestGame.Taps("LiveResultController.OnSkipCountUp");
 		Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == result.scorePoint.ToString());
-		TestGame.Taps("LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnNextButton", "60 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.MusicSelect);
 
 		// read back from the PlayerPrefs file: the music result, the youkai's EXP and the dropped gera points

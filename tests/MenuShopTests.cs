@@ -66,10 +66,10 @@ public class MenuShopTests
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson",
 			"MissionListController.OnClick 1", "DialogMissionDescriptionProView.OnNoPressed", "MissionController.OnClickArtistYoukai",
 			"MissionListController.OnClick 12", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
-			"MissionListController.OnClick 13", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetMedalController.OnCloseWindow",
-			"MissionListController.OnClick 10", "DialogMissionGetItem.OnNoPressed",
-			"MissionController.OnAllGet", "DialogNoTitleAndYesNoButtonView.OnYesPressed", "DialogMissionGetAllItems.OnNoPressed",
-			"MissionController.OnBackScene");
+			"60 MissionListController.OnClick 13", "2400 SerifWindowController.PressSerifWindowNextCursor", "MissionGetMedalController.OnCloseWindow",
+			"60 MissionListController.OnClick 10", "DialogMissionGetItem.OnNoPressed",
+			"60 MissionController.OnAllGet", "60 DialogNoTitleAndYesNoButtonView.OnYesPressed", "60 DialogMissionGetAllItems.OnNoPressed",
+			"2400 MissionController.OnBackScene");
 		ReachScene(GameSceneName.Home);
 
 		// read back from the PlayerPrefs file: the unfinished mission 1 is untouched, 10 to 13 are received (11 opened by
@@ -148,7 +148,7 @@ public class MenuShopTests
 		Assert.True(SoundManager.Instance.IsPlayingBgmName("bgm_001_preview"));
 
 		TestGame.Taps("MusicCollectionController.OnScrollbar True", "MusicCollectionListController.ListScrollbar.set_value 0.72", "MusicCollectionController.OnScrollbar False",
-			"MusicCollectionListController.OnClickJacketButton", "PurchaseConsentDialogController.OnCloseDialog");
+			"60 MusicCollectionListController.OnClickJacketButton", "PurchaseConsentDialogController.OnCloseDialog");
 		ReachScene(GameSceneName.Shop);
 		Assert.Equal(ShopController.ViewType.Detail, Object.FindObjectOfType<ShopMainView>().GetViewType());
 	}

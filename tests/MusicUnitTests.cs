@@ -22,7 +22,7 @@ public class MusicUnitTests
 		MusicSelectListData chosen = ((MusicSelectListController)typeof(MusicSelectController).GetField("ListController", BindingFlags.NonPublic | BindingFlags.Instance)
 			.GetValue(Object.FindObjectOfType<MusicSelectController>())).GetCurrentMusicData();
 		Assert.True(SoundManager.Instance.IsPlayingBgmName(chosen.PreviewBgmCueName));
-		TestGame.Taps("MusicSelectController.OnUnitSelect");
+		TestGame.Taps("2400 MusicSelectController.OnUnitSelect");
 		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<UnitSelectControllerNew>()?.IsInit == true, Program.SettleFrames));
 		return save;
 	}
@@ -45,7 +45,7 @@ public class MusicUnitTests
 	{
 		// by reading, げらげらおんど (2, the first centred) comes before はじまりのうた (1), the next one left
 		BootToUnitSelect("MusicSelectListController.OnSort", "MusicSelectListController.OnAlphabeticalSort",
-			"MusicSelectListController.OnLeftScroll", "MusicSelectController.OnSetDifficulty 2");
+			"MusicSelectListController.OnLeftScroll", "60 MusicSelectController.OnSetDifficulty 2");
 
 		Assert.Equal(1, UserDataManager.Instance.GetCurrentMusicNo());
 		Assert.Equal((int)Difficulty.Hard, UserDataManager.Instance.GetCurrentDifficulty());

@@ -53,7 +53,7 @@ public class OptionTests
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Option");
 		// the web view reads the page the game wrote into the save folder from Resources/html
-		foreach (string[] open in new[] { new[] { "OptionController.OnHelp", "help/help.html" }, new[] { "OptionController.OnHowToPlay", "howto/howto.html" } })
+		foreach (string[] open in new[] { new[] { "OptionController.OnHelp", "help/help.html" }, new[] { "60 OptionController.OnHowToPlay", "howto/howto.html" } })
 		{
 			TestGame.Taps(open[0]);
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null, Program.SettleFrames));

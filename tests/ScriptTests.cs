@@ -61,13 +61,14 @@ public class ScriptTests
 		string save = TestGame.Fresh();
 		TestGame.LoadMasterData();
 		Program.Boot(null, save);
+		TestGame.TitleTakesTaps();
 		TestGame.Taps(TestGame.NewPlayerTaps[..^TestGame.PrologueTaps.Length]);
 		TestGame.Taps("ScenarioScriptController.OnClick");
 		// an NG word: the warning's OK asks for the name again
 		TestGame.Taps("CustomInputField.set_text ばかくん", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick", "DialogNoTitleAndYesButtonView.OnYesPressed");
 		TestGame.Taps("CustomInputField.set_text じろう", "DialogInputNickName.OnEdit", "DialogInputNickName.OnInputEnd", "DialogInputNickName.OnClick");
 		// "no" takes the ELSE branch
-		TestGame.Taps("ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
+		TestGame.Taps("60 ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
 		EngineHost.RunFrames(Program.TapIntervalFrames);
 		Text message = (Text)typeof(BaseScriptController).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>());
 		Assert.Equal("だいじょうぶ、すぐ好きになるよ。", message.text);

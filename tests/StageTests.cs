@@ -21,7 +21,7 @@ public class StageTests
 	public void StageSkipClearsTheStageAndSavesTheNextOpen()
 	{
 		string save = OpenMap();
-		TestGame.Taps("StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage", "StageSelectPrefabBase.OnBackScene");
+		TestGame.Taps("StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage", "300 StageSelectPrefabBase.OnBackScene");
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home, Program.SettleFrames));
 
 		// read back from the PlayerPrefs file: cleared, and the next stage released through MessageQuestSetStageStates
@@ -38,9 +38,9 @@ public class StageTests
 		// the area's boss cleared releases the next area
 		foreach (string icon in new[] { "StageIcons0", "StageIcons1", "StageIcons2" })
 		{
-			TestGame.Taps(icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+			TestGame.Taps("300 " + icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
 		}
-		TestGame.Taps("StageSelectPrefabBase.OnAreaSelectScene", "AreaSelectListItemUIController.OnClick", "AreaSelectController.OnDecisionScene");
+		TestGame.Taps("300 StageSelectPrefabBase.OnAreaSelectScene", "AreaSelectListItemUIController.OnClick", "AreaSelectController.OnDecisionScene");
 		Assert.True(EngineHost.RunUntil(() => UserDataManager.Instance.GetUserStageData(201).state == 0, Program.TapIntervalFrames));
 		Assert.Equal(GameSceneName.StageSelect, GameSceneManager.Instance.CurrentSceneName);
 		Assert.Equal(2, UserDataManager.Instance.GetCurrentAreaID());

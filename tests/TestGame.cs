@@ -61,14 +61,14 @@ public static class TestGame
 	};
 
 	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation and "start now"
-	/// (each once the dialog before has closed), the title again, then the prologue.</summary>
+	/// (each once the dialog before has closed), the title again (once the last one has), then the prologue.</summary>
 	public static readonly string[] NewPlayerTaps = new[]
 	{
 		"TitleController.OnScreen",
 		"Level5IDLinkController.OnAgreementYesClick",
-		"30 Level5IDLinkController.OnExplanationYesClick",
-		"30 Level5IDLinkController.OnFirstStartClick",
-		"TitleController.OnScreen",
+		"60 Level5IDLinkController.OnExplanationYesClick",
+		"60 Level5IDLinkController.OnFirstStartClick",
+		"60 TitleController.OnScreen",
 	}.Concat(PrologueTaps).ToArray();
 
 	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
@@ -81,18 +81,25 @@ public static class TestGame
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 
+	/// <summary>The taps at a player's pace, each after the frames the start program leaves between piped taps: for the
+	/// steps whose game time no shorter wait has been found for.</summary>
+	public static string[] AtPlayersPace(params string[] taps)
+	{
+		return taps.Select(tap => Program.TapIntervalFrames + " " + (char.IsDigit(tap[0]) ? tap.Substring(tap.IndexOf(' ') + 1) : tap)).ToArray();
+	}
+
 	/// <summary>Runs until the title's intro has ended and its screen takes a tap (it ignores one before).</summary>
 	public static void TitleTakesTaps()
 	{
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleController>()?.IsTapBan() == false, Program.TapIntervalFrames));
 	}
 
-	/// <summary>Whether the screen takes the tap now: no scene is changing, and where the tap's class has its own
-	/// IsTapBan (a fade, an animation or a dialog of its own under way), one of its active components allows it.</summary>
+	/// <summary>Whether the screen takes the tap now: no scene is changing, a script's message is shown whole, the save
+	/// slots' dialog is open.</summary>
 	private static bool TakesTaps(string tap)
 	{
 		GameSceneManager scenes = UnityEngine.Object.FindObjectOfType<GameSceneManager>();
-		if (scenes != null && scenes.IsChangingScene)
+		if (scenes != null && scenes.IsChangingScene || UnityEngine.Object.FindObjectsOfType<SceneBase>().Any(scene => Program.SceneControllers.ContainsValue(scene.GetType()) && !scene.IsReadyScene))
 		{
 			return false;
 		}
@@ -105,12 +112,15 @@ public static class TestGame
 			return UnityEngine.Object.FindObjectsOfType(type).Any(found => ((Behaviour)found).isActiveAndEnabled
 				&& (bool)ScriptField("CanClick").GetValue(found) && (int)ScriptField("CurrentTextIndex").GetValue(found) < 0);
 		}
-		MethodInfo ban = null;
-		for (; type != null && ban == null; type = type.BaseType)
+		// the save slots' controller is on the title from the start; its buttons are there once its dialog is open
+		if (type == typeof(TitleSaveDataController) && !UnityEngine.Object.FindObjectOfType<TitleSaveDataController>().IsAliveDialog())
 		{
-			ban = type.GetMethod("IsTapBan", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			return false;
 		}
-		return ban == null || UnityEngine.Object.FindObjectsOfType(ban.DeclaringType).Any(found => ((Behaviour)found).isActiveAndEnabled && !(bool)ban.Invoke(found, null));
+		// a controller that sets itself up over frames takes taps once its IsInit says so
+		MemberInfo init = type?.GetMember("IsInit", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault();
+		return init == null || UnityEngine.Object.FindObjectsOfType(type).Any(found => ((Behaviour)found).isActiveAndEnabled
+			&& (bool)(init is PropertyInfo property ? property.GetValue(found) : ((FieldInfo)init).GetValue(found)));
 	}
 
 	private static FieldInfo ScriptField(string name)
@@ -165,9 +175,10 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>Each tap as soon as its class is on screen, as the start program takes typed taps: one frame after the
-	/// tap before, or after the frames its "frames Class.Method" prefix gives (where the job needs game time to pass
-	/// first); each must be taken within a player's pace of piped taps.</summary>
+	/// <summary>Each tap as soon as its class is on screen and takes taps (see TakesTaps), as the start program takes
+	/// typed taps: one frame after the tap before, or after the frames its "frames Class.Method" prefix gives, where the
+	/// job needs game time to pass first (an animation, a live); each must be taken within a player's pace of piped
+	/// taps.</summary>
 	public static void Taps(params string[] taps)
 	{
 		foreach (string line in taps)

@@ -18,8 +18,8 @@ public class TitleTests : IDisposable
 	{
 		"TitleController.OnSupport",
 		"DialogSupportView.OnMELMEZOSaveCloudUpload",
-		"DialogNoTitleAndYesNoButtonView.OnYesPressed",
-		"DialogNoTitleAndYesButtonView.OnYesPressed",
+		"60 DialogNoTitleAndYesNoButtonView.OnYesPressed",
+		"2400 DialogNoTitleAndYesButtonView.OnYesPressed",
 	};
 
 	public TitleTests()
@@ -48,6 +48,7 @@ public class TitleTests : IDisposable
 		TestGame.Fresh(save);
 		TestGame.LoadMasterData();
 		Program.Boot(null, save);
+		TestGame.TitleTakesTaps();
 		TestGame.Taps(taps);
 	}
 
@@ -65,18 +66,18 @@ public class TitleTests : IDisposable
 		foreach (string slot in new[] { "ListItems1", "ListItems2" })
 		{
 			TestGame.Fresh(save);
-			TestGame.BootToHome(save, new[] { "TitleController.OnScreen", slot + "/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray());
+			TestGame.BootToHome(save, TestGame.AtPlayersPace(new[] { "TitleController.OnScreen", slot + "/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray()));
 		}
 		Assert.Equal(2, SavedSlot(save, GameDataManager.SaveType.Number3));
 		TestGame.Fresh(save);
-		TestGame.BootToHome(save, "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDecision");
+		TestGame.BootToHome(save, TestGame.AtPlayersPace("TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDecision"));
 		Assert.Equal(1, Singleton<UserDataManager>.Instance.GetSaveNo());
 
-		Restart(save, "TitleController.OnScreen", "ListItems2/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDelete",
-			"SaveDeleteDialogController.OnTapYes", "SaveDeleteDialogController.OnEdit さくら", "SaveDeleteDialogController.OnTapInputButton");
+		Restart(save, TestGame.AtPlayersPace("TitleController.OnScreen", "ListItems2/TitleSaveDataListItemUIController.OnClick", "TitleSaveDataController.OnDelete",
+			"SaveDeleteDialogController.OnTapYes", "SaveDeleteDialogController.OnEdit さくら", "SaveDeleteDialogController.OnTapInputButton"));
 		Assert.Equal(2, SavedSlot(save, GameDataManager.SaveType.Number3));
-		TestGame.Taps("SaveDeleteDialogController.OnCloseDialog", "TitleSaveDataController.OnDelete", "SaveDeleteDialogController.OnTapYes",
-			"SaveDeleteDialogController.OnEdit さくじょ", "SaveDeleteDialogController.OnTapInputButton");
+		TestGame.Taps(TestGame.AtPlayersPace("SaveDeleteDialogController.OnCloseDialog", "TitleSaveDataController.OnDelete", "SaveDeleteDialogController.OnTapYes",
+			"SaveDeleteDialogController.OnEdit さくじょ", "SaveDeleteDialogController.OnTapInputButton"));
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Contains("MessageAccountDeleteSaveData:ローカル実行", Log);
 		Assert.False(UnityEngine.Object.FindObjectOfType<TitleSaveDataListController>().ListItems[2].IsUse);
@@ -105,13 +106,13 @@ public class TitleTests : IDisposable
 	public void CloudDownloadGivesBackTheUploadedSave()
 	{
 		string save = NewPlayer();
-		Restart(save, Upload);
+		Restart(save, TestGame.AtPlayersPace(Upload));
 		TestGame.Fresh(save);
-		TestGame.BootToHome(save, new[] { "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray());
+		TestGame.BootToHome(save, TestGame.AtPlayersPace(new[] { "TitleController.OnScreen", "ListItems1/TitleSaveDataListItemUIController.OnClick" }.Concat(TestGame.PrologueTaps).ToArray()));
 		Assert.Equal(1, SavedSlot(save, GameDataManager.SaveType.Number2));
 
-		Restart(save, "TitleController.OnSupport", "DialogSupportView.OnMELMEZOSaveCloudDownload",
-			"DialogNoTitleAndYesNoButtonView.OnYesPressed", "DialogNoTitleAndYesButtonView.OnYesPressed");
+		Restart(save, TestGame.AtPlayersPace("TitleController.OnSupport", "DialogSupportView.OnMELMEZOSaveCloudDownload",
+			"DialogNoTitleAndYesNoButtonView.OnYesPressed", "DialogNoTitleAndYesButtonView.OnYesPressed"));
 		Assert.Equal(-1, SavedSlot(save, GameDataManager.SaveType.Number2));
 		Assert.Equal(0, SavedSlot(save, GameDataManager.SaveType.Number1));
 	}
@@ -121,8 +122,8 @@ public class TitleTests : IDisposable
 	{
 		string save = NewPlayer();
 		Restart(save, Upload);
-		Restart(save, "TitleController.OnLevel5ID", "Level5IDLinkController.OnExplanationYesClick", "Level5IDLinkController.OnMenuLinkClick",
-			"Level5IDLinkListController.OnClick 1", "Level5IDLinkController.OnConfirmYesClick");
+		Restart(save, "60 TitleController.OnLevel5ID", "60 Level5IDLinkController.OnExplanationYesClick", "60 Level5IDLinkController.OnMenuLinkClick",
+			"60 Level5IDLinkListController.OnClick 1", "2400 Level5IDLinkController.OnConfirmYesClick");
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Contains("MessageAccountSelectAccountData:ローカル実行", Log);
 		Assert.True(Singleton<AccountDataManager>.Instance.IsLevel5IDAccountSelect());
@@ -140,19 +141,19 @@ public class TitleTests : IDisposable
 		TestGame.Fresh(save);
 		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
 		// the tutorial's song (4, Easy) won, then Home's script after the win, which starts the battle tutorial
-		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectListController.OnLeftScroll",
+		TestGame.Taps(TestGame.AtPlayersPace("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectListController.OnLeftScroll",
 			"MusicSelectListController.OnLeftScroll", "MusicSelectController.OnSetDifficulty 0", "MusicSelectController.OnUnitSelect",
-			"UnitSelectControllerNew.OnPlay", "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
-		TestGame.Taps(Enumerable.Repeat("ScenarioScriptController.OnClick", 8).ToArray());
+			"UnitSelectControllerNew.OnPlay", "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton"));
+		TestGame.Taps(TestGame.AtPlayersPace(Enumerable.Repeat("ScenarioScriptController.OnClick", 8).ToArray()));
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>());
 
 		// back on Home, the script of the tutorial's end, then the reward dialog; closed, the got-youkai scene plays and
 		// its end destroys the dialog
-		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
+		TestGame.Taps(TestGame.AtPlayersPace("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick"));
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>() != null, Program.SettleFrames));
 		Assert.Equal("ランクエコノミーの報酬", UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>().StatusText.text);
 		Assert.True(Singleton<UserDataManager>.Instance.GetUserTutorial().GetIsExecuted(TutorialID.SelectLiveBattle));
-		TestGame.Taps("Level5IDRewardGetController.OnCloseDialog", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow");
+		TestGame.Taps(TestGame.AtPlayersPace("Level5IDRewardGetController.OnCloseDialog", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow"));
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<Level5IDRewardGetController>() == null, Program.SettleFrames));
 		EngineHost.Configure(null, save);
 		Assert.Equal(1, UserSaveData.GetInt(UserSaveData.SaveNumber.CurrentL5RewardStatus, 0, GameDataManager.SaveType.Number1));
