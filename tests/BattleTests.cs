@@ -53,7 +53,7 @@ public class BattleTests
 		LiveResultDelivery result = Battle(new[] { "HomeController.OnClickAutoPerfect 0" }.Concat(StageOneBattle).ToArray());
 		Assert.True(result.isLiveBattle);
 		Assert.True(result.isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "2400 LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "300 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 
 		Assert.Equal((int)UserStage.StageState.Clear, SavedStage(save, 101).state);
@@ -67,7 +67,7 @@ public class BattleTests
 		string save = NewPlayerAtHome();
 		Battle(StageOneBattle);
 		Assert.False(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "2400 LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "60 LiveResultController.OnNextButton", "300 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 
 		Assert.Equal((int)UserStage.StageState.Release, SavedStage(save, 101).state);

@@ -147,7 +147,7 @@ public class CatalogTests
 		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 0", "60 ItemCatalogExpController.OnPointerUp");
 		Assert.Equal(10, Field<int[]>(exp, "SelectedExpBallCounts")[0]);
 		// the second EX ball passes the maximum level: the preview reports the limit and no ball can be added
-		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "60 ItemCatalogExpController.OnPointerUp", "60 ItemCatalogExpController.OnTapPlusButton 1", "2400 ItemCatalogExpController.OnPointerUp");
+		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "60 ItemCatalogExpController.OnPointerUp", "60 ItemCatalogExpController.OnTapPlusButton 1", "300 ItemCatalogExpController.OnPointerUp");
 		Assert.Equal(new[] { 10, 0, 0, 2 }, Field<int[]>(exp, "SelectedExpBallCounts"));
 		TestGame.Taps("ItemCatalogExpController.OnClickDecision", "DialogGetNewInstrumentView.OnPushYesButton", "DialogItemCatalogWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);

@@ -64,7 +64,7 @@ public class DebugTests
 			"HomeController.OnClickDebugGameClear", "HomeController.OnClickDebugSetAudienceYoukaiLevels", "60 HomeController.OnClickDebugLevelDigit2 1",
 			"60 HomeController.OnClickDebugLevelEnter",
 			// the gera points, which save what the stage saves left in memory
-			"2400 HomeController.OnClickDebugGetGeraPoint");
+			"300 HomeController.OnClickDebugGetGeraPoint");
 		HomeController home = Object.FindObjectOfType<HomeController>();
 		int level = int.Parse(Field<UnityEngine.UI.Text>(home, "TextLevelDigit2").text + Field<UnityEngine.UI.Text>(home, "TextLevelDigit1").text);
 		Assert.True(GameManager.Instance.IsGuestBoss);

@@ -66,10 +66,10 @@ public class MenuShopTests
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson",
 			"MissionListController.OnClick 1", "DialogMissionDescriptionProView.OnNoPressed", "MissionController.OnClickArtistYoukai",
 			"MissionListController.OnClick 12", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
-			"60 MissionListController.OnClick 13", "2400 SerifWindowController.PressSerifWindowNextCursor", "MissionGetMedalController.OnCloseWindow",
+			"60 MissionListController.OnClick 13", "300 SerifWindowController.PressSerifWindowNextCursor", "MissionGetMedalController.OnCloseWindow",
 			"60 MissionListController.OnClick 10", "DialogMissionGetItem.OnNoPressed",
 			"60 MissionController.OnAllGet", "60 DialogNoTitleAndYesNoButtonView.OnYesPressed", "60 DialogMissionGetAllItems.OnNoPressed",
-			"2400 MissionController.OnBackScene");
+			"300 MissionController.OnBackScene");
 		ReachScene(GameSceneName.Home);
 
 		// read back from the PlayerPrefs file: the unfinished mission 1 is untouched, 10 to 13 are received (11 opened by

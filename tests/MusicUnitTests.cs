@@ -22,7 +22,7 @@ public class MusicUnitTests
 		MusicSelectListData chosen = ((MusicSelectListController)typeof(MusicSelectController).GetField("ListController", BindingFlags.NonPublic | BindingFlags.Instance)
 			.GetValue(Object.FindObjectOfType<MusicSelectController>())).GetCurrentMusicData();
 		Assert.True(SoundManager.Instance.IsPlayingBgmName(chosen.PreviewBgmCueName));
-		TestGame.Taps("2400 MusicSelectController.OnUnitSelect");
+		TestGame.Taps("300 MusicSelectController.OnUnitSelect");
 		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<UnitSelectControllerNew>()?.IsInit == true, Program.SettleFrames));
 		return save;
 	}

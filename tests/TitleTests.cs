@@ -19,7 +19,7 @@ public class TitleTests : IDisposable
 		"TitleController.OnSupport",
 		"DialogSupportView.OnMELMEZOSaveCloudUpload",
 		"60 DialogNoTitleAndYesNoButtonView.OnYesPressed",
-		"2400 DialogNoTitleAndYesButtonView.OnYesPressed",
+		"300 DialogNoTitleAndYesButtonView.OnYesPressed",
 	};
 
 	public TitleTests()
@@ -123,7 +123,7 @@ public class TitleTests : IDisposable
 		string save = NewPlayer();
 		Restart(save, Upload);
 		Restart(save, "60 TitleController.OnLevel5ID", "60 Level5IDLinkController.OnExplanationYesClick", "60 Level5IDLinkController.OnMenuLinkClick",
-			"60 Level5IDLinkListController.OnClick 1", "2400 Level5IDLinkController.OnConfirmYesClick");
+			"60 Level5IDLinkListController.OnClick 1", "300 Level5IDLinkController.OnConfirmYesClick");
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Contains("MessageAccountSelectAccountData:ローカル実行", Log);
 		Assert.True(Singleton<AccountDataManager>.Instance.IsLevel5IDAccountSelect());
