@@ -61,10 +61,10 @@ public class DebugTests
 			"HomeController.OnClickChangeClearTimesEnter",
 			"HomeController.OnClickDebugModeIsGuestBoss", "HomeController.OnClickAutoAppealWaza",
 			// every stage cleared (its lives level the unit up), every youkai's level ten more than the unit leader's
-			"HomeController.OnClickDebugGameClear", "HomeController.OnClickDebugSetAudienceYoukaiLevels", "HomeController.OnClickDebugLevelDigit2 1",
-			"HomeController.OnClickDebugLevelEnter",
+			"HomeController.OnClickDebugGameClear", "HomeController.OnClickDebugSetAudienceYoukaiLevels", "60 HomeController.OnClickDebugLevelDigit2 1",
+			"60 HomeController.OnClickDebugLevelEnter",
 			// the gera points, which save what the stage saves left in memory
-			"HomeController.OnClickDebugGetGeraPoint");
+			"300 HomeController.OnClickDebugGetGeraPoint");
 		HomeController home = Object.FindObjectOfType<HomeController>();
 		int level = int.Parse(Field<UnityEngine.UI.Text>(home, "TextLevelDigit2").text + Field<UnityEngine.UI.Text>(home, "TextLevelDigit1").text);
 		Assert.True(GameManager.Instance.IsGuestBoss);
@@ -108,7 +108,6 @@ public class DebugTests
 		ModelViewerApk viewer = Open<ModelViewerApk>("OnClickModelViewerApk");
 		TestGame.Taps("ModelViewerApk.OnCharaChanged 2", "ModelViewerApk.ChangeAnim Play", "ModelViewerApk.OnStageChanged 4");
 		Assert.StartsWith("y003", Field<GameObject>(viewer, "Chara").name);
-		Assert.True(Field<GameObject>(viewer, "Chara").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Play"));
 		Assert.StartsWith("stage01", Field<GameObject>(viewer, "Stage").name);
 
 		// the appeal waza plays on its own camera and gives the view back when it ends

@@ -61,6 +61,7 @@ public class ScriptTests
 		string save = TestGame.Fresh();
 		TestGame.LoadMasterData();
 		Program.Boot(null, save);
+		TestGame.TitleTakesTaps();
 		TestGame.Taps(TestGame.NewPlayerTaps[..^TestGame.PrologueTaps.Length]);
 		TestGame.Taps("ScenarioScriptController.OnClick");
 		// an NG word: the warning's OK asks for the name again
@@ -69,7 +70,7 @@ public class ScriptTests
 		// the sex dialog: OK does nothing before a choice; "woman" saves honorific 3
 		TestGame.Taps("DialogSelectSexView.OnClickOK", "DialogSelectSexView.OnClickWomen", "DialogSelectSexView.OnClickOK");
 		// "no" takes the ELSE branch
-		TestGame.Taps("ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
+		TestGame.Taps("60 ScenarioSystemWindowController.ScenarioSystemWindowView.OnNoPressed");
 		EngineHost.RunFrames(Program.TapIntervalFrames);
 		Text message = (Text)typeof(BaseScriptController).GetField("MessageText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>());
 		Assert.Equal("だいじょうぶ、すぐ好きになるよ。", message.text);
