@@ -34,26 +34,6 @@ public class LivePauseTests : IDisposable
 		Assert.Empty(Errors);
 	}
 
-	/// <summary>The taps as the README gives them: one with a frame prefix is taken that many frames after the one
-	/// before, the others at a player's pace.</summary>
-	private static void Paced(params string[] taps)
-	{
-		foreach (string tap in taps)
-		{
-			int space = tap.IndexOf(' ');
-			int frames;
-			if (space > 0 && int.TryParse(tap.Substring(0, space), out frames))
-			{
-				EngineHost.RunFrames(frames);
-				Assert.True(Program.Tap(tap.Substring(space + 1)), tap);
-			}
-			else
-			{
-				TestGame.Taps(tap);
-			}
-		}
-	}
-
 	private static void RunUntilScene(GameSceneName scene)
 	{
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 2));
@@ -71,21 +51,21 @@ public class LivePauseTests : IDisposable
 	{
 		string save = NewPlayer();
 		bool visibility = UserDataManager.Instance.GetIsVisibilityMode();
-		Paced("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay", "300 Live.OnPauseWindowButton");
+		TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay", "300 Live.OnPauseWindowButton");
 		Assert.NotNull(Object.FindObjectOfType<PauseWindow>());
 
 		// the switch flips the mode; the live waits paused until resumed, then goes on to its result
-		Paced("PauseWindow.OnVisibilityChange 0");
+		TestGame.Taps("PauseWindow.OnVisibilityChange 0");
 		Assert.Equal(!visibility, UserDataManager.Instance.GetIsVisibilityMode());
 		Assert.Equal(GameSceneName.LiveRhythm, GameSceneManager.Instance.CurrentSceneName);
-		Paced("PauseWindow.OnResume");
+		TestGame.Taps("PauseWindow.OnResume");
 		RunUntilScene(GameSceneName.LiveResult);
 		Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
-		Paced("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.MusicSelect);
 
 		// a second live quit from the pause window goes home and saves nothing of it
-		Paced("MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay", "300 Live.OnPauseWindowButton", "PauseWindow.OnPlayEnd");
+		TestGame.Taps("MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay", "300 Live.OnPauseWindowButton", "PauseWindow.OnPlayEnd");
 		RunUntilScene(GameSceneName.Home);
 		EngineHost.Configure(null, save);
 		Assert.Equal(1, UserSaveData.GetUserMusicResultList(UserSaveData.SaveNumber.UserMusicResultList).Single().play_times);
@@ -96,18 +76,18 @@ public class LivePauseTests : IDisposable
 	public void ChartPreviewTakesItsTapsAndEndsBackInTheMusicCollection()
 	{
 		NewPlayer();
-		Paced("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection", "MusicCollectionController.OnDetail", "MusicDetailController.OnPreviewButton", "300 Live.OnPreviewTap");
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection", "MusicCollectionController.OnDetail", "MusicDetailController.OnPreviewButton", "300 Live.OnPreviewTap");
 		Assert.Equal(GameSceneName.LiveRhythm, GameSceneManager.Instance.CurrentSceneName);
 
 		// the note display switch moves the notes out of sight and back, its on/off pair following
-		Paced("60 Live.OnPreviewIsDispNote True");
+		TestGame.Taps("60 Live.OnPreviewIsDispNote True");
 		Assert.Equal(-10000f, GameObject.Find("NoteUIRootObj").transform.localPosition.y);
 		Assert.NotNull(GameObject.Find("PreviewNoteDispOffUIs0"));
-		Paced("60 Live.OnPreviewIsDispNote False");
+		TestGame.Taps("60 Live.OnPreviewIsDispNote False");
 		Assert.Equal(0f, GameObject.Find("NoteUIRootObj").transform.localPosition.y);
 		Assert.Null(GameObject.Find("PreviewNoteDispOffUIs0"));
 
-		Paced("60 Live.OnEndPreview");
+		TestGame.Taps("60 Live.OnEndPreview");
 		RunUntilScene(GameSceneName.MusicCollection);
 	}
 
@@ -115,20 +95,20 @@ public class LivePauseTests : IDisposable
 	public void RankDialogsOfTheMusicDetailOpenWithTheirRewardAndClose()
 	{
 		NewPlayer();
-		Paced("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection", "MusicCollectionController.OnDetail");
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick MusicCollection", "MusicCollectionController.OnDetail");
 		string[] opens = { "MusicDetailController.OnClickScore 0", "60 MusicDetailController.OnClickCombe 0", "60 MusicDetailController.OnClickClearCount 0" };
 		foreach (string open in opens)
 		{
-			Paced(open);
+			TestGame.Taps(open);
 			// each one's reward item named on the item dialog, which then closes
 			DialogMusicDetailRankInfoS dialog = Object.FindObjectOfType<DialogMusicDetailRankInfoS>();
 			Assert.NotNull(dialog);
 			Assert.Contains(dialog.GetComponentsInChildren<Text>(), text => text.text.EndsWith("を手に入れました！"));
-			Paced("60 DialogMusicDetailRankInfoS.OnNoPressed");
+			TestGame.Taps("60 DialogMusicDetailRankInfoS.OnNoPressed");
 			EngineHost.RunFrames(60);
 			Assert.Null(Object.FindObjectOfType<DialogMusicDetailRankInfoS>());
 		}
-		Paced("MusicDetailController.OnCloseDialog");
+		TestGame.Taps("MusicDetailController.OnCloseDialog");
 	}
 
 	[Fact]
@@ -138,7 +118,7 @@ public class LivePauseTests : IDisposable
 		TestGame.ResetTestMenu();
 		try
 		{
-			Paced("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
+			TestGame.Taps("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
 			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm && Object.FindObjectsOfType<Text>().Any(text => text.text.StartsWith("UserID=")), Program.SettleFrames));
 			Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "UserID=" + UserDataManager.Instance.GetUserID());
 			RunUntilScene(GameSceneName.LiveResult);

@@ -61,6 +61,7 @@ public class ScriptTests
 		string save = TestGame.Fresh();
 		TestGame.LoadMasterData();
 		Program.Boot(null, save);
+		TestGame.TitleTakesTaps();
 		TestGame.Taps(TestGame.NewPlayerTaps[..^TestGame.PrologueTaps.Length]);
 		TestGame.Taps("ScenarioScriptController.OnClick");
 		// an NG word: the warning's OK asks for the name again

@@ -74,8 +74,8 @@ public static class TestGame
 		"DialogInputNickName.OnEdit",
 		"DialogInputNickName.OnInputEnd",
 		"DialogInputNickName.OnClick",
-		"DialogSelectSexView.OnClickMan",
-		"DialogSelectSexView.OnClickOK",
+		"60 DialogSelectSexView.OnClickMan",
+		"60 DialogSelectSexView.OnClickOK",
 	}.Concat(PartnerTaps).Concat(new[]
 	{
 		"240 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed",
@@ -83,15 +83,15 @@ public static class TestGame
 		"ScenarioScriptController.OnClick",
 	}).ToArray();
 
-	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation, "start now",
-	/// the title again, then the prologue.</summary>
+	/// <summary>A new player's taps from Title to Home: the title, the terms, the sign-in explanation and "start now"
+	/// (each once the dialog before has closed), the title again (once the last one has), then the prologue.</summary>
 	public static readonly string[] NewPlayerTaps = new[]
 	{
 		"TitleController.OnScreen",
 		"Level5IDLinkController.OnAgreementYesClick",
-		"Level5IDLinkController.OnExplanationYesClick",
-		"Level5IDLinkController.OnFirstStartClick",
-		"TitleController.OnScreen",
+		"60 Level5IDLinkController.OnExplanationYesClick",
+		"60 Level5IDLinkController.OnFirstStartClick",
+		"60 TitleController.OnScreen",
 	}.Concat(PrologueTaps).ToArray();
 
 	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
@@ -99,8 +99,56 @@ public static class TestGame
 	{
 		LoadMasterData();
 		Program.Boot(null, save);
+		TitleTakesTaps();
 		Taps(taps);
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+	}
+
+	/// <summary>The taps at a player's pace, each after the frames the start program leaves between piped taps: for the
+	/// steps whose game time no shorter wait has been found for.</summary>
+	public static string[] AtPlayersPace(params string[] taps)
+	{
+		return taps.Select(tap => Program.TapIntervalFrames + " " + (char.IsDigit(tap[0]) ? tap.Substring(tap.IndexOf(' ') + 1) : tap)).ToArray();
+	}
+
+	/// <summary>Runs until the title's intro has ended and its screen takes a tap (it ignores one before).</summary>
+	public static void TitleTakesTaps()
+	{
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleController>()?.IsTapBan() == false, Program.TapIntervalFrames));
+	}
+
+	/// <summary>Whether the screen takes the tap now: no scene is changing, a script's message is shown whole, the save
+	/// slots' dialog is open.</summary>
+	private static bool TakesTaps(string tap)
+	{
+		GameSceneManager scenes = UnityEngine.Object.FindObjectOfType<GameSceneManager>();
+		if (scenes != null && scenes.IsChangingScene || UnityEngine.Object.FindObjectsOfType<SceneBase>().Any(scene => Program.SceneControllers.ContainsValue(scene.GetType()) && !scene.IsReadyScene))
+		{
+			return false;
+		}
+		string name = tap.Split(' ')[0];
+		name = name.Substring(name.IndexOf('/') + 1);
+		Type type = name.Contains('.') ? EngineHost.FindComponentType(name.Substring(0, name.LastIndexOf('.')).Split('.', '[')[0]) : null;
+		if (type != null && typeof(BaseScriptController).IsAssignableFrom(type))
+		{
+			// a script's message is read once its whole text is shown
+			return UnityEngine.Object.FindObjectsOfType(type).Any(found => ((Behaviour)found).isActiveAndEnabled
+				&& (bool)ScriptField("CanClick").GetValue(found) && (int)ScriptField("CurrentTextIndex").GetValue(found) < 0);
+		}
+		// the save slots' controller is on the title from the start; its buttons are there once its dialog is open
+		if (type == typeof(TitleSaveDataController) && !UnityEngine.Object.FindObjectOfType<TitleSaveDataController>().IsAliveDialog())
+		{
+			return false;
+		}
+		// a controller that sets itself up over frames takes taps once its IsInit says so
+		MemberInfo init = type?.GetMember("IsInit", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault();
+		return init == null || UnityEngine.Object.FindObjectsOfType(type).Any(found => ((Behaviour)found).isActiveAndEnabled
+			&& (bool)(init is PropertyInfo property ? property.GetValue(found) : ((FieldInfo)init).GetValue(found)));
+	}
+
+	private static FieldInfo ScriptField(string name)
+	{
+		return typeof(BaseScriptController).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 	}
 
 	/// <summary>Runs the steps while a plain file server on this machine serves AssetBundleServer/ as the asset host,
@@ -160,8 +208,10 @@ public static class TestGame
 		}
 	}
 
-	/// <summary>Each tap at a player's pace, as the start program takes piped taps, or after the frames its
-	/// "frames Class.Method" prefix gives; each must be taken.</summary>
+	/// <summary>Each tap as soon as its class is on screen and takes taps (see TakesTaps), as the start program takes
+	/// typed taps: one frame after the tap before, or after the frames its "frames Class.Method" prefix gives, where the
+	/// job needs game time to pass first (an animation, a live); each must be taken within a player's pace of piped
+	/// taps.</summary>
 	public static void Taps(params string[] taps)
 	{
 		foreach (string line in taps)
@@ -175,10 +225,10 @@ public static class TestGame
 			}
 			else
 			{
-				wait = Program.TapIntervalFrames;
+				wait = 1;
 			}
 			EngineHost.RunFrames(wait);
-			Assert.True(Program.Tap(tap), tap);
+			Assert.True(EngineHost.RunUntil(() => TakesTaps(tap) && Program.Tap(tap), Program.TapIntervalFrames), tap);
 		}
 	}
 }
