@@ -65,7 +65,7 @@ public class ScriptScreenTests
 		NewPlayerAtHome();
 		PlayInViewer("ViewerCommands");
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick",
-			"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
+			"400 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);
 		// 3 + 2 - 1 = 4: the IF's call to the notice's label, whose JUMP passes the message after the IF
 		Assert.Equal(4, (int)typeof(BaseScriptController).GetField("GenvalA", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>()));
