@@ -79,10 +79,10 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerWindows");
-		TestGame.Taps("SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressYes",
-			"SerifWindowController.OnPressYes", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
-			"SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
-			"SerifWindowController.OnPressNo");
+		TestGame.Taps("60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressYes",
+			"60 SerifWindowController.OnPressYes", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
+			"60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
+			"60 SerifWindowController.OnPressNo");
 		EngineHost.RunFrames(Program.SettleFrames);
 		// the last window's "no" is RESULT_A 1
 		Assert.Equal("さいごは「おわる」だね。", Message());
