@@ -64,6 +64,7 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerCommands");
+		// the notice's OK once the fades and waits before it have run
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick",
 			"400 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);
@@ -79,6 +80,7 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerWindows");
+		// each window's button once the window before has closed and this one has opened
 		TestGame.Taps("60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressYes",
 			"60 SerifWindowController.OnPressYes", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
 			"60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
@@ -108,13 +110,14 @@ public class ScriptScreenTests
 	{
 		string save = NewPlayerAtHome();
 		PlayInViewer("ViewerPartner");
-		// declined at the confirmation, then the third taken
+		// declined at the confirmation, then the third taken; each got-youkai line once its scene has typed it, the
+		// tutorial's window once it has opened
 		TestGame.Taps("ScenarioSelectYoukaiWindowController.OnSelectYoukai 0", "ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai",
 			"DialogController.TitleAndYesNoButtonView.OnNoPressed", "ScenarioSelectYoukaiWindowController.OnSelectYoukai 2",
 			"ScenarioSelectYoukaiWindowController.OnConfirmationSelectYoukai", "DialogController.TitleAndYesNoButtonView.OnYesPressed",
-			"SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
-			"ScenarioGetArtistWindowController.ScenarioSystemWindowView.OnYesPressed");
-		TestGame.Taps(Enumerable.Repeat(new[] { "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow" }, 3).SelectMany(taps => taps)
+			"120 SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow",
+			"120 ScenarioGetArtistWindowController.ScenarioSystemWindowView.OnYesPressed");
+		TestGame.Taps(Enumerable.Repeat(new[] { "240 SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow" }, 3).SelectMany(taps => taps)
 			.Append("ScenarioScriptController.OnClick").ToArray());
 		AssertScriptEnded();
 
