@@ -63,10 +63,11 @@ public class AttackModeTests
 	public void AreaBossCapturePlaysItsScriptToTheEnd()
 	{
 		var (errors, lines) = Play(() => TestGame.Taps("HomeController.OnClickStageSelect",
+			// each next stage's icon once the map has reloaded after the skip
 			"StageIcons0/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage",
-			"StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage",
+			"120 StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage",
 			// stage 3, the boss stage of area 1: the capture of its boss (6), three messages
-			"StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnClickBossCapture",
+			"120 StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnClickBossCapture",
 			"ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick"));
 
 		Assert.Contains("実行予定のコマンドを全て実行しました.", lines);

@@ -157,10 +157,11 @@ public class MenuShopTests
 	public void AccountLinkMissionGivesItsYoukai()
 	{
 		string save = NewPlayerOnHome();
-		// the account linked to the sign-in service on Title finishes mission 6 (on the Other tab)
+		// the account linked to the sign-in service on Title (each dialog's button once it has opened, the title once the
+		// last has closed) finishes mission 6 (on the Other tab)
 		TestGame.Fresh(save);
-		TestGame.BootToHome(save, "TitleController.OnLevel5ID", "Level5IDLinkController.OnExplanationYesClick", "Level5IDLinkController.OnMenuLinkClick",
-			"TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		TestGame.BootToHome(save, "TitleController.OnLevel5ID", "30 Level5IDLinkController.OnExplanationYesClick", "60 Level5IDLinkController.OnMenuLinkClick",
+			"30 TitleController.OnScreen", "TitleSaveDataController.OnDecision");
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson", "MissionController.OnClickOther",
 			"MissionListController.OnClick 6", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow");
 		EngineHost.RunFrames(Program.SettleFrames);
