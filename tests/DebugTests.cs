@@ -28,23 +28,32 @@ public class DebugTests
 	[Fact]
 	public void TestMenuStartsTheChosenLive()
 	{
-		TestMenu menu = Open<TestMenu>("OnClickTestMenu");
-		// the character buttons show the names of Resources/Test/Chara_Data_List
-		Assert.All(Field<UnityEngine.UI.Text[]>(menu, "SelectCharaName"), name => Assert.NotEmpty(name.text));
-		// the song list one on (its second button: ゲラゲラおんど), hard, attack mode, a boss stage with the second boss,
-		// auto full combo
-		TestGame.Taps("TestMenu.PressMusicIndexChange 1", "TestMenu.pressButtonDifficulty", "TestMenu.pressButtonAttackMode",
-			"TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressExitConfig", "TestMenu.PressMusicButton 1");
-		// the test menu's part ends as the live's scene loads
-		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "LiveBattle", Program.SettleFrames));
+		// the menu's settings as a new process has them, whatever a test before left
+		TestGame.ResetTestMenu();
+		try
+		{
+			TestMenu menu = Open<TestMenu>("OnClickTestMenu");
+			// the character buttons show the names of Resources/Test/Chara_Data_List
+			Assert.All(Field<UnityEngine.UI.Text[]>(menu, "SelectCharaName"), name => Assert.NotEmpty(name.text));
+			// the song list one on (its second button: ゲラゲラおんど), hard, attack mode, a boss stage with the second boss,
+			// auto full combo
+			TestGame.Taps("TestMenu.PressMusicIndexChange 1", "TestMenu.pressButtonDifficulty", "TestMenu.pressButtonAttackMode",
+				"TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressExitConfig", "TestMenu.PressMusicButton 1");
+			// the test menu's part ends as the live's scene loads
+			Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "LiveBattle", Program.SettleFrames));
 
-		var delivery = (LiveDelivery)GameSceneManager.Instance.DeliveryData;
-		Assert.Equal(2, delivery.BgmNumber);
-		Assert.Equal((int)Difficulty.Hard, delivery.difficulty);
-		Assert.True(delivery.IsAttackMode);
-		Assert.True(delivery.isGuestBoss);
-		Assert.Equal(14, delivery.AudienceYoukaiIds[0]);
-		Assert.True(GameManager.Instance.AutoPerfect);
+			var delivery = (LiveDelivery)GameSceneManager.Instance.DeliveryData;
+			Assert.Equal(2, delivery.BgmNumber);
+			Assert.Equal((int)Difficulty.Hard, delivery.difficulty);
+			Assert.True(delivery.IsAttackMode);
+			Assert.True(delivery.isGuestBoss);
+			Assert.Equal(14, delivery.AudienceYoukaiIds[0]);
+			Assert.True(GameManager.Instance.AutoPerfect);
+		}
+		finally
+		{
+			TestGame.ResetTestMenu();
+		}
 	}
 
 	[Fact]
