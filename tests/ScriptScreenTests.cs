@@ -80,11 +80,11 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerWindows");
-		// each window's button once the window before has closed and this one has opened
-		TestGame.Taps("60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressYes",
-			"60 SerifWindowController.OnPressYes", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
-			"60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.OnPressNo", "60 SerifWindowController.OnPressYes",
-			"60 SerifWindowController.OnPressNo");
+		// the plain window's two lines once typed, each later window's button once the window before has closed
+		TestGame.Taps("60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.PressSerifWindowNextCursor", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.OnPressYes", "30 SerifWindowController.OnPressNo", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.PressSerifWindowNextCursor", "30 SerifWindowController.OnPressNo", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.OnPressNo");
 		EngineHost.RunFrames(Program.SettleFrames);
 		// the last window's "no" is RESULT_A 1
 		Assert.Equal("さいごは「おわる」だね。", Message());
