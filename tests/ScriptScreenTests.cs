@@ -64,8 +64,9 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerCommands");
+		// the notice's OK once the fades and waits before it have run
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick",
-			"ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
+			"400 ScenarioSystemWindowController.ScenarioSystemWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);
 		// 3 + 2 - 1 = 4: the IF's call to the notice's label, whose JUMP passes the message after the IF
 		Assert.Equal(4, (int)typeof(BaseScriptController).GetField("GenvalA", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ScenarioScriptController>()));
@@ -79,10 +80,11 @@ public class ScriptScreenTests
 	{
 		NewPlayerAtHome();
 		PlayInViewer("ViewerWindows");
-		TestGame.Taps("SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressYes",
-			"SerifWindowController.OnPressYes", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
-			"SerifWindowController.PressSerifWindowNextCursor", "SerifWindowController.OnPressNo", "SerifWindowController.OnPressYes",
-			"SerifWindowController.OnPressNo");
+		// the plain window's two lines once typed, each later window's button once the window before has closed
+		TestGame.Taps("60 SerifWindowController.PressSerifWindowNextCursor", "60 SerifWindowController.PressSerifWindowNextCursor", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.OnPressYes", "30 SerifWindowController.OnPressNo", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.PressSerifWindowNextCursor", "30 SerifWindowController.OnPressNo", "30 SerifWindowController.OnPressYes",
+			"30 SerifWindowController.OnPressNo");
 		EngineHost.RunFrames(Program.SettleFrames);
 		// the last window's "no" is RESULT_A 1
 		Assert.Equal("さいごは「おわる」だね。", Message());
