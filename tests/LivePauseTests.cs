@@ -61,7 +61,7 @@ public class LivePauseTests : IDisposable
 		TestGame.Taps("PauseWindow.OnResume");
 		RunUntilScene(GameSceneName.LiveResult);
 		Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton");
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "60 LiveResultController.OnNextButton");
 		RunUntilScene(GameSceneName.MusicSelect);
 
 		// a second live quit from the pause window goes home and saves nothing of it
