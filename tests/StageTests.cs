@@ -52,11 +52,12 @@ public class StageTests
 		OpenMap();
 		foreach (string icon in new[] { "StageIcons0", "StageIcons1", "StageIcons2" })
 		{
-			TestGame.Taps(icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+			TestGame.Taps("120 " + icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
 		}
+		// (the map reloaded after a skip, and area 2 opened the first time, take taps once their opening has played)
 		// area 2 on its first stage; with that one cleared, on its second, the highest open; area 1 on its boss stage
-		(string tap, int stage)[] steps = { ("StageSelectPrefabBase.OnNextArea 2", 201), ("StageIcons0/StageSelectIconController.OnClick", 201),
-			("StageSelectDetailController.OnSkipStage", 201), ("StageSelectPrefabBase.OnPrevArea 1", 103), ("StageSelectPrefabBase.OnNextArea 2", 202),
+		(string tap, int stage)[] steps = { ("90 StageSelectPrefabBase.OnNextArea 2", 201), ("60 StageIcons0/StageSelectIconController.OnClick", 201),
+			("StageSelectDetailController.OnSkipStage", 201), ("60 StageSelectPrefabBase.OnPrevArea 1", 103), ("StageSelectPrefabBase.OnNextArea 2", 202),
 			("StageSelectPrefabBase.OnPrevArea 1", 103) };
 		// the map logs the stage of the icon it selects, the area's current one
 		string selected = null;
