@@ -20,7 +20,7 @@ public class SongTests
 	/// <summary>The result's pages, music select, and back home.</summary>
 	private static void ResultToHome()
 	{
-		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton",
+		TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "60 LiveResultController.OnNextButton",
 			"MusicSelectController.OnBackScene");
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
@@ -46,12 +46,12 @@ public class SongTests
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
 
 		// ゲラポのうた exchanged for gera points, then played from music select (three songs to the left of the current
-		// one): its Normal score's result is saved
+		// one, each scroll and the choice once the list has stopped): its Normal score's result is saved
 		TestGame.Taps("HomeController.OnClickDebugGetGeraPoint", "MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick GpShop",
 			"ShopController.OnTapMusicTab", "ShopListItemUIController.OnTapDetailButton", "ShopPurchaseController.OnTapExchange",
 			"MusicGetDialogController.OnCloseDialog", "ShopController.OnBackScene", "HomeController.OnClickRhythm",
-			"MusicSelectListController.OnLeftScroll", "MusicSelectListController.OnLeftScroll", "MusicSelectListController.OnLeftScroll",
-			"MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
+			"MusicSelectListController.OnLeftScroll", "30 MusicSelectListController.OnLeftScroll", "30 MusicSelectListController.OnLeftScroll",
+			"30 MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
 		LiveResultDelivery result = PlayToResult();
 		Assert.Equal(106, result.musicScoreID);
 		Assert.True(result.isClear);
