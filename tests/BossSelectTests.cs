@@ -30,20 +30,21 @@ public class BossSelectTests
 			for (int step = 1; step <= bosses.Length; step++)
 			{
 				// the first visit switches the attack mode and its boss stage on and turns the song list once; the menu
-				// keeps them, so each later visit only steps the boss select on
+				// keeps them, so each later visit only steps the boss select on; the explanation's question once the boss has
+				// come on (some 700 frames after the tap that begins the live), each page once the one before is shown
 				string[] menu = step == 1
 					? new[] { "TestMenu.pressButtonAttackMode", "TestMenu.pressButtonBossStage", "TestMenu.pressButtonBossSelect", "TestMenu.PressMusicIndexChange 1" }
 					: new[] { "TestMenu.pressButtonBossSelect" };
 				TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
-					.Concat(new[] { "TestMenu.PressMusicButton 1", "YesNoDialog.OnTapDownYes 0" })
-					.Concat(Enumerable.Repeat("DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
+					.Concat(new[] { "TestMenu.PressMusicButton 1", "900 YesNoDialog.OnTapDownYes 0" })
+					.Concat(Enumerable.Repeat("60 DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
 				var (controller, explanation) = bosses[step - 1];
 				Assert.Single(Object.FindObjectsOfType(controller));
 
 				Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
 				Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
 				Assert.True(UserDataManager.Instance.GetUserTutorial().GetIsExecuted(explanation), explanation.ToString());
-				TestGame.Taps("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
+				TestGame.Taps("LiveResultController.OnSkipCountUp", "30 LiveResultController.OnNextButton", "60 LiveResultController.OnNextButton", "StageSelectPrefabBase.OnBackScene");
 			}
 		}
 		finally
