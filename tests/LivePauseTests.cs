@@ -115,9 +115,18 @@ public class LivePauseTests : IDisposable
 	public void DebugWindowIsShownThroughATestMenuLive()
 	{
 		NewPlayer();
-		TestGame.Taps("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
-		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm && Object.FindObjectsOfType<Text>().Any(text => text.text.StartsWith("UserID=")), Program.SettleFrames));
-		Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "UserID=" + UserDataManager.Instance.GetUserID());
-		RunUntilScene(GameSceneName.LiveResult);
+		// the menu's settings as a new process has them, whatever an earlier test's visit left
+		TestGame.ResetTestMenu();
+		try
+		{
+			TestGame.Taps("HomeController.OnClickTestMenu", "TestMenu.pressButtonDebugWindow", "TestMenu.PressExitConfig", "TestMenu.PressMusicIndexChange 1", "TestMenu.PressMusicButton 1");
+			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveRhythm && Object.FindObjectsOfType<Text>().Any(text => text.text.StartsWith("UserID=")), Program.SettleFrames));
+			Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "UserID=" + UserDataManager.Instance.GetUserID());
+			RunUntilScene(GameSceneName.LiveResult);
+		}
+		finally
+		{
+			TestGame.ResetTestMenu();
+		}
 	}
 }
