@@ -988,20 +988,11 @@ public static class Program
 			Array held = Array.CreateInstance(field.FieldType.GetElementType(), paths.Length);
 			for (int i = 0; i < paths.Length; i++)
 			{
-				object one = component;
-				foreach (string name in paths[i].Substring(5).Split('.'))
-				{
-					one = Member(one, name);
-				}
-				held.SetValue(one, i);
+				held.SetValue(Held(component, paths[i].Substring(5)), i);
 			}
 			return held;
 		}
-		object found = component;
-		foreach (string name in given.Substring(5).Split('.'))
-		{
-			found = Member(found, name);
-		}
+		object found = Held(component, given.Substring(5));
 		GameObject carrier = found as GameObject ?? (found as Component)?.gameObject;
 		if (carrier != null && field.FieldType.IsArray)
 		{
@@ -1015,6 +1006,16 @@ public static class Program
 			found = field.FieldType == typeof(GameObject) ? carrier : (object)carrier.GetComponent(field.FieldType);
 		}
 		return found ?? EngineHost.Unassigned;
+	}
+
+	/// <summary>What the members on the path ("member.member") hold, from the owner on; a member of nothing throws.</summary>
+	private static object Held(object owner, string path)
+	{
+		foreach (string name in path.Split('.'))
+		{
+			owner = Member(owner ?? throw new ArgumentException("nothing holds " + name), name);
+		}
+		return owner;
 	}
 
 	/// <summary>The value of the field or property of that name on the object.</summary>
@@ -1118,12 +1119,7 @@ public static class Program
 		}
 		if (fieldDot > 0)
 		{
-			object held = target;
-			foreach (string name in className.Substring(fieldDot + 1).Split('.'))
-			{
-				held = Member(held, name) ?? throw new ArgumentException(name + " holds nothing");
-			}
-			target = held as Behaviour ?? throw new ArgumentException(className + " is no component");
+			target = Held(target, className.Substring(fieldDot + 1)) as Behaviour ?? throw new ArgumentException(className + " is no component");
 			type = target.GetType();
 		}
 		// a scene's button may call a handler that is not public (e.g. MenuPadListController.OnClick(MenuCategory))
@@ -1181,6 +1177,19 @@ public static class Program
 		}
 		EngineHost.KeyboardInput = null;
 		return true;
+	}
+
+	/// <summary>The tap without its frame prefix: "frames Class.Method" is a tap that many frames after the one before
+	/// (a player keeping a rhythm, or waiting for an animation); a tap with none waits the given frames.</summary>
+	public static string Unpaced(string line, int unpacedFrames, out int frames)
+	{
+		int space = line.IndexOf(' ');
+		if (space > 0 && int.TryParse(line.Substring(0, space), out frames))
+		{
+			return line.Substring(space + 1);
+		}
+		frames = unpacedFrames;
+		return line;
 	}
 
 	/// <summary>Takes the player's tap as Tap does; one the program can't take is logged as such and dropped, and the
@@ -1268,11 +1277,7 @@ public static class Program
 		{
 			if (pending == null && taps.TryDequeue(out pending))
 			{
-				// "frames Class.Method": a tap that many frames after the one before (a player keeping a rhythm)
-				int space = pending.IndexOf(' ');
-				bool paced = space > 0 && int.TryParse(pending.Substring(0, space), out wait);
-				pending = paced ? pending.Substring(space + 1) : pending;
-				wait = paced ? wait : interval;
+				pending = Unpaced(pending, interval, out wait);
 			}
 			if (pending != null && quietFrames >= wait && TapOrReport(pending))
 			{

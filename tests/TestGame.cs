@@ -108,7 +108,7 @@ public static class TestGame
 	/// steps whose game time no shorter wait has been found for.</summary>
 	public static string[] AtPlayersPace(params string[] taps)
 	{
-		return taps.Select(tap => Program.TapIntervalFrames + " " + (char.IsDigit(tap[0]) ? tap.Substring(tap.IndexOf(' ') + 1) : tap)).ToArray();
+		return taps.Select(tap => Program.TapIntervalFrames + " " + Program.Unpaced(tap, 0, out _)).ToArray();
 	}
 
 	/// <summary>Runs until the title's intro has ended and its screen takes a tap (it ignores one before).</summary>
@@ -216,17 +216,8 @@ public static class TestGame
 	{
 		foreach (string line in taps)
 		{
-			string tap = line;
-			int space = line.IndexOf(' ');
 			int wait;
-			if (space > 0 && int.TryParse(line.Substring(0, space), out wait))
-			{
-				tap = line.Substring(space + 1);
-			}
-			else
-			{
-				wait = 1;
-			}
+			string tap = Program.Unpaced(line, 1, out wait);
 			EngineHost.RunFrames(wait);
 			Assert.True(EngineHost.RunUntil(() => TakesTaps(tap) && Program.Tap(tap), Program.TapIntervalFrames), tap);
 		}
