@@ -109,9 +109,7 @@ public class ScriptScreenTests
 	public void FirstPartnerChosenInThePrologueRebuildsTheYoukaiAndUnitsAndOpensItsMission()
 	{
 		string save = TestGame.Fresh();
-		TestGame.LoadMasterData();
-		Program.Boot(null, save);
-		TestGame.TitleTakesTaps();
+		TestGame.BootToTitle(save);
 		int partner = System.Array.IndexOf(TestGame.NewPlayerTaps, TestGame.PartnerTaps[0]);
 		TestGame.Taps(TestGame.NewPlayerTaps[..partner]);
 		// USAピョン declined at the confirmation, then コマさん taken: the tutorial's youkai 1, 2, 4, 5 hold one place

@@ -59,9 +59,7 @@ public class ScriptTests
 	public void NewGamePlaysThePrologueOnTitleWithItsNameSexAndChoice()
 	{
 		string save = TestGame.Fresh();
-		TestGame.LoadMasterData();
-		Program.Boot(null, save);
-		TestGame.TitleTakesTaps();
+		TestGame.BootToTitle(save);
 		TestGame.Taps(TestGame.NewPlayerTaps[..^TestGame.PrologueTaps.Length]);
 		TestGame.Taps("ScenarioScriptController.OnClick");
 		// an NG word: the warning's OK asks for the name again

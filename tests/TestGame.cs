@@ -94,12 +94,19 @@ public static class TestGame
 		"60 TitleController.OnScreen",
 	}.Concat(PrologueTaps).ToArray();
 
-	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
-	public static void BootToHome(string save, params string[] taps)
+	/// <summary>Boots the start program on the save folder and runs until the title's intro has ended and its screen
+	/// takes a tap (it ignores one before).</summary>
+	public static void BootToTitle(string save)
 	{
 		LoadMasterData();
 		Program.Boot(null, save);
-		TitleTakesTaps();
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleController>()?.IsTapBan() == false, Program.TapIntervalFrames));
+	}
+
+	/// <summary>Boots the start program on the save folder with the taps and runs until Home is open.</summary>
+	public static void BootToHome(string save, params string[] taps)
+	{
+		BootToTitle(save);
 		Taps(taps);
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
@@ -109,12 +116,6 @@ public static class TestGame
 	public static string[] AtPlayersPace(params string[] taps)
 	{
 		return taps.Select(tap => Program.TapIntervalFrames + " " + Program.Unpaced(tap, 0, out _)).ToArray();
-	}
-
-	/// <summary>Runs until the title's intro has ended and its screen takes a tap (it ignores one before).</summary>
-	public static void TitleTakesTaps()
-	{
-		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleController>()?.IsTapBan() == false, Program.TapIntervalFrames));
 	}
 
 	/// <summary>Whether the screen takes the tap now: no scene is changing, a script's message is shown whole, the save

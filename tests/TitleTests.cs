@@ -46,9 +46,7 @@ public class TitleTests : IDisposable
 	private static void Restart(string save, params string[] taps)
 	{
 		TestGame.Fresh(save);
-		TestGame.LoadMasterData();
-		Program.Boot(null, save);
-		TestGame.TitleTakesTaps();
+		TestGame.BootToTitle(save);
 		TestGame.Taps(taps);
 	}
 
