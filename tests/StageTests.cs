@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Stage select and area select from Home: a stage's detail and its begin, the stage skip that clears a stage and
-/// opens the next, an area chosen in the area select.
+/// opens the next, an area chosen in the area select, the stage select's dialog.
 /// </summary>
 public class StageTests
 {
@@ -76,5 +78,67 @@ public class StageTests
 		{
 			EngineHost.LogReceived -= record;
 		}
+	}
+
+	/// <summary>The stage select's dialog, once it shows the mode's window (its fields read by name below).</summary>
+	private static StageSelectDialogController Dialog(string mode)
+	{
+		StageSelectDialogController dialog = null;
+		Assert.True(EngineHost.RunUntil(() => (dialog = Object.FindObjectOfType<StageSelectDialogController>()) != null && Shown(dialog, mode), Program.SettleFrames), mode);
+		return dialog;
+	}
+
+	private static object Member(StageSelectDialogController dialog, string name)
+	{
+		return typeof(StageSelectDialogController).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+	}
+
+	private static bool Shown(StageSelectDialogController dialog, string name)
+	{
+		object shown = Member(dialog, name);
+		return (shown as GameObject ?? ((Component)shown).gameObject).activeInHierarchy;
+	}
+
+	private static string[] Texts(StageSelectDialogController dialog, params string[] names)
+	{
+		return names.SelectMany(name => Member(dialog, name) as List<UnityEngine.UI.Text> ?? new List<UnityEngine.UI.Text> { (UnityEngine.UI.Text)Member(dialog, name) }).Select(text => text.text).ToArray();
+	}
+
+	[Fact]
+	public void StageSelectDialogShowsAHiddenStagesConditionsItsOpeningAndASongToUnlock()
+	{
+		OpenMap();
+		foreach (string icon in new[] { "StageIcons0", "StageIcons1", "StageIcons2" })
+		{
+			TestGame.Taps("120 " + icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
+		}
+		// hidden stage 104: its song owned and the area's boss cleared are stamped, the boss's medal not yet
+		TestGame.Taps("120 StageIcons3/StageSelectIconController.OnClick");
+		StageSelectDialogController dialog = Dialog("SecretUnlockDialog");
+		Assert.Equal(new[] { "「はじまりの森 ひみつ」は\n以下の条件をすべてクリアすると解放されます。", "楽曲「よるのパレード」を解放する", "はじまりの森 3をクリアする", "オオナマズメダルを手に入れる" },
+			Texts(dialog, "SecretStageText", "UnlockConditionTextList"));
+		Assert.Equal(new[] { true, true, false }, ((List<GameObject>)Member(dialog, "ClearStampList")).Select(stamp => stamp.activeSelf));
+		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
+		Assert.True(EngineHost.RunUntil(() => dialog == null, Program.TapIntervalFrames));
+
+		// with the medal, the next stage's save opens it: the map reveals it with its conditions and the stamp
+		TestGame.Taps("StageSelectPrefabBase.OnBackScene", "HomeController.OnClickDebugGetYokaiMedal", "HomeController.OnClickSelectYokaiMedal 6",
+			"HomeController.OnClickDebugGetYokaiMedalEnter", "HomeController.OnClickStageSelect", "120 StageIcons2/StageSelectIconController.OnClick",
+			"StageSelectDetailController.OnSkipStage");
+		dialog = Dialog("OpenScecretDialog");
+		Assert.True(EngineHost.RunUntil(() => Shown(dialog, "OmigotoStamp") && dialog.OmigotoStamp.GetComponent<UnityEngine.UI.Image>().color.a >= 1, Program.TapIntervalFrames));
+		Assert.Equal("オオナマズメダルを手に入れる", Texts(dialog, "OpenConditionTextList")[2]);
+		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
+		Assert.True(EngineHost.RunUntil(() => dialog == null && UserDataManager.Instance.GetUserStageData(104).state == 0, Program.TapIntervalFrames));
+
+		// stage 823 without its song (the game cleared): the song it needs, and the song and rank that give it
+		TestGame.Taps("StageSelectPrefabBase.OnBackScene", "HomeController.OnClickDebugGameClear");
+		Assert.True(EngineHost.RunUntil(() => !Loading.Instance.IsLoading, Program.TapIntervalFrames));
+		TestGame.Taps("HomeController.OnClickStageSelect", "120 StageIcons2/StageSelectIconController.OnClick");
+		dialog = Dialog("MusicUnlockDialog");
+		Assert.Equal(new[] { "さいごのうたで遊べるようになった", "さいごのうたをスコアランクでS以上にする" }, Texts(dialog, "MusicText", "GetMusicText"));
+		Assert.Equal(new[] { false, false, true, false }, dialog.DifficultyImages.Select(image => image.gameObject.activeSelf));
+		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
+		Assert.True(EngineHost.RunUntil(() => dialog == null, Program.TapIntervalFrames));
 	}
 }
