@@ -638,6 +638,7 @@ public static class Program
 		{ "y005", "Action djset_play01" },
 		{ "y006", "Action saxophone_play01" },
 		{ "y007", "Action accordion_play01" },
+		{ "y008", "Action guitar_play01" },
 	};
 
 	/// <summary>Frames a player takes between two taps read from a file or pipe (the stand-in's clock runs 60 frames

@@ -72,6 +72,11 @@ public class MenuShopTests
 			"300 MissionController.OnBackScene");
 		ReachScene(GameSceneName.Home);
 
+		// a second start, whose Home checks the purchases: no shop sells the youkai 12 gave, so the check leaves it
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		EngineHost.RunFrames(Program.SettleFrames);
+
 		// read back from the PlayerPrefs file: the unfinished mission 1 is untouched, 10 to 13 are received (11 opened by
 		// 10 and finished by the youkai 12 gave), with their items, youkai and medal
 		EngineHost.Configure(null, save);
@@ -81,7 +86,7 @@ public class MenuShopTests
 		List<UserItem> items = UserSaveData.GetUserItemList(UserSaveData.SaveNumber.UserItemList);
 		Assert.Equal(2, items.Find(item => item.item_id == 3004).item_count);
 		Assert.Equal(1, items.Find(item => item.item_id == 3005).item_count);
-		Assert.Contains(UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList), youkai => youkai.youkai_id == 7);
+		Assert.Contains(UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList), youkai => youkai.youkai_id == 8);
 		Assert.Contains(UserSaveData.GetUserMedalList(UserSaveData.SaveNumber.UserMedalList), medal => medal.medal_id == 1);
 	}
 
@@ -166,6 +171,6 @@ public class MenuShopTests
 			"MissionListController.OnClick 6", "SerifWindowController.PressSerifWindowNextCursor", "MissionGetYoukaiController.OnCloseWindow");
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Equal((int)MissionState.Received, UserDataManager.Instance.GetUserMissionList().Find(mission => mission.mission_id == 6).state);
-		Assert.Equal(1, UserDataManager.Instance.GetUserYoukaiForYoukaiID(7).level);
+		Assert.Equal(1, UserDataManager.Instance.GetUserYoukaiForYoukaiID(8).level);
 	}
 }
