@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Resources and AssetBundle loading. Resources.Load reads
 // Assets/Resources/<path>.<ext>: text/bytes files as TextAsset, <path>.prefab as a prefab (its plainest view:
 // the class names of the root object's components, one a line, "/Name" a child with the components named after it,
-// "# " lines are comments),
+// "off" after a class name that component disabled, "# " lines are comments),
 // images, sounds and animator controllers (.controller) as blank assets; missing art gives a blank placeholder
 // with that name, anything else missing gives null.
 // An AssetBundle is a plain folder (or a zip file) read the same way.
@@ -263,7 +263,8 @@ namespace UnityEngine
 
 		/// <summary>The prefab's template object: inactive, in no scene; components made from the listed class names,
 		/// and a child for each "/Name [Class...]" line ("/Name/Name..." one lower), carrying the classes that follow
-		/// its name; "tag=Tag" among a line's words is that object's tag, "hidden" makes it start inactive. The
+		/// its name; "tag=Tag" among a line's words is that object's tag, "hidden" makes it start inactive, "off" the
+		/// component named before it start disabled. The
 		/// children so named are what the prefab's serialized references of those names refer to (SerializedFill).</summary>
 		internal static GameObject LoadPrefab(string file, string name)
 		{
@@ -311,6 +312,12 @@ namespace UnityEngine
 						if (word == "hidden")
 						{
 							owner.SetActive(false);
+							continue;
+						}
+						if (word == "off" && added.Count > 0 && added[added.Count - 1] is Behaviour off)
+						{
+							// the component named before it starts disabled
+							off.enabled = false;
 							continue;
 						}
 						Type t = FindComponentType(word);
