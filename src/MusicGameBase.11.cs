@@ -1027,6 +1027,7 @@ public abstract partial class MusicGameBase : UseSceneBase
                         case MusicDataTag.TagAtkObj_9:
                             if (!IsAtkObjFlick())
                             {
+                                AtkObjTapAction(GetTagAtkObjIndex(score.nTag));
                                 AtkObjTapActionUp(GetTagAtkObjIndex(score.nTag));
                             }
                             else
