@@ -512,6 +512,7 @@ public static class Program
 		{ "FavoriteBalloonController.AttributeIcons", "3" },
 		{ "AlertStartPanelController.AlertImages", "7" },
 		{ "YesNoDialog.CharaFaces", "9" },
+		{ "AudienceBossBase.AttackEffectFixPostions", "5" },
 		{ "BossAttackHitUIController.AttackHitUITransforms", "5" },
 		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
 		{ "AlertAreaManager.AlertAreaLines", "5" },
