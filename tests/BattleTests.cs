@@ -1,6 +1,7 @@
 // The live battle run from a stage as a player runs it: begun from stage, music and unit select, won by Home's
-// auto-perfect switch (the stage cleared, the next one opened) or lost with no input; an area's boss stage won; the
-// battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game clear and its dialog.
+// auto-perfect switch (the stage cleared, the next one opened) or lost with no input; an area's boss stage won past its
+// warning phase; the battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game
+// clear and its dialog.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -81,10 +82,12 @@ public class BattleTests
 		TestGame.Taps(TestGame.AtPlayersPace("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickStageSelect", "StageIcons0/StageSelectIconController.OnClick",
 			"StageSelectDetailController.OnSkipStage", "StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage"));
 
-		// stage 103 against its boss on the boss song, the only one music select offers (its explanation declined)
-		LiveResultDelivery result = Battle(TestGame.AtPlayersPace("StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
+		// stage 103 against its boss on the boss song, the only one music select offers (its explanation declined): its
+		// warning phase (red panels on the alert area) comes before it is beaten
+		TestGame.Taps(TestGame.AtPlayersPace("StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
 			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0"));
-		Assert.True(result.isClear);
+		Assert.True(TestGame.BattleToResult().warned);
+		Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
 		TestGame.Taps(TestGame.AtPlayersPace("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton"));
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
 

@@ -209,6 +209,20 @@ public static class TestGame
 		}
 	}
 
+	/// <summary>Runs a battle to its result, telling whether the alert area showed a red panel on the way (a boss's warning
+	/// phase) and whether an object of the given class was on the stage.</summary>
+	public static (bool warned, bool made) BattleToResult(Type laid = null)
+	{
+		bool warned = false, made = false;
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			warned |= UnityEngine.Object.FindObjectsOfType<AlertAreaOne>().Any(area => area.Status == AttackModeDefine.PanelStatus.Red);
+			made |= laid != null && UnityEngine.Object.FindObjectsOfType(laid).Length > 0;
+			return GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene;
+		}, Program.TapIntervalFrames * 3), "LiveResult");
+		return (warned, made);
+	}
+
 	/// <summary>Each tap as soon as its class is on screen and takes taps (see TakesTaps), as the start program takes
 	/// typed taps: one frame after the tap before, or after the frames its "frames Class.Method" prefix gives, where the
 	/// job needs game time to pass first (an animation, a live); each must be taken within a player's pace of piped
