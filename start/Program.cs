@@ -516,6 +516,7 @@ public static class Program
 		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
 		{ "AlertAreaManager.AlertAreaLines", "5" },
 		{ "AlertAreaLine.AlertAreas", "3" },
+		{ "Junk/BossObjectBase.ObjectAnimator", "self" },
 		{ "LiveTutorialResources.WhisperSerif", "ボスがあらわれたよ！たたかいかたの説明を聞く？|わかった。それじゃあ、がんばってね！|説明はここまで。それじゃあ、いくよ！|ボスのこうげきに気をつけてね！" },
 		{ "LiveTutorialResources.WhisperFaceType", "1 1 3 2" },
 		{ "LiveTutorialResources.WhisperSerifVoice", "|||||" },
@@ -732,6 +733,7 @@ public static class Program
 	public static readonly Dictionary<string, string> StateEndEvents = new Dictionary<string, string>
 	{
 		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
+		{ "BombObjectController", "Success DisableAnimatorFromAnimationEvent" },
 		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd"
 			+ " DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
 	};

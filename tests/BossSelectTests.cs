@@ -13,16 +13,17 @@ public class BossSelectTests
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
 
-		// the boss select's steps 1 to 7: bosses 14 and 98 to 103, each with its controller and its explanation
-		var bosses = new (System.Type controller, TutorialID explanation)[]
+		// the boss select's steps 1 to 7: bosses 14 and 98 to 103, each with its controller and its explanation, and what
+		// its warning phase deploys: Mosomonmon's food, Kabukiroid's umbrellas, Galactalian's junk
+		var bosses = new (System.Type controller, TutorialID explanation, System.Type deployed)[]
 		{
-			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho),
-			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei),
-			(typeof(MosoActionController), TutorialID.Mosomonmon),
-			(typeof(KabukiActionController), TutorialID.Kabukiroid),
-			(typeof(GalactaActionController), TutorialID.Galactalian),
-			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
-			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
+			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho, null),
+			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei, null),
+			(typeof(MosoActionController), TutorialID.Mosomonmon, typeof(FoodObjectController)),
+			(typeof(KabukiActionController), TutorialID.Kabukiroid, typeof(ChildAnimatorController)),
+			(typeof(GalactaActionController), TutorialID.Galactalian, typeof(BombObjectController)),
+			(typeof(PrisonActionController), TutorialID.Prisonbreaker, null),
+			(typeof(GogogoActionController), TutorialID.Gogogogodfather, null),
 		};
 		TestGame.ResetTestMenu();
 		try
@@ -38,8 +39,9 @@ public class BossSelectTests
 				TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
 					.Concat(new[] { "TestMenu.PressMusicButton 1", "900 YesNoDialog.OnTapDownYes 0" })
 					.Concat(Enumerable.Repeat("60 DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
-				var (controller, explanation) = bosses[step - 1];
+				var (controller, explanation, deployed) = bosses[step - 1];
 				Assert.Single(Object.FindObjectsOfType(controller));
+				Assert.True(deployed == null || EngineHost.RunUntil(() => Object.FindObjectsOfType(deployed).Length > 0, Program.TapIntervalFrames), controller.Name);
 
 				Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
 				Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
