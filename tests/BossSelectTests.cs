@@ -21,9 +21,9 @@ public class BossSelectTests
 			(typeof(MitsumataActionController), TutorialID.Mitsumatanozuchi, null),
 			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho, typeof(BombObjectController)),
 			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei, typeof(BombObjectController)),
-			(typeof(MosoActionController), TutorialID.Mosomonmon, null),
-			(typeof(KabukiActionController), TutorialID.Kabukiroid, null),
-			(typeof(GalactaActionController), TutorialID.Galactalian, null),
+			(typeof(MosoActionController), TutorialID.Mosomonmon, typeof(FoodObjectController)),
+			(typeof(KabukiActionController), TutorialID.Kabukiroid, typeof(ChildAnimatorController)),
+			(typeof(GalactaActionController), TutorialID.Galactalian, typeof(BombObjectController)),
 			(typeof(PrisonActionController), TutorialID.Prisonbreaker, null),
 			(typeof(GogogoActionController), TutorialID.Gogogogodfather, null),
 		};
