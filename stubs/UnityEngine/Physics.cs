@@ -74,9 +74,10 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The trigger contacts of each fixed step: two enabled colliders on active objects, one of them under a
-	/// Rigidbody, that begin to overlap send OnTriggerEnter(the other collider) to the behaviours on each one's object.
-	/// Every collider counts as a trigger (nothing is pushed back). Shapes are taken in world space: a sphere, a
-	/// capsule (a segment and a radius), a box as the sphere inside it; the radius scales by the largest scale axis.
+	/// Rigidbody and not both under the same one (one body's colliders never meet), that begin to overlap send
+	/// OnTriggerEnter(the other collider) to the behaviours on each one's object. Every collider counts as a trigger
+	/// (nothing is pushed back). Shapes are taken in world space: a sphere, a capsule (a segment and a radius), a box
+	/// as the sphere inside it; the radius scales by the largest scale axis.
 	/// </summary>
 	internal static class Contacts
 	{
@@ -92,7 +93,9 @@ namespace UnityEngine
 				{
 					Collider a = all[i];
 					Collider b = all[j];
-					if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null || !Overlap(a, b))
+					Rigidbody ra = a.GetComponentInParent<Rigidbody>();
+					Rigidbody rb = b.GetComponentInParent<Rigidbody>();
+					if (ra == rb || !Overlap(a, b))
 					{
 						continue;
 					}
