@@ -1027,7 +1027,7 @@ public abstract partial class MusicGameBase : UseSceneBase
                         case MusicDataTag.TagAtkObj_9:
                             if (!IsAtkObjFlick())
                             {
-                                AtkObjTapActionUp(GetTagAtkObjIndex(score.nTag));
+                                AtkObjTapAction(GetTagAtkObjIndex(score.nTag));
                             }
                             else
                             {
