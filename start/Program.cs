@@ -516,6 +516,9 @@ public static class Program
 		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
 		{ "AlertAreaManager.AlertAreaLines", "5" },
 		{ "AlertAreaLine.AlertAreas", "3" },
+		{ "AudienceBossBase.AttackEffectFixPostions", "5" },
+		{ "AudienceBossBase.BossAttackHitObj", "Animator" },
+		{ "BossObjectBase.ObjectAnimator", "self" },
 		{ "LiveTutorialResources.WhisperSerif", "ボスがあらわれたよ！たたかいかたの説明を聞く？|わかった。それじゃあ、がんばってね！|説明はここまで。それじゃあ、いくよ！|ボスのこうげきに気をつけてね！" },
 		{ "LiveTutorialResources.WhisperFaceType", "1 1 3 2" },
 		{ "LiveTutorialResources.WhisperSerifVoice", "|||||" },
@@ -734,6 +737,7 @@ public static class Program
 		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
 		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd"
 			+ " DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
+		{ "BombObjectController", "Success DisableAnimatorFromAnimationEvent" },
 	};
 
 	private static void EndAnimatorState(Animator animator, string state)
