@@ -1,5 +1,6 @@
-// The test menu's boss select: each of the seven bosses between Mitsumatanozuchi and Kusoyumemigachino fought in the
-// attack mode's boss stage with Home's auto-perfect switch, through its own action controller, its explanation read.
+// The test menu's boss select: each of the eight bosses after Mitsumatanozuchi fought in the attack mode's boss stage
+// with Home's auto-perfect switch, through its own action controller, its explanation read; those whose warning phase
+// the boss chart reaches deploy their objects on the alert area.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,16 +14,18 @@ public class BossSelectTests
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
 
-		// the boss select's steps 1 to 7: bosses 14 and 98 to 103, each with its controller and its explanation
-		var bosses = new (System.Type controller, TutorialID explanation)[]
+		// the boss select's steps 1 to 8: bosses 14 and 98 to 104, each with its controller, its explanation and the
+		// controller of the objects its warning phase deploys
+		var bosses = new (System.Type controller, TutorialID explanation, System.Type objects)[]
 		{
-			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho),
-			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei),
-			(typeof(MosoActionController), TutorialID.Mosomonmon),
-			(typeof(KabukiActionController), TutorialID.Kabukiroid),
-			(typeof(GalactaActionController), TutorialID.Galactalian),
-			(typeof(PrisonActionController), TutorialID.Prisonbreaker),
-			(typeof(GogogoActionController), TutorialID.Gogogogodfather),
+			(typeof(DaikokaiActionController), TutorialID.Daikokaisencho, null),
+			(typeof(YamelinjaActionController), TutorialID.Yamelinjasensei, null),
+			(typeof(MosoActionController), TutorialID.Mosomonmon, null),
+			(typeof(KabukiActionController), TutorialID.Kabukiroid, null),
+			(typeof(GalactaActionController), TutorialID.Galactalian, null),
+			(typeof(PrisonActionController), TutorialID.Prisonbreaker, typeof(BombObjectController)),
+			(typeof(GogogoActionController), TutorialID.Gogogogodfather, typeof(BombObjectController)),
+			(typeof(KusoActionController), TutorialID.Kusoyumemigachino, typeof(WallObjectController)),
 		};
 		TestGame.ResetTestMenu();
 		try
@@ -38,8 +41,10 @@ public class BossSelectTests
 				TestGame.Taps(new[] { "HomeController.OnClickTestMenu" }.Concat(menu)
 					.Concat(new[] { "TestMenu.PressMusicButton 1", "900 YesNoDialog.OnTapDownYes 0" })
 					.Concat(Enumerable.Repeat("60 DescriptionDisp.OnTapDownNext 0", 3)).Concat(new[] { "YesNoDialog.OnTapDownYes 0" }).ToArray());
-				var (controller, explanation) = bosses[step - 1];
+				var (controller, explanation, objects) = bosses[step - 1];
 				Assert.Single(Object.FindObjectsOfType(controller));
+				// the objects are made from their prefabs as the warning phase begins (some 7.6 s into the song)
+				Assert.True(objects == null || EngineHost.RunUntil(() => Object.FindObjectsOfType(objects).Length > 0, Program.TapIntervalFrames), controller.Name);
 
 				Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.LiveResult && !GameSceneManager.Instance.IsChangingScene, Program.TapIntervalFrames * 3), controller.Name);
 				Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear, controller.Name);
