@@ -517,7 +517,7 @@ public static class Program
 		{ "BossAttackHitUIController.AttackHitUIAnimtors", "5" },
 		{ "AlertAreaManager.AlertAreaLines", "5" },
 		{ "AlertAreaLine.AlertAreas", "3" },
-		{ "Junk/BossObjectBase.ObjectAnimator", "self" },
+		{ "BossObjectBase.ObjectAnimator", "self" },
 		{ "LiveTutorialResources.WhisperSerif", "ボスがあらわれたよ！たたかいかたの説明を聞く？|わかった。それじゃあ、がんばってね！|説明はここまで。それじゃあ、いくよ！|ボスのこうげきに気をつけてね！" },
 		{ "LiveTutorialResources.WhisperFaceType", "1 1 3 2" },
 		{ "LiveTutorialResources.WhisperSerifVoice", "|||||" },

@@ -1,4 +1,4 @@
-// The test menu's boss select: each of the eight bosses from Mitsumatanozuchi to Gogogogodfather fought in the attack
+// The test menu's boss select: each of the nine bosses from Mitsumatanozuchi to Kusoyumemigachino fought in the attack
 // mode's boss stage with Home's auto-perfect switch, through its own action controller, its explanation read: its
 // warning phase comes (a red panel on the alert area), the objects it lays are made, and it is beaten.
 using System.Linq;
@@ -14,8 +14,8 @@ public class BossSelectTests
 		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
 		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick", "HomeController.OnClickAutoPerfect 0");
 
-		// the boss select's steps 0 to 7: bosses 6, 14 and 98 to 103, each with its controller, its explanation and the
-		// class of the objects it lays (null: none, or not checked here)
+		// the boss select's steps 0 to 8: bosses 6, 14 and 98 to 104, each with its controller, its explanation and the
+		// class of the objects it lays (null: none)
 		var bosses = new (System.Type controller, TutorialID explanation, System.Type laid)[]
 		{
 			(typeof(MitsumataActionController), TutorialID.Mitsumatanozuchi, null),
@@ -24,8 +24,9 @@ public class BossSelectTests
 			(typeof(MosoActionController), TutorialID.Mosomonmon, typeof(FoodObjectController)),
 			(typeof(KabukiActionController), TutorialID.Kabukiroid, typeof(ChildAnimatorController)),
 			(typeof(GalactaActionController), TutorialID.Galactalian, typeof(BombObjectController)),
-			(typeof(PrisonActionController), TutorialID.Prisonbreaker, null),
-			(typeof(GogogoActionController), TutorialID.Gogogogodfather, null),
+			(typeof(PrisonActionController), TutorialID.Prisonbreaker, typeof(BombObjectController)),
+			(typeof(GogogoActionController), TutorialID.Gogogogodfather, typeof(BombObjectController)),
+			(typeof(KusoActionController), TutorialID.Kusoyumemigachino, typeof(WallObjectController)),
 		};
 		TestGame.ResetTestMenu();
 		try
