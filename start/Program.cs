@@ -736,6 +736,7 @@ public static class Program
 	{
 		{ "SerifWindowController", "Close EventTriggerCloseEnd" },
 		{ "BombObjectController", "Success DisableAnimatorFromAnimationEvent" },
+		{ "WallObjectController", "Success DisableObjectFromAnimationEvent End DisableObjectFromAnimationEvent" },
 		{ "TutorialImageDescription", "RootOpen EventTriggerRootOpenEnd RootClose EventTriggerRootCloseEnd"
 			+ " DescriptionOpen EventTriggerDescriptionOpenEnd DescriptionClose EventTriggerDescriptionCloseEnd" },
 	};
