@@ -89,10 +89,11 @@ public static class Program
 	/// HeldSceneObject), "none" (left unassigned), "self" (the component of that type on the same object), "apart" (a
 	/// component on an object of its own at the scene's root, which stays shown when this one is hidden), "children" (a
 	/// list of the components of its kind on the object's children, as a prefab's "/Name Class" lines make them) or the
-	/// value of a plain field (a number, a text, an enum by name). "Prefab/Class.field" is what that prefab file gives,
-	/// before the plain key, and "Prefab/Object/Class.field" what it gives the component on its object of that name (one
-	/// of several alike), before that. A root controller's class alone → the components beside it on its object. Among
-	/// class names: "/Name", an empty child so named; "hidden", the object starts inactive; "tag=Tag", the object's tag.</summary>
+	/// value of a plain field (a number, a text, an enum by name; "index", the entry's own index in the list that holds
+	/// it). "Prefab/Class.field" is what that prefab file gives, before the plain key, and "Prefab/Object/Class.field"
+	/// what it gives the component on its object of that name (one of several alike), before that. A root controller's
+	/// class alone → the components beside it on its object. Among class names: "/Name", an empty child so named;
+	/// "hidden", the object starts inactive; "tag=Tag", the object's tag.</summary>
 	public static readonly Dictionary<string, string> SceneFields = new Dictionary<string, string>
 	{
 		{ "GameSceneManager.FadeTime", "0.5" },
@@ -530,6 +531,7 @@ public static class Program
 		{ "AtkButtonController.MarkAnims", "4" },
 		{ "AtkButtonController.Arrows", "4" },
 		{ "AtkButtonController.EventTriggers", "4" },
+		{ "AtkButtonController.TagIndex", "index" },
 		{ "AtkButtonController.AffinityMarkImages", "4" },
 		{ "TapScoreController.AttackModeScoreSprites", "3" },
 		{ "TapScoreController.AttackModeArrowSprites", "3" },
@@ -785,6 +787,11 @@ public static class Program
 					{
 						object value = field.GetValue(component);
 						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+					}
+					else if (given == "index")
+					{
+						// a list entry's own index: the number its object's name ends with
+						field.SetValue(component, int.Parse(component.name.Substring(component.name.TrimEnd("0123456789".ToCharArray()).Length)));
 					}
 					else if (given != null && IsPlainValue(field.FieldType))
 					{
