@@ -15,11 +15,6 @@ public class CatalogTests
 		return new[] { "ItemCatalogItemUIController[" + row + "].OnClick", "ItemCatalogController.OnClickDecision", "ArtistYoukaiCardTapEvent.OnTapYoukaiCard", "ItemCatalogController.OnClickDecision" };
 	}
 
-	private static T Field<T>(object owner, string name)
-	{
-		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-	}
-
 	private static string NewPlayerAtHome()
 	{
 		string save = TestGame.Fresh();
@@ -45,7 +40,7 @@ public class CatalogTests
 	private static List<UserYoukai> CardsShown()
 	{
 		List<UserYoukai> shown = new List<UserYoukai>();
-		foreach (GameObject card in Field<List<GameObject>>(Object.FindObjectOfType<ArtistYoukaiCatalogController>(), "ArtistCardList"))
+		foreach (GameObject card in TestGame.Field<List<GameObject>>(Object.FindObjectOfType<ArtistYoukaiCatalogController>(), "ArtistCardList"))
 		{
 			if (card.activeSelf)
 			{
@@ -145,10 +140,10 @@ public class CatalogTests
 		int youkaiId = exp.CurrentYoukai.id;
 		// held down, the S balls are added one a frame up to the ten owned
 		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 0", "60 ItemCatalogExpController.OnPointerUp");
-		Assert.Equal(10, Field<int[]>(exp, "SelectedExpBallCounts")[0]);
+		Assert.Equal(10, TestGame.Field<int[]>(exp, "SelectedExpBallCounts")[0]);
 		// the second EX ball passes the maximum level: the preview reports the limit and no ball can be added
 		TestGame.Taps("ItemCatalogExpController.OnTapPlusButton 3", "60 ItemCatalogExpController.OnPointerUp", "60 ItemCatalogExpController.OnTapPlusButton 1", "300 ItemCatalogExpController.OnPointerUp");
-		Assert.Equal(new[] { 10, 0, 0, 2 }, Field<int[]>(exp, "SelectedExpBallCounts"));
+		Assert.Equal(new[] { 10, 0, 0, 2 }, TestGame.Field<int[]>(exp, "SelectedExpBallCounts"));
 		TestGame.Taps("ItemCatalogExpController.OnClickDecision", "DialogGetNewInstrumentView.OnPushYesButton", "DialogItemCatalogWindowView.OnYesPressed");
 		EngineHost.RunFrames(Program.SettleFrames);
 
@@ -172,22 +167,22 @@ public class CatalogTests
 		Open(GameSceneName.MedalYoukaiCatalog, MenuCategory.MedalCollection);
 		MedalYoukaiCatalogController catalog = Object.FindObjectOfType<MedalYoukaiCatalogController>();
 		TestGame.Taps("MedalYoukaiCatalogView.OnYoukaiInfoDialog");
-		Assert.Equal(first.Description(), Field<UnityEngine.UI.Text>(Object.FindObjectOfType<MedalYoukaiCatalogYoukaiInfoController>(), "MedalInfoText").text);
+		Assert.Equal(first.Description(), TestGame.Field<UnityEngine.UI.Text>(Object.FindObjectOfType<MedalYoukaiCatalogYoukaiInfoController>(), "MedalInfoText").text);
 		TestGame.Taps("MedalYoukaiCatalogYoukaiInfoController.OnCloseDialog");
-		Assert.Equal((Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList().Count + 11) / 12, Field<List<GameObject>>(catalog, "BaseList").Count);
+		Assert.Equal((Singleton<UserDataManager>.Instance.GetUserMedalAlbumSectionList().Count + 11) / 12, TestGame.Field<List<GameObject>>(catalog, "BaseList").Count);
 
 		// the next page's arrow, then the page jump: the boss tribe's first medal is on the last page; a tribe with no
 		// medal stays where it is
-		cScrollRectSnapController pages = Field<cScrollRectSnapController>(catalog, "ScrollRectSnapController");
+		cScrollRectSnapController pages = TestGame.Field<cScrollRectSnapController>(catalog, "ScrollRectSnapController");
 		TestGame.Taps("cScrollRectSnapController.OnNextBannerButtonClick");
 		EngineHost.RunFrames(Program.SettleFrames);
 		Assert.Equal(1, pages.currentBannerIndex);
 		TestGame.Taps("MedalYoukaiCatalogController.OnPageJump", "MedalYoukaiCatalogPageJumpController.OnTribe " + (int)MedalYoukaiTribe.Boss, "MedalYoukaiCatalogPageJumpController.OnDecision");
 		EngineHost.RunFrames(Program.SettleFrames);
-		Assert.Equal(Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
+		Assert.Equal(TestGame.Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
 		TestGame.Taps("MedalYoukaiCatalogController.OnPageJump", "MedalYoukaiCatalogPageJumpController.OnTribe " + (int)MedalYoukaiTribe.Isamashi, "MedalYoukaiCatalogPageJumpController.OnDecision");
 		EngineHost.RunFrames(Program.SettleFrames);
-		Assert.Equal(Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
+		Assert.Equal(TestGame.Field<List<GameObject>>(catalog, "BaseList").Count - 1, pages.currentBannerIndex);
 	}
 
 	[Fact]

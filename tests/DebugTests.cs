@@ -10,11 +10,6 @@ using Xunit;
 /// </summary>
 public class DebugTests
 {
-	private static T Field<T>(object owner, string name)
-	{
-		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-	}
-
 	/// <summary>Boots a new player to Home, opens the scene with the Home button and waits until it is ready.</summary>
 	private static T Open<T>(string homeButton) where T : SceneBase
 	{
@@ -34,7 +29,7 @@ public class DebugTests
 		{
 			TestMenu menu = Open<TestMenu>("OnClickTestMenu");
 			// the character buttons show the names of Resources/Test/Chara_Data_List
-			Assert.All(Field<UnityEngine.UI.Text[]>(menu, "SelectCharaName"), name => Assert.NotEmpty(name.text));
+			Assert.All(TestGame.Field<UnityEngine.UI.Text[]>(menu, "SelectCharaName"), name => Assert.NotEmpty(name.text));
 			// the song list one on (its second button: ゲラゲラおんど), hard, attack mode, a boss stage with the second boss,
 			// auto full combo
 			TestGame.Taps("TestMenu.PressMusicIndexChange 1", "TestMenu.pressButtonDifficulty", "TestMenu.pressButtonAttackMode",
@@ -75,7 +70,7 @@ public class DebugTests
 			// the gera points, which save what the stage saves left in memory
 			"300 HomeController.OnClickDebugGetGeraPoint");
 		HomeController home = Object.FindObjectOfType<HomeController>();
-		int level = int.Parse(Field<UnityEngine.UI.Text>(home, "TextLevelDigit2").text + Field<UnityEngine.UI.Text>(home, "TextLevelDigit1").text);
+		int level = int.Parse(TestGame.Field<UnityEngine.UI.Text>(home, "TextLevelDigit2").text + TestGame.Field<UnityEngine.UI.Text>(home, "TextLevelDigit1").text);
 		Assert.True(GameManager.Instance.IsGuestBoss);
 		Assert.True(GameManager.Instance.AutoAtackModeAppealWaza && GameManager.Instance.IsStartAttackMode && GameManager.Instance.AutoPerfect);
 
@@ -116,24 +111,24 @@ public class DebugTests
 	{
 		ModelViewerApk viewer = Open<ModelViewerApk>("OnClickModelViewerApk");
 		TestGame.Taps("ModelViewerApk.OnCharaChanged 2", "ModelViewerApk.ChangeAnim Play", "ModelViewerApk.OnStageChanged 4");
-		Assert.StartsWith("y003", Field<GameObject>(viewer, "Chara").name);
-		Assert.StartsWith("stage01", Field<GameObject>(viewer, "Stage").name);
+		Assert.StartsWith("y003", TestGame.Field<GameObject>(viewer, "Chara").name);
+		Assert.StartsWith("stage01", TestGame.Field<GameObject>(viewer, "Stage").name);
 
 		// the appeal waza plays on its own camera and gives the view back when it ends
 		TestGame.Taps("ModelViewerApk.OnStartAppeal");
-		Assert.False(Field<Canvas>(viewer, "ViewCanvas").gameObject.activeSelf);
-		Assert.True(EngineHost.RunUntil(() => !Field<bool>(viewer, "IsUpdateAppeal"), Program.SettleFrames));
-		Assert.True(Field<Canvas>(viewer, "ViewCanvas").gameObject.activeSelf);
+		Assert.False(TestGame.Field<Canvas>(viewer, "ViewCanvas").gameObject.activeSelf);
+		Assert.True(EngineHost.RunUntil(() => !TestGame.Field<bool>(viewer, "IsUpdateAppeal"), Program.SettleFrames));
+		Assert.True(TestGame.Field<Canvas>(viewer, "ViewCanvas").gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void MusicImpactViewerFiresTheChosenYoukaisImpact()
 	{
 		SceneMusicImpactViewer viewer = Open<SceneMusicImpactViewer>("OnClickMusicImpactViewer");
-		Assert.Equal(viewer.GetCharaDataList().Count, Field<UnityEngine.UI.Dropdown>(viewer, "CharaListDropdown").options.Count);
+		Assert.Equal(viewer.GetCharaDataList().Count, TestGame.Field<UnityEngine.UI.Dropdown>(viewer, "CharaListDropdown").options.Count);
 		TestGame.Taps("SceneMusicImpactViewer.CharaListDropdown.set_value 2", "SceneMusicImpactViewer.OnArtistYoukaiSelect CharaListDropdown",
 			"SceneMusicImpactViewer.DebugButtonSuccess");
-		Assert.StartsWith("y003", Field<GameObject>(viewer, "ArtistYoukai").name);
+		Assert.StartsWith("y003", TestGame.Field<GameObject>(viewer, "ArtistYoukai").name);
 		Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<MusicImpactController>().Any(impact => impact.gameObject.activeInHierarchy), Program.SettleFrames));
 	}
 }

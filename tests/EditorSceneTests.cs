@@ -27,16 +27,11 @@ public class EditorSceneTests
 		Assert.True(Program.Tap(line), line);
 	}
 
-	private static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-	}
-
 	[Fact]
 	public void MusicDataEditorPlacesNotesAtTheBgmTimeAndPlaysThemBack()
 	{
 		StartScene("MusicDataEditor");
-		Text start = Field<Text>(Object.FindObjectOfType<SceneMusicDataEditor>(), "textButtonBgmStart");
+		Text start = TestGame.Field<Text>(Object.FindObjectOfType<SceneMusicDataEditor>(), "textButtonBgmStart");
 		Assert.True(EngineHost.RunUntil(() => start.text == "BGM再生", Program.SettleFrames));
 		Tap("SceneMusicDataEditor.MdEditorButtonBgmStartAction 0");
 		EngineHost.RunFrames(60);
@@ -86,17 +81,17 @@ public class EditorSceneTests
 		try
 		{
 			Adx2ManagerTest test = Object.FindObjectOfType<Adx2ManagerTest>();
-			Adx2Manager manager = Field<Adx2Manager>(test, "m_Adx2Manager");
+			Adx2Manager manager = TestGame.Field<Adx2Manager>(test, "m_Adx2Manager");
 			Tap("Adx2ManagerTest.OnClickInstallButton");
 			Assert.True(EngineHost.RunUntil(() => manager.IsLoadSoundData(Adx2Const.CATEGORY.VOICE, "external_voice") && !manager.IsLoading, 60));
 			Assert.True(manager.IsLoadSoundData(Adx2Const.CATEGORY.SE, "external_se") && manager.IsLoadSoundData(Adx2Const.CATEGORY.BGM, "external_bgm"));
 			EngineHost.RunFrames(1);
-			Assert.Equal("Install 100.00%", Field<Text>(test, "m_InstallProgressText").text);
+			Assert.Equal("Install 100.00%", TestGame.Field<Text>(test, "m_InstallProgressText").text);
 
 			// a cue of each category shown playing, stopped by name, played again and stopped with the rest; its volume set
 			foreach (string[] button in new[] { new[] { "Se", "se_test_decide" }, new[] { "Bgm", "bgm_test_01" }, new[] { "Voice", "battle_chara_voice1_001" } })
 			{
-				Text playing = Field<Text>(test, "m_IsPlaying" + button[0] + "Text");
+				Text playing = TestGame.Field<Text>(test, "m_IsPlaying" + button[0] + "Text");
 				Tap("Adx2ManagerTest.OnClickPlay" + button[0] + "Button " + button[1]);
 				EngineHost.RunFrames(1);
 				Assert.Equal("True", playing.text);
@@ -138,12 +133,12 @@ public class EditorSceneTests
 		{
 			StartScene("AssetBundleTest");
 			AssetBundleTest test = Object.FindObjectOfType<AssetBundleTest>();
-			Assert.True(EngineHost.RunUntil(() => Field<string>(test, "Test2") == "ja/testdata/test.txt", Program.SettleFrames));
-			Assert.Equal("common/testdata/test_common2.txt", Field<string>(test, "Test1"));
+			Assert.True(EngineHost.RunUntil(() => TestGame.Field<string>(test, "Test2") == "ja/testdata/test.txt", Program.SettleFrames));
+			Assert.Equal("common/testdata/test_common2.txt", TestGame.Field<string>(test, "Test1"));
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android/cn/testdata/test2")));
 
 			Tap("AssetBundleTest.OnClickEnglishButton");
-			Assert.True(EngineHost.RunUntil(() => Field<string>(test, "Test2") == "en/testdata/test.txt", Program.SettleFrames));
+			Assert.True(EngineHost.RunUntil(() => TestGame.Field<string>(test, "Test2") == "en/testdata/test.txt", Program.SettleFrames));
 		});
 	}
 
@@ -167,7 +162,7 @@ public class EditorSceneTests
 		// Q: a second after the key, Jibanyan's hit with the next number
 		Tap("KeyCode.Q");
 		Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<StageCollisionAttackInfo>().Any(info => info.Number == 101 && info.IsAppealWaza), 90));
-		GameObject[] hits = Field<GameObject[]>(Object.FindObjectOfType<AppealWazaAttack>(), "Hits");
+		GameObject[] hits = TestGame.Field<GameObject[]>(Object.FindObjectOfType<AppealWazaAttack>(), "Hits");
 		Assert.True(hits[(int)AppealWazaAttack.AppealWazaAttackType.Jibanyan].activeSelf);
 	}
 
@@ -176,8 +171,8 @@ public class EditorSceneTests
 	{
 		StartScene("ArtistCardEditor");
 		ArtistCardEditorController editor = Object.FindObjectOfType<ArtistCardEditorController>();
-		Camera main = Field<Camera>(editor, "MainCamera");
-		Camera render = Field<Camera>(editor, "RenderCamera");
+		Camera main = TestGame.Field<Camera>(editor, "MainCamera");
+		Camera render = TestGame.Field<Camera>(editor, "RenderCamera");
 		Tap("KeyCode.UpArrow 10");
 		Tap("KeyCode.RightArrow 10");
 		EngineHost.RunFrames(12);
@@ -191,7 +186,7 @@ public class EditorSceneTests
 	public void ModelViewerCameraMovesOnKeys()
 	{
 		StartScene("ModelViewer");
-		Camera camera = Field<Camera>(Object.FindObjectOfType<ModelViewer>(), "ViewCamera");
+		Camera camera = TestGame.Field<Camera>(Object.FindObjectOfType<ModelViewer>(), "ViewCamera");
 		Tap("KeyCode.UpArrow 10");
 		Tap("KeyCode.LeftArrow 10");
 		EngineHost.RunFrames(12);

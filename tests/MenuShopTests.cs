@@ -35,11 +35,6 @@ public class MenuShopTests
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == scene && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
 	}
 
-	private static T Field<T>(object owner, string name)
-	{
-		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-	}
-
 	[Fact]
 	public void MenuOpensWithItsHintMarksAndGoesToMissions()
 	{
@@ -49,7 +44,7 @@ public class MenuShopTests
 		Assert.True(EngineHost.RunUntil(() => menu.IsShowing, Program.SettleFrames));
 
 		// the new player's youkai are new and some missions are finished already
-		GameObject[] marks = Field<GameObject[]>(Object.FindObjectOfType<MenuPadListController>(), "HintMarks");
+		GameObject[] marks = TestGame.Field<GameObject[]>(Object.FindObjectOfType<MenuPadListController>(), "HintMarks");
 		Assert.True(marks[0].activeSelf);
 		Assert.True(marks[1].activeSelf);
 		Assert.True(UserSaveData.GetUserYoukaiList(UserSaveData.SaveNumber.UserYoukaiList).Exists(youkai => youkai.possession_state == (int)PossessionState.New));
@@ -122,7 +117,7 @@ public class MenuShopTests
 		ReachScene(GameSceneName.Shop);
 
 		// the songs, the song pack and the character of real_money_shops, at the master price the store stand-in leaves
-		List<ShopListData> listed = Field<List<ShopListData>>(Object.FindObjectOfType<ShopController>(), "PackageDataList");
+		List<ShopListData> listed = TestGame.Field<List<ShopListData>>(Object.FindObjectOfType<ShopController>(), "PackageDataList");
 		Assert.Equal(new[] { 2, 3, 4 }, listed.ConvertAll(data => data.ID).FindAll(id => id > 1).OrderBy(id => id));
 		Assert.Equal(480, listed.Find(data => data.ID == 4).Price);
 		// the restore at the shop's start found nothing

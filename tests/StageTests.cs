@@ -88,20 +88,15 @@ public class StageTests
 		return dialog;
 	}
 
-	private static object Member(StageSelectDialogController dialog, string name)
-	{
-		return typeof(StageSelectDialogController).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-	}
-
 	private static bool Shown(StageSelectDialogController dialog, string name)
 	{
-		object shown = Member(dialog, name);
+		object shown = TestGame.Field<object>(dialog, name);
 		return (shown as GameObject ?? ((Component)shown).gameObject).activeInHierarchy;
 	}
 
 	private static string[] Texts(StageSelectDialogController dialog, params string[] names)
 	{
-		return names.SelectMany(name => Member(dialog, name) as List<UnityEngine.UI.Text> ?? new List<UnityEngine.UI.Text> { (UnityEngine.UI.Text)Member(dialog, name) }).Select(text => text.text).ToArray();
+		return names.SelectMany(name => TestGame.Field<object>(dialog, name) as List<UnityEngine.UI.Text> ?? new List<UnityEngine.UI.Text> { (UnityEngine.UI.Text)TestGame.Field<object>(dialog, name) }).Select(text => text.text).ToArray();
 	}
 
 	[Fact]
@@ -117,7 +112,7 @@ public class StageTests
 		StageSelectDialogController dialog = Dialog("SecretUnlockDialog");
 		Assert.Equal(new[] { "「はじまりの森 ひみつ」は\n以下の条件をすべてクリアすると解放されます。", "楽曲「よるのパレード」を解放する", "はじまりの森 3をクリアする", "オオナマズメダルを手に入れる" },
 			Texts(dialog, "SecretStageText", "UnlockConditionTextList"));
-		Assert.Equal(new[] { true, true, false }, ((List<GameObject>)Member(dialog, "ClearStampList")).Select(stamp => stamp.activeSelf));
+		Assert.Equal(new[] { true, true, false }, ((List<GameObject>)TestGame.Field<object>(dialog, "ClearStampList")).Select(stamp => stamp.activeSelf));
 		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
 		Assert.True(EngineHost.RunUntil(() => dialog == null, Program.TapIntervalFrames));
 

@@ -209,6 +209,12 @@ public static class TestGame
 		}
 	}
 
+	/// <summary>A field of an object, public or not, as a scene or a prefab would have set it.</summary>
+	public static T Field<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+	}
+
 	/// <summary>Runs a battle to its result, telling whether the alert area showed a red panel on the way (a boss's warning
 	/// phase) and whether an object of the given class was on the stage.</summary>
 	public static (bool warned, bool made) BattleToResult(Type laid = null)
