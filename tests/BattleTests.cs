@@ -1,7 +1,7 @@
 // The live battle run from a stage as a player runs it: begun from stage, music and unit select, won by Home's
 // auto-perfect switch (the stage cleared, the next one opened) or lost with no input; an area's boss stage won past its
-// warning phase; the battle tutorial read to its end; the last boss from its stage through the LastBoss scene to game
-// clear and its dialog.
+// warning phase; the battle tutorial read to its end; the last boss from its stage, each of its two battles won after its
+// warning phase, through the LastBoss scene to game clear and its dialog.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -131,9 +131,12 @@ public class BattleTests
 		}
 		TestGame.Taps(TestGame.AtPlayersPace(taps.ToArray()));
 
-		// stage 813 against its boss (its explanation declined), won: LiveResult leads to the LastBoss scene
-		Battle(TestGame.AtPlayersPace("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
+		// stage 813 against its boss (its explanation declined), won after its warning phase (red panels, the pyramids of its
+		// BigBang window): LiveResult leads to the LastBoss scene
+		TestGame.Taps(TestGame.AtPlayersPace("StageIcons1/StageSelectIconController.OnClick", "StageSelectDetailController.OnDecision", "MusicSelectController.OnUnitSelect",
 			"UnitSelectControllerNew.OnPlay", "YesNoDialog.OnTapDownNo 0", "YesNoDialog.OnTapDownYes 0"));
+		Assert.Equal((true, true), TestGame.BattleToResult(typeof(WallObjectController)));
+		Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
 		TestGame.Taps(TestGame.AtPlayersPace("LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton"));
 		RunUntilScene(GameSceneName.LastBoss, Program.SettleFrames);
 		Assert.Equal(1, UserDataManager.Instance.GetCurrentLastBossState());
@@ -147,8 +150,9 @@ public class BattleTests
 		RunUntilScene(GameSceneName.LiveBattle, Program.SettleFrames);
 		Assert.Equal(LastBossDefine.LastBossYoukaiId, ((LiveDelivery)GameSceneManager.Instance.DeliveryData).AudienceYoukaiIds[0]);
 
-		// won, its result (the five performers' new instruments shown) saves game clear
-		RunUntilScene(GameSceneName.LiveResult, Program.TapIntervalFrames * 3);
+		// won after its warning phase, its result (the five performers' new instruments shown) saves game clear
+		Assert.Equal((true, true), TestGame.BattleToResult(typeof(WallObjectController)));
+		Assert.True(((LiveResultDelivery)GameSceneManager.Instance.DeliveryData).isClear);
 		TestGame.Taps(TestGame.AtPlayersPace(new[] { "LiveResultController.OnSkipCountUp", "LiveResultController.OnNextButton", "LiveResultController.OnNextButton" }
 			.Concat(Enumerable.Repeat("DialogController.GetNewInstrumentView.OnPushYesButton", 5)).Concat(new[] { "LiveResultController.OnNextButton" }).ToArray()));
 		RunUntilScene(GameSceneName.StageSelect, Program.SettleFrames);
