@@ -107,10 +107,10 @@ public class StageTests
 		{
 			TestGame.Taps("120 " + icon + "/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
 		}
-		// hidden stage 104: its song owned and the area's boss cleared are stamped, the boss's medal not yet
+		// hidden stage 104: its song owned and the area's boss cleared are stamped, カラクリ大将's medal (which no stage drops) not yet
 		TestGame.Taps("120 StageIcons3/StageSelectIconController.OnClick");
 		StageSelectDialogController dialog = Dialog("SecretUnlockDialog");
-		Assert.Equal(new[] { "「はじまりの森 ひみつ」は\n以下の条件をすべてクリアすると解放されます。", "楽曲「よるのパレード」を解放する", "はじまりの森 3をクリアする", "オオナマズメダルを手に入れる" },
+		Assert.Equal(new[] { "「はじまりの森 ひみつ」は\n以下の条件をすべてクリアすると解放されます。", "楽曲「よるのパレード」を解放する", "はじまりの森 3をクリアする", "カラクリ大将メダルを手に入れる" },
 			Texts(dialog, "SecretStageText", "UnlockConditionTextList"));
 		Assert.Equal(new[] { true, true, false }, ((List<GameObject>)TestGame.Field<object>(dialog, "ClearStampList")).Select(stamp => stamp.activeSelf));
 		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
@@ -118,11 +118,11 @@ public class StageTests
 
 		// with the medal, the next stage's save opens it: the map reveals it with its conditions and the stamp
 		TestGame.Taps("StageSelectPrefabBase.OnBackScene", "HomeController.OnClickDebugGetYokaiMedal", "HomeController.OnClickSelectYokaiMedal 6",
-			"HomeController.OnClickDebugGetYokaiMedalEnter", "HomeController.OnClickStageSelect", "120 StageIcons2/StageSelectIconController.OnClick",
-			"StageSelectDetailController.OnSkipStage");
+			"HomeController.OnClickSelectYokaiMedal 1", "HomeController.OnClickDebugGetYokaiMedalEnter", "HomeController.OnClickStageSelect",
+			"120 StageIcons2/StageSelectIconController.OnClick", "StageSelectDetailController.OnSkipStage");
 		dialog = Dialog("OpenScecretDialog");
 		Assert.True(EngineHost.RunUntil(() => Shown(dialog, "OmigotoStamp") && dialog.OmigotoStamp.GetComponent<UnityEngine.UI.Image>().color.a >= 1, Program.TapIntervalFrames));
-		Assert.Equal("オオナマズメダルを手に入れる", Texts(dialog, "OpenConditionTextList")[2]);
+		Assert.Equal("カラクリ大将メダルを手に入れる", Texts(dialog, "OpenConditionTextList")[2]);
 		TestGame.Taps("StageSelectDialogController.OnCloseDialog");
 		Assert.True(EngineHost.RunUntil(() => dialog == null && UserDataManager.Instance.GetUserStageData(104).state == 0, Program.TapIntervalFrames));
 
