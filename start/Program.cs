@@ -467,7 +467,7 @@ public static class Program
 		{ "MusicGameBase.SpriteFlickOns", "2" },
 		{ "MusicGameBase.SpriteFlickOffs", "2" },
 		{ "MusicGameBase.SpriteScores", "4" },
-		{ "MusicGameBase.SpriteMedalRanks", "5" },
+		{ "MusicGameBase.SpriteMedalRanks", "6" },
 		{ "MusicGameBase.SkillInfoController", "5" },
 		{ "MusicGameBase.CharaAttributeSprites", "6" },
 		{ "MusicGameBase.CharaAttributeWakuSprites", "6" },
