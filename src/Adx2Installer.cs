@@ -51,7 +51,7 @@ public class Adx2Installer : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (Adx2InstallerInstance != null)
+		if (Adx2InstallerInstance == this)
 		{
 			if (m_CriFsWebInstaller != null)
 			{
@@ -224,6 +224,7 @@ public class Adx2Installer : MonoBehaviour
 					int curProgress = Mathf.FloorToInt(progress * 100000);
 					if (curProgress - prevProgress > 0)
 					{
+						startTime = Time.realtimeSinceStartup;
 						prevProgress = curProgress;
 					}
 
@@ -265,6 +266,11 @@ public class Adx2Installer : MonoBehaviour
 			if (Time.realtimeSinceStartup - startTime >= TimeOutSeconds)
 			{
 				break;
+			}
+
+			if (!installSuccess)
+			{
+				yield return null;
 			}
 		}
 
