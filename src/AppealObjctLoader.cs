@@ -129,6 +129,8 @@ class AppealObjctLoader : MonoBehaviour
             }
             else
             {
+                if (i < Max && TextLines[i] == ',')
+                    Element++;
                 Str = null;
                 i++;
             }
@@ -259,6 +261,8 @@ class AppealObjctLoader : MonoBehaviour
             }
             else
             {
+                if (i < Max && TextLines[i] == ',')
+                    Element++;
                 Str = null;
                 i++;
             }
