@@ -210,6 +210,7 @@ public class AppealWazaController : MonoBehaviour
         AppealWazaDataList[number].AppealBgNumber = masterDataAppeal.IsDisableAppealBg() - 1;
         if (masterDataAppeal.IsDisableAppealBg() == -1)
         {
+            AppealWazaDataList[number].AppealBgNumber = -1;
             AppealWazaDataList[number].IsDisableAppealBg = true;
         }
         else
@@ -296,6 +297,10 @@ public class AppealWazaController : MonoBehaviour
                 {
                     AppealWazaDataList[number].Appeal3DDataList = AppealObjDataLoader.ReadAppeal3D(AppealWazaDataList[number].Appeal3DCsv, targetPosY);
                     StartCoroutine(CoCreateAppeal3D(number));
+                }
+                else
+                {
+                    IsCreateAppealEffects[number] = true;
                 }
                 if (AppealWazaDataList[number].AppealCameraCsv != null)
                 {
@@ -502,7 +507,10 @@ public class AppealWazaController : MonoBehaviour
             if (!IsInitAppealChara)
             {
                 SetAppealCharaAnim(number);
-                SetAppealCameraAnim(number);
+                if (IsCameraAnimation)
+                {
+                    SetAppealCameraAnim(number);
+                }
                 IsInitAppealChara = true;
             }
             UpdateAppealWazaCamera(number);
@@ -589,7 +597,7 @@ public class AppealWazaController : MonoBehaviour
         else if (CurrentCameraNumber != -1)
         {
             // アピール開始
-            if (CurrentCameraNumber == 0 && CurrentAppealTime == 0)
+            if (CurrentCameraNumber == 0 && CurrentCameraTime == 0)
             {
                 // Camera初期化
                 AppealCamera.fieldOfView = AppealWazaDataList[number].AppealCameraDataList[CurrentCameraNumber].view;
