@@ -149,6 +149,16 @@ public class ArtistYoukaiCardController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (ArtistYoukaiRenderTexture != null)
+        {
+            ArtistYoukaiRenderTexture.Release();
+            Destroy(ArtistYoukaiRenderTexture);
+            ArtistYoukaiRenderTexture = null;
+        }
+    }
+
     /// <summary>
     /// アーティスト妖怪カードを起動に必要のデータを渡します。初期化時も使います。
     /// </summary>
@@ -614,7 +624,7 @@ public class ArtistYoukaiCardController : MonoBehaviour
         MasterData.Youkai YoukaiData = Database<MasterData.Youkai>.Get(youkaiID);
         int instrumentID = YoukaiDatabase.GetInstrumentModelIDFromYoukaiIDAndInstrument(youkaiID, instrumentIndex);
 
-        // IsModelCreated stays true from the request until the callback places the model, and
+        // IsModelCreated stays true from the request until the callback has run, and
         // IsModelLoading reads the same flag, so callers can wait on it.
         IsModelCreated = true;
         CharacterCreateController.SetReq(
@@ -689,6 +699,7 @@ public class ArtistYoukaiCardController : MonoBehaviour
                         instrument = null;
                     }
                     instAnimator = null;
+                    IsModelCreated = false;
                 }
             },
             true,

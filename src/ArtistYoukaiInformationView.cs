@@ -416,7 +416,7 @@ public class ArtistYoukaiInformationView : MonoBehaviour
 				(model, instrument, instAnimator) =>
 				{
 					// With isFirst set, the created objects are destroyed straight away and
-					// nothing is shown. IsModelCreated is also not cleared in that branch.
+					// nothing is shown.
 					if(!isFirst)
 					{
 						int youkaiModelID = YoukaiDatabase.GetYoukaiModelIDFromYoukaiID(youkaiID);
@@ -496,6 +496,7 @@ public class ArtistYoukaiInformationView : MonoBehaviour
 						}
 						
 						instAnimator = null;
+						IsModelCreated = false;
 					}
 				} , true, false, false, instrumentID, false);
 	}
