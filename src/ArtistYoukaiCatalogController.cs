@@ -666,12 +666,13 @@ public class ArtistYoukaiCatalogController : UseSceneBase
             FilterController.SetFilter();
         }
         YoukaiIdTable.Clear();
+        YoukaiIdTable.Add(new List<int>());
         int index = 0;
-        // Starts at -1 so the first card opens page 0.
-        int cardPageNum = -1;
-        foreach (var userYoukai in userYoukaiSortList)
+        // Starts at page 0, which exists even when no card is shown.
+        int cardPageNum = 0;
+        foreach (var userYoukai in SortAndFilterList)
         {
-            if (index == 0 || index >= BaseItemListMax)
+            if (index >= BaseItemListMax)
             {
                 index = 0;
                 cardPageNum++;

@@ -90,6 +90,36 @@ public class CatalogTests
 	}
 
 	[Fact]
+	public void SortingWithEveryCardFilteredOutLogsNoErrorWhenThePageSettles()
+	{
+		NewPlayerAtHome();
+		Open(GameSceneName.ArtistYoukaiCatalog, MenuCategory.ArtistYoukaiCatalog);
+		List<string> errors = new List<string>();
+		System.Action<string, string, LogType> record = (text, stack, type) =>
+		{
+			if (type == LogType.Error || type == LogType.Exception)
+			{
+				errors.Add(text);
+			}
+		};
+		EngineHost.LogReceived += record;
+		try
+		{
+			// a second card picked, then every attribute filtered out, then a sort of the empty list
+			TestGame.Taps("ArtistYoukaiCardTapEvent[1].OnTapYoukaiCard", "ArtistYoukaiCatalogController.OnFilter", "ArtistYoukaiFilterController.SetAttribute 0",
+				"ArtistYoukaiFilterController.SetAttribute 1", "ArtistYoukaiFilterController.SetAttribute 2", "ArtistYoukaiFilterController.SetFilter",
+				"ArtistYoukaiCatalogController.OnSort", "ArtistYoukaiSortController.OnSetSort");
+			EngineHost.RunFrames(Program.SettleFrames);
+		}
+		finally
+		{
+			EngineHost.LogReceived -= record;
+		}
+		Assert.Empty(CardsShown());
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void ExpItemsRaiseTheYoukaiAndTheSaveKeepsItAfterASecondStart()
 	{
 		string save = NewPlayerAtHome();
