@@ -101,6 +101,10 @@ public class ArtistYoukaiFilterController : MonoBehaviour
         {
             this.FilterData = Singleton<UserDataManager>.Instance.GetFilterData();
         }
+        else
+        {
+            this.FilterData = new FilterData();
+        }
     }
 
     public void OnCloseDialog()
@@ -134,7 +138,7 @@ public class ArtistYoukaiFilterController : MonoBehaviour
         {
             // Reloaded only when sort data exists; FilterDataPre is a deep copy, so later toggles
             // on FilterData leave it unchanged.
-            this.FilterData = Singleton<UserDataManager>.Instance.GetFilterData();
+            this.FilterData = Singleton<UserDataManager>.Instance.GetFilterData() ?? this.FilterData;
 
             // フィルターデータのディープコピーをPreデータに保持しておく
             FilterDataPre = new FilterData(FilterData);
@@ -331,8 +335,11 @@ public class ArtistYoukaiFilterController : MonoBehaviour
         }
 
         bool[] isActiveList;
-        // Uses the static ItemList from the last Init, which may point at objects from an earlier
-        // screen.
+        // Uses the static ItemList from the last Init only while it still matches the given list.
+        if (null != ItemList && (ItemList.Count != userYoukaiList.Count || ItemList.Exists(item => item == null)))
+        {
+            ItemList = null;
+        }
         if (null != ItemList)
         {
             isActiveList = new bool[ItemList.Count];
