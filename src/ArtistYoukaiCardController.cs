@@ -637,9 +637,7 @@ public class ArtistYoukaiCardController : MonoBehaviour
                     //x y z すべて同じスケールを使うため一つ変数に設定
                     int YoukaiModelID = YoukaiDatabase.GetYoukaiModelIDFromYoukaiID(youkaiID);
                     MasterData.YoukaiModel YoukaiModelData = Database<MasterData.YoukaiModel>.Get(YoukaiModelID);
-                    // The instrument category passed to the touch controller always comes from the
-                    // first instrument slot, not from instrumentIndex.
-                    MasterData.InstrumentModel InstrumentData = Database<MasterData.InstrumentModel>.Get(YoukaiData.InstrumentModelId());
+                    MasterData.InstrumentModel InstrumentData = Database<MasterData.InstrumentModel>.Get(instrumentID);
                     Vector3 s = new Vector3(YoukaiModelData.FixScale(), YoukaiModelData.FixScale(), YoukaiModelData.FixScale());
                     
                     YoukaiObj = model;

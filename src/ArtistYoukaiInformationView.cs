@@ -260,6 +260,7 @@ public class ArtistYoukaiInformationView : MonoBehaviour
 		}
 		
 		InstrumentSelectButtonControllers[0].SetActive(isChangeInstrumentReq);
+		InstrumentSelectButtonControllers[1].SetActive(isChangeInstrumentReq);
 		InstrumentChangeMsg.SetActive(isChangeInstrumentReq);
 
 
@@ -268,7 +269,6 @@ public class ArtistYoukaiInformationView : MonoBehaviour
 			isChangeInstrumentReq = false;
 		}
 				
-		InstrumentSelectButtonControllers[1].SetActive(isChangeInstrumentReq);
 		InstrumentSelectButtonControllers[2].SetActive(isChangeInstrumentReq);
 
 
@@ -423,7 +423,7 @@ public class ArtistYoukaiInformationView : MonoBehaviour
 						
 						YoukaiModel youkaiModelData = Database<YoukaiModel>.Get(youkaiModelID);
 						
-						InstrumentModel instrumentModelData = Database<InstrumentModel>.Get(youkaiData.InstrumentModelId());
+						InstrumentModel instrumentModelData = Database<InstrumentModel>.Get(instrumentID);
 						
 						Vector3 scale = new Vector3(youkaiModelData.FixScale(), youkaiModelData.FixScale(), youkaiModelData.FixScale());
 
