@@ -262,6 +262,7 @@ public class ArtistYoukaiSelectController : UseSceneBase
 				nextYoukaiID == ReplaceUserYoukaiID)
 			{
 				// 同じ妖怪を選択した場合
+				IsOnButton = false;
 				return;
 			}
 
