@@ -293,6 +293,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
         this.InnerCreateResidentCacheCount = this.ResidentCacheAssetBundleNameList.Count;
 
         this.InitErrorProcess(); // エラー状態を初期化
+        this.InnerProcessIsNeedDownload = false;
         this.InnerStartDownloadAssetBundleFlowDone  = false;
         this.InnerProcessIsDone = false;
         this.InnerProcessIsSuccess = false;
@@ -623,7 +624,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
         while (this.IsLoadAssetMainProccessingNow) {
             yield return null;
         }
-        yield return StartCoroutine(LoadAssetMain<T>(assetBundleNameToLower, assetPath, callbackOnFinished, null, true));
+        yield return StartCoroutine(LoadAssetMain<T>(assetBundleNameToLower, assetPath, callbackOnFinished, null, registerCache));
         IsReady = true;
 
         yield return null;
