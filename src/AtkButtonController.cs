@@ -99,9 +99,10 @@ public class AtkButtonController : MonoBehaviour
 
 	internal void SetActiveMarks(bool[] isActives, bool[] isAffinities, bool isWazaFireable)
 	{
-		// Slot 1's affinity is shown as the ring, not a mark. The caller's array is changed, so
-		// IsAffinities[1] also becomes false.
+		// Slot 1's affinity is shown as the ring, not a mark. Only a copy is changed, so the
+		// caller's array and IsAffinities[1] keep their value.
 		this.AffinityRing.SetActive(isAffinities[1]);
+		isAffinities = (bool[])isAffinities.Clone();
 		isAffinities[1] = false;
 		this.SetActiveGos(this.Marks, isActives);
 		this.SetActiveGos(this.AffinityMarks, isAffinities);
