@@ -127,7 +127,7 @@ public class AudienceGaugeOneController : ControllerBase
 		}
 		
 		//回復時にアニメーション
-		if(point > 0.001f){
+		if(point > 0.001f && point > this.CurrentPoint){
 			CharaFaceAnim.SetTrigger(this.GaugeUpAnimName);
 		}
 		
