@@ -43,6 +43,7 @@ public class AudienceYoukaiMessageController : ControllerBase {
 				updateMessage[i] = UpperSpace;
 			}
 		}
+		TextMessage.text = new string(updateMessage);
 
 		for(int i = 0; i < TextMessageBase.Length; ++i){
 			int code = TextMessageBase[i];
