@@ -376,11 +376,14 @@ public class AudienceYoukaiOne : AudienceYoukaiBase
         {
             scaleDownTime = ScaleDownTime;
             // This branch runs on every frame after the shrink ends, so smoke activation and the
-            // sound repeat until the down time is reached.
-            DownSmoke.SetActive(true);
+            // sound happen only on the first of those frames.
+            if(!DownSmoke.activeSelf)
+            {
+                DownSmoke.SetActive(true);
 
-            SoundManager sound = Singleton<SoundManager>.Instance;
-            sound.PlaySe(SoundDefine.SeNumber.NewStageSmoke);
+                SoundManager sound = Singleton<SoundManager>.Instance;
+                sound.PlaySe(SoundDefine.SeNumber.NewStageSmoke);
+            }
         }
 
         // Shrinks linearly to 1 - 1/2.5 = 60% of the starting scale over 0.2 s.
