@@ -902,9 +902,9 @@ public abstract class BaseScriptController : MonoBehaviour
 	/// <param name="action">Run action.ScriptCommandAction型の情報</param>
 	private ScriptCommandAction RunAction(ScriptCommandAction action)
 	{
-        // A control command that returns a label start clears all stored return points, so a JUMP
-        // or GOSUB discards pending returns. A null result falls through to the command's own
-        // NextAction.
+        // A control command that returns a label start clears all stored return points for a JUMP,
+        // while a GOSUB pushes its NextAction as a return point. A null result falls through to
+        // the command's own NextAction.
         if (action is ScriptCommandControlAction)
         {
             var ret = PlayControlAction((ScriptCommandControlAction)action);
@@ -912,7 +912,14 @@ public abstract class BaseScriptController : MonoBehaviour
             // ラベル指定のコマンドを実行した場合は先に進める
             if (ret != null)
             {
-                WaitActions.Clear();
+                if (((ScriptCommandControlAction)action).Type == ScriptCommandConst.ControllType.GOSUB)
+                {
+                    WaitActions.Add(action.NextAction);
+                }
+                else
+                {
+                    WaitActions.Clear();
+                }
                 return ret;
             }
         }
