@@ -119,7 +119,7 @@ public class BillboardObj : MonoBehaviour
 				targetToFace = AppealTargetToFace;
 			}
 
-			if (MainCamera != null && MainCamera.enabled && MainCamera.gameObject.activeSelf && targetToFace == null)
+			if ((MainCamera == null || (MainCamera.enabled && MainCamera.gameObject.activeSelf)) && targetToFace == null)
 			{
 				targetToFace = TargetToFace;
 			}
