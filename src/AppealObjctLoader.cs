@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 必殺技制作アセットのUI、エフェクトデータCSV格納コードを供養
@@ -84,39 +85,38 @@ class AppealObjctLoader : MonoBehaviour
                         CanvasName = Str;
                         break;
                     case 3:
-                        // float.Parse uses the current culture and throws on an empty or malformed
-                        // cell.
-                        Pos.x = float.Parse(Str);
+                        // float.Parse throws on an empty or malformed cell.
+                        Pos.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 4:
-                        Pos.y = float.Parse(Str);
+                        Pos.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 5:
-                        Pos.z = float.Parse(Str);
+                        Pos.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 6:
-                        Angle.x = float.Parse(Str);
+                        Angle.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 7:
-                        Angle.y = float.Parse(Str);
+                        Angle.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 8:
-                        Angle.z = float.Parse(Str);
+                        Angle.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 9:
-                        Scale.x = float.Parse(Str);
+                        Scale.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 10:
-                        Scale.y = float.Parse(Str);
+                        Scale.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 11:
-                        Scale.z = float.Parse(Str);
+                        Scale.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 12:
-                        CreateTime = float.Parse(Str);
+                        CreateTime = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 13:
-                        DeleteTime = float.Parse(Str);
+                        DeleteTime = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     default:
                         break;
@@ -215,42 +215,42 @@ class AppealObjctLoader : MonoBehaviour
                         BoneName = Str;
                         break;
                     case 4:
-                        Pos.x = float.Parse(Str);
+                        Pos.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 5:
                         // addPosY is applied only to Field-parented objects; for example, 1.5 with
                         // offset 0.2 becomes 1.7.
                         if (Parent == MusicGameDefine.ParentObjct.Field)
-                            Pos.y = float.Parse(Str) + addPosY;
+                            Pos.y = float.Parse(Str, CultureInfo.InvariantCulture) + addPosY;
                         else
-                            Pos.y = float.Parse(Str);
+                            Pos.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 6:
-                        Pos.z = float.Parse(Str);
+                        Pos.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 7:
-                        Angle.x = float.Parse(Str);
+                        Angle.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 8:
-                        Angle.y = float.Parse(Str);
+                        Angle.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 9:
-                        Angle.z = float.Parse(Str);
+                        Angle.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 10:
-                        Scale.x = float.Parse(Str);
+                        Scale.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 11:
-                        Scale.y = float.Parse(Str);
+                        Scale.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 12:
-                        Scale.z = float.Parse(Str);
+                        Scale.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 13:
-                        CreateTime = float.Parse(Str);
+                        CreateTime = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 14:
-                        DeleteTime = float.Parse(Str);
+                        DeleteTime = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     default:
                         break;

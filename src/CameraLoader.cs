@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 必殺技制作アセットのカメラ格納コードを供養
@@ -135,29 +136,29 @@ class CameraLoader : MonoBehaviour
                         AnimNum = int.Parse(Str);
                         break;
                     case 3:
-                        Pos.x = float.Parse(Str);
+                        Pos.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 4:
                         // Unlike the 3D loader, the camera Y offset is always applied.
-                        Pos.y = float.Parse(Str) + addPosY;
+                        Pos.y = float.Parse(Str, CultureInfo.InvariantCulture) + addPosY;
                         break;
                     case 5:
-                        Pos.z = float.Parse(Str);
+                        Pos.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 6:
-                        Angle.x = float.Parse(Str);
+                        Angle.x = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 7:
-                        Angle.y = float.Parse(Str);
+                        Angle.y = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 8:
-                        Angle.z = float.Parse(Str);
+                        Angle.z = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 9:
-                        View = float.Parse(Str);
+                        View = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 10:
-                        Speed = float.Parse(Str);
+                        Speed = float.Parse(Str, CultureInfo.InvariantCulture);
                         break;
                     case 11:
                         Target = int.Parse(Str);
@@ -185,7 +186,7 @@ class CameraLoader : MonoBehaviour
 
                         if (AnimKeyNum % 3 == 2)
                         {
-                            tempCamAnimBornTime[AnimKeyNum / 3] = float.Parse(Str);
+                            tempCamAnimBornTime[AnimKeyNum / 3] = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -201,47 +202,47 @@ class CameraLoader : MonoBehaviour
 
                         if (EffectNum % 14 == 1)
                         {
-                            tempEffectPos[EffectNum / 14].x = float.Parse(Str);
+                            tempEffectPos[EffectNum / 14].x = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 2)
                         {
-                            tempEffectPos[EffectNum / 14].y = float.Parse(Str);
+                            tempEffectPos[EffectNum / 14].y = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 3)
                         {
-                            tempEffectPos[EffectNum / 14].z = float.Parse(Str);
+                            tempEffectPos[EffectNum / 14].z = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 4)
                         {
-                            tempEffectAngle[EffectNum / 14].x = float.Parse(Str);
+                            tempEffectAngle[EffectNum / 14].x = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 5)
                         {
-                            tempEffectAngle[EffectNum / 14].y = float.Parse(Str);
+                            tempEffectAngle[EffectNum / 14].y = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 6)
                         {
-                            tempEffectAngle[EffectNum / 14].z = float.Parse(Str);
+                            tempEffectAngle[EffectNum / 14].z = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 7)
                         {
-                            tempEffectScale[EffectNum / 14].x = float.Parse(Str);
+                            tempEffectScale[EffectNum / 14].x = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 8)
                         {
-                            tempEffectScale[EffectNum / 14].y = float.Parse(Str);
+                            tempEffectScale[EffectNum / 14].y = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 9)
                         {
-                            tempEffectScale[EffectNum / 14].z = float.Parse(Str);
+                            tempEffectScale[EffectNum / 14].z = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 10)
@@ -256,12 +257,12 @@ class CameraLoader : MonoBehaviour
 
                         if (EffectNum % 14 == 12)
                         {
-                            tempEffectBornTime[EffectNum / 14] = float.Parse(Str);
+                            tempEffectBornTime[EffectNum / 14] = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         if (EffectNum % 14 == 13)
                         {
-                            tempEfectLifeTime[EffectNum / 14] = float.Parse(Str);
+                            tempEfectLifeTime[EffectNum / 14] = float.Parse(Str, CultureInfo.InvariantCulture);
                         }
 
                         EffectNum++;

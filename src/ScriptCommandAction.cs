@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ParsedScript
@@ -235,7 +236,7 @@ public class ScriptCommandImageAction : ScriptCommandAction
 			{
 				ShowName = dictionary.TryGetValue( "text", out var t ) ? t : string.Empty;
 				// Reads the same "time" key as ShakeTime, but here it is parsed as a float.
-				HoldTime = dictionary.TryGetValue( "time", out var hold ) ? float.Parse( hold ) : 0;
+				HoldTime = dictionary.TryGetValue( "time", out var hold ) ? float.Parse( hold, CultureInfo.InvariantCulture ) : 0;
 				break;
 			}
 			default:
@@ -256,11 +257,11 @@ public class ScriptCommandImageAction : ScriptCommandAction
 					dictionary.TryGetValue( "y", out var py ) )
 				{
 					SetPoint = new Vector2(
-						float.Parse( px ),
-						float.Parse( py )
+						float.Parse( px, CultureInfo.InvariantCulture ),
+						float.Parse( py, CultureInfo.InvariantCulture )
 					);
 				}
-				Scale = dictionary.TryGetValue( "scale", out var s ) ? float.Parse( s ) : 1.0f;
+				Scale = dictionary.TryGetValue( "scale", out var s ) ? float.Parse( s, CultureInfo.InvariantCulture ) : 1.0f;
 				// For event images, keyname overrides any bg value read above.
 				BackGround = dictionary.TryGetValue( "keyname", out var bg ) ? bg : null;
 			}
@@ -348,7 +349,7 @@ public class ScriptCommandControlAction : ScriptCommandAction
 		// Uppercased, like LIPS select labels, so that jump targets match regardless of case.
 		Label = dictionary.TryGetValue( "label", out var  l ) ? l.ToUpper() : null;
 		// Script times are in milliseconds and are stored here in seconds, so "1500" becomes 1.5.
-		Time = dictionary.TryGetValue( "time", out var t ) ? float.Parse( t ) / 1000f : 0;
+		Time = dictionary.TryGetValue( "time", out var t ) ? float.Parse( t, CultureInfo.InvariantCulture ) / 1000f : 0;
 	}
 
 	public ScriptCommandConst.ControllType Type { get ; private set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -232,7 +233,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -259,7 +260,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -276,7 +277,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -360,7 +361,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 					if (dictionary.TryGetValue("fadetime", out fadetime))
 					{
 
-						this.FadeTime = float.Parse(fadetime);
+						this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 					}
 
@@ -382,7 +383,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -439,7 +440,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -465,7 +466,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -482,7 +483,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -499,7 +500,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("fadetime", out fadetime))
 				{
 
-					this.FadeTime = float.Parse(fadetime);
+					this.FadeTime = float.Parse(fadetime, CultureInfo.InvariantCulture);
 
 				}
 
@@ -516,7 +517,7 @@ public class ScriptCommandScenarioAction : ScriptCommandAction
 				if (dictionary.TryGetValue("time", out time))
 				{
 
-					this.WaitTime = float.Parse(time);
+					this.WaitTime = float.Parse(time, CultureInfo.InvariantCulture);
 
 				}
 

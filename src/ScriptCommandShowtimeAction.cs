@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -164,7 +165,7 @@ public class ScriptCommandShowtimeAction : ScriptCommandAction
 			}
 			break;
 		case ScriptCommandConst.ShowtimeType.TH_WAIT:
-			this.WaitTime = float.Parse(dictionary["time"]);
+			this.WaitTime = float.Parse(dictionary["time"], CultureInfo.InvariantCulture);
 			break;
 		case ScriptCommandConst.ShowtimeType.TH_RAIN:
 			this.RainID = int.Parse(dictionary["rain"]);
@@ -188,7 +189,7 @@ public class ScriptCommandShowtimeAction : ScriptCommandAction
 				}
 				else FadeType = "OUT";
 			}
-			this.FadeOutTime = float.Parse(dictionary["time"]);
+			this.FadeOutTime = float.Parse(dictionary["time"], CultureInfo.InvariantCulture);
 			break;
 		case ScriptCommandConst.ShowtimeType.TH_GRAYOUT:
 			{
@@ -256,7 +257,7 @@ public class ScriptCommandShowtimeAction : ScriptCommandAction
 				string fadeOutTime;
 				if (dictionary.TryGetValue("fadeout", out fadeOutTime))
 				{
-					FadeOutTime = float.Parse(fadeOutTime);
+					FadeOutTime = float.Parse(fadeOutTime, CultureInfo.InvariantCulture);
 				}
 				else FadeOutTime = 0f;
 			}
@@ -277,7 +278,7 @@ public class ScriptCommandShowtimeAction : ScriptCommandAction
 				string fadeOutTime;
 				if (dictionary.TryGetValue("fadeout", out fadeOutTime))
 				{
-					FadeOutTime = float.Parse(fadeOutTime);
+					FadeOutTime = float.Parse(fadeOutTime, CultureInfo.InvariantCulture);
 				}
 				else FadeOutTime = 0f;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -337,7 +338,7 @@ public class ScriptCommandTutorialAction : ScriptCommandAction
 			{
 
 				// Script gives milliseconds; 1500 becomes 1.5 seconds.
-				WaitTime = float.Parse(waitTime) / 1000f;
+				WaitTime = float.Parse(waitTime, CultureInfo.InvariantCulture) / 1000f;
 
 			}
 
