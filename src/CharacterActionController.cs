@@ -72,6 +72,8 @@ public class CharacterActionController : MonoBehaviour {
 
 	//攻撃などの順番処理待ちリスト
 	private List<CharacterActionListData> WaitingProcessedDataList = new List<CharacterActionListData>();
+	//待ちリストと同じ順番の移動時間
+	private List<float> WaitingMoveTimeList = new List<float>();
 
 	//攻撃の対象リスト
 	private List<GameObject> WaitingTargetObjList = new List<GameObject>();
@@ -194,6 +196,7 @@ public class CharacterActionController : MonoBehaviour {
 					//移動
 					//攻撃
 					CurrentStatus = WaitingProcessedDataList[0].Processed;
+					PositionMoveTime = WaitingMoveTimeList[0];
 					//最初の処理を設定
 					if(CurrentStatus == Status.Move){
 						SetTargetPosition();
@@ -216,6 +219,7 @@ public class CharacterActionController : MonoBehaviour {
 		// finishes.
 		if(CurrentStatus == Status.End){
 			WaitingProcessedDataList.RemoveAt(0);
+			WaitingMoveTimeList.RemoveAt(0);
 			CurrentStatus = Status.None;
 		}
 
@@ -380,6 +384,7 @@ public class CharacterActionController : MonoBehaviour {
 	/// </summary>
 	internal void AddMoveStatus(Vector3 targetPos, bool isSwap, bool isAttack, bool isDamage, float panelPosYDistance){
 		CharacterActionListData data = new CharacterActionListData();
+		float moveTime;
 		if(!isSwap){
 			if(!isAttack){
 				//通常の移動
@@ -388,13 +393,13 @@ public class CharacterActionController : MonoBehaviour {
 				//危機状態の妖怪は移動時間速くする
 				//アニメーションも合わせたいぐらいあるためこれぐらいで。
 				if(isDamage){
-					PositionMoveTime = FastPositionMoveTime;
+					moveTime = FastPositionMoveTime;
 				}else{
-					PositionMoveTime = NormalPositionMoveTime;
+					moveTime = NormalPositionMoveTime;
 				}
 			}else{
 				//攻撃行動移動
-				PositionMoveTime = NormalPositionMoveTime;
+				moveTime = NormalPositionMoveTime;
 			}
 		}else{
 			if(isAttack){
@@ -408,10 +413,11 @@ public class CharacterActionController : MonoBehaviour {
 				data.Processed = Status.Move;
 				data.SwapDistance = Mathf.Abs(panelPosYDistance) * SwapZPosCorrectionValue;
 			}
-			PositionMoveTime = NormalPositionMoveTime;
+			moveTime = NormalPositionMoveTime;
 		}
 		data.MovePos = targetPos;
 		WaitingProcessedDataList.Add(data);
+		WaitingMoveTimeList.Add(moveTime);
 	}
 
 	/// <summary>
@@ -486,7 +492,11 @@ public class CharacterActionController : MonoBehaviour {
 		//　高評価から攻撃などで下がった際に回避が重なった場合同じキャラで回避し戻るor戻るの途中であったら
 		if(IsEscape || IsKnockBack){
 			Vector3 pos = Youkai.transform.localPosition;
-			pos.x -= PrevEscapeMoveValue;
+			if(!IsKnockBack){
+				pos.x -= PrevEscapeMoveValue;
+			}else{
+				pos.z -= PrevEscapeMoveValue;
+			}
 			Youkai.transform.localPosition = pos;
 
 			if(Instrument != null){
@@ -736,6 +746,7 @@ public class CharacterActionController : MonoBehaviour {
 		}
 		WaitingProcessedDataList.Clear();
 		WaitingTargetObjList.Clear();
+		WaitingMoveTimeList.Clear();
 	}//end ClearAllProcessed()
 
 	/// <summary>
