@@ -151,9 +151,9 @@ public class AudienceYoukaiBase : StageCollisionBase
         DamageScoreController damageScoreCopy = Instantiate(DamageScore);
         damageScoreCopy.SetDamageScore(damageScore, type, isAppealWaza, affinityLevel);
         damageScoreCopy.transform.SetParent(this.gameObject.transform);
-        // affinityLevel indexes a 4-entry table, so it must be 0 to 3. Levels 2 and 3 draw the
-        // number 0.4 and 0.7 lower.
-        float addPosY = DamageScoreAddPosY - AffinityPositionYOffsets[affinityLevel] + adjustPosY;
+        // affinityLevel is clamped to the 4-entry table, as SetDamageScore does. Levels 2 and 3
+        // draw the number 0.4 and 0.7 lower.
+        float addPosY = DamageScoreAddPosY - AffinityPositionYOffsets[Mathf.Clamp(affinityLevel, 0, AffinityPositionYOffsets.Length - 1)] + adjustPosY;
         if (WaistObj != null)
         {
             Vector3 waistPos = WaistObj.transform.localPosition;

@@ -23,8 +23,8 @@ public class DamageScoreController : MonoBehaviour
     /// スコアの表示
     /// </summary>
     internal void SetDamageScore (int damageScore, AttackModeDefine.DamageScoreType type, bool isAppealWaza, int affinityLevel = 0) {
-		// Clamped to 0..4, but AffinityScales has only 4 entries, so index 4 is out of range.
-		affinityLevel = Mathf.Clamp (affinityLevel, 0, AffinityLevelMax);
+		// Clamped to 0..AffinityLevelMax and to the last index of AffinityScales.
+		affinityLevel = Mathf.Clamp (affinityLevel, 0, Mathf.Min (AffinityLevelMax, AffinityScales.Length - 1));
 
         if (digitMeshs != null && digitMeshs.Length > 0) {
 			// Any affinity bonus forces the High number style.
