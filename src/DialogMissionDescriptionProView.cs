@@ -212,7 +212,11 @@ public class DialogMissionDescriptionProView : DialogViewBase
         int musicScoreID = 0;
         for (int i = 0; i < itemIdList.Count; ++i)
         {
-            MasterData.Item itemData = Database<MasterData.Item>.Get(itemIdList[i]);
+            MasterData.Item itemData = ItemDatabase.GetDataFromID(itemIdList[i]);
+            if (itemData == null)
+            {
+                continue;
+            }
             musicScoreID = itemData.MusicScoreId();
             musicScoreIDList.Add(musicScoreID);
         }

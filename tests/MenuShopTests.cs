@@ -86,6 +86,16 @@ public class MenuShopTests
 	}
 
 	[Fact]
+	public void TicketMissionsDescriptionOpens()
+	{
+		// mission 3 gives one music ticket and no second item
+		NewPlayerOnHome();
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson", "MissionController.OnClickLiveBattle", "MissionListController.OnClick 3");
+		DialogMissionDescriptionProView view = null;
+		Assert.True(EngineHost.RunUntil(() => (view = Object.FindObjectOfType<DialogMissionDescriptionProView>()) != null && !view.GetComponentInParent<DialogController>().GetComponentInChildren<DialogBase>().IsClosed, Program.SettleFrames));
+	}
+
+	[Fact]
 	public void GeraPointExchangeIsRefusedWithoutPointsAndGivesTheYoukaiWithThem()
 	{
 		string save = NewPlayerOnHome();
