@@ -67,6 +67,10 @@ public class EffectPlayTimeFix : MonoBehaviour
             // Elapsed time since creation divided by clip length, e.g. 1.5 s into a 3 s clip gives
             // 0.5.
             var normalizedTime = (appealTime - CreateTime) / EffectClipLengthList[i];
+            if (EffectStateHashList[i] == 0)
+            {
+                EffectStateHashList[i] = EffectAnimatorList[i].GetCurrentAnimatorStateInfo(0).fullPathHash;
+            }
             EffectAnimatorList[i].CrossFade(EffectStateHashList[i], 0, -1, normalizedTime);
         }
         for (int i = 0; i < EffectParticleList.Count; i++)
