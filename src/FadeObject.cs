@@ -56,7 +56,7 @@ public class FadeObject : MonoBehaviour
 		EndTime		= FadeInTime + FadeWaitTime + FadeOutTime + 4f;
 
 		// Falls back to this object's own Image when no images are assigned.
-		if( FadeImages == null )
+		if( FadeImages == null || FadeImages.Length == 0 )
 		{
 			FadeImages = new Image[1];
 			FadeImages[0] = GetComponent<Image>();
@@ -123,6 +123,10 @@ public class FadeObject : MonoBehaviour
 					{
 						CurrentStatus = Status.FadeOut;
 					}
+					else
+					{
+						CurrentStatus = Status.End;
+					}
 				}
 			}break;
 			case Status.Wait:
@@ -135,6 +139,10 @@ public class FadeObject : MonoBehaviour
 					if( FadeOutTime > 0 )
 					{
 						CurrentStatus = Status.FadeOut;
+					}
+					else
+					{
+						CurrentStatus = Status.End;
 					}
 				}
 			}break;
