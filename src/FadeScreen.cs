@@ -222,6 +222,7 @@ public class FadeScreen : MonoBehaviour
 		MaskObject.SetActive(false);
 
 		SetColor.a = 1f;
+		SetColorWhite.a = 1f;
 		ScreenPanel.color = SetColor;
 		CurrentScreenState = ScreenState.FADE_IN;
 		// Negative rate: alpha goes 1 to 0 over time seconds.
