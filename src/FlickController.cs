@@ -170,9 +170,9 @@ public class FlickController : ControllerBase
 
 
         SetAlphaFlickTimingRing(0.2f);
-        // The fade-in time uses JudgeInTime twice; for example, a JudgeInTime of 0.5 gives 0.25 ×
+        // The fade-in time scales with JudgeInTime; for example, a JudgeInTime of 0.5 gives 0.5 ×
         // AlphaInTimeAdjust.
-        iTween.ValueTo(gameObject, iTween.Hash("from", TapEffectController.AlphaInStartValue, "to", 1.0f, "time", JudgeInTime * TapEffectController.AlphaInTimeAdjust * JudgeInTime, "onUpdate", "SetAlphaFlickTimingRing"));
+        iTween.ValueTo(gameObject, iTween.Hash("from", TapEffectController.AlphaInStartValue, "to", 1.0f, "time", JudgeInTime * TapEffectController.AlphaInTimeAdjust, "onUpdate", "SetAlphaFlickTimingRing"));
         SetAlphaFlickTimingRingInside(0.2f);
         iTween.ValueTo(gameObject, iTween.Hash("from", 0.2f, "to", 1.0f, "time", ImageAlphaTime, "onUpdate", "SetAlphaFlickTimingRingInside"));
 
