@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -62,11 +63,11 @@ public class GameConstantDatabase : Database<MasterData.GameConstant>
     }
 
     /// <summary>
-    /// float.Parse uses the current culture, so the decimal separator depends on device locale.
+    /// Parsed with the invariant culture, so the decimal separator is a period regardless of device locale.
     /// </summary>
     public static float ToFloat(string key)
     {
-        return float.Parse(Get(key).Value());
+        return float.Parse(Get(key).Value(), CultureInfo.InvariantCulture);
     }
 
     public static string GetString(string key)

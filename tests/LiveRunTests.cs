@@ -54,6 +54,31 @@ public class LiveRunTests
 	}
 
 	[Fact]
+	public void AutoPerfectLiveDropsAlikeUnderACommaDecimalLocale()
+	{
+		int Play()
+		{
+			TestGame.BootToHome(TestGame.Fresh(), TestGame.NewPlayerTaps);
+			int gera = UserDataManager.Instance.GetGeraPoint();
+			TestGame.Taps("HomeController.OnClickAutoPerfect 0", "HomeController.OnClickRhythm", "MusicSelectController.OnUnitSelect", "UnitSelectControllerNew.OnPlay");
+			PlayToResult();
+			return UserDataManager.Instance.GetGeraPoint() - gera;
+		}
+		int dropped = Play();
+		// a device set to German, whose decimal separator is a comma; the master data's constants are written with a period
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(dropped, Play());
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void LiveWithNoInputMissesEveryNoteAndIsLost()
 	{
 		string save = TestGame.Fresh();
