@@ -21,6 +21,6 @@ public static class GameConstantExtension
     /// </summary>
     public static float ToFloat(this MasterData.GameConstant data)
     {
-        return float.Parse(data.Value());
+        return float.Parse(data.Value(), System.Globalization.CultureInfo.InvariantCulture);
     }
 }
