@@ -1303,6 +1303,7 @@ public class GameManager : Singleton<GameManager>
                 if (!msg.IsSuccess) {
                     // マスターデータのダウンロード失敗.
                     Debug.Log("Error!!");
+                    FatalError.ReportBreak(GameErrorCode.GetMasterDataFailed, "マスターデータ取得失敗");
                 }
 			}
             else
