@@ -64,6 +64,7 @@ public class HomeYoukaiController : MonoBehaviour
             UnityEngine.Object.Destroy(item);
         }
         CharaList.Clear();
+        YoukaiAnimController.Clear();
         CharaAnimatorList.Clear();
         InstrumentList.Clear();
         InstrumentAnimatorList.Clear();
@@ -76,6 +77,7 @@ public class HomeYoukaiController : MonoBehaviour
             CharaAnimatorList.Add(null);
             InstrumentList.Add(null);
             InstrumentAnimatorList.Add(null);
+            YoukaiAnimController.Add(null);
         }
         CharaSizeList = new int[(int)CharaNum.Max];
 
@@ -103,8 +105,8 @@ public class HomeYoukaiController : MonoBehaviour
 
         for (int i = 0; i < userYoukaiIds.Length; ++i)
         {
-            // Ids of 0 or below mark empty unit slots; those slots stay null, which keeps
-            // IsCreateCharaEnd false.
+            // Ids of 0 or below mark empty unit slots; those slots stay null and keep size 0, so
+            // the completion check skips them.
             if (userYoukaiIds[i] <= 0)
             {
                 Debug.Log(i + "番目の妖怪なし");
@@ -153,7 +155,7 @@ public class HomeYoukaiController : MonoBehaviour
 
         CharacterCreateController.SetReq(youkaiId, gameObject, (model, instrument, animator) => {
             HomeYoukaiAnimController homeYoukaiYoukaiAnimController = model.AddComponent<HomeYoukaiAnimController>();
-            YoukaiAnimController.Add(homeYoukaiYoukaiAnimController);
+            YoukaiAnimController[index] = homeYoukaiYoukaiAnimController;
 
             //作ったオブジェクトの位置を場所編成で設定
             model.transform.localPosition = YoukaiSmallSizeTransFormList[index].transform.localPosition;
@@ -186,12 +188,12 @@ public class HomeYoukaiController : MonoBehaviour
             InstrumentList [index] = instrument;
             InstrumentAnimatorList[index] = animator;
 
-            // Marks creation done only once every slot has a model, since callbacks may arrive in
-            // any order.
+            // Marks creation done only once every requested slot has a model, since callbacks may
+            // arrive in any order.
             IsCreateCharaEnd = true;
             for (int i = 0; i < CharaList.Count; ++i)
             {
-                if (CharaList[i] == null)
+                if (CharaList[i] == null && CharaSizeList[i] != 0)
                 {
                     IsCreateCharaEnd = false;
                     break;
@@ -227,10 +229,10 @@ public class HomeYoukaiController : MonoBehaviour
                 CharaList[(int)CharaNum.Chara3].transform.localPosition = YoukaiLargeSizeTransFormList[(int)CharaNum.Chara3].localPosition;
                 // A large center pushes the four other characters outward and back by the fixed
                 // offsets so they do not overlap it.
-                CharaList[(int)CharaNum.Chara2].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara1].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara4].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara5].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara2] != null) CharaList[(int)CharaNum.Chara2].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara1] != null) CharaList[(int)CharaNum.Chara1].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara4] != null) CharaList[(int)CharaNum.Chara4].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara5] != null) CharaList[(int)CharaNum.Chara5].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
                 break;
             default:
                 break;
@@ -238,6 +240,10 @@ public class HomeYoukaiController : MonoBehaviour
         switch (CharaSizeList[(int)CharaNum.Chara2])
         {
             case 3:
+                if (CharaList[(int)CharaNum.Chara1] == null)
+                {
+                    break;
+                }
                 CharaList[(int)CharaNum.Chara1].transform.localPosition += new Vector3(-BothSidesYoukaiPosXAdj, 0, 0);
                 // After the shift the outer character is clamped so it never goes past the large
                 // layout's x for its slot.
@@ -252,6 +258,10 @@ public class HomeYoukaiController : MonoBehaviour
         switch (CharaSizeList[(int)CharaNum.Chara4])
         {
             case 3:
+                if (CharaList[(int)CharaNum.Chara5] == null)
+                {
+                    break;
+                }
                 CharaList[(int)CharaNum.Chara5].transform.localPosition += new Vector3(BothSidesYoukaiPosXAdj, 0, 0);
                 if (CharaList[(int)CharaNum.Chara5].transform.localPosition.x > YoukaiLargeSizeTransFormList[(int)CharaNum.Chara5].localPosition.x)
                 {
@@ -267,10 +277,10 @@ public class HomeYoukaiController : MonoBehaviour
         {
             case 2:
                 CharaList[(int)CharaNum.Chara3].transform.localPosition = YoukaiMediumSizeTransFormList[(int)CharaNum.Chara3].localPosition;
-                CharaList[(int)CharaNum.Chara2].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara1].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara4].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
-                CharaList[(int)CharaNum.Chara5].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara2] != null) CharaList[(int)CharaNum.Chara2].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara1] != null) CharaList[(int)CharaNum.Chara1].transform.localPosition += new Vector3(-CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara4] != null) CharaList[(int)CharaNum.Chara4].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
+                if (CharaList[(int)CharaNum.Chara5] != null) CharaList[(int)CharaNum.Chara5].transform.localPosition += new Vector3(CenterYoukaiPosXAdj, 0, CenterYoukaiPosZAdj);
                 break;
             default:
                 break;
@@ -307,8 +317,12 @@ public class HomeYoukaiController : MonoBehaviour
         //タップ判定用コライダーを配置
         foreach (var item in CharaList)
         {
-            // Assumes every slot holds a model and each model has a c_c1 node; otherwise this
+            // Empty slots are skipped; assumes each model has a c_c1 node; otherwise this
             // throws.
+            if (item == null)
+            {
+                continue;
+            }
             float youkaiScale = item.transform.localScale.x;
             GameObject c1Model = FindDeep(item, "c_c1", false);//c_c1は妖怪モデルが必ず持っているオブジェクト
             float c1Height = c1Model.transform.localPosition.y - item.transform.localPosition.y;//c_c1はモデルの原点位置にあるので、ここでのc_c1の高さは妖怪の高さと等しい
@@ -341,7 +355,7 @@ public class HomeYoukaiController : MonoBehaviour
                 InstrumentList[i].transform.localEulerAngles = CharaList[i].transform.localEulerAngles;
 
             }
-            else
+            else if (InstrumentList[i] != null)
             {
                 // Instruments without an Animator are reset to the parent's origin instead.
                 InstrumentList[i].transform.localPosition = Vector3.zero;
@@ -367,8 +381,8 @@ public class HomeYoukaiController : MonoBehaviour
 
     internal void PlayActionForCenterChara(string triggerName)
     {
-        // Assumes the component list holds at least three entries; entries are added in creation
-        // callback order, not by slot.
+        // Assumes Init has filled the component list; entries are stored by slot, so the third
+        // entry is the center character.
         if(YoukaiAnimController[(int)CharaNum.Chara3] != null)
         {
             if (YoukaiAnimController[(int)CharaNum.Chara3].AnimController != null)

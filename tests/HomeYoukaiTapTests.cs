@@ -57,4 +57,19 @@ public class HomeYoukaiTapTests
 		}
 		Assert.Empty(missing);
 	}
+
+	[Fact]
+	public void UnitOfFourIsPlacedOnHome()
+	{
+		string save = TestGame.Fresh();
+		TestGame.BootToHome(save, TestGame.NewPlayerTaps);
+		TestGame.Taps("ScenarioScriptController.OnClick", "ScenarioScriptController.OnClick");
+		// a save whose unit has its fifth place empty
+		UserDataManager.Instance.GetUserUnit(1).user_youkai_ids[4] = 0;
+		UserDataManager.Instance.Save();
+		TestGame.Fresh(save);
+		TestGame.BootToHome(save, "TitleController.OnScreen", "TitleSaveDataController.OnDecision");
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<HomeYoukaiController>().IsSetCharaEnd, Program.SettleFrames));
+		Assert.NotNull(GameObject.Find("y004(Clone)").GetComponent<CapsuleCollider>());
+	}
 }
