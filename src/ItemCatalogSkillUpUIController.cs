@@ -155,8 +155,8 @@ public class ItemCatalogSkillUpUIController : MonoBehaviour {
 			Singleton<GameManager>.Instance.SetNumber( this.CurrentSkillMaxLevelNumberList[i].GetNumbers(),	currentMaxLevelNumbers[i], SpriteTextCategory.Page );
 			Singleton<GameManager>.Instance.SetNumber( this.AfterSkillMaxLevelNumberList[i].GetNumbers(),	currentMaxLevelNumbers[i], SpriteTextCategory.Page );
 			Singleton<GameManager>.Instance.SetNumber( this.CurrentSkillLevelNumberList[i].GetNumbers(),		currentLevelNumbers[i], SpriteTextCategory.Page );
-			// The "after" number is always the current level plus one.
-			Singleton<GameManager>.Instance.SetNumber( this.AfterSkillLevelNumberList[i].GetNumbers(),		currentLevelNumbers[i] + 1, SpriteTextCategory.Page );
+			// The "after" number is the current level plus one, capped at the maximum.
+			Singleton<GameManager>.Instance.SetNumber( this.AfterSkillLevelNumberList[i].GetNumbers(),		( i == ( int )SkillUpItemType.RhythmSkill ) ? skillLevel : appealLevel, SpriteTextCategory.Page );
 
 			this.ItemNameTextList[i].text	= Database<MasterData.Item>.Get( this.SkillUpItemIdList[i] ).Name();
 
