@@ -1828,8 +1828,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 			SystemWindow.CloseWindow();
 			{
 				MasterData.AudienceYoukai audienceYoukai = Database<MasterData.AudienceYoukai>.Get(DeliveryAudienceYoukaiIds[audienceIndex]);
-				// Assumes the medal sprites loaded in audience order; the loads finish through
-				// callbacks and skip IDs of 0 or below, so the list may not line up with
+				// The medal sprites are stored by audience slot, so the list lines up with
 				// audienceIndex.
 				MedalFace.sprite = AudienceYoukaiMedalList[audienceIndex];
 
@@ -2309,8 +2308,14 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	private void LoadAudienceYoukaiMedals()
 	{
 		// 妖怪メダルResource読み込み
+		AudienceYoukaiMedalList.Clear();
 		for (int i = 0; i < DeliveryAudienceYoukaiIds.Length; i++)
 		{
+			AudienceYoukaiMedalList.Add(null);
+		}
+		for (int i = 0; i < DeliveryAudienceYoukaiIds.Length; i++)
+		{
+			int index = i;
 			// IDs of 0 or below are empty slots and load no medal.
 			if (DeliveryAudienceYoukaiIds[i] > 0)
 			{
@@ -2318,7 +2323,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 
 				Singleton<ImageDataManager>.Instance.Load( ImageDataManager.Category.GuestMedal, "GuestFace_" + audience.FileKeyword(), delegate ( Sprite sprite )
 				{
-					AudienceYoukaiMedalList.Add( sprite );
+					AudienceYoukaiMedalList[index] = sprite;
 				} ) ;
 			}
 		}
