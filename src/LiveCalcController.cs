@@ -248,7 +248,7 @@ public class LiveCalcController
         // コンボ数を加味したスコアの増加
         if ( ComboMin <= combo ) {
             if ( combo > ComboMax ) combo = ComboMax;
-            return ComboRates[ combo - 1 ];
+            return ComboRates[ combo - ComboMin ];
         }
         return 1.0f;
     }
