@@ -25,7 +25,7 @@ public class LiveCalcReceiveDamageRhythm
     public void Init( int scoreRecommendLevel, UserYoukai[] userYoukais, Difficulty difficulty )
     {
         // 初期化毎に、編成内の妖怪のレベル合計を計算して、平均値を出す
-        int youkaisLevel = 1;
+        int youkaisLevel = 0;
         for ( int i = 0; i < userYoukais.Length; ++i ) youkaisLevel += userYoukais[i].level;
         youkaisLevel /= userYoukais.Length;
         {
