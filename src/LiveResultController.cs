@@ -2158,7 +2158,7 @@ public class LiveResultController : UseSceneBase
             YoukaiControllers[i].SkipCountExpAndLevel();
         }
 
-        if (ChangedInstUserYoukaiList.Count > 0)
+        if (ChangedInstUserYoukaiList.Count > 0 && !IsShowingYoukaiChangeInst)
         {
             ShowChangeInstrumentDialog(ChangedInstUserYoukaiList[CurrentChangedInstYoukaiNum]);
         }
