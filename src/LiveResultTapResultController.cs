@@ -115,6 +115,7 @@ public class LiveResultTapResultController : MonoBehaviour
     /// </summary>
     public void SkipCountUp(int totalNoteCount, int[] tapResults, bool isClear, bool isFullCombo)
     {
+        StopAllCoroutines();
         TotalNoteCount = totalNoteCount;
         LiveResultScoreList[4].Init(Controller, SpriteTextCategory.LiveResultScore, TotalNoteCount, 0, -1, null);
         PerfectCount = tapResults[0];
