@@ -277,7 +277,7 @@ public class LiveTutorialManager : ControllerBase {
 				});
 
 				// The callback changes the type, which ends this wait; nothing else does.
-				while ( this.CurrentMessageType == MessageType.SelectedNo )
+				while ( this.CurrentMessageType != MessageType.SelectedNoBeforeStart )
 				{
 					yield return null;
 				}
