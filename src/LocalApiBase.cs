@@ -858,7 +858,9 @@ public abstract class LocalApiBase {
 					continue;
 				}
 				// 以下の確認条件は、上記過程を通過した楽曲のみが対応
-				lightCount++;
+				if (item.is_rhythm_clear != 0) {
+					lightCount++;
+				}
 			}
 			userMission.conditional_count = lightCount;
 			if (userMission.conditional_count > userMission.conditional_max) {
