@@ -98,8 +98,8 @@ public class LocalServerManager : Singleton<LocalServerManager>
 				ErrorInfo = ex.ToString();
 			}
 
-			// ErrorInfo is never cleared before this check, so an error left from an earlier
-			// request skips the handler and fails this one too.
+			// ErrorInfo is cleared once each request's result is taken, so only an error set since
+			// then, such as one from building the headers, skips the handler.
 			if (string.IsNullOrEmpty(ErrorInfo))
 			{
 				// IsDone and ReceiveBytes are reset before MainProcess starts. The wait loop below
@@ -122,6 +122,7 @@ public class LocalServerManager : Singleton<LocalServerManager>
 		// usable is left to the callback.
 		bool success = string.IsNullOrEmpty(ErrorInfo);
 		LastError = ErrorInfo;
+		ErrorInfo = string.Empty;
 		// The count is lowered before the callback runs, so a callback that starts a new request
 		// is not reported as busy.
 		ProcessCount--;
