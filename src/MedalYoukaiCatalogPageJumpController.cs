@@ -22,13 +22,16 @@ public class MedalYoukaiCatalogPageJumpController : MonoBehaviour
 
     private OnPageJumpEvent OnPageJumpCallbackEvent;
 
+    private System.Action OnCloseCallback;
+
     public static MedalYoukaiCatalogPageJumpController StartDialog(System.Action callbackOnClose)
     {
         var dialogPrefab = (GameObject)Resources.Load(PrefabResourcesName);
         var dialogObject = GameObject.Instantiate(dialogPrefab);
         var dialogController = dialogObject.GetComponent<MedalYoukaiCatalogPageJumpController>();
+        dialogController.OnCloseCallback = callbackOnClose;
         // The dialog is opened on its own object, so the coroutine ends when that object is
-        // destroyed. callbackOnClose is never called.
+        // destroyed. callbackOnClose is called once the dialog has closed.
         dialogController.StartCoroutine(dialogController.Dialog.Open(false));
 
         return dialogController;
@@ -43,6 +46,7 @@ public class MedalYoukaiCatalogPageJumpController : MonoBehaviour
     public void OnCloseDialog()
     {
         StartCoroutine(Dialog.Close(() => {
+            if (OnCloseCallback != null) OnCloseCallback();
             Destroy(gameObject);
         }));
     }
