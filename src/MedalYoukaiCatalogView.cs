@@ -59,9 +59,8 @@ public class MedalYoukaiCatalogView : MonoBehaviour
         List<UserMedal> userMedalList = Singleton<UserDataManager>.Instance.GetUserMedalList();
         for (int i = 0; i < userMedalList.Count; i++)
         {
-            // Ownership compares the player's medal_id values against this entry's id, not its
-            // medal_id.
-            if (userMedalList[i].medal_id == userMedal.id) { isHave = true; break; }
+            // Ownership compares the player's medal_id values against this entry's medal_id.
+            if (userMedalList[i].medal_id == userMedal.medal_id) { isHave = true; break; }
         }
 
         // メダルがあれば.
