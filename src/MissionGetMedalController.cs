@@ -105,11 +105,12 @@ public class MissionGetMedalController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits until the creation callback clears IsCreateModel. The flag is never set to true here,
-    /// so the loop only waits if it was already true.
+    /// Waits until the creation callback clears IsCreateModel. The flag is set to true before the
+    /// request, so the loop waits until the model exists.
     /// </summary>
     private IEnumerator CreateModel(Medal medalData)
     {
+        IsCreateModel = true;
         CharacterCreateController.SetReqMedalModel(
             medalData.ModelType(),
             medalData.Path(),
