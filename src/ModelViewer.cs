@@ -137,9 +137,9 @@ public class ModelViewer : MonoBehaviour {
 				// test and this loop never ends.
 				while (true) { // プレイヤーのいる場所が固定配置のため、使わないカメラのモードは抽選から外す
 					CameraType = UnityEngine.Random.Range (0, CameraPointList.Count);
-					// CameraPrevType blocks the same pick twice in a row, so with exactly three
-					// entries only index 0 is valid and the second draw never ends.
-					if (CameraType != CameraPrevType && CameraType % 2 == 0 && CameraType < CameraPointList.Count - 1) { // 条件
+					// CameraPrevType blocks the same pick twice in a row, except with fewer than
+					// four entries, where index 0 is the only valid pick.
+					if ((CameraType != CameraPrevType || CameraPointList.Count < 4) && CameraType % 2 == 0 && CameraType < CameraPointList.Count - 1) { // 条件
 						CameraPrevType = CameraType;
 						break;
 					}
@@ -229,9 +229,8 @@ public class ModelViewer : MonoBehaviour {
 				}
 			}
 		} else if (CameraPointList.Count != 0 && MoveStart && !IsPause && !IsCameraAnimation) {
-			// Setup runs only at the first entry of a scripted run. Later segments keep the flag
-			// arrays sized for entry 0, so their effect and animation counts must not exceed entry
-			// 0's.
+			// Setup runs only at the first entry of a scripted run. Later segments get fresh flag
+			// arrays when the index moves on.
 			if (Length == 0 && Bunshi == 0) {
 				ViewCamera.GetComponent<Camera> ().fieldOfView = CameraPointList [Length].view;
 				BorneEffects = new bool[CameraPointList [Length].cameffect.Count];
@@ -272,14 +271,22 @@ public class ModelViewer : MonoBehaviour {
 				// speed 3 and Bunshi 3.02 leave 0.02.
 				Bunshi = Bunshi - CameraPointList [Length].speed;
 				// Entries come in from/to pairs, so the index moves two at a time and the flag
-				// arrays are not cleared between segments.
+				// arrays are renewed for each segment.
 				Length += 2;
+				if (Length < CameraPointList.Count - 1) {
+					BorneEffects = new bool[CameraPointList [Length].cameffect.Count];
+					BorneAnims = new bool[CameraPointList [Length].camanim.Count];
+					LengthEffect = CameraPointList [Length].cameffect.Count;
+					LengthAnim = CameraPointList [Length].camanim.Count;
+				}
 			}
-			// Ending clears CameraPointList, yet the loops below still index it with the
-			// LengthEffect and LengthAnim taken earlier this frame.
+			// Ending clears CameraPointList and zeroes LengthEffect and LengthAnim, so the loops
+			// below do not index it.
 			if (Length >= CameraPointList.Count - 1) {
 				Length = 0;
 				MoveStart = false;
+				LengthEffect = 0;
+				LengthAnim = 0;
 				ElapsedTime = 0.0f;
 				CameraPointList.Clear ();
 				ResetAppealObj ();
@@ -749,6 +756,7 @@ public class ModelViewer : MonoBehaviour {
 		Appeal3DWatchList.Clear ();
 		SetActiveAppealCommonObject (false);
 		EndMask.SetActive (false);
+		this.IsInitAppealChara = false;
 		EndMaskCurrentTime = 0.0f;
 	}
 
