@@ -474,6 +474,8 @@ class ModelViewerApk : UseSceneBase
             CharaDataList[Number].IDList[InstNumber],
             null,
             delegate (GameObject model, GameObject instrument, Animator animator) {
+                Destroy(Chara);
+                Destroy(Instrument);
                 Chara = model;
                 Chara.transform.localPosition = new Vector3(0, 0, 1.5f);
                 Chara.transform.localEulerAngles = new Vector3(0, 180, 0);

@@ -249,6 +249,8 @@ public class SceneMusicImpactViewer : UseSceneBase
 		// its last step, which releases the wait loop below.
 		CharacterCreateController.SetReqFromResourcesLoad(CharaDataList[CurrentArtistYoukaiNumber].IDList[CurrentRarityNumber],null, (GameObject model, GameObject instrument, Animator animator) =>
 		{
+			Destroy(ArtistYoukai);
+			Destroy(Instrument);
 			ArtistYoukai = model;
 			ArtistYoukai.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
 			ArtistYoukai.transform.localScale = Vector3.one * CharaDataList[CurrentArtistYoukaiNumber].AttackScale;
