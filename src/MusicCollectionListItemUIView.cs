@@ -174,7 +174,7 @@ public class MusicCollectionListItemUIView : MonoBehaviour
         if (isForceClose == true)
         {
             MusicPanelRect.sizeDelta = new Vector2(MusicPanelRect.sizeDelta.x, PanelHeightList[(int)SelectStatus.OFF]);
-            MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.position.x, SingerTitleTextPosY[(int)SelectStatus.OFF]);
+            MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.localPosition.x, SingerTitleTextPosY[(int)SelectStatus.OFF]);
             UnlockIconImage.rectTransform.localPosition = UnlockIconPosList[(int)SelectStatus.OFF];
 
             // The second sizeDelta assignment on the next line overrides this one, so the title
@@ -192,15 +192,15 @@ public class MusicCollectionListItemUIView : MonoBehaviour
             PanelImage.color = PanelColor[(int)SelectStatus.ON];
             if (isOpen)
             {
-                // The x value is read from the world position but written to the local position.
-                MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.position.x, SingerTitleTextPosY[(int)SelectStatus.ON]);
+                // The x value is kept from the local position; only y changes.
+                MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.localPosition.x, SingerTitleTextPosY[(int)SelectStatus.ON]);
                 MusicBasePanelRect.sizeDelta = PanelBaseSizeList[(int)SelectStatus.ON];
                 MusicTitleRect.sizeDelta = new Vector2(TitleImageWidth, TitleImageHeight);
                 UnlockIconImage.rectTransform.localPosition = UnlockIconPosList[(int)SelectStatus.ON];
             }
             else
             {
-                MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.position.x, SingerTitleTextPosY[(int)SelectStatus.OFF]);
+                MusicTitleImage.rectTransform.localPosition = new Vector2(MusicTitleImage.rectTransform.localPosition.x, SingerTitleTextPosY[(int)SelectStatus.OFF]);
                 MusicBasePanelRect.sizeDelta = PanelBaseSizeList[(int)SelectStatus.OFF];
                 MusicTitleRect.sizeDelta = new Vector2(width, heigth);
                 UnlockIconImage.rectTransform.localPosition = UnlockIconPosList[(int)SelectStatus.OFF];
