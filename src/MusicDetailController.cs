@@ -375,6 +375,10 @@ public class MusicDetailController : MonoBehaviour
                     }, additionalIDList);
                 }
             }
+            else
+            {
+                IsOpenDialog = false;
+            }
         }
     }
 
@@ -434,7 +438,7 @@ public class MusicDetailController : MonoBehaviour
         }
         else
         {
-            // With no dialog opened, IsOpenDialog stays true and later taps are blocked.
+            // With no dialog opened, IsOpenDialog is reset so later taps are accepted.
             if (isMultipleItem)
             {
                 dialog = DialogController.StartMusicDetailRankInfoDialog(DialogController.MusicDetailRankInfo.MultipleMusicScore, 1, rankCount,
@@ -442,6 +446,10 @@ public class MusicDetailController : MonoBehaviour
                     {
                         dialog.CloseDialog(() => { IsOpenDialog = false; });
                     }, new List<int>() { rankItemID });
+            }
+            else
+            {
+                IsOpenDialog = false;
             }
         }
     }
@@ -534,6 +542,10 @@ public class MusicDetailController : MonoBehaviour
                     }, additionalIDList);
                 }
             }
+            else
+            {
+                IsOpenDialog = false;
+            }
         }
     }
     #endregion
@@ -609,7 +621,7 @@ public class MusicDetailController : MonoBehaviour
     /// <returns></returns>
     private IEnumerator RunBeginLive()
     {
-        // Set first so IsTapBan lets taps through while the request runs; it is cleared only on
+        // Set first so IsTapBan blocks taps while the request runs; it is cleared only on
         // failure.
         IsStartPreview = true;
         // 送信データ
@@ -646,12 +658,12 @@ public class MusicDetailController : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// True when input must be ignored: after a preview has started taps always pass, otherwise
+    /// True when input must be ignored: after a preview has started taps are always blocked, otherwise
     /// multi-touch or an open dialog blocks them.
     /// </summary>
     private bool IsTapBan()
     {
-        if (IsStartPreview) return false;
+        if (IsStartPreview) return true;
 
         bool IsMultiTouch = Input.touchCount > 1;
         if (IsMultiTouch) return true;
