@@ -989,8 +989,8 @@ public abstract partial class MusicGameBase : UseSceneBase
 			PreviewNoteDispOnUIs[i].SetActive(!PreviewNoteDispOnUIs[i].activeSelf);
 			PreviewNoteDispOffUIs[i].SetActive(!PreviewNoteDispOffUIs[i].activeSelf);
 		}
-		// true pushes the note root far below the screen; false puts it back at the origin.
-		NoteUIRootObj.transform.localPosition = isDisp ? new Vector3(0, -10000, 0) : new Vector3(0, 0, 0);
+		// false pushes the note root far below the screen; true puts it back at the origin.
+		NoteUIRootObj.transform.localPosition = isDisp ? new Vector3(0, 0, 0) : new Vector3(0, -10000, 0);
 		OnPreviewTap();
 	}
 

@@ -80,10 +80,10 @@ public class LivePauseTests : IDisposable
 		Assert.Equal(GameSceneName.LiveRhythm, GameSceneManager.Instance.CurrentSceneName);
 
 		// the note display switch moves the notes out of sight and back, its on/off pair following
-		TestGame.Taps("60 Live.OnPreviewIsDispNote True");
+		TestGame.Taps("60 Live.OnPreviewIsDispNote False");
 		Assert.Equal(-10000f, GameObject.Find("NoteUIRootObj").transform.localPosition.y);
 		Assert.NotNull(GameObject.Find("PreviewNoteDispOffUIs0"));
-		TestGame.Taps("60 Live.OnPreviewIsDispNote False");
+		TestGame.Taps("60 Live.OnPreviewIsDispNote True");
 		Assert.Equal(0f, GameObject.Find("NoteUIRootObj").transform.localPosition.y);
 		Assert.Null(GameObject.Find("PreviewNoteDispOffUIs0"));
 
