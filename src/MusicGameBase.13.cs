@@ -13,18 +13,9 @@ public abstract partial class MusicGameBase : UseSceneBase
 	*/
 	IEnumerator CoPlayRestartCharaAndAppeal()
 	{
-		StartCoroutine (ReadModel ());
-
-		while (true)
-		{
-			// ReadModel skips ids with no UserYoukai, so chara_data can stay shorter than
-			// selectCharaNumber. In that case this loop never exits.
-			if (selectCharaNumber.Length <= chara_data.Count)
-			{
-				break;
-			}
-			yield return null;
-		}
+		// ReadModel skips ids with no UserYoukai, so chara_data can stay shorter than
+		// selectCharaNumber; waiting for ReadModel itself ends once every entry is in.
+		yield return StartCoroutine (ReadModel ());
 
 		// 応援拍子取ってくる
 		for (int i = 0; i < chara_data.Count; ++i)
