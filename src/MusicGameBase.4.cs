@@ -156,7 +156,7 @@ public abstract partial class MusicGameBase : UseSceneBase {
 		if(CalcController != null){
 			rate = CalcController.GetComboRate(ComboCount);
 		}
-		return ((int)(rate * 100) - ModelIdKabukiroid);
+		return ((int)(rate * 100) - 100);
 	}
 
 	private void AddScorePoint(int scoreOnce) {
