@@ -714,7 +714,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 						}
 						array[2] = flag;
 						flag = true;
-						for (int l = num2 - 1; l > 0; l--)
+						for (int l = num2 - 1; l >= 0; l--)
 						{
 							currentPanelPos = this.AttackModeControllerList[charaTable[l]].GetCurrentPanelPos();
 							if (num3 == (int)currentPanelPos.y)
