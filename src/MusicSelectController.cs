@@ -288,8 +288,13 @@ public class MusicSelectController : UseSceneBase
         // RunBeginLive fills TransactionID, UserYoukais, AudienceYoukaiIds, AudienceYoukaiLevels
         // and DropItemIDs from the server reply. The ToArray calls below read those lists, so this
         // wait has to come first. If the request fails, IsBeginLive is reset and these lists may
-        // still be null.
+        // still be null, so the mask is cleared and the coroutine stops there.
         yield return StartCoroutine(RunBeginLive());
+        if (!IsBeginLive)
+        {
+            Singleton<HeaderManager>.Instance.SetMask(false);
+            yield break;
+        }
 
         // BeginLive is called here, and LiveBeginTime (1.0 second by default) passes before the
         // atlases are released and the scene changes.
@@ -480,8 +485,7 @@ public class MusicSelectController : UseSceneBase
     IEnumerator RunBeginLive()
     {
         // This repeats the tap gate for when CoOnPlay is started directly. If it blocks, nothing
-        // is sent and the coroutine still goes on to the scene change with fields that were not
-        // refreshed.
+        // is sent, and CoOnPlay goes on only if IsBeginLive was already set.
         if (IsTapBan())
         {
             yield break;
