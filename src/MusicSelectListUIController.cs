@@ -209,7 +209,6 @@ internal class MusicSelectListUIController : MonoBehaviour
         }
         ComposerTextList[(int)CurrentSceneType].text = TextDatabase.Get("MUSIC_COMPOSER_TEXT") + listData[musicNumbers[index]].ComposerName;
 
-        SetRecommendLevel(listData[musicNumbers[index]].ID, difficulty);
         if (!SelectController.IsLiveBattle())
         {
             // Shows only the rank image whose index equals the stored rank; RankTable[0] is score,
