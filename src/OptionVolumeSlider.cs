@@ -26,6 +26,7 @@ public class OptionVolumeSlider : Slider {
 	/// 確認のためSEを鳴らす
 	/// </summary>
 	public override void OnPointerUp( PointerEventData eventData ) {
+		base.OnPointerUp( eventData );
 		Singleton<SoundManager>.Instance.PlaySe( this.SeType );
 	}
 	#endregion
