@@ -824,6 +824,17 @@ public class SceneMusicDataEditor : UseSceneBase
 
         while (true)
         {
+            // A stop holds the sound until the BGM goes on again; going back to the start ends it.
+            if (IsStartBgm() == false)
+            {
+                if (m_isPlayBgm == false)
+                {
+                    break;
+                }
+                yield return null;
+                continue;
+            }
+
             time -= Time.deltaTime;
             if (time <= 0)
             {
