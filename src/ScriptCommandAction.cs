@@ -228,14 +228,14 @@ public class ScriptCommandImageAction : ScriptCommandAction
 		// Uppercased so that layer names compare case-insensitively against the script.
 		Layer = dictionary.TryGetValue( "layer", out var l ) ? l.ToUpper() : null;
 		Light = dictionary.TryGetValue( "light", out var li ) ? int.Parse( li ) : 0;
-		ShakeTime = dictionary.TryGetValue( "time", out var time ) ? int.Parse( time ) : 0;
+		ShakeTime = dictionary.TryGetValue( "time", out var time ) && Type != ScriptCommandConst.ImageType.SHOW_GEOLABEL ? int.Parse( time ) : 0;
 
 		switch( Type )
 		{
 			case ScriptCommandConst.ImageType.SHOW_GEOLABEL:
 			{
 				ShowName = dictionary.TryGetValue( "text", out var t ) ? t : string.Empty;
-				// Reads the same "time" key as ShakeTime, but here it is parsed as a float.
+				// The "time" key is the hold time here, parsed as a float; ShakeTime skips it.
 				HoldTime = dictionary.TryGetValue( "time", out var hold ) ? float.Parse( hold, CultureInfo.InvariantCulture ) : 0;
 				break;
 			}
