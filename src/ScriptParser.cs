@@ -16,7 +16,7 @@ public class ScriptParser : MonoBehaviour
 	public static ParsedScript ParseScript(string scriptText)
 	{
 		Debug.Log("Loaded ScriptText \n" + scriptText);
-		StringReader reader = new StringReader(scriptText);
+		StringReader reader = new StringReader(scriptText ?? string.Empty);
 		ParsedScript retParsedScript = new ParsedScript();
 		List<ScriptCommandAction> retActionList = new List<ScriptCommandAction>();
 
@@ -42,7 +42,7 @@ public class ScriptParser : MonoBehaviour
 				ScriptCommandAction action = null;
 
 				// Order matters: prefix tests run top to bottom, so a name that matches an earlier
-				// prefix never reaches a later branch, such as IF before IF_.
+				// prefix never reaches a later branch; IF_ names are kept out of the IF test.
 				if(actionName.StartsWith(ScriptCommandConst.MessageType.MES.ToString()))
 				{
 					action = new ScriptCommandMessageAction(); 
@@ -62,7 +62,7 @@ public class ScriptParser : MonoBehaviour
 				{
 					action = new ScriptCommandImageAction();
 				}
-				else if(actionName.StartsWith(ScriptCommandConst.BranchType.IF.ToString()))
+				else if(actionName.StartsWith(ScriptCommandConst.BranchType.IF.ToString()) && !actionName.StartsWith("IF_"))
 				{
 					action = ConvertBranch(lineDictionary, reader);
 				}
@@ -200,7 +200,7 @@ public class ScriptParser : MonoBehaviour
 						parseText = null;
 						// The label line itself is consumed; the line after it starts the new
 						// body.
-						line = GetNextLine(reader);
+						continue;
 					}
 					parseText += line + "\n";
 				}
@@ -349,7 +349,7 @@ public class ScriptParser : MonoBehaviour
 				{
 					line = GetNextLine(scriptReader);
 					
-					if(line.StartsWith("[/THEN"))
+					if(line.ToUpper().StartsWith("[/THEN"))
 					{
 						break;
 					}
@@ -368,7 +368,7 @@ public class ScriptParser : MonoBehaviour
 				{
 					line = GetNextLine(scriptReader);
 					
-					if(line.StartsWith("[/ELSE"))
+					if(line.ToUpper().StartsWith("[/ELSE"))
 					{
 						break;
 					}
