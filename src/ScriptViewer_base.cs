@@ -18,7 +18,9 @@ public class ScriptViewer_base : SceneBase {
         // TextFileList[i] refer to the same script.
         for (int i = 0; i < objArray.Length; i++) {
             TextFileList.Add(objArray[i].ToString());
-            GameObject item = Instantiate(NodeObject);
+            GameObject item = Instantiate(NodeObject, ListViewContentTransform, false);
+            int index = i;
+            item.GetComponentInChildren<Button>().onClick.AddListener(() => OnClickScriptStartButton(TextFileList[index]));
             Text text = item.GetComponentInChildren<Text>();
             text.text = objArray[i].name;
         }

@@ -620,7 +620,7 @@ public static class Program
 		{ "testStageAudYoukai.Bullet", "testStageAttack StageCollisionAttackInfo" },
 		{ "AppealWazaAttack.Hits", (int)AppealWazaAttack.AppealWazaAttackType.Max + " tag=Bullet StageCollisionAttackInfo SphereCollider" },
 		{ "ScriptViewer_base.FilePath", "Test/ScriptData" },
-		{ "ScriptViewer_base.NodeObject", "Text" },
+		{ "ScriptViewer_base.NodeObject", "Text Button" },
 	};
 
 	/// <summary>Class → the animator state whose clip ends by deactivating the object that carries the animator and
