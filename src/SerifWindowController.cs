@@ -256,13 +256,15 @@ public class SerifWindowController : ControllerBase
 
         // Any earlier typing run is stopped before a new one starts; two runs would overwrite each
         // other's text.
+        if (SetTextMessageCoroutine != null)
+        {
+            StopCoroutine(SetTextMessageCoroutine);
+            SetTextMessageCoroutine = null;
+            IsUpdate = false;
+        }
+
         if (!isSkipSerifWait)
         {
-            if (SetTextMessageCoroutine != null)
-            {
-                StopCoroutine(SetTextMessageCoroutine);
-            }
-
             SetTextMessageCoroutine = CoSetTextMessage(waitTime, isShowCursor);
             StartCoroutine(SetTextMessageCoroutine);
         }
