@@ -138,7 +138,7 @@ public class ShopMusicView : MonoBehaviour
         ListScrollbar.value = 1;
 
         // Turned off first so that a jacket left over from the previous item stays hidden unless a
-        // single song shows it again.
+        // package or a single song shows it again.
         JacketImage.gameObject.SetActive(false);
 
         //画像設定
@@ -146,6 +146,7 @@ public class ShopMusicView : MonoBehaviour
         {
             // A package uses its own icon from the item atlas, not song jackets.
             JacketImage.sprite = Singleton<AtlasDataManager>.Instance.GetSprite(AtlasDataManager.Category.ItemIcon, data.PackageIconName);
+            JacketImage.gameObject.SetActive(true);
         }
         else
         {
