@@ -24,8 +24,8 @@ public class ShopYoukaiListItemUIController : MonoBehaviour
 
 	public void Init(MasterData.Youkai youkai, int youkaiLevel, ShopListData data, ShopYoukaiListItemUIController.OnTapDetailButtonEvent callBack, bool isDialog)
 	{
-		// Null data or callback keeps the previous value, but the non-dialog path still reads data
-		// and fails if it is null.
+		// Null data or callback keeps the previous value; the non-dialog path reads the stored
+		// shop data.
 		if (data != null)
 		{
 			this.ShopData = data;
@@ -38,7 +38,7 @@ public class ShopYoukaiListItemUIController : MonoBehaviour
 		if (!isDialog)
 		{
 			// Only the first character of the entry is shown by name.
-			this.ArtistNameText.text = data.YoukaiDataList[0].Name();
+			this.ArtistNameText.text = this.ShopData.YoukaiDataList[0].Name();
 		}
 		else
 		{
