@@ -39,6 +39,7 @@ public class StageIconSmokeEffectView : MonoBehaviour {
 		Destroy(RaderPrefab);
 		RaderAnim = null;
 		RaderCallback = null;
+		IsRaderAnim = false;
 
 		string path = String.Empty;
 		float scale = 1f;
