@@ -671,6 +671,7 @@ public class StageSelectDetailController : MonoBehaviour
 			{
 				// 観客がいなければロードしない
 				IsAudience1 = true;
+				warningList.Add(false);
 			}
 
 			// left
@@ -713,6 +714,7 @@ public class StageSelectDetailController : MonoBehaviour
 			{
 				// 観客がいなければロードしない
 				IsAudience2 = true;
+				warningList.Add(false);
 			}
 
 			// right
@@ -768,9 +770,8 @@ public class StageSelectDetailController : MonoBehaviour
 			{
 				if (mdCenter != null)
 				{
-					// warningList indices assume slots fill in order; if the center is empty but
-					// left is present, left's flag sits at index 0 and warningList[1] would be out
-					// of range.
+					// warningList holds one entry per slot in order; an empty center or left
+					// slot adds false, so each slot keeps its own index.
 					SetInfoEffect(EffectAudienceYoukaiCenterS, rate, (YoukaiSize)mdCenter.Size(), warningList[0], false, InfoType.Center);
 				}
 				if (mdLeft != null)
