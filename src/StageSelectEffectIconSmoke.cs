@@ -45,6 +45,7 @@ public class StageSelectEffectIconSmoke : MonoBehaviour
 
 		RaderAnim = null;
 		RaderCallback = null;
+		IsRaderAnim = false;
 
 		string path = String.Empty;
 		if(isRader) {
