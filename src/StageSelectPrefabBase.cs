@@ -359,7 +359,7 @@ public class StageSelectPrefabBase : MonoBehaviour
                     // Shifts the history one slot toward the end, dropping the oldest delta, so
                     // AddNumList always holds the most recent 20 frame deltas with the newest at
                     // index 0.
-                    for (int i = 1; i < AddNumList.Length; i++)
+                    for (int i = AddNumList.Length - 1; i > 0; i--)
                     {
                         AddNumList[i] = AddNumList[i - 1];
                     }
@@ -827,7 +827,7 @@ public class StageSelectPrefabBase : MonoBehaviour
         }
 
         // 他の演出が落ち着くまで待つ
-        while (Singleton<GameSceneManager>.Instance.IsFadeFinished())
+        while (!Singleton<GameSceneManager>.Instance.IsFadeFinished())
         {
             yield return 0;
         }
