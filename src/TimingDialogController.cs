@@ -117,9 +117,9 @@ public class TimingDialogController : MonoBehaviour {
 
 		// Counts index CounterSprites directly, so any count at or past its length throws.
 		this.TapTotalPerfect.sprite = this.CounterSprites[ perfect ];
-		// Great is shown with the good count and Good with the great count.
-		this.TapTotalGreat.sprite = this.CounterSprites[ good ];
-		this.TapTotalGood.sprite = this.CounterSprites[ great ];
+		// Great is shown with the great count and Good with the good count.
+		this.TapTotalGreat.sprite = this.CounterSprites[ great ];
+		this.TapTotalGood.sprite = this.CounterSprites[ good ];
 		this.TapTotalMiss.sprite = this.CounterSprites[ miss ];
 		this.TimingResult = timingResut;
 
