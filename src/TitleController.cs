@@ -1490,9 +1490,10 @@ public class TitleController : UseSceneBase
             yield break;
         }
 
-        // With no udkey, IsInitMELMEZO stays false, so Update never leaves the MELMEZOInit state.
+        // With no udkey, the status is not fetched and initialization ends here.
         if (string.IsNullOrEmpty(UserSaveData.GetMelmezoUdkey()))
         {
+            this.IsInitMELMEZO = true;
             yield break;
         }
 
