@@ -68,6 +68,7 @@ public class TitleSaveDataController : MonoBehaviour
         }
         else
         {
+            CanTap = true;
             StartCoroutine(SaveDataDialogBase.Open(false, null));
             // Preselects the slot with the newest last_played_at; with no accounts, or all at time
             // 0, this stays 0.
