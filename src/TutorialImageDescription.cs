@@ -60,7 +60,7 @@ public class TutorialImageDescription : ControllerBase
     public void Init(GameObject skipButtonObject)
     {
         SetSkipButtonObject(skipButtonObject);
-        PageDataList.Clear();
+        PageDataList = new List<PageData>();
     }
 
     private void SetSkipButtonObject(GameObject obj)
@@ -79,7 +79,7 @@ public class TutorialImageDescription : ControllerBase
 
     public void OpenWithPageData(List<PageData> pageDataList, System.Action endCallback, GameObject skipButtonObject)
     {
-        // Init clears the old list, and then the list passed in is used by reference.
+        // Init replaces the old list with an empty one, and then the list passed in is used by reference.
         Init(skipButtonObject);
         PageDataList = pageDataList;
         EndCallback = endCallback;
