@@ -9,15 +9,15 @@ using System.Collections.Generic;
 public class UiVerticalGradation2DForSlice : BaseMeshEffect
 {
     /// <summary>
-    /// These values are indices into the y-sorted list of distinct positions, not vertex order, and
-    /// VertexCount is not used here.
+    /// These values are rows of the y-sorted list of distinct positions, not vertex order, and
+    /// VertexCount is the number of rows.
     /// </summary>
     private enum VertexPosition
     {
         ColorTop = 0,
-        ColorCenterTop = 2,
-        ColorCenterButtom = 4,
-        ColorButtom = 6,
+        ColorCenterTop = 1,
+        ColorCenterButtom = 2,
+        ColorButtom = 3,
         VertexCount = 4
     }
 
@@ -49,7 +49,8 @@ public class UiVerticalGradation2DForSlice : BaseMeshEffect
         helper.GetUIVertexStream(list);
 
         // Positions shared by adjacent triangles are kept once, so each index below refers to a
-        // distinct corner. With fewer than seven distinct positions, the indexing below throws.
+        // distinct corner: the first of its row, a row being two positions for a top and bottom
+        // slice only and four for a nine slice.
         List<Vector3> posList = new List<Vector3>();
         for (int i = 0; i < list.Count; i++)
         {
@@ -61,28 +62,29 @@ public class UiVerticalGradation2DForSlice : BaseMeshEffect
         }
         // The list is sorted by descending y, so index 0 is a highest vertex.
         posList.Sort(SortPosY);
+        int rowLength = posList.Count / (int)VertexPosition.VertexCount;
 
         for (int i = 0, count = list.Count; i < count; i++)
         {
             UIVertex uiVertex = list[i];
             // Exact float equality works because matching vertices share the same stored position.
             // A vertex whose y matches no selected entry keeps its colour.
-            if (uiVertex.position.y == posList[(int)VertexPosition.ColorTop].y)
+            if (uiVertex.position.y == posList[(int)VertexPosition.ColorTop * rowLength].y)
             {
                 uiVertex.color = ColorTop;
                 list[i] = uiVertex;
             }
-            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorCenterTop].y)
+            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorCenterTop * rowLength].y)
             {
                 uiVertex.color = ColorCenterTop;
                 list[i] = uiVertex;
             }
-            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorCenterButtom].y)
+            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorCenterButtom * rowLength].y)
             {
                 uiVertex.color = ColorCenterBottom;
                 list[i] = uiVertex;
             }
-            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorButtom].y)
+            else if (uiVertex.position.y == posList[(int)VertexPosition.ColorButtom * rowLength].y)
             {
                 uiVertex.color = ColorBottom;
                 list[i] = uiVertex;
