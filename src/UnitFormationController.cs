@@ -302,7 +302,7 @@ public class UnitFormationController : UseSceneBase {
             else if (this.CurrentType == UnitFormationDelivery.Type.LiveBattle) {
                 targetDelivery.DeliveryType = UnitSelectDelivery.Type.LiveBattle;
             }
-            targetDelivery.IsMenuSceneChange = Singleton<GameSceneManager>.Instance.DeliveryData.IsMenuSceneChange;
+            targetDelivery.IsMenuSceneChange = Singleton<GameSceneManager>.Instance.DeliveryData != null && Singleton<GameSceneManager>.Instance.DeliveryData.IsMenuSceneChange;
             targetDelivery.Code = this.ReceiveMusicId;
             targetDelivery.MusicScoreID = this.ReceiveMusicScoreId;
             targetDelivery.StageCode = this.ReceiveStageCode;
@@ -1222,9 +1222,9 @@ public class UnitFormationController : UseSceneBase {
         if (youkaiData.id == userYoukai.id) {
             return;
         }
-        // Removes the highlight from the previously hovered collection card. Index 0 is not
-        // cleared here because of the greater-than-zero check.
-        if (this.PreHolderYoukaiIndex > 0) {
+        // Removes the highlight from the previously hovered collection card, if that index is
+        // still within the current list.
+        if (this.PreHolderYoukaiIndex >= 0 && this.PreHolderYoukaiIndex < this.YoukaiIconObjectList.Count) {
             this.YoukaiIconObjectList[this.PreHolderYoukaiIndex].GetComponent<ArtistYoukaiCardController>().SetActiveUnitEffect(false);
         }
         this.YoukaiIconObjectList[num].GetComponent<ArtistYoukaiCardController>().SetActiveUnitEffect(true);
