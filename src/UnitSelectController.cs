@@ -298,6 +298,10 @@ public class UnitSelectController : UseSceneBase
 	private IEnumerator CoOnPlay()
 	{
 		yield return StartCoroutine( RunBeginLive() );
+		if ( !IsBeginLive )
+		{
+			yield break;
+		}
 
 		// Assumes every unit has at least five slots: indexes 0 to 4 are read directly. The list's
 		// current index picks the unit here and in both server requests.

@@ -356,7 +356,10 @@ public class UnitSelectControllerNew: UseSceneBase
             {
                 sendUnitFormationDelivery.DeliveryType = UnitFormationDelivery.Type.UnspecifiedScene;
             }
-            sendUnitFormationDelivery.IsMenuSceneChange = Singleton<GameSceneManager>.Instance.DeliveryData.IsMenuSceneChange;
+            if (Singleton<GameSceneManager>.Instance.DeliveryData != null)
+            {
+                sendUnitFormationDelivery.IsMenuSceneChange = Singleton<GameSceneManager>.Instance.DeliveryData.IsMenuSceneChange;
+            }
             sendUnitFormationDelivery.Code = DeliveryMusicId;
             sendUnitFormationDelivery.MusicScoreId = DeliveryMusicScoreId;
             sendUnitFormationDelivery.StageCode = DeliveryStageCode;
@@ -489,6 +492,10 @@ public class UnitSelectControllerNew: UseSceneBase
     {
         //ライブ前メッセージ
         yield return StartCoroutine(RunBeginLive());
+        if (!IsBeginLive)
+        {
+            yield break;
+        }
         Singleton<GameManager>.Instance.ResetIngameSetting();
 
         var sendDeliveryData = new LiveDelivery();
