@@ -46,6 +46,10 @@ public class UnitSelectListItem : MonoBehaviour
         // New cards are made on every call, before the null check, so empty rows get them too.
         for (int i = 0; i < YoukaiCardPositions.Length; i++)
         {
+            if (YoukaiCardControllerList[i] != null)
+            {
+                Destroy(YoukaiCardControllerList[i].gameObject);
+            }
             var card = Instantiate(PrefabYoukaiCard);
             card.gameObject.transform.SetParent(YoukaiCardPositions[i], false);
             YoukaiCardControllerList[i] = card;
