@@ -302,6 +302,14 @@ public class UnitSelectLiveBattleController : MonoBehaviour
 			guestYoukaiRightId = userStage.audience_youkai_ids[2];
 		}
 		
+		// ラスボスの場合は、中央を専用のゲストにする
+		if (Singleton<UserDataManager>.Instance.GetCurrentLastBossState() == 1
+			&& StageId == 813) {
+			guestYoukaiCenterId = 104;
+		} else if (Singleton<UserDataManager>.Instance.GetCurrentHardLastBossState() == 1
+			&& StageId == 823) {
+			guestYoukaiCenterId = 113;
+		}
 		if (guestYoukaiCenterId > 0) {
 			bool isSameInstrument = CheckSameInstrument(guestYoukaiCenterId);
 			if (isSameInstrument) {
