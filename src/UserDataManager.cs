@@ -2237,9 +2237,9 @@ public class UserDataManager : Singleton<UserDataManager> {
             // 現在Lvの次のパラメータを取得し、現在の経験値以下の場合はｔｒｕｅになる。
             MasterData.YoukaiParameter youkaiParameter = YoukaiParameterDatabase.GetYoukaiIdAndLevel(userYoukai.youkai_id, level + 1);
             // Keeps stepping up while the total experience reaches the next level's threshold.
-            // This relies on the database giving a parameter for level+1 at each step. With
+            // It stops when the database has no parameter for level+1. With
             // thresholds 100 and 250 and 260 total, the level rises by two.
-            while (exp >= youkaiParameter.Exp()) {
+            while (youkaiParameter != null && exp >= youkaiParameter.Exp()) {
                 level = youkaiParameter.Level();
                 youkaiParameter = YoukaiParameterDatabase.GetYoukaiIdAndLevel(userYoukai.youkai_id, level + 1);
             }
