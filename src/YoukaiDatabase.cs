@@ -193,7 +193,7 @@ public class YoukaiDatabase : Database<MasterData.Youkai>
         // 4.
         MasterData.Youkai youkaiData = YoukaiDatabase.Get(youkaiId);
 
-        // Stops at id 1 without comparing it, so a run reaching id 1 returns 1.
+        // The loop stops at id 1 without comparing it; id 1 is checked after the loop.
         while ( youkaiId > 1 )
         {
             MasterData.Youkai otherData = YoukaiDatabase.Get(youkaiId);
@@ -204,6 +204,11 @@ public class YoukaiDatabase : Database<MasterData.Youkai>
             }
 
             youkaiId = youkaiId - 1;
+        }
+
+        if (youkaiId == 1 && youkaiData.Name() != YoukaiDatabase.Get(1).Name())
+        {
+            youkaiId = 2;
         }
 
         return youkaiId;
