@@ -24,8 +24,7 @@ public class YoukaiGetAnimationController : MonoBehaviour
 
     /// <summary>
     /// Camera-swap form: the main camera is switched off and animationCamera renders until the
-    /// effect ends. animationCamera must not be null; mainCamera may be null here, but a null
-    /// mainCamera reaches ChangeCamera when isLoop is false.
+    /// effect ends. animationCamera must not be null; mainCamera may be null.
     /// </summary>
     public void Init(int youkaiId, Camera mainCamera, Camera animationCamera, System.Action closeStartCallback = null, bool isLoop = false, int level = 1, System.Action animationEndCallback = null, System.Action skipCallBack = null)
 	{
@@ -104,7 +103,7 @@ public class YoukaiGetAnimationController : MonoBehaviour
 				yield return null;
 			}
 		}
-			mainCamera.enabled = true;
+			if (mainCamera != null) mainCamera.enabled = true;
 		if (animationCamera != null)
 			animationCamera.enabled = false;
 		if(endCallback != null)
