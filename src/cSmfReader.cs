@@ -60,9 +60,10 @@ public class cSmfReader{
 		Debug.Log("tempo = " + tempo);
 
 		const int noteMax = 1000;
-		// At most 1000 note-ons fit. One more overflows data.
+		// Room for 1000 note-ons at first; data grows when full.
 		note[] data = new note[noteMax];
 		int iMax = 0;
+		int lastOn = 0;
 
 		// Maps each MIDI note number (0–127) to the data index of its latest note-on, so a
 		// note-off closes that note. A note-on with velocity 0 counts as a note-off.
@@ -79,10 +80,13 @@ public class cSmfReader{
 					obj.no = pair.midiEvent.data1;
 					obj.on = t+pair.delta;
 					obj.off = t;
+					if (iMax >= data.Length) Array.Resize(ref data, data.Length * 2);
 					data[iMax] = obj;
-					// Ticks since the previous event. The grouping below treats 0 as simultaneous
-					// with the previous note.
-					obj.pos.delta = pair.delta;
+					// Ticks since the previous event, or since the previous note-on when another event
+					// (a note-off, in legato) shares this tick. The grouping below treats 0 as
+					// simultaneous with the previous note.
+					obj.pos.delta = pair.delta == 0 ? obj.on - lastOn : pair.delta;
+					lastOn = obj.on;
 					data[iMax] = obj;
 					tmp[pair.midiEvent.data1] = iMax++;
 				}

@@ -75,6 +75,14 @@ public class LibraryTests
 		Assert.Equal("0,tag_Tap,0,350,240,0\n500,tag_Long,1500,700,240,0\n", ConvertMidi(new cSmfReader { TempoEnabled = false }, 0x0F, 0x42, 0x40));
 	}
 
+	[Fact]
+	public void MidiLegatoNotesFollowEachOther()
+	{
+		// each note-off shares its tick with the next note-on
+		byte[] legato = { 0x00, 0x90, 60, 100, 0x78, 0x80, 60, 64, 0x00, 0x90, 62, 100, 0x78, 0x80, 62, 64, 0x00, 0x90, 64, 100, 0x78, 0x80, 64, 64 };
+		Assert.Equal("0,tag_Tap,0,350,240,0\n250,tag_Tap,0,700,240,0\n500,tag_Tap,0,-700,-40,0\n", ConvertMidi(new cSmfReader { TempoEnabled = false }, legato, new byte[] { 0x0F, 0x42, 0x40 }));
+	}
+
 	/// <summary>A local-server request's JSON is parsed by LocalApiBase and answered from by its handler.</summary>
 	[Fact]
 	public void LocalServerParsesTheRequestJson()
@@ -140,13 +148,12 @@ public class LibraryTests
 	/// to 120, note 66 (long) at tick 240 to 720. Returns the chart CSV it writes.</summary>
 	private static string ConvertMidi(cSmfReader reader, params byte[] tempo)
 	{
-		byte[] track = {
-			0x00, 0xFF, 0x51, 0x03, tempo[0], tempo[1], tempo[2],
-			0x00, 0x90, 60, 100,
-			0x78, 0x80, 60, 64,
-			0x78, 0x90, 66, 100,
-			0x83, 0x60, 0x80, 66, 64,
-			0x00, 0xFF, 0x2F, 0x00 };
+		return ConvertMidi(reader, new byte[] { 0x00, 0x90, 60, 100, 0x78, 0x80, 60, 64, 0x78, 0x90, 66, 100, 0x83, 0x60, 0x80, 66, 64 }, tempo);
+	}
+
+	private static string ConvertMidi(cSmfReader reader, byte[] notes, byte[] tempo)
+	{
+		byte[] track = new byte[] { 0x00, 0xFF, 0x51, 0x03, tempo[0], tempo[1], tempo[2] }.Concat(notes).Concat(new byte[] { 0x00, 0xFF, 0x2F, 0x00 }).ToArray();
 		var midi = new MemoryStream();
 		midi.Write(Encoding.ASCII.GetBytes("MThd"));
 		midi.Write(new byte[] { 0, 0, 0, 6, 0, 0, 0, 1, 0x01, 0xE0 });
