@@ -393,7 +393,7 @@ public abstract partial class MusicGameBase : UseSceneBase
         }
 
         // The event span is converted from milliseconds to seconds, for example 1500 to 1.5.
-        float longTime = (float)(score.EventEnd - score.EventTime) / 1000;  // Debug #2575
+        float longTime = (float)(score.EventEnd - score.EventTime) / 1000;
 
         bool isDraw = false;
         bool isButtonNormal = true;
@@ -428,7 +428,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 				if(EventTimePreTapAndFlick > 0 &&
 				   EventTimePreTapAndFlick + ButtonSameTimeLag > score.EventTime)
 				{
-					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius));	// Debug #961
+					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius));
 				}
 				EventTimePreTapAndFlick = score.EventTime;
 				TagPreTapAndFlick = score.nTag;
@@ -485,7 +485,7 @@ public abstract partial class MusicGameBase : UseSceneBase
                             EventTimePreTapAndFlick + ButtonSameTimeLag > score.EventTime)
                         {
                             if (IsGuestBoss == false) {
-                                AddGoButtonBarList (CreateButtonBar (GetButtonBarPos (score.nTag), GetButtonBarPos (TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius)); // Debug #961
+                                AddGoButtonBarList (CreateButtonBar (GetButtonBarPos (score.nTag), GetButtonBarPos (TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius));
                                 atkSprite = SpriteAtkOffSameTime;
                             } else {
                                 atkSprite = SpriteAtkOffSameTimeBoss;
@@ -556,9 +556,9 @@ public abstract partial class MusicGameBase : UseSceneBase
 
 						DrawButtonOmenControllers[atkIndex].StartUntilButtonOn((long)(CircleInTime * 1f), null, null, null);
 
-						goEffect = CreateFlick(ImageTapBases[atkIndex], ImageFlickCircles[flickIndex], null, SpriteFlickOns[0], score.IsSameTime, longTime);  // Debug #2575
+						goEffect = CreateFlick(ImageTapBases[atkIndex], ImageFlickCircles[flickIndex], null, SpriteFlickOns[0], score.IsSameTime, longTime);
 
-						SetImageAlpha (ImageTapBases [atkIndex], 1.0f); // Debug #1569
+						SetImageAlpha (ImageTapBases [atkIndex], 1.0f);
 
 						isOff = false;
 					}
@@ -592,7 +592,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 				if(EventTimePreTapAndFlick > 0 &&
 				   EventTimePreTapAndFlick + ButtonSameTimeLag > score.EventTime)
 				{
-					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius));	// Debug #961
+					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, TapButtonBarRadius));
 				}
 				EventTimePreTapAndFlick = score.EventTime;
 				TagPreTapAndFlick = score.nTag;
@@ -637,12 +637,12 @@ public abstract partial class MusicGameBase : UseSceneBase
 					if(EventTimePreLong > 0 &&
 						EventTimePreLong + ButtonSameTimeLag > score.EventTime)
 					{
-						AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreLong), ButtonBarLifeTime, judgeTime, LongButtonBarRadius));			// Debug #961
+						AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreLong), ButtonBarLifeTime, judgeTime, LongButtonBarRadius));
 					}
 					score.IsSameTime = true;
 				}
 
-				goEffect = CreateLongTap(ImageTapBases [score.nTag], score.IsSameTime, longTime);  // Debug #2575
+				goEffect = CreateLongTap(ImageTapBases [score.nTag], score.IsSameTime, longTime);
 
 				DrawButtonOmenControllers[score.nTag].StartUntilButtonOn(CircleInTime * 1f, ImageTapNumbers[score.nTag], ImageTapNumberTens[score.nTag], ImageTapNumberOnes[score.nTag]);
 
@@ -670,7 +670,7 @@ public abstract partial class MusicGameBase : UseSceneBase
 		case (int)MusicDataTag.TagMany_9:
 				// The repeated-tap window is widened by JudgeTimingButtonAllFloat beyond the event
 				// span.
-				goEffect = CreateManyTap(ImageTapBases[score.nTag], ImageManyTapCounts[GetTagManyIndex(score.nTag)], longTime + JudgeTimingButtonAllFloat );  // Debug #2575
+				goEffect = CreateManyTap(ImageTapBases[score.nTag], ImageManyTapCounts[GetTagManyIndex(score.nTag)], longTime + JudgeTimingButtonAllFloat );
 
 				DrawButtonOmenControllers[score.nTag].StartUntilButtonOn(CircleInTime * 1f, ImageTapNumbers[score.nTag], ImageTapNumberTens[score.nTag], ImageTapNumberOnes[score.nTag]);
 
@@ -710,14 +710,14 @@ public abstract partial class MusicGameBase : UseSceneBase
 				DrawButtonOmenControllers[score.nTag].StartUntilButtonOn(CircleInTime * 1f, ImageTapNumbers[score.nTag], ImageTapNumberTens[score.nTag], ImageTapNumberOnes[score.nTag]);
 
 				Sprite flickSprite = score.IsSameTime == false ? SpriteFlickOns[0] : SpriteFlickOns[1];
-				goEffect = CreateFlick(ImageTapBases[score.nTag], ImageFlickCircles[flickIndex2], omenNumberSprites, flickSprite, score.IsSameTime, longTime);  // Debug #2575
+				goEffect = CreateFlick(ImageTapBases[score.nTag], ImageFlickCircles[flickIndex2], omenNumberSprites, flickSprite, score.IsSameTime, longTime);
 
-				SetImageAlpha (ImageTapBases [score.nTag], 1.0f); // Debug #1569
+				SetImageAlpha (ImageTapBases [score.nTag], 1.0f);
 
 				if(EventTimePreTapAndFlick > 0 &&
 				   EventTimePreTapAndFlick + ButtonSameTimeLag > score.EventTime)
 				{
-					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, FlickButtonBarRadius));	// Debug #961
+					AddGoButtonBarList(CreateButtonBar(GetButtonBarPos(score.nTag), GetButtonBarPos(TagPreTapAndFlick), ButtonBarLifeTime, judgeTime, FlickButtonBarRadius));
 				}
 				EventTimePreTapAndFlick = score.EventTime;
 				TagPreTapAndFlick = score.nTag;
