@@ -755,11 +755,11 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	class TutorialAutoInputFlickPointerDown : TutorialAutoInputData
 	{
 		/// <summary>
-		/// The index passed on is the note tag minus 40 for flicks and minus 20 for long taps; this
+		/// The index passed on is the note tag minus TagFlick for flicks and minus TagLong for long taps; this
 		/// assumes the tag ranges of IsTagFlick and IsTagLong start at those offsets.
 		/// </summary>
 		public TutorialAutoInputFlickPointerDown(Live liveClass, MusicScore score, float timeOffset = 0.0f)
-		: base(liveClass, score.nTag - 40, (float)score.EventTime / 1000.0f + timeOffset)
+		: base(liveClass, score.nTag - (int)MusicDataTag.TagFlick, (float)score.EventTime / 1000.0f + timeOffset)
 		{
 		}
 
@@ -772,7 +772,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	class TutorialAutoInputFlickDrag : TutorialAutoInputData
 	{
 		public TutorialAutoInputFlickDrag(Live liveClass, MusicScore score, float timeOffset = 0.0f)
-			: base(liveClass, score.nTag - 40, (float)score.EventTime / 1000.0f + timeOffset)
+			: base(liveClass, score.nTag - (int)MusicDataTag.TagFlick, (float)score.EventTime / 1000.0f + timeOffset)
 		{
 		}
 
@@ -785,7 +785,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	class TutorialAutoInputFlickPointerUp : TutorialAutoInputData
 	{
 		public TutorialAutoInputFlickPointerUp(Live liveClass, MusicScore score, float timeOffset = 0.0f)
-			: base(liveClass, score.nTag - 40, (float)score.EventTime / 1000.0f + timeOffset)
+			: base(liveClass, score.nTag - (int)MusicDataTag.TagFlick, (float)score.EventTime / 1000.0f + timeOffset)
 		{
 		}
 
@@ -798,7 +798,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	class TutorialAutoInputLongTapPointerDown : TutorialAutoInputData
 	{
 		public TutorialAutoInputLongTapPointerDown(Live liveClass, MusicScore score, float timeOffset = 0.0f)
-		: base(liveClass, score.nTag - 20, (float)score.EventTime / 1000.0f + timeOffset)
+		: base(liveClass, score.nTag - (int)MusicDataTag.TagLong, (float)score.EventTime / 1000.0f + timeOffset)
 		{
 		}
 
@@ -811,7 +811,7 @@ sealed class Live : MusicGameBase, ILiveTutorial
 	class TutorialAutoInputLongTapPointerUp : TutorialAutoInputData
 	{
 		public TutorialAutoInputLongTapPointerUp(Live liveClass, MusicScore score, float timeOffset = 0.0f)
-		: base(liveClass, score.nTag - 20, (float)score.EventTime / 1000.0f + timeOffset)
+		: base(liveClass, score.nTag - (int)MusicDataTag.TagLong, (float)score.EventTime / 1000.0f + timeOffset)
 		{
 		}
 

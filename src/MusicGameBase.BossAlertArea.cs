@@ -30,18 +30,18 @@ public abstract partial class MusicGameBase : UseSceneBase
 			}
 		}
 		int num3 = 0;
-		// A 130 tag at the current counter would end the scan below at once, so it is stepped over
+		// A TagAreaChange note at the current counter would end the scan below at once, so it is stepped over
 		// and the count starts at the note after it.
-		if (this.MusicScoreListAtk[this.MusicScoreCounter].nTag == 130)
+		if (this.MusicScoreListAtk[this.MusicScoreCounter].nTag == (int)MusicDataTag.TagAreaChange)
 		{
 			num3 = 1;
 		}
 		while (this.MusicScoreListAtk.Count > num + num3)
 		{
 			int num4 = this.MusicScoreListAtk[num + num3].nTag;
-			// Tags 123 and 130 mark the next area change, and counting stops there. If no such tag
+			// TagWarningPlayEnd and TagAreaChange mark the next area change, and counting stops there. If no such tag
 			// follows, AreaChangeTime keeps its earlier value.
-			if (num4 == 123 || num4 == 130)
+			if (num4 == (int)MusicDataTag.TagWarningPlayEnd || num4 == (int)MusicDataTag.TagAreaChange)
 			{
 				// The area change is scheduled AreaChangeSubTime before the tagged event, so the
 				// collected results are handed over ahead of the change.
@@ -289,9 +289,9 @@ public abstract partial class MusicGameBase : UseSceneBase
 			}
 			if (this.IsTagAtk(musicScoreList[index].nTag))
 			{
-				// Attack notes are retagged 85, 86, ... in order, one for each placed attack
+				// Attack notes are retagged TagAtkObj, TagAtkObj + 1, ... in order, one for each placed attack
 				// object, so each note can be matched to its AtkObjList entry.
-				musicScoreList[index].nTag = 85 + num2;
+				musicScoreList[index].nTag = (int)MusicDataTag.TagAtkObj + num2;
 				num2++;
 			}
 		}

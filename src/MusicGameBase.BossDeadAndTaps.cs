@@ -557,7 +557,7 @@ public abstract partial class MusicGameBase : UseSceneBase
                 if (IsTagLong(tag))
                 {
                     // 0-19:タップ対象を除外
-                    int index = tag - 20;
+                    int index = tag - (int)MusicDataTag.TagLong;
                     // Only presses currently held successfully are checked. Others are left to
                     // their own pointer events.
                     if (LongTapEventWork[index].Score == SuccessScore)
@@ -616,7 +616,7 @@ public abstract partial class MusicGameBase : UseSceneBase
     {
         int tag = index;
         // 0-19:タップ対象ボタンの場合のみ
-        if (0 <= tag && tag <= 19)
+        if (0 <= tag && tag <= (int)MusicDataTag.TagTap_19)
         {
             foreach (MusicScore mscore in CurrentButtonList)
             {
