@@ -612,9 +612,8 @@ public abstract partial class MusicGameBase : UseSceneBase
     /// <summary>
     /// Judges a normal tap for tags 0-19 against the first live note with that tag.
     /// </summary>
-    private void TapActionScoreCmn(int index)
+    private void TapActionScoreCmn(int tag)
     {
-        int tag = index;
         // 0-19:タップ対象ボタンの場合のみ
         if (0 <= tag && tag <= (int)MusicDataTag.TagTap_19)
         {
