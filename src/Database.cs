@@ -61,7 +61,7 @@ public class Database<T> where T : Table
         {
             Debug.LogError("[" + Name + "] Key<" + key + "> is not found in " + Name + ". : " + e);
 
-            return (T)null;
+            return null;
         }
     }
 

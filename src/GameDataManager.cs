@@ -177,17 +177,17 @@ public class GameDataManager : Singleton<GameDataManager>
 
     string str = string.Empty;
     if (errorCode != 0)
-      str = "[エラーコード：" + (object) errorCode + "]\n";
+      str = "[エラーコード：" + errorCode + "]\n";
     string strMessage = str + "通信エラーが発生しました。\n通信環境をご確認の上、\nもう一度お試しください。";
-    dialog = DialogController.StartDialog(strMessage, (System.Action) (() =>
+    dialog = DialogController.StartDialog(strMessage, () =>
     {
       isLoop = false;
       // Dismissing the dialog changes to the title scene with default fade and async-load
       // settings.
-      Singleton<GameSceneManager>.Instance.ChangeScene(GameSceneName.Title, (SceneDeliveryData) null, true, true, true, false, false);
-      dialog.CloseDialog((System.Action) null);
-    }), true, false, (System.Action) null);
+      Singleton<GameSceneManager>.Instance.ChangeScene(GameSceneName.Title, null, true, true, true, false, false);
+      dialog.CloseDialog(null);
+    }, true, false, null);
     while (isLoop)
-      yield return (object) null;
+      yield return null;
   }
 }

@@ -141,11 +141,11 @@ public class GameSceneManager : Singleton<GameSceneManager>
       // Waits for the fade-out callback to clear the flag; the scene ends only behind a fully
       // faded screen.
       while (this.FadeScreenRunning)
-        yield return (object) false;
+        yield return false;
     }
     if (forceBgInvisible)
       Singleton<ScriptManager>.Instance.SetBgImageActive(false);
-    if ((bool) ((UnityEngine.Object) this.MainSceneBase))
+    if (this.MainSceneBase)
     {
       if (!isInGame)
       {
@@ -154,19 +154,19 @@ public class GameSceneManager : Singleton<GameSceneManager>
       }
       // The outgoing scene's end routine finishes before assets are unloaded and the next scene
       // loads.
-      yield return (object) this.StartCoroutine(this.MainSceneBase.OnEnd(nextScene));
+      yield return this.StartCoroutine(this.MainSceneBase.OnEnd(nextScene));
     }
     if (this.GarbageCollectionFlag)
     {
       // Unloads unused assets first so the following GC.Collect can reclaim what they referenced.
       AsyncOperation async = Resources.UnloadUnusedAssets();
-      yield return (object) async;
+      yield return async;
       System.GC.Collect();
     }
     if (asyncLoad)
     {
       AsyncOperation async = SceneManager.LoadSceneAsync(nextScene);
-      yield return (object) async;
+      yield return async;
     }
     else
       SceneManager.LoadScene(nextScene);
@@ -175,21 +175,21 @@ public class GameSceneManager : Singleton<GameSceneManager>
     // wait is skipped.
     this.MainSceneBase = UnityEngine.Object.FindObjectOfType<SceneBase>();
     this.ChangeSceneLoading = false;
-    Debug.Log((object) ("Scene Change : " + nextScene));
+    Debug.Log("Scene Change : " + nextScene);
     // Waits for additively loaded scenes before the header is rebuilt and the fade-in starts.
     while (this.AddSceneLoading)
-      yield return (object) false;
+      yield return false;
     if (!isInGame)
       Singleton<HeaderManager>.Instance.ChangeHeader();
     this.FadeScreenRunning = false;
     if (fadeOn)
     {
-      if ((bool) ((UnityEngine.Object) this.MainSceneBase))
+      if (this.MainSceneBase)
       {
         // Fade-in waits until the new scene reports it is ready, so the screen is never revealed
         // half built.
         while (!this.MainSceneBase.IsReadyScene)
-          yield return (object) null;
+          yield return null;
       }
       this.FadeScreenRunning = true;
       if (fadeWhisper)
@@ -197,14 +197,14 @@ public class GameSceneManager : Singleton<GameSceneManager>
       else
         this.FadeController.FadeIn(this.FadeTime, new System.Action(this.FadeScreenFinish), false);
       while (this.FadeScreenRunning)
-        yield return (object) false;
+        yield return false;
     }
     this.CurrentSceneNamePrev = this.CurrentSceneName;
     this.CurrentSceneName = this.GetGameSceneName(this.MainSceneObjectName);
     this.IsChangingScene = false;
     // Saves user data after every completed scene change.
     Singleton<UserDataManager>.Instance.Save();
-    yield return (object) true;
+    yield return true;
   }
 
 	/// <summary>

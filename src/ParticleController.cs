@@ -12,7 +12,7 @@ public class ParticleController : MonoBehaviour
   {
     // Destroys only the ParticleSystem components; their GameObjects remain.
     for (int num = 0; num < this.TargetParticleSystemList.Count; ++num)
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.TargetParticleSystemList[num]);
+      UnityEngine.Object.Destroy(this.TargetParticleSystemList[num]);
   }
 
   internal void SetEnableEmission(bool enable)
@@ -20,7 +20,7 @@ public class ParticleController : MonoBehaviour
     for (int index = 0; index < this.ParticleSystemList.Count; ++index)
     {
       // Unity's bool conversion skips entries that are unassigned or already destroyed.
-      if ((bool) ((Object) this.ParticleSystemList[index]))
+      if (this.ParticleSystemList[index])
       {
         ParticleSystem.EmissionModule emission = this.ParticleSystemList[index].emission;
         emission.enabled = enable;
@@ -38,8 +38,8 @@ public class ParticleController : MonoBehaviour
     this.ParticleSystemList.Clear();
     foreach (Transform componentsInChild in this.gameObject.GetComponentsInChildren<Transform>())
     {
-      ParticleSystem component = ((Component) componentsInChild).GetComponent<ParticleSystem>();
-      if ((bool) ((Object) component))
+      ParticleSystem component = componentsInChild.GetComponent<ParticleSystem>();
+      if (component)
         this.ParticleSystemList.Add(component);
     }
   }

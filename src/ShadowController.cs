@@ -25,7 +25,7 @@ public class ShadowController : MonoBehaviour
 
   private IEnumerator DispWaitShadow()
   {
-    yield return (object) new WaitForSeconds(this.ShadowDisableTime);
+    yield return new WaitForSeconds(this.ShadowDisableTime);
     this.ShadowObj.SetActive(true);
   }
 

@@ -64,7 +64,7 @@ public class UnitSelectItemUIController : MonoBehaviour
         this.CallBackFunction = callbackFunction;
 
         // Fetch the view once and reuse it on later Init calls.
-        if (this.View == (UnityEngine.Object)null)
+        if (this.View == null)
             this.View = this.gameObject.GetComponent<UnitSelectItemUIView>();
         this.View.Init(this, pageIndex);
     }

@@ -18,7 +18,7 @@ public class YoukaiSkillParameterDatabase : Database<MasterData.YoukaiSkillParam
   public static MasterData.YoukaiSkillParameter GetDataFromIdAndLevel(int skillId, int skillLevel)
   {
     System.Collections.Generic.List<MasterData.YoukaiSkillParameter> youkaiData = YoukaiSkillParameterDatabase.GetAllYoukaiData();
-    MasterData.YoukaiSkillParameter skillParameter = (MasterData.YoukaiSkillParameter) null;
+    MasterData.YoukaiSkillParameter skillParameter = null;
     foreach (MasterData.YoukaiSkillParameter skillParameterData in youkaiData)
     {
       if (skillParameterData.YoukaiSkillId() == skillId && skillParameterData.Level() == skillLevel)
@@ -55,26 +55,26 @@ public class YoukaiSkillParameterDatabase : Database<MasterData.YoukaiSkillParam
     MasterData.YoukaiSkillParameter dataFromIdAndLevel = YoukaiSkillParameterDatabase.GetDataFromIdAndLevel(skillId, skillLevel);
     // Probability is stored scaled by 1000 and floored to a whole number for display, e.g. 12500
     // becomes "12".
-    string colorProbabilityString = string.Format("<color={0}>{1}</color>", (object) color, (object) (int) System.Math.Floor((double) ((float) dataFromIdAndLevel.Probability() / 1000f)));
+    string colorProbabilityString = string.Format("<color={0}>{1}</color>", color, (int) System.Math.Floor((double) ((float) dataFromIdAndLevel.Probability() / 1000f)));
     // Skill types not listed here fall through and yield an empty string.
     switch (skillType)
     {
       case MusicGameBase.DatabaseSkillType.TapPerfect:
-        str = string.Format(baseDescriptionString, (object) colorProbabilityString, (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>"));
+        str = string.Format(baseDescriptionString, colorProbabilityString, "<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>");
         break;
       case MusicGameBase.DatabaseSkillType.ComboNotReset:
-        str = string.Format(baseDescriptionString, (object) colorProbabilityString, (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>"));
+        str = string.Format(baseDescriptionString, colorProbabilityString, "<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>");
         break;
       case MusicGameBase.DatabaseSkillType.HpRecovery:
-        str = string.Format(baseDescriptionString, (object) colorProbabilityString, (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionParameter() + "</color>"));
+        str = string.Format(baseDescriptionString, colorProbabilityString, "<color=" + color + ">" + dataFromIdAndLevel.FunctionParameter() + "</color>");
         break;
       case MusicGameBase.DatabaseSkillType.ScoreUp:
         // ScoreUp passes three format arguments, so its description template must reference {0},
         // {1} and {2}.
-        str = string.Format(baseDescriptionString, (object) colorProbabilityString, (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>"), (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionParameter() + "</color>"));
+        str = string.Format(baseDescriptionString, colorProbabilityString, "<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>", "<color=" + color + ">" + dataFromIdAndLevel.FunctionParameter() + "</color>");
         break;
       case MusicGameBase.DatabaseSkillType.HpNotSub:
-        str = string.Format(baseDescriptionString, (object) colorProbabilityString, (object) ("<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>"));
+        str = string.Format(baseDescriptionString, colorProbabilityString, "<color=" + color + ">" + dataFromIdAndLevel.FunctionTime() + "</color>");
         break;
     }
     return str;
