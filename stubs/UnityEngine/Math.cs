@@ -287,22 +287,22 @@ namespace UnityEngine
 
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
-			float num = q.x * 2f;
-			float num2 = q.y * 2f;
-			float num3 = q.z * 2f;
-			float num4 = q.x * num;
-			float num5 = q.y * num2;
-			float num6 = q.z * num3;
-			float num7 = q.x * num2;
-			float num8 = q.x * num3;
-			float num9 = q.y * num3;
-			float num10 = q.w * num;
-			float num11 = q.w * num2;
-			float num12 = q.w * num3;
+			float x2 = q.x * 2f;
+			float y2 = q.y * 2f;
+			float z2 = q.z * 2f;
+			float xx = q.x * x2;
+			float yy = q.y * y2;
+			float zz = q.z * z2;
+			float xy = q.x * y2;
+			float xz = q.x * z2;
+			float yz = q.y * z2;
+			float wx = q.w * x2;
+			float wy = q.w * y2;
+			float wz = q.w * z2;
 			return new Vector3(
-				(1f - (num5 + num6)) * v.x + (num7 - num12) * v.y + (num8 + num11) * v.z,
-				(num7 + num12) * v.x + (1f - (num4 + num6)) * v.y + (num9 - num10) * v.z,
-				(num8 - num11) * v.x + (num9 + num10) * v.y + (1f - (num4 + num5)) * v.z);
+				(1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
+				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
+				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 
 		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
@@ -579,22 +579,22 @@ namespace UnityEngine
 
 		public static float DeltaAngle(float current, float target)
 		{
-			float num = Repeat(target - current, 360f);
-			if (num > 180f)
+			float delta = Repeat(target - current, 360f);
+			if (delta > 180f)
 			{
-				num -= 360f;
+				delta -= 360f;
 			}
-			return num;
+			return delta;
 		}
 
 		public static float LerpAngle(float a, float b, float t)
 		{
-			float num = Repeat(b - a, 360f);
-			if (num > 180f)
+			float delta = Repeat(b - a, 360f);
+			if (delta > 180f)
 			{
-				num -= 360f;
+				delta -= 360f;
 			}
-			return a + num * Clamp01(t);
+			return a + delta * Clamp01(t);
 		}
 
 		public static float MoveTowards(float current, float target, float maxDelta)
@@ -608,12 +608,12 @@ namespace UnityEngine
 
 		public static float MoveTowardsAngle(float current, float target, float maxDelta)
 		{
-			float num = DeltaAngle(current, target);
-			if (-maxDelta < num && num < maxDelta)
+			float delta = DeltaAngle(current, target);
+			if (-maxDelta < delta && delta < maxDelta)
 			{
 				return target;
 			}
-			target = current + num;
+			target = current + delta;
 			return MoveTowards(current, target, maxDelta);
 		}
 
@@ -630,23 +630,23 @@ namespace UnityEngine
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
-			float num = 2f / smoothTime;
-			float num2 = num * deltaTime;
-			float num3 = 1f / (1f + num2 + 0.48f * num2 * num2 + 0.235f * num2 * num2 * num2);
-			float num4 = current - target;
-			float num5 = target;
-			float num6 = maxSpeed * smoothTime;
-			num4 = Clamp(num4, -num6, num6);
-			target = current - num4;
-			float num7 = (currentVelocity + num * num4) * deltaTime;
-			currentVelocity = (currentVelocity - num * num7) * num3;
-			float num8 = target + (num4 + num7) * num3;
-			if (num5 - current > 0f == num8 > num5)
+			float omega = 2f / smoothTime;
+			float x = omega * deltaTime;
+			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+			float change = current - target;
+			float originalTo = target;
+			float maxChange = maxSpeed * smoothTime;
+			change = Clamp(change, -maxChange, maxChange);
+			target = current - change;
+			float temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			float output = target + (change + temp) * exp;
+			if (originalTo - current > 0f == output > originalTo)
 			{
-				num8 = num5;
-				currentVelocity = (num8 - num5) / deltaTime;
+				output = originalTo;
+				currentVelocity = (output - originalTo) / deltaTime;
 			}
-			return num8;
+			return output;
 		}
 	}
 
