@@ -14,56 +14,56 @@ public abstract partial class MusicGameBase : UseSceneBase
 		this.BossScoreResults.Clear();
 		this.BosscharaNums.Clear();
 		this.BossAlertAreaValues.Clear();
-		int num = this.MusicScoreCounter;
+		int scoreIndex = this.MusicScoreCounter;
 		if (!isAreaChange)
 		{
 			// The look-ahead window in milliseconds is button appear time, plus omen time, plus
 			// the skip timer converted from seconds. Notes already inside this window are skipped,
 			// so only attacks that have not yet appeared get counted.
-			int num2 = (int)this.ButtonAppearTime + Singleton<GameManager>.Instance.ButtonOmenTime + Mathf.RoundToInt(this.TagExeSkipTimer * 1000f);
-			int timeLimit = (int)this.GetBgmTimeThis() + num2;
+			int lookAheadTime = (int)this.ButtonAppearTime + Singleton<GameManager>.Instance.ButtonOmenTime + Mathf.RoundToInt(this.TagExeSkipTimer * 1000f);
+			int timeLimit = (int)this.GetBgmTimeThis() + lookAheadTime;
 			// This has no bounds check: the score list must hold a note past timeLimit or the
 			// index runs out of range.
-			while (this.MusicScoreListAtk[num].EventTime < timeLimit)
+			while (this.MusicScoreListAtk[scoreIndex].EventTime < timeLimit)
 			{
-				num++;
+				scoreIndex++;
 			}
 		}
-		int num3 = 0;
+		int offset = 0;
 		// A TagAreaChange note at the current counter would end the scan below at once, so it is stepped over
 		// and the count starts at the note after it.
 		if (this.MusicScoreListAtk[this.MusicScoreCounter].nTag == (int)MusicDataTag.TagAreaChange)
 		{
-			num3 = 1;
+			offset = 1;
 		}
-		while (this.MusicScoreListAtk.Count > num + num3)
+		while (this.MusicScoreListAtk.Count > scoreIndex + offset)
 		{
-			int num4 = this.MusicScoreListAtk[num + num3].nTag;
+			int tag = this.MusicScoreListAtk[scoreIndex + offset].nTag;
 			// TagWarningPlayEnd and TagAreaChange mark the next area change, and counting stops there. If no such tag
 			// follows, AreaChangeTime keeps its earlier value.
-			if (num4 == (int)MusicDataTag.TagWarningPlayEnd || num4 == (int)MusicDataTag.TagAreaChange)
+			if (tag == (int)MusicDataTag.TagWarningPlayEnd || tag == (int)MusicDataTag.TagAreaChange)
 			{
 				// The area change is scheduled AreaChangeSubTime before the tagged event, so the
 				// collected results are handed over ahead of the change.
-				this.AreaChangeTime = this.MusicScoreListAtk[num + num3].EventTime - this.AreaChangeSubTime;
+				this.AreaChangeTime = this.MusicScoreListAtk[scoreIndex + offset].EventTime - this.AreaChangeSubTime;
 				break;
 			}
-			if (this.IsTagButton(num4))
+			if (this.IsTagButton(tag))
 			{
-				if (this.IsTagAtk(num4))
+				if (this.IsTagAtk(tag))
 				{
 					this.AtkButtonCountTotal++;
 				}
-				else if (this.IsTagAtkObj(num4))
+				else if (this.IsTagAtkObj(tag))
 				{
 					this.AtkObjButtonCountTotal++;
 				}
 				else
 				{
-					Debug.LogWarning("Invalid Button tag = " + num4);
+					Debug.LogWarning("Invalid Button tag = " + tag);
 				}
 			}
-			num3++;
+			offset++;
 		}
 	}
 
