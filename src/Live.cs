@@ -2311,10 +2311,8 @@ sealed class Live : MusicGameBase, ILiveTutorial
 		AudienceYoukaiMedalList.Clear();
 		for (int i = 0; i < DeliveryAudienceYoukaiIds.Length; i++)
 		{
+			// The slot is added before its load, so the callback fills the audience's own index.
 			AudienceYoukaiMedalList.Add(null);
-		}
-		for (int i = 0; i < DeliveryAudienceYoukaiIds.Length; i++)
-		{
 			int index = i;
 			// IDs of 0 or below are empty slots and load no medal.
 			if (DeliveryAudienceYoukaiIds[i] > 0)
