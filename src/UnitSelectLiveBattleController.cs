@@ -146,14 +146,7 @@ public class UnitSelectLiveBattleController : MonoBehaviour
 		if (userStage.audience_youkai_ids.Length >= 3) {
 			guestYoukaiRightId = userStage.audience_youkai_ids[2];
 		}
-		// ラスボスの場合は、中央を専用のゲストにする
-		if (Singleton<UserDataManager>.Instance.GetCurrentLastBossState() == 1
-			&& StageId == 813) {
-			guestYoukaiCenterId = 104;
-		} else if (Singleton<UserDataManager>.Instance.GetCurrentHardLastBossState() == 1
-			&& StageId == 823) {
-			guestYoukaiCenterId = 113;
-		}
+		guestYoukaiCenterId = GetLastBossCenterGuestId(guestYoukaiCenterId);
 
 		// 担当妖怪の所持チェック
 		SetSameFavoriteYoukaiEffect(guestYoukaiCenterId, guestYoukaiLeftId, guestYoukaiRightId);
@@ -282,6 +275,21 @@ public class UnitSelectLiveBattleController : MonoBehaviour
 		Mask.SetActive(true);
 	}
 
+	/// <summary>
+	/// ラスボスの場合は、中央を専用のゲストにする
+	/// </summary>
+	private int GetLastBossCenterGuestId(int guestYoukaiCenterId)
+	{
+		if (Singleton<UserDataManager>.Instance.GetCurrentLastBossState() == 1
+			&& StageId == 813) {
+			return 104;
+		} else if (Singleton<UserDataManager>.Instance.GetCurrentHardLastBossState() == 1
+			&& StageId == 823) {
+			return 113;
+		}
+		return guestYoukaiCenterId;
+	}
+
 	private void OnPageEndUpdate()
 	{
 		OnPageUpdate(false);
@@ -302,14 +310,7 @@ public class UnitSelectLiveBattleController : MonoBehaviour
 			guestYoukaiRightId = userStage.audience_youkai_ids[2];
 		}
 		
-		// ラスボスの場合は、中央を専用のゲストにする
-		if (Singleton<UserDataManager>.Instance.GetCurrentLastBossState() == 1
-			&& StageId == 813) {
-			guestYoukaiCenterId = 104;
-		} else if (Singleton<UserDataManager>.Instance.GetCurrentHardLastBossState() == 1
-			&& StageId == 823) {
-			guestYoukaiCenterId = 113;
-		}
+		guestYoukaiCenterId = GetLastBossCenterGuestId(guestYoukaiCenterId);
 		if (guestYoukaiCenterId > 0) {
 			bool isSameInstrument = CheckSameInstrument(guestYoukaiCenterId);
 			if (isSameInstrument) {
