@@ -94,27 +94,14 @@ public class CatalogTests
 	{
 		NewPlayerAtHome();
 		Open(GameSceneName.ArtistYoukaiCatalog, MenuCategory.ArtistYoukaiCatalog);
-		List<string> errors = new List<string>();
-		System.Action<string, string, LogType> record = (text, stack, type) =>
-		{
-			if (type == LogType.Error || type == LogType.Exception)
-			{
-				errors.Add(text);
-			}
-		};
-		EngineHost.LogReceived += record;
-		try
+		List<string> errors = ErrorsLoggedWhile(() =>
 		{
 			// a second card picked, then every attribute filtered out, then a sort of the empty list
 			TestGame.Taps("ArtistYoukaiCardTapEvent[1].OnTapYoukaiCard", "ArtistYoukaiCatalogController.OnFilter", "ArtistYoukaiFilterController.SetAttribute 0",
 				"ArtistYoukaiFilterController.SetAttribute 1", "ArtistYoukaiFilterController.SetAttribute 2", "ArtistYoukaiFilterController.SetFilter",
 				"ArtistYoukaiCatalogController.OnSort", "ArtistYoukaiSortController.OnSetSort");
 			EngineHost.RunFrames(Program.SettleFrames);
-		}
-		finally
-		{
-			EngineHost.LogReceived -= record;
-		}
+		});
 		Assert.Empty(CardsShown());
 		Assert.Empty(errors);
 	}
@@ -224,6 +211,22 @@ public class CatalogTests
 		TestGame.Taps("ArtistYoukaiCatalogController.OnSort", "ArtistYoukaiSortController.OnSortByHP", "ArtistYoukaiSortController.OnDescending",
 			"ArtistYoukaiSortController.OnSetSort", "SceneCommonUIController.OnBackButton");
 		Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.Home && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+		List<string> errors = ErrorsLoggedWhile(() =>
+		{
+			// the menu stays open on Home
+			TestGame.Taps("MenuPadListController.OnClick " + MenuCategory.ItemCollection);
+			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.ArtistYoukaiCatalog && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
+			TestGame.Taps("ScenarioScriptController.OnClick");
+			TestGame.Taps(UseItemOnFirstCard(5));
+			EngineHost.RunFrames(Program.SettleFrames);
+		});
+		Assert.Equal(6, Object.FindObjectOfType<ItemCatalogController>().GetCurrentSelectedYoukai().youkai_id);
+		Assert.Empty(errors);
+	}
+
+	/// <summary>Runs the steps and returns the errors and exceptions logged meanwhile.</summary>
+	private static List<string> ErrorsLoggedWhile(System.Action steps)
+	{
 		List<string> errors = new List<string>();
 		System.Action<string, string, LogType> record = (text, stack, type) =>
 		{
@@ -235,18 +238,12 @@ public class CatalogTests
 		EngineHost.LogReceived += record;
 		try
 		{
-			// the menu stays open on Home
-			TestGame.Taps("MenuPadListController.OnClick " + MenuCategory.ItemCollection);
-			Assert.True(EngineHost.RunUntil(() => GameSceneManager.Instance.CurrentSceneName == GameSceneName.ArtistYoukaiCatalog && !GameSceneManager.Instance.IsChangingScene, Program.SettleFrames));
-			TestGame.Taps("ScenarioScriptController.OnClick");
-			TestGame.Taps(UseItemOnFirstCard(5));
-			EngineHost.RunFrames(Program.SettleFrames);
+			steps();
 		}
 		finally
 		{
 			EngineHost.LogReceived -= record;
 		}
-		Assert.Equal(6, Object.FindObjectOfType<ItemCatalogController>().GetCurrentSelectedYoukai().youkai_id);
-		Assert.Empty(errors);
+		return errors;
 	}
 }
