@@ -32,6 +32,7 @@ public class DialogSelectSexView : DialogNoTitleAndYesNoButtonView
     /// <param name="callbackOnClickWomen">女が押下時コールバック</param>
     public void Init(string message, System.Action callbackOnClickMan, System.Action callbackOnClickWomen)
 	{
+		this.SetMessage(message);
 		// Yes stands for man and No for woman, and these are stored until OK confirms the choice.
 		this.PressYesCallback = callbackOnClickMan;
 		this.PressNoCallback = callbackOnClickWomen;
