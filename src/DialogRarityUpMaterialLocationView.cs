@@ -27,6 +27,8 @@ public class DialogRarityUpMaterialLocationView : DialogViewBase
 
         this.ItemName.text = itemName;
         this.ItemDescription.text = itemDescription;
+        // アイテムIcon
+        this.ItemIcon.sprite = Singleton<AtlasDataManager>.Instance.GetSprite(AtlasDataManager.Category.ItemIcon, Database<MasterData.Item>.Get(itemID).ItemIcon());
 
         
         // 入手方法
