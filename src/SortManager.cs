@@ -52,18 +52,18 @@ internal class SortManager : MonoBehaviour
 		if(key1SortBy == SortedBy.Descending)	{	int temp = b1;	b1 = a1;	a1 = temp;		}
 		if(key2SortBy == SortedBy.Descending)	{	int temp = b2;	b2 = a2;	a2 = temp;		}
 		// An element whose key3 equals spkey gets the extreme key1 value, so it sorts first in
-		// either direction. This happens after the descending swap, so the a and b sides are
-		// already exchanged.
+		// either direction. This happens after the descending swap, so there a's key1 is in b1
+		// and b's key1 in a1.
 		if( a3 == spkey){
 			if(key1SortBy == SortedBy.Descending){
-				a1 = int.MaxValue;
+				b1 = int.MaxValue;
 			}else{
 				a1 = int.MinValue;
 			}
 		}
 		if( b3 == spkey){
 			if(key1SortBy == SortedBy.Descending){
-				b1 = int.MaxValue;
+				a1 = int.MaxValue;
 			}else{
 				b1 = int.MinValue;
 			}

@@ -86,6 +86,21 @@ public class MenuShopTests
 	}
 
 	[Fact]
+	public void MissionListPutsReceivedMissionsFirst()
+	{
+		NewPlayerOnHome();
+		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson", "MissionController.OnClickArtistYoukai",
+			"MissionListController.OnClick 10", "DialogMissionGetItem.OnNoPressed");
+		MissionListController list = Object.FindObjectOfType<MissionListController>();
+		List<MissionListData> listed = TestGame.Field<List<MissionListData>>(list, "ListData");
+		Assert.True(EngineHost.RunUntil(() => list.IsChange && listed.Exists(data => data.ID == 11), Program.SettleFrames));
+
+		// the received 10 comes first
+		List<int> youkaiTab = listed.FindAll(data => data.Category == (int)MissionCategory.ArtistYoukai).ConvertAll(data => data.ID);
+		Assert.Equal(10, youkaiTab[0]);
+	}
+
+	[Fact]
 	public void TicketMissionsDescriptionOpens()
 	{
 		// mission 3 gives one music ticket and no second item
