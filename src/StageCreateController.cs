@@ -80,10 +80,9 @@ public class StageCreateController : MonoBehaviour
 
         model.SetActive(true);
 
+        CreatedGameObject = model;
         if (eventCallback != null)
         {
-            // CreatedGameObject is set only when a callback is supplied.
-            CreatedGameObject = model;
             eventCallback(model);
         }
 

@@ -205,4 +205,16 @@ public class LiveTests
 		Assert.Equal(2, Get(live, "ComboCount"));
 		Assert.True((bool)Get(live, "ComboFull"));
 	}
+
+	[Fact]
+	public void StageRequestedWithoutACallbackIsTheCreatedGameObject()
+	{
+		TestGame.Fresh();
+		TestGame.LoadMasterData();
+		StageCreateController.SetReq(1, null);
+		EngineHost.RunFrames(1);
+		GameObject stage = GameObject.Find("stage01(Clone)");
+		Assert.NotNull(stage);
+		Assert.Same(stage, StageCreateController.CreatedGameObject);
+	}
 }
