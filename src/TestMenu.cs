@@ -467,8 +467,8 @@ internal class TestMenu : UseSceneBase
 				// At 2.5 s the scene changes, and the outer 2.5 s guard then stops further
 				// counting, so this branch runs only once per press.
 				if (2.50f <= this.nextSceneCount) {
-					// Only targets 0, 13 and 300 are handled here. Other codes set by PressButton
-					// or the menu buttons wait out the timer with no scene change.
+					// Targets 0, 13 and 300 have their own branches; any other code loads the
+					// SceneNames entry one below it (9 ModelViewerApk, 10 MusicSelect, 11 AreaSelect).
 					if (0 == this.nextScene) {
 						// ライブリズムに遷移する.
 						this.ChangeGuiterPlay ();
@@ -521,6 +521,8 @@ internal class TestMenu : UseSceneBase
 						}
 						
 						this.StopBgm ();
+					} else {
+						Singleton<GameSceneManager>.Instance.ChangeScene (SceneNames[this.nextScene - 1]);
 					}
 				}
 			}

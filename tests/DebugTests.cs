@@ -52,6 +52,14 @@ public class DebugTests
 	}
 
 	[Fact]
+	public void TestMenuMusicSelectButtonOpensMusicSelect()
+	{
+		Open<TestMenu>("OnClickTestMenu");
+		TestGame.Taps("TestMenu.MusicSelect");
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MusicSelect", Program.SettleFrames));
+	}
+
+	[Fact]
 	public void HomeDebugToolsChangeTheSave()
 	{
 		string save = TestGame.Fresh();
