@@ -37,29 +37,28 @@ public class OptionView : MonoBehaviour {
 	/// BGMの音量設定用スライダーに情報を設定する
 	/// </summary>
 	public void SetBgmSlider( int current, int max, int min ) {
-		// Value is set before the range, so Unity clamps it to the old min and max; a current
-		// outside the previous range is lost.
-		BgmSlider.value = ( float )current;
+		// The range is set before the value, so Unity clamps current to the new min and max.
 		BgmSlider.maxValue = max;
 		BgmSlider.minValue = min;
+		BgmSlider.value = ( float )current;
 	}
 
 	/// <summary>
 	/// SEの音量設定用スライダーに情報を設定する
 	/// </summary>
 	public void SetSeSlider( int current, int max, int min ) {
-		SeSlider.value = ( float )current;
 		SeSlider.maxValue = max;
 		SeSlider.minValue = min;
+		SeSlider.value = ( float )current;
 	}
 
 	/// <summary>
 	/// タップ音の音量設定用スライダーに情報を設定する
 	/// </summary>
 	public void SetTapSeSlider( int current, int max, int min ) {
-		TapSeSlider.value = ( float )current;
 		TapSeSlider.maxValue = max;
 		TapSeSlider.minValue = min;
+		TapSeSlider.value = ( float )current;
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using Xunit;
 
@@ -47,6 +48,21 @@ public class OptionTests
 		Assert.Equal(0.3f, CriAtom.GetCategoryVolume((int)Adx2Const.CATEGORY.SE), 3);
 		Assert.Equal(0.9f, CriAtom.GetCategoryVolume((int)Adx2Const.CATEGORY.TAPSE), 3);
 		Assert.True(Singleton<UserDataManager>.Instance.GetIsVisibilityMode());
+	}
+
+	[Fact]
+	public void SlidersShowAVolumeOutsideTheirPreviousRange()
+	{
+		TestGame.Fresh();
+		// sliders with a new slider's range, 0..1, given the ranges the option screen's start gives
+		OptionView view = new GameObject("OptionView").AddComponent<OptionView>();
+		view.BgmSlider = new GameObject("BgmSlider").AddComponent<Slider>();
+		view.SeSlider = new GameObject("SeSlider").AddComponent<Slider>();
+		view.TapSeSlider = new GameObject("TapSeSlider").AddComponent<Slider>();
+		view.SetBgmSlider(80, 100, 0);
+		view.SetSeSlider(30, 100, 0);
+		view.SetTapSeSlider(90, 100, 26);
+		Assert.Equal(new[] { 80f, 30f, 90f }, new[] { view.BgmSlider.value, view.SeSlider.value, view.TapSeSlider.value });
 	}
 
 	[Fact]
