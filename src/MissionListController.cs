@@ -162,7 +162,7 @@ public class MissionListController : MonoBehaviour
 
             // ListDataをソート
             ListData.Sort((a, b) =>
-                  SortManager.CompositeSort((int)(a.ConditionalCount / a.ConditionalNum), (int)(b.ConditionalCount / b.ConditionalNum), a.ID, b.ID, a.State, b.State, 3,
+                  SortManager.CompositeSort((int)((float)a.ConditionalCount / (float)a.ConditionalNum * 100), (int)((float)b.ConditionalCount / (float)b.ConditionalNum * 100), a.ID, b.ID, a.State, b.State, 3,
                   SortManager.SortedBy.Descending, SortManager.SortedBy.Ascending));
 
             // The claim-all button is shown only if some mission is achieved but unclaimed (state

@@ -86,7 +86,7 @@ public class MenuShopTests
 	}
 
 	[Fact]
-	public void MissionListPutsReceivedMissionsFirst()
+	public void MissionListPutsReceivedMissionsFirstThenTheFurthestAlong()
 	{
 		NewPlayerOnHome();
 		TestGame.Taps("MenuButtonController.OnClickShowMenu", "MenuPadListController.OnClick Misson", "MissionController.OnClickArtistYoukai",
@@ -95,9 +95,10 @@ public class MenuShopTests
 		List<MissionListData> listed = TestGame.Field<List<MissionListData>>(list, "ListData");
 		Assert.True(EngineHost.RunUntil(() => list.IsChange && listed.Exists(data => data.ID == 11), Program.SettleFrames));
 
-		// the received 10 comes first
+		// the received 10 comes first, then the finished 12 and 13, 11 (which 10 opened) at 6 of 7 youkai and 4 at level 1 of 5
 		List<int> youkaiTab = listed.FindAll(data => data.Category == (int)MissionCategory.ArtistYoukai).ConvertAll(data => data.ID);
 		Assert.Equal(10, youkaiTab[0]);
+		Assert.Equal(new[] { 12, 13, 11, 4 }, youkaiTab.Skip(1));
 	}
 
 	[Fact]
